@@ -1,0 +1,92 @@
+using UnityEngine;
+
+public class Skill_3401 : Buff_ThornDamage
+{
+	public Skill_3401() {}
+
+    /// <summary>
+    /// Thorn buff keyed to WIND, set before the base applies it.
+    /// </summary>
+    protected override void ApplySkill()
+    {
+        byRuneType = SkillData.RuneType.WIND;        
+        base.ApplySkill();
+    } 
+}
+
+public class Skill_3402 : Buff_ReducePowRuneCond
+{
+	public Skill_3402() {}
+
+	/// <summary>
+	/// EARTH is assigned before the conditional power reduction is applied.
+	/// </summary>
+	protected override void ApplySkill()
+	{
+		byRuneType = SkillData.RuneType.EARTH;        
+		base.ApplySkill();
+	}  
+}
+
+public class Skill_3403 : Debuff_Silence
+{
+	public Skill_3403() {}
+
+	/// <summary>
+	/// EARTH is assigned before the silence is applied.
+	/// </summary>
+	protected override void ApplySkill()
+	{
+		byRuneType = SkillData.RuneType.EARTH;        
+		base.ApplySkill();
+	}  
+}
+
+public class Skill_3404 : Debuff_DotPhysicalDamage
+{
+	public Skill_3404() {}
+}
+
+public class Skill_3405 : Debuff_DotSpellDamage
+{
+	public Skill_3405() {}
+}
+
+public class Skill_3406 : PercentDamage
+{
+	public Skill_3406() {}
+}
+
+public class Skill_3407 : PercentDamage_Random
+{
+	public Skill_3407() {}
+}
+
+public class Skill_3408 : PhysicalDamage_ChainStun
+{
+	public Skill_3408() {}
+}
+
+public class Skill_3409 : SpellDamage_ChainSilence
+{
+	public Skill_3409() {}
+}
+
+public class Skill_3410 : PhysicalDamage_PainStrikes
+{
+    public Skill_3410() { }
+
+    /// <summary>
+    /// PainStrikes preparation, keyed to WIND.
+    /// </summary>
+    public override int ApplyBuffForSkillCost(int cost)
+    {
+        this.byRuneType = SkillData.RuneType.WIND;
+        // Only a WIND opponent is not immune.
+        this.isImmune = getOpponentHench().HenchType == this.byRuneType ? false : true;
+        // Factor is cast to int before multiplying. For example, att 60 with Factor 1.2 gives 60.
+        this.CurSkillPower = this.OwnerHench.att * (int) this.Factor;
+
+        return base.ApplyBuffForSkillCost(cost);
+    }
+}

@@ -1,0 +1,91 @@
+using UnityEngine;
+public class Skill_4401 : Buff_ThornDamage
+{
+	public Skill_4401() {}
+
+	/// <summary>
+	/// Thorn buff keyed to THUNDER, set before the base applies it.
+	/// </summary>
+	protected override void ApplySkill()
+	{
+		byRuneType = SkillData.RuneType.THUNDER;        
+		base.ApplySkill();
+	} 
+}
+
+public class Skill_4402 : Buff_ReducePowRuneCond
+{
+	public Skill_4402() {}
+
+	/// <summary>
+	/// WIND is assigned before the conditional power reduction is applied.
+	/// </summary>
+	protected override void ApplySkill()
+	{
+		byRuneType = SkillData.RuneType.WIND;        
+		base.ApplySkill();
+	}   
+}
+
+public class Skill_4403 : Debuff_Silence
+{
+	public Skill_4403() {}
+
+	/// <summary>
+	/// WIND is assigned before the silence is applied.
+	/// </summary>
+	protected override void ApplySkill()
+	{
+		byRuneType = SkillData.RuneType.WIND;        
+		base.ApplySkill();
+	}   
+}
+
+public class Skill_4404 : Debuff_DotPhysicalDamage
+{
+	public Skill_4404() {}
+}
+
+public class Skill_4405 : Debuff_DotSpellDamage
+{
+	public Skill_4405() {}
+}
+
+public class Skill_4406 : PercentDamage
+{
+	public Skill_4406() {}
+}
+
+public class Skill_4407 : PercentDamage_Random
+{
+	public Skill_4407() {}
+}
+
+public class Skill_4408 : PhysicalDamage_ChainStun
+{
+	public Skill_4408() {}
+}
+
+public class Skill_4409 : SpellDamage_ChainSilence
+{
+	public Skill_4409() {}
+}
+
+public class Skill_4410 : PhysicalDamage_PainStrikes
+{
+    public Skill_4410() { }
+
+    /// <summary>
+    /// PainStrikes preparation, keyed to THUNDER.
+    /// </summary>
+    public override int ApplyBuffForSkillCost(int cost)
+    {
+        this.byRuneType = SkillData.RuneType.THUNDER;
+        // Only a THUNDER opponent is not immune.
+        this.isImmune = getOpponentHench().HenchType == this.byRuneType ? false : true;
+        // Factor is truncated first. For example, att 40 with Factor 2.5 gives 80.
+        this.CurSkillPower = this.OwnerHench.att * (int) this.Factor;
+
+        return base.ApplyBuffForSkillCost(cost);
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Kind of video ad zone; None means no zone.
+/// </summary>
+public enum ADCVideoZoneType
+{
+    None,
+    Interstitial,
+    V4VC
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class Debuff_DotSpellDamage : BaseDebuffSkill
+{
+	public Debuff_DotSpellDamage()
+	{
+		
+	}
+	
+	public override bool ProcessForEndTurn()
+	{
+		if (myDurationInTurn > 0)
+		{
+			// Same as the physical version but scales with owner sa.
+			getOpponentHench().SetDamage(OwnerHench.sa * (int)Factor, false);
+		}
+		
+		return base.ProcessForEndTurn();
+	}
+}

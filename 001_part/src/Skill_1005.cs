@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// A heal skill with no critical roll.
+/// </summary>
+public class Skill_1005 : Skill_Heal {
+	public Skill_1005() {
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// A cost-reduction buff with no overrides.
+/// </summary>
+public class Skill_1110 : Buff_DecreaseCost {
+	public Skill_1110() {
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// A damage skill with a 10% chance of double power.
+/// </summary>
+public class Skill_1201 : Skill_Damage {
+	public Skill_1201() {
+	}
+	public override void Start() {
+		base.Start();
+		Critical(10, 2);
+	}
+}

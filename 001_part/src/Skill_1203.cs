@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Gathers several AQUA runes through Utility_GetMultipleRune.
+/// </summary>
+public class Skill_1203 : Utility_GetMultipleRune {
+	public Skill_1203() {
+	}
+	public override SkillData.RuneType GetRuneType() {
+		return SkillData.RuneType.AQUA;
+	}
+}

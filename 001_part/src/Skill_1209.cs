@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Increases runes of type 1.
+/// </summary>
+public class Skill_1209 : Buff_IncreaseRune {
+	public Skill_1209() {
+	}
+	public override int IncreaseRuneType() {
+		return 1;
+	}
+}

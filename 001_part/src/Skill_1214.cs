@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class Skill_1214 : Utility_RemoveRuneOnBoard {
+	public Skill_1214() {
+	}
+	/// <summary>
+	/// Removes runes of type 1 and deals damage per rune removed.
+	/// </summary>
+	public override int RemoveRuneType( ) {
+		return 1;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Heals the owner by the same amount it deals as damage.
+/// </summary>
+public class Skill_1311 : Utility_AttackAndHeal {
+	public Skill_1311() {
+	}
+}

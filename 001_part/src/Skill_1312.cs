@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class Skill_1312 : Buff_IncreaseDamage {
+	public Skill_1312() {
+	}
+	
+	/// <summary>
+	/// The rune type must be set before the base method applies the buff.
+	/// </summary>
+	protected override void ApplySkill() {
+		byRuneType = SkillData.RuneType.AQUA;
+		base.ApplySkill();
+	}
+}

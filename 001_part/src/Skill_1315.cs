@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// A revival buff with no overrides.
+/// </summary>
+public class Skill_1315 : Buff_Revival {
+	public Skill_1315() {
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Picks the Nature rune, as an int, for the board utility.
+/// </summary>
+public class Skill_5104 : Utility_GetRuneOnBoard {
+    public override int GetRuneType()
+    {
+        return (int)SkillData.RuneType.Nature;
+    }
+}

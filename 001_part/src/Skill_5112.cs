@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class Skill_5112 : Buff_IncreaseDamage 
+{
+    protected override void ApplySkill()
+    {
+        // Set to Nature before the base runs, so the base sees it.
+        byRuneType = SkillData.RuneType.Nature;
+
+        base.ApplySkill();
+    }
+}

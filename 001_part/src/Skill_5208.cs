@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Skill_5208 : Skill_Damage {
+	// Use this for initialization
+    public override void Start()
+    {
+        // Base setup runs first, so the Critical call is applied afterwards.
+        base.Start();
+        Critical(10, 2);
+    }
+}

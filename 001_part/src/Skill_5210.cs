@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing; all behaviour comes from Buff_DecreaseCost.
+/// </summary>
+public class Skill_5210 : Buff_DecreaseCost 
+{
+
+}

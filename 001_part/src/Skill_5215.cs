@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing; all behaviour comes from Buff_Revival.
+/// </summary>
+public class Skill_5215 : Buff_Revival 
+{
+
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class Skill_5216 : Skill_Stun {
+    public override int ApplyBuffForSkillCost(int cost)
+    {
+        byRuneType = SkillData.RuneType.Nature;
+        // Immune unless the opponent's HenchType is Nature.
+        isImmune = getOpponentHench().HenchType == byRuneType ? false : true;
+
+        // Factor is truncated before multiplying: att 100 with Factor 1.5 gives 100.
+        CurSkillPower = OwnerHench.att * (int)Factor;
+
+        return base.ApplyBuffForSkillCost(cost);
+    }
+}

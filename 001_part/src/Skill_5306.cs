@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class Skill_5306 : Skill_Heal {
+    public override void Start()
+    {
+        // Base setup runs first, so the Critical call is applied afterwards.
+        base.Start();
+        Critical(10, 2);
+    }
+}

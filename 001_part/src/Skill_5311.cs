@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing; all behaviour comes from Utility_AttackAndHeal.
+/// </summary>
+public class Skill_5311 : Utility_AttackAndHeal {
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Skill_5313 : Buff_DecreaseReduceDamage
+{
+    protected override void ApplySkill()
+    {
+        // Set to Devil before the base runs, so the base sees it.
+        this.byRuneType = SkillData.RuneType.Devil;
+        base.ApplySkill();
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class Skill_5401 : Buff_ThornDamage {
+    protected override void ApplySkill()
+    {
+        // Set to Devil before the base runs, so the base sees it.
+        byRuneType = SkillData.RuneType.Devil;
+        base.ApplySkill();
+    }
+}

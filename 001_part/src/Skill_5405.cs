@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing; all behaviour comes from Debuff_DotSpellDamage.
+/// </summary>
+public class Skill_5405 : Debuff_DotSpellDamage 
+{
+}

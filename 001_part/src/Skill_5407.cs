@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing; all behaviour comes from PercentDamage_Random.
+/// </summary>
+public class Skill_5407 : PercentDamage_Random 
+{
+}

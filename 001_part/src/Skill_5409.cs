@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing; all behaviour comes from SpellDamage_ChainSilence.
+/// </summary>
+public class Skill_5409 : SpellDamage_ChainSilence 
+{
+}

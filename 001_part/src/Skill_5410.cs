@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class Skill_5410 : PhysicalDamage_PainStrikes 
+{
+    public override int ApplyBuffForSkillCost(int cost)
+    {
+        byRuneType = SkillData.RuneType.Devil;
+        // Immune unless the opponent's HenchType is Devil.
+        isImmune = getOpponentHench().HenchType == byRuneType ? false : true;
+
+        // Factor is truncated before multiplying: att 100 with Factor 1.5 gives 100.
+        CurSkillPower = OwnerHench.att * (int)Factor;
+
+        return base.ApplyBuffForSkillCost(cost);
+    }    
+}

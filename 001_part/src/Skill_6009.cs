@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Raises the Devil rune, passed as an int.
+/// </summary>
+public class Skill_6009 : Buff_IncreaseRune 
+{
+	
+    public override int IncreaseRuneType()
+    {
+        return (int)SkillData.RuneType.Devil;
+    }
+	
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Picks the Devil rune for the multiple-rune utility.
+/// </summary>
+public class Skill_6103 : Utility_GetMultipleRune {
+    public override SkillData.RuneType GetRuneType()
+    {
+        return SkillData.RuneType.Devil;
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing; all behaviour comes from Buff_Revival.
+/// </summary>
+public class Skill_6215 : Buff_Revival 
+{
+}

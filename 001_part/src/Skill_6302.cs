@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing; all behaviour comes from Skill_Damage.
+/// </summary>
+public class Skill_6302 : Skill_Damage {
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Picks the Devil rune for the multiple-rune utility.
+/// </summary>
+public class Skill_6303 : Utility_GetMultipleRune {
+	
+    public override SkillData.RuneType GetRuneType()
+    {
+        return SkillData.RuneType.Devil;
+    }
+
+}

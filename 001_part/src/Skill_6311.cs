@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing; all behaviour comes from Utility_AttackAndHeal.
+/// </summary>
+public class Skill_6311 : Utility_AttackAndHeal 
+{
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class Skill_6312 : Buff_IncreaseDamage 
+{
+    protected override void ApplySkill()
+    {
+        // Set to Devil before the base runs, so the base sees it.
+        byRuneType = SkillData.RuneType.Devil;
+
+        base.ApplySkill();
+    }
+}

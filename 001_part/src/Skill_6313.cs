@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Skill_6313 : Buff_DecreaseReduceDamage {
+    protected override void ApplySkill()
+    {
+        // Set to Dragon before the base runs, so the base sees it.
+        byRuneType = SkillData.RuneType.Dragon;
+
+        base.ApplySkill();
+    }
+}

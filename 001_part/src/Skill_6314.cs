@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Removes Devil runes from the board, with the type passed as an int.
+/// </summary>
+public class Skill_6314 : Utility_RemoveRuneOnBoard {
+
+    public override int RemoveRuneType() 
+	{
+		return (int)SkillData.RuneType.Devil;
+	}
+
+}

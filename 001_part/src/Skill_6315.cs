@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing; all behaviour comes from Buff_Revival.
+/// </summary>
+public class Skill_6315 : Buff_Revival {
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class Skill_6317 : Buff_Shield {
+    protected override void ApplySkill()
+    {
+        // Set to Nature before the base runs, so the shield base sees it.
+        byRuneType = SkillData.RuneType.Nature;
+        base.ApplySkill();
+    }
+}

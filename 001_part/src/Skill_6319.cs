@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing; all behaviour comes from Utility_DamageAbsorption.
+/// </summary>
+public class Skill_6319 : Utility_DamageAbsorption {
+}

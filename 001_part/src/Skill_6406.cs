@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing; all behaviour comes from PercentDamage.
+/// </summary>
+public class Skill_6406 : PercentDamage {
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing; all behaviour comes from PhysicalDamage_ChainStun.
+/// </summary>
+public class Skill_6408 : PhysicalDamage_ChainStun {
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+/// <summary>
+/// Attack and Attack3 are given rate 0 and Cri 2.0. Bombs are set to 0.25 and skills to 5.0.
+/// </summary>
+public class boss_10207_3_1105 : NoneShareboardAI
+{
+	public override void Init()
+	{
+		base.Init();
+		behaviorNumber = 2;
+		
+		BossdamageFactor = 6;
+		
+		BossDamageRate bossDamageRate = gameObject.AddComponent<BossDamageRate>();
+		if(bossDamageRate != null)
+		{
+			bossDamageRate.setBossRateType(true, true, true);
+			
+			bossDamageRate.AddruneRateType(SkillData.RuneType.Attack, 0.0f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.Attack3, 0.0f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.Cri, 2.0f);
+			bossDamageRate.bombDamageFactor = 0.25f;
+			bossDamageRate.skillDamageFactor = 5.0f;
+			bossDamageRate.setBossRateInfoImage();
+		}
+		
+		// Called after base.Init, so the icon shows this boss's extra-turn value.
+		bossIcon.BossExtraTurn(getExtraTurn());
+	}
+}

@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public class boss_60511_7_6251 : BomberAI
+{
+    // Initialization
+    override public void Init()
+    {
+        base.Init();
+        this.behaviorNumber = 3;
+
+		makeRuneCount = 1;
+		maxRuneCount = 6;
+
+		runeHp = 5;
+		TimerRunedamageFactor = 1;
+
+		BossdamageFactor = 6;
+		IsAttack = true;
+        bossIcon.BossExtraTurn(getExtraTurn());
+
+                // Purple does 2.0, other colours 0.8, skills 1.5 and bombs unchanged at 1.0. The
+                // bomb flag still adds a bomb icon.
+                BossDamageRate bdr = this.gameObject.AddComponent<BossDamageRate>();
+        if (bdr != null)
+        {
+            bdr.setBossRateType(true, true, true);
+            bdr.AddruneRateType(SkillData.RuneType.RED, 0.8f);
+            bdr.AddruneRateType(SkillData.RuneType.GREEN, 0.8f);
+            bdr.AddruneRateType(SkillData.RuneType.BLUE, 0.8f);
+            bdr.AddruneRateType(SkillData.RuneType.YELLOW, 0.8f);
+            bdr.AddruneRateType(SkillData.RuneType.PUOPLE, 2.0f);
+            bdr.AddruneRateType(SkillData.RuneType.HEARTH, 0.8f);
+            bdr.skillDamageFactor = 1.5f;
+            bdr.bombDamageFactor = 1.0f;
+            bdr.setBossRateInfoImage();
+        }
+    }
+
+
+}

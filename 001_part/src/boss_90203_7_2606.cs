@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public class boss_90203_7_2606 : BomberAI
+{
+
+    public override void Init()
+    {
+        base.Init();
+
+        // These values are set after base.Init, so they override the base class.
+        behaviorNumber = 2;
+
+        makeRuneCount = 4;
+        // The cap is twice the number made per turn: 8 = 2 × 4.
+        maxRuneCount = 8;
+        runeHp = 3;
+        TimerRunedamageFactor = 1;
+        BossdamageFactor = 1;
+        IsAttack = true;
+
+        BossDamageRate BossDefance = gameObject.AddComponent<BossDamageRate>();
+        if (BossDefance != null)
+        {
+            BossDefance.setBossRateType(true, false, true);
+
+            // ATTACK and AVOID stay at 1.0. The other rune types get 0.5, the same as
+            // bombDamageFactor.
+            BossDefance.AddruneRateType(SkillData.RuneType.ATTACK, 1.0f);
+            BossDefance.AddruneRateType(SkillData.RuneType.HP, 0.5f);
+            BossDefance.AddruneRateType(SkillData.RuneType.DEFENCE, 0.5f);
+            BossDefance.AddruneRateType(SkillData.RuneType.MAGIC, 0.5f);
+            BossDefance.AddruneRateType(SkillData.RuneType.RECOVERY, 0.5f);
+
+            BossDefance.AddruneRateType(SkillData.RuneType.AVOID, 1.0f);
+            BossDefance.bombDamageFactor = 0.5f;
+            BossDefance.setBossRateInfoImage();
+        }
+
+        bossIcon.BossExtraTurn(getExtraTurn());
+    }
+}

@@ -1,0 +1,22 @@
+public class worldboss_5 : NoneShareboardAI
+{
+	public worldboss_5()
+	{
+	}
+	
+	public override void Init()
+	{
+		base.Init();
+		this.behaviorNumber = 3;
+		this.bossIcon.BossExtraTurn(this.getExtraTurn());
+		BossDamageRate bossDamageRate = base.gameObject.AddComponent<BossDamageRate>();
+		if (bossDamageRate != null)
+		{
+			// Rune-type rates only: GREENSNAKE ×2 and TREASURE ×0.5.
+			bossDamageRate.setBossRateType(true, false, false);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.GREENSNAKE, 2f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.TREASURE, 0.5f);
+			bossDamageRate.setBossRateInfoImage();
+		}
+	}
+}

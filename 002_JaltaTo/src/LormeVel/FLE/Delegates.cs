@@ -1,0 +1,9 @@
+namespace LormeVel.FLE
+{
+	public delegate void EventHandlerFunction();
+
+	/// <summary>
+	/// Handler for events that carry a CEvent payload.
+	/// </summary>
+	public delegate void DataEventHandlerFunction(CEvent e);
+}
