@@ -16,7 +16,7 @@ public class Skill_2008 : Skill_Damage
 }
 
 /// <summary>
-/// Rune-increase buff tied to FIRE runes.
+/// Rune-increase buff tied to DRAGON runes.
 /// </summary>
 public class Skill_2009 : Buff_IncreaseRune
 {
@@ -24,7 +24,7 @@ public class Skill_2009 : Buff_IncreaseRune
 
 	public override int IncreaseRuneType()
 	{
-		return (int)SkillData.RuneType.FIRE;
+		return (int)SkillData.RuneType.DRAGON;
 	}
 }
 

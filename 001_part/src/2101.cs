@@ -25,7 +25,7 @@ public class Skill_2102 : Skill_Damage
 }
 
 /// <summary>
-/// Multiple-rune generation, fixed to FIRE.
+/// Multiple-rune generation, fixed to DRAGON.
 /// </summary>
 public class Skill_2103 : Utility_GetMultipleRune
 {
@@ -33,12 +33,12 @@ public class Skill_2103 : Utility_GetMultipleRune
 
 	public override SkillData.RuneType GetRuneType()
 	{
-		return SkillData.RuneType.FIRE;
+		return SkillData.RuneType.DRAGON;
 	}
 }
 
 /// <summary>
-/// Board rune pickup, fixed to FIRE. The enum is cast to int because the base signature returns
+/// Board rune pickup, fixed to DRAGON. The enum is cast to int because the base signature returns
 /// int.
 /// </summary>
 public class Skill_2104 : Utility_GetRuneOnBoard
@@ -47,7 +47,7 @@ public class Skill_2104 : Utility_GetRuneOnBoard
 
 	public override int GetRuneType()
 	{
-		return (int)SkillData.RuneType.FIRE;
+		return (int)SkillData.RuneType.DRAGON;
 	}
 }
 
@@ -93,7 +93,7 @@ public class Skill_2109 : Buff_IncreaseRune
 
     public override int IncreaseRuneType()
     {
-        return (int)SkillData.RuneType.FIRE;
+        return (int)SkillData.RuneType.DRAGON;
     }
 }
 
@@ -112,12 +112,12 @@ public class Skill_2112 : Buff_IncreaseDamage
 	public Skill_2112() {}
 
     /// <summary>
-    /// byRuneType is set before base.ApplySkill so the base reads FIRE when it applies the buff.
+    /// byRuneType is set before base.ApplySkill so the base reads DRAGON when it applies the buff.
     /// Setting it afterwards would leave the base using the previous value.
     /// </summary>
     protected override void ApplySkill()
     {
-        this.byRuneType = SkillData.RuneType.FIRE;        
+        this.byRuneType = SkillData.RuneType.DRAGON;        
         base.ApplySkill();
     }        
 }
@@ -127,11 +127,11 @@ public class Skill_2113 : Buff_DecreaseReduceDamage
 	public Skill_2113() {}
 
      /// <summary>
-     /// Same ordering rule as 2112. The element must be EARTH before base.ApplySkill runs.
+     /// Same ordering rule as 2112. The element must be MACHINE before base.ApplySkill runs.
      /// </summary>
      protected override void ApplySkill()
     {
-        this.byRuneType = SkillData.RuneType.EARTH;        
+        this.byRuneType = SkillData.RuneType.MACHINE;        
         base.ApplySkill();
     }   
 }

@@ -21,7 +21,7 @@ public class Skill_2202 : Skill_Damage
 }
 
 /// <summary>
-/// Multiple-rune generation, fixed to FIRE.
+/// Multiple-rune generation, fixed to DRAGON.
 /// </summary>
 public class Skill_2203 : Utility_GetMultipleRune
 {
@@ -29,12 +29,12 @@ public class Skill_2203 : Utility_GetMultipleRune
 
 	public override SkillData.RuneType GetRuneType()
 	{
-		return SkillData.RuneType.FIRE;
+		return SkillData.RuneType.DRAGON;
 	}
 }
 
 /// <summary>
-/// Board rune pickup, fixed to FIRE.
+/// Board rune pickup, fixed to DRAGON.
 /// </summary>
 public class Skill_2204 : Utility_GetRuneOnBoard
 {
@@ -42,7 +42,7 @@ public class Skill_2204 : Utility_GetRuneOnBoard
 
 	public override int GetRuneType()
 	{
-		return (int)SkillData.RuneType.FIRE;
+		return (int)SkillData.RuneType.DRAGON;
 	}
 }
 
@@ -87,7 +87,7 @@ public class Skill_2209 : Buff_IncreaseRune
 
     public override int IncreaseRuneType()
     {
-        return (int)SkillData.RuneType.FIRE;
+        return (int)SkillData.RuneType.DRAGON;
     }    
 }
 
@@ -115,7 +115,7 @@ public class Skill_2213 : Buff_DecreaseReduceDamage
 }
 
 /// <summary>
-/// Removes FIRE runes from the board.
+/// Removes DRAGON runes from the board.
 /// </summary>
 public class Skill_2214 : Utility_RemoveRuneOnBoard
 {
@@ -123,7 +123,7 @@ public class Skill_2214 : Utility_RemoveRuneOnBoard
 
 	public override int RemoveRuneType()
 	{
-		return (int)SkillData.RuneType.FIRE;
+		return (int)SkillData.RuneType.DRAGON;
 	}
 }
 
@@ -143,8 +143,8 @@ public class Skill_2216 : Skill_Stun
     {
         // The element must be assigned first because the immunity check on the next line compares
         // against it.
-        this.byRuneType = SkillData.RuneType.FIRE;
-        // isImmune is false only when the opponent's HenchType equals FIRE. Every other opponent
+        this.byRuneType = SkillData.RuneType.DRAGON;
+        // isImmune is false only when the opponent's HenchType equals DRAGON. Every other opponent
         // type gives true.
         this.isImmune = getOpponentHench().HenchType == this.byRuneType ? false : true;
         // Factor is truncated to int before the multiply. For example, att 100 with Factor 1.5
@@ -165,7 +165,7 @@ public class Skill_2217 : Buff_Shield
     /// </summary>
     protected override void ApplySkill()
     {
-        this.byRuneType = SkillData.RuneType.WATER;        
+        this.byRuneType = SkillData.RuneType.DEVIL;        
         base.ApplySkill();
     }  
 }

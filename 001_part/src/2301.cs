@@ -20,7 +20,7 @@ public class Skill_2302 : Skill_Damage
 }
 
 /// <summary>
-/// Multiple-rune generation, fixed to FIRE.
+/// Multiple-rune generation, fixed to DRAGON.
 /// </summary>
 public class Skill_2303 : Utility_GetMultipleRune
 {
@@ -28,12 +28,12 @@ public class Skill_2303 : Utility_GetMultipleRune
 
 	public override SkillData.RuneType GetRuneType()
 	{
-		return SkillData.RuneType.FIRE;
+		return SkillData.RuneType.DRAGON;
 	}
 }
 
 /// <summary>
-/// Board rune pickup, fixed to FIRE.
+/// Board rune pickup, fixed to DRAGON.
 /// </summary>
 public class Skill_2304 : Utility_GetRuneOnBoard
 {
@@ -41,7 +41,7 @@ public class Skill_2304 : Utility_GetRuneOnBoard
 
 	public override int GetRuneType()
 	{
-		return (int)SkillData.RuneType.FIRE;
+		return (int)SkillData.RuneType.DRAGON;
 	}
 }
 
@@ -83,7 +83,7 @@ public class Skill_2309 : Buff_IncreaseRune
 
     public override int IncreaseRuneType()
     {
-        return (int)SkillData.RuneType.FIRE;
+        return (int)SkillData.RuneType.DRAGON;
     }  
 }
 
@@ -98,7 +98,7 @@ public class Skill_2311 : Utility_AttackAndHeal
 }
 
 /// <summary>
-/// Damage buff keyed to FIRE. The element is set before the base applies the buff.
+/// Damage buff keyed to DRAGON. The element is set before the base applies the buff.
 /// </summary>
 public class Skill_2312 : Buff_IncreaseDamage
 {
@@ -106,7 +106,7 @@ public class Skill_2312 : Buff_IncreaseDamage
 
     protected override void ApplySkill()
     {
-        this.byRuneType = SkillData.RuneType.FIRE;        
+        this.byRuneType = SkillData.RuneType.DRAGON;        
         base.ApplySkill();
     }       
 }
@@ -116,17 +116,17 @@ public class Skill_2313 : Buff_DecreaseReduceDamage
 	public Skill_2313() {}
 
      /// <summary>
-     /// EARTH is assigned before the base runs, the same as 2113.
+     /// MACHINE is assigned before the base runs, the same as 2113.
      /// </summary>
      protected override void ApplySkill()
     {
-        this.byRuneType = SkillData.RuneType.EARTH;        
+        this.byRuneType = SkillData.RuneType.MACHINE;        
         base.ApplySkill();
     }    
 }
 
 /// <summary>
-/// Removes FIRE runes from the board.
+/// Removes DRAGON runes from the board.
 /// </summary>
 public class Skill_2314 : Utility_RemoveRuneOnBoard
 {
@@ -134,7 +134,7 @@ public class Skill_2314 : Utility_RemoveRuneOnBoard
 
 	public override int RemoveRuneType()
 	{
-		return (int)SkillData.RuneType.FIRE;
+		return (int)SkillData.RuneType.DRAGON;
 	}
 }
 
@@ -152,8 +152,8 @@ public class Skill_2316 : Skill_Stun
     /// </summary>
     public override int ApplyBuffForSkillCost(int cost)
     {
-        this.byRuneType = SkillData.RuneType.FIRE;
-        // Only a FIRE opponent is not immune. Any other HenchType sets isImmune to true.
+        this.byRuneType = SkillData.RuneType.DRAGON;
+        // Only a DRAGON opponent is not immune. Any other HenchType sets isImmune to true.
         this.isImmune = getOpponentHench().HenchType == this.byRuneType ? false : true;
         // The (int) cast drops Factor's fraction. For example, att 80 with Factor 2.9 gives 160.
         this.CurSkillPower = this.OwnerHench.att * (int) this.Factor;
@@ -168,13 +168,13 @@ public class Skill_2317 : Buff_Shield
 
     protected override void ApplySkill()
     {
-        this.byRuneType = SkillData.RuneType.WATER;        
+        this.byRuneType = SkillData.RuneType.DEVIL;        
         base.ApplySkill();
     }
 }
 
 /// <summary>
-/// Board conversion between EARTH and FIRE, with a count argument of 1.
+/// Board conversion between MACHINE and DRAGON, with a count argument of 1.
 /// </summary>
 public class Skill_2318 : Utility_ChangeRuneOnBoard
 {
@@ -182,8 +182,8 @@ public class Skill_2318 : Utility_ChangeRuneOnBoard
 
     public override void ChangeRune()
     {
-		// The arguments are passed in the order EARTH, FIRE, 1.
-		TurnManager.Singleton.PuzzleManager.ChangeRuneType((int)SkillData.RuneType.EARTH, (int)SkillData.RuneType.FIRE, 1);
+		// The arguments are passed in the order MACHINE, DRAGON, 1.
+		TurnManager.Singleton.PuzzleManager.ChangeRuneType((int)SkillData.RuneType.MACHINE, (int)SkillData.RuneType.DRAGON, 1);
     }
 }
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 /// <summary>
-/// Thorn buff keyed to EARTH.
+/// Thorn buff keyed to MACHINE.
 /// </summary>
 public class Skill_2401 : Buff_ThornDamage
 {
@@ -10,7 +10,7 @@ public class Skill_2401 : Buff_ThornDamage
 	protected override void ApplySkill()
 	{
 		// byRuneType must be set before base.ApplySkill, which applies the buff.
-		byRuneType = SkillData.RuneType.EARTH;        
+		byRuneType = SkillData.RuneType.MACHINE;        
 		base.ApplySkill();
 	}          
 
@@ -21,11 +21,11 @@ public class Skill_2402 : Buff_ReducePowRuneCond
 	public Skill_2402() {}
 
 	/// <summary>
-	/// FIRE is assigned before the base applies the conditional power reduction.
+	/// DRAGON is assigned before the base applies the conditional power reduction.
 	/// </summary>
 	protected override void ApplySkill()
 	{
-		byRuneType = SkillData.RuneType.FIRE;        
+		byRuneType = SkillData.RuneType.DRAGON;        
 		base.ApplySkill();
 	}          
 }
@@ -35,11 +35,11 @@ public class Skill_2403 : Debuff_Silence
 	public Skill_2403() {}
 
 	/// <summary>
-	/// FIRE is assigned before the base applies the silence.
+	/// DRAGON is assigned before the base applies the silence.
 	/// </summary>
 	protected override void ApplySkill()
 	{
-		byRuneType = SkillData.RuneType.FIRE;        
+		byRuneType = SkillData.RuneType.DRAGON;        
 		base.ApplySkill();
 	}          
 }
@@ -83,8 +83,8 @@ public class Skill_2410 : PhysicalDamage_PainStrikes
     /// </summary>
     public override int ApplyBuffForSkillCost(int cost)
     {
-        this.byRuneType = SkillData.RuneType.EARTH;
-        // Only an EARTH opponent is not immune. All other types set isImmune to true.
+        this.byRuneType = SkillData.RuneType.MACHINE;
+        // Only a MACHINE opponent is not immune. All other types set isImmune to true.
         this.isImmune = getOpponentHench().HenchType == this.byRuneType ? false : true;
         // Factor is cast to int first. For example, att 50 with Factor 1.8 gives 50.
         this.CurSkillPower = this.OwnerHench.att * (int) this.Factor;

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// EARTH-line damage skill with an added critical roll.
+/// MACHINE-line damage skill with an added critical roll.
 /// </summary>
 public class Skill_3001 : Skill_Damage
 {
@@ -21,7 +21,7 @@ public class Skill_3002 : Skill_Damage
 }
 
 /// <summary>
-/// Multiple-rune generation, fixed to EARTH.
+/// Multiple-rune generation, fixed to MACHINE.
 /// </summary>
 public class Skill_3003 : Utility_GetMultipleRune
 {
@@ -29,12 +29,12 @@ public class Skill_3003 : Utility_GetMultipleRune
 
 	public override SkillData.RuneType GetRuneType()
 	{
-		return SkillData.RuneType.EARTH;
+		return SkillData.RuneType.MACHINE;
 	}
 }
 
 /// <summary>
-/// Board rune pickup, fixed to EARTH.
+/// Board rune pickup, fixed to MACHINE.
 /// </summary>
 public class Skill_3004 : Utility_GetRuneOnBoard
 {
@@ -42,7 +42,7 @@ public class Skill_3004 : Utility_GetRuneOnBoard
 
 	public override int GetRuneType()
 	{
-		return (int)SkillData.RuneType.EARTH;
+		return (int)SkillData.RuneType.MACHINE;
 	}
 }
 
@@ -82,7 +82,7 @@ public class Skill_3008 : Skill_Damage
 }
 
 /// <summary>
-/// Rune-increase buff for EARTH.
+/// Rune-increase buff for MACHINE.
 /// </summary>
 public class Skill_3009 : Buff_IncreaseRune
 {
@@ -90,7 +90,7 @@ public class Skill_3009 : Buff_IncreaseRune
 
     public override int IncreaseRuneType()
     {
-        return (int)SkillData.RuneType.EARTH;
+        return (int)SkillData.RuneType.MACHINE;
     }  
 }
 

@@ -20,7 +20,7 @@ public class Skill_3102 : Skill_Damage
 }
 
 /// <summary>
-/// Multiple-rune generation, fixed to EARTH.
+/// Multiple-rune generation, fixed to MACHINE.
 /// </summary>
 public class Skill_3103 : Utility_GetMultipleRune
 {
@@ -28,12 +28,12 @@ public class Skill_3103 : Utility_GetMultipleRune
 
 	public override SkillData.RuneType GetRuneType()
 	{
-		return SkillData.RuneType.EARTH;
+		return SkillData.RuneType.MACHINE;
 	}
 }
 
 /// <summary>
-/// Board rune pickup, fixed to EARTH.
+/// Board rune pickup, fixed to MACHINE.
 /// </summary>
 public class Skill_3104 : Utility_GetRuneOnBoard
 {
@@ -41,7 +41,7 @@ public class Skill_3104 : Utility_GetRuneOnBoard
 
 	public override int GetRuneType()
 	{
-		return (int)SkillData.RuneType.EARTH;
+		return (int)SkillData.RuneType.MACHINE;
 	}
 }
 
@@ -86,7 +86,7 @@ public class Skill_3109 : Buff_IncreaseRune
 
     public override int IncreaseRuneType()
     {
-        return (int)SkillData.RuneType.EARTH;
+        return (int)SkillData.RuneType.MACHINE;
     }  
 }
 
@@ -105,11 +105,11 @@ public class Skill_3112 : Buff_IncreaseDamage
 	public Skill_3112() {}
 
     /// <summary>
-    /// EARTH is assigned before base.ApplySkill reads it.
+    /// MACHINE is assigned before base.ApplySkill reads it.
     /// </summary>
     protected override void ApplySkill()
     {
-        this.byRuneType = SkillData.RuneType.EARTH;        
+        this.byRuneType = SkillData.RuneType.MACHINE;        
         base.ApplySkill();
     }       
 }
@@ -119,12 +119,12 @@ public class Skill_3113 : Buff_DecreaseReduceDamage
 	public Skill_3113() {}
 
      /// <summary>
-     /// In this EARTH line the reduce-damage debuff uses WIND, not EARTH. The value must be set
+     /// In this MACHINE line the reduce-damage debuff uses ELEMENTAL, not MACHINE. The value must be set
      /// before the base call.
      /// </summary>
      protected override void ApplySkill()
     {
-        this.byRuneType = SkillData.RuneType.WIND;        
+        this.byRuneType = SkillData.RuneType.ELEMENTAL;        
         base.ApplySkill();
     }    
 }

@@ -20,7 +20,7 @@ public class Skill_3202 : Skill_Damage
 }
 
 /// <summary>
-/// Multiple-rune generation, fixed to EARTH.
+/// Multiple-rune generation, fixed to MACHINE.
 /// </summary>
 public class Skill_3203 : Utility_GetMultipleRune
 {
@@ -28,12 +28,12 @@ public class Skill_3203 : Utility_GetMultipleRune
 
 	public override SkillData.RuneType GetRuneType()
 	{
-		return SkillData.RuneType.EARTH;
+		return SkillData.RuneType.MACHINE;
 	}
 }
 
 /// <summary>
-/// Board rune pickup, fixed to EARTH.
+/// Board rune pickup, fixed to MACHINE.
 /// </summary>
 public class Skill_3204 : Utility_GetRuneOnBoard
 {
@@ -41,7 +41,7 @@ public class Skill_3204 : Utility_GetRuneOnBoard
 
 	public override int GetRuneType()
 	{
-		return (int)SkillData.RuneType.EARTH;
+		return (int)SkillData.RuneType.MACHINE;
 	}
 }
 
@@ -86,7 +86,7 @@ public class Skill_3209 : Buff_IncreaseRune
 
     public override int IncreaseRuneType()
     {
-        return (int)SkillData.RuneType.EARTH;
+        return (int)SkillData.RuneType.MACHINE;
     }  
 }
 
@@ -106,7 +106,7 @@ public class Skill_3212 : Buff_IncreaseDamage
 
     protected override void ApplySkill()
     {
-        this.byRuneType = SkillData.RuneType.EARTH;        
+        this.byRuneType = SkillData.RuneType.MACHINE;        
         base.ApplySkill();
     }       
 }
@@ -116,17 +116,17 @@ public class Skill_3213 : Buff_DecreaseReduceDamage
 	public Skill_3213() {}
 	
      /// <summary>
-     /// WIND is assigned before the base applies the debuff, the same as 3113.
+     /// ELEMENTAL is assigned before the base applies the debuff, the same as 3113.
      /// </summary>
      protected override void ApplySkill()
     {
-        this.byRuneType = SkillData.RuneType.WIND;        
+        this.byRuneType = SkillData.RuneType.ELEMENTAL;        
         base.ApplySkill();
     }   
 }
 
 /// <summary>
-/// Removes EARTH runes from the board.
+/// Removes MACHINE runes from the board.
 /// </summary>
 public class Skill_3214 : Utility_RemoveRuneOnBoard
 {
@@ -134,7 +134,7 @@ public class Skill_3214 : Utility_RemoveRuneOnBoard
 
 	public override int RemoveRuneType()
 	{
-		return (int)SkillData.RuneType.EARTH;
+		return (int)SkillData.RuneType.MACHINE;
 	}
 }
 
@@ -152,8 +152,8 @@ public class Skill_3216 : Skill_Stun
     /// </summary>
     public override int ApplyBuffForSkillCost(int cost)
     {
-        this.byRuneType = SkillData.RuneType.EARTH;
-        // isImmune is false only against an EARTH HenchType.
+        this.byRuneType = SkillData.RuneType.MACHINE;
+        // isImmune is false only against a MACHINE HenchType.
         this.isImmune = getOpponentHench().HenchType == this.byRuneType ? false : true;
         // Factor is truncated before the multiply. For example, att 120 with Factor 1.5 gives 120.
         this.CurSkillPower = this.OwnerHench.att * (int) this.Factor;
@@ -167,11 +167,11 @@ public class Skill_3217 : Buff_Shield
     public Skill_3217() { }
 
     /// <summary>
-    /// The shield in the EARTH line is keyed to FIRE, assigned before the base call.
+    /// The shield in the MACHINE line is keyed to DRAGON, assigned before the base call.
     /// </summary>
     protected override void ApplySkill()
     {
-        this.byRuneType = SkillData.RuneType.FIRE;        
+        this.byRuneType = SkillData.RuneType.DRAGON;        
         base.ApplySkill();
     }
 }

@@ -19,7 +19,7 @@ public class Skill_3302 : Skill_Damage
 }
 
 /// <summary>
-/// Multiple-rune generation, fixed to EARTH.
+/// Multiple-rune generation, fixed to MACHINE.
 /// </summary>
 public class Skill_3303 : Utility_GetMultipleRune
 {
@@ -27,12 +27,12 @@ public class Skill_3303 : Utility_GetMultipleRune
 
 	public override SkillData.RuneType GetRuneType()
 	{
-		return SkillData.RuneType.EARTH;
+		return SkillData.RuneType.MACHINE;
 	}
 }
 
 /// <summary>
-/// Board rune pickup, fixed to EARTH.
+/// Board rune pickup, fixed to MACHINE.
 /// </summary>
 public class Skill_3304 : Utility_GetRuneOnBoard
 {
@@ -40,7 +40,7 @@ public class Skill_3304 : Utility_GetRuneOnBoard
 
 	public override int GetRuneType()
 	{
-		return (int)SkillData.RuneType.EARTH;
+		return (int)SkillData.RuneType.MACHINE;
 	}
 }
 
@@ -85,7 +85,7 @@ public class Skill_3309 : Buff_IncreaseRune
 
     public override int IncreaseRuneType()
     {
-        return (int)SkillData.RuneType.EARTH;
+        return (int)SkillData.RuneType.MACHINE;
     }  
 }
 
@@ -104,11 +104,11 @@ public class Skill_3312 : Buff_IncreaseDamage
 	public Skill_3312() {}
 
     /// <summary>
-    /// EARTH is set before base.ApplySkill.
+    /// MACHINE is set before base.ApplySkill.
     /// </summary>
     protected override void ApplySkill()
     {
-        this.byRuneType = SkillData.RuneType.EARTH;        
+        this.byRuneType = SkillData.RuneType.MACHINE;        
         base.ApplySkill();
     }       
 }
@@ -118,17 +118,17 @@ public class Skill_3313 : Buff_DecreaseReduceDamage
 	public Skill_3313() {}
 
      /// <summary>
-     /// WIND is set before the base applies the reduce-damage debuff.
+     /// ELEMENTAL is set before the base applies the reduce-damage debuff.
      /// </summary>
      protected override void ApplySkill()
     {
-        this.byRuneType = SkillData.RuneType.WIND;        
+        this.byRuneType = SkillData.RuneType.ELEMENTAL;        
         base.ApplySkill();
     }    
 }
 
 /// <summary>
-/// Removes EARTH runes from the board.
+/// Removes MACHINE runes from the board.
 /// </summary>
 public class Skill_3314 : Utility_RemoveRuneOnBoard
 {
@@ -136,7 +136,7 @@ public class Skill_3314 : Utility_RemoveRuneOnBoard
 
 	public override int RemoveRuneType()
 	{
-		return (int)SkillData.RuneType.EARTH;
+		return (int)SkillData.RuneType.MACHINE;
 	}
 }
 
@@ -155,8 +155,8 @@ public class Skill_3316 : Skill_Stun
     /// </summary>
     public override int ApplyBuffForSkillCost(int cost)
     {
-        this.byRuneType = SkillData.RuneType.EARTH;
-        // Only an EARTH opponent is not immune.
+        this.byRuneType = SkillData.RuneType.MACHINE;
+        // Only a MACHINE opponent is not immune.
         this.isImmune = getOpponentHench().HenchType == this.byRuneType ? false : true;
         // The int cast truncates Factor. For example, att 90 with Factor 2.5 gives 180.
         this.CurSkillPower = this.OwnerHench.att * (int) this.Factor;
@@ -170,17 +170,17 @@ public class Skill_3317 : Buff_Shield
     public Skill_3317() { }
 
     /// <summary>
-    /// FIRE shield, assigned before the base reads it.
+    /// DRAGON shield, assigned before the base reads it.
     /// </summary>
     protected override void ApplySkill()
     {
-        this.byRuneType = SkillData.RuneType.FIRE;        
+        this.byRuneType = SkillData.RuneType.DRAGON;        
         base.ApplySkill();
     }
 }
 
 /// <summary>
-/// Board conversion, passing WIND and EARTH with a count argument of 1.
+/// Board conversion, passing ELEMENTAL and MACHINE with a count argument of 1.
 /// </summary>
 public class Skill_3318 : Utility_ChangeRuneOnBoard
 {
@@ -188,7 +188,7 @@ public class Skill_3318 : Utility_ChangeRuneOnBoard
 
     public override void ChangeRune()
     {
-		TurnManager.Singleton.PuzzleManager.ChangeRuneType((int)SkillData.RuneType.WIND, (int)SkillData.RuneType.EARTH, 1);
+		TurnManager.Singleton.PuzzleManager.ChangeRuneType((int)SkillData.RuneType.ELEMENTAL, (int)SkillData.RuneType.MACHINE, 1);
     }
 }
 

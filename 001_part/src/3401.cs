@@ -5,11 +5,11 @@ public class Skill_3401 : Buff_ThornDamage
 	public Skill_3401() {}
 
     /// <summary>
-    /// Thorn buff keyed to WIND, set before the base applies it.
+    /// Thorn buff keyed to ELEMENTAL, set before the base applies it.
     /// </summary>
     protected override void ApplySkill()
     {
-        byRuneType = SkillData.RuneType.WIND;        
+        byRuneType = SkillData.RuneType.ELEMENTAL;        
         base.ApplySkill();
     } 
 }
@@ -19,11 +19,11 @@ public class Skill_3402 : Buff_ReducePowRuneCond
 	public Skill_3402() {}
 
 	/// <summary>
-	/// EARTH is assigned before the conditional power reduction is applied.
+	/// MACHINE is assigned before the conditional power reduction is applied.
 	/// </summary>
 	protected override void ApplySkill()
 	{
-		byRuneType = SkillData.RuneType.EARTH;        
+		byRuneType = SkillData.RuneType.MACHINE;        
 		base.ApplySkill();
 	}  
 }
@@ -33,11 +33,11 @@ public class Skill_3403 : Debuff_Silence
 	public Skill_3403() {}
 
 	/// <summary>
-	/// EARTH is assigned before the silence is applied.
+	/// MACHINE is assigned before the silence is applied.
 	/// </summary>
 	protected override void ApplySkill()
 	{
-		byRuneType = SkillData.RuneType.EARTH;        
+		byRuneType = SkillData.RuneType.MACHINE;        
 		base.ApplySkill();
 	}  
 }
@@ -77,12 +77,12 @@ public class Skill_3410 : PhysicalDamage_PainStrikes
     public Skill_3410() { }
 
     /// <summary>
-    /// PainStrikes preparation, keyed to WIND.
+    /// PainStrikes preparation, keyed to ELEMENTAL.
     /// </summary>
     public override int ApplyBuffForSkillCost(int cost)
     {
-        this.byRuneType = SkillData.RuneType.WIND;
-        // Only a WIND opponent is not immune.
+        this.byRuneType = SkillData.RuneType.ELEMENTAL;
+        // Only an ELEMENTAL opponent is not immune.
         this.isImmune = getOpponentHench().HenchType == this.byRuneType ? false : true;
         // Factor is cast to int before multiplying. For example, att 60 with Factor 1.2 gives 60.
         this.CurSkillPower = this.OwnerHench.att * (int) this.Factor;

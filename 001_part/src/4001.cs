@@ -1,6 +1,6 @@
 using UnityEngine;
 /// <summary>
-/// WIND-line damage skill with an added critical roll.
+/// ELEMENTAL-line damage skill with an added critical roll.
 /// </summary>
 public class Skill_4001 : Skill_Damage
 {
@@ -20,7 +20,7 @@ public class Skill_4002 : Skill_Damage
 }
 
 /// <summary>
-/// Multiple-rune generation, fixed to WIND.
+/// Multiple-rune generation, fixed to ELEMENTAL.
 /// </summary>
 public class Skill_4003 : Utility_GetMultipleRune
 {
@@ -28,12 +28,12 @@ public class Skill_4003 : Utility_GetMultipleRune
 
 	public override SkillData.RuneType GetRuneType()
 	{
-		return SkillData.RuneType.WIND;
+		return SkillData.RuneType.ELEMENTAL;
 	}
 }
 
 /// <summary>
-/// Board rune pickup, fixed to WIND.
+/// Board rune pickup, fixed to ELEMENTAL.
 /// </summary>
 public class Skill_4004 : Utility_GetRuneOnBoard
 {
@@ -41,7 +41,7 @@ public class Skill_4004 : Utility_GetRuneOnBoard
 
 	public override int GetRuneType()
 	{
-		return (int)SkillData.RuneType.WIND;
+		return (int)SkillData.RuneType.ELEMENTAL;
 	}
 }
 
@@ -81,7 +81,7 @@ public class Skill_4008 : Skill_Damage
 }
 
 /// <summary>
-/// Rune-increase buff for WIND.
+/// Rune-increase buff for ELEMENTAL.
 /// </summary>
 public class Skill_4009 : Buff_IncreaseRune
 {
@@ -89,7 +89,7 @@ public class Skill_4009 : Buff_IncreaseRune
 
     public override int IncreaseRuneType()
     {
-        return (int)SkillData.RuneType.WIND;
+        return (int)SkillData.RuneType.ELEMENTAL;
     }  
 }
 

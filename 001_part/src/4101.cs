@@ -20,7 +20,7 @@ public class Skill_4102 : Skill_Damage
 }
 
 /// <summary>
-/// Multiple-rune generation, fixed to WIND.
+/// Multiple-rune generation, fixed to ELEMENTAL.
 /// </summary>
 public class Skill_4103 : Utility_GetMultipleRune
 {
@@ -28,12 +28,12 @@ public class Skill_4103 : Utility_GetMultipleRune
 
 	public override SkillData.RuneType GetRuneType()
 	{
-		return SkillData.RuneType.WIND;
+		return SkillData.RuneType.ELEMENTAL;
 	}
 }
 
 /// <summary>
-/// Board rune pickup, fixed to WIND.
+/// Board rune pickup, fixed to ELEMENTAL.
 /// </summary>
 public class Skill_4104 : Utility_GetRuneOnBoard
 {
@@ -41,7 +41,7 @@ public class Skill_4104 : Utility_GetRuneOnBoard
 
 	public override int GetRuneType()
 	{
-		return (int)SkillData.RuneType.WIND;
+		return (int)SkillData.RuneType.ELEMENTAL;
 	}
 }
 
@@ -86,7 +86,7 @@ public class Skill_4109 : Buff_IncreaseRune
 
     public override int IncreaseRuneType()
     {
-        return (int)SkillData.RuneType.WIND;
+        return (int)SkillData.RuneType.ELEMENTAL;
     }  
 }
 
@@ -105,11 +105,11 @@ public class Skill_4112 : Buff_IncreaseDamage
 	public Skill_4112() {}
 
     /// <summary>
-    /// WIND is assigned before base.ApplySkill.
+    /// ELEMENTAL is assigned before base.ApplySkill.
     /// </summary>
     protected override void ApplySkill()
     {
-        this.byRuneType = SkillData.RuneType.WIND;        
+        this.byRuneType = SkillData.RuneType.ELEMENTAL;        
         base.ApplySkill();
     }       
 }
@@ -119,11 +119,11 @@ public class Skill_4113 : Buff_DecreaseReduceDamage
 	public Skill_4113() {}
 
     /// <summary>
-    /// This WIND-line debuff uses THUNDER. It must be set before the base call.
+    /// This ELEMENTAL-line debuff uses AQUA. It must be set before the base call.
     /// </summary>
     protected override void ApplySkill()
     {
-        this.byRuneType = SkillData.RuneType.THUNDER;        
+        this.byRuneType = SkillData.RuneType.AQUA;        
         base.ApplySkill();
     }   
 }

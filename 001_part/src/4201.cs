@@ -19,7 +19,7 @@ public class Skill_4202 : Skill_Damage
 }
 
 /// <summary>
-/// Multiple-rune generation, fixed to WIND.
+/// Multiple-rune generation, fixed to ELEMENTAL.
 /// </summary>
 public class Skill_4203 : Utility_GetMultipleRune
 {
@@ -27,12 +27,12 @@ public class Skill_4203 : Utility_GetMultipleRune
 
 	public override SkillData.RuneType GetRuneType()
 	{
-		return SkillData.RuneType.WIND;
+		return SkillData.RuneType.ELEMENTAL;
 	}
 }
 
 /// <summary>
-/// Board rune pickup, fixed to WIND.
+/// Board rune pickup, fixed to ELEMENTAL.
 /// </summary>
 public class Skill_4204 : Utility_GetRuneOnBoard
 {
@@ -40,7 +40,7 @@ public class Skill_4204 : Utility_GetRuneOnBoard
 
 	public override int GetRuneType()
 	{
-		return (int)SkillData.RuneType.WIND;
+		return (int)SkillData.RuneType.ELEMENTAL;
 	}
 }
 
@@ -85,7 +85,7 @@ public class Skill_4209 : Buff_IncreaseRune
 
     public override int IncreaseRuneType()
     {
-        return (int)SkillData.RuneType.WIND;
+        return (int)SkillData.RuneType.ELEMENTAL;
     }  
 }
 
@@ -105,7 +105,7 @@ public class Skill_4212 : Buff_IncreaseDamage
 
     protected override void ApplySkill()
     {
-        this.byRuneType = SkillData.RuneType.WIND;        
+        this.byRuneType = SkillData.RuneType.ELEMENTAL;        
         base.ApplySkill();
     }       
 }
@@ -115,17 +115,17 @@ public class Skill_4213 : Buff_DecreaseReduceDamage
 	public Skill_4213() {}
 	
      /// <summary>
-     /// THUNDER is set before the base applies the debuff.
+     /// AQUA is set before the base applies the debuff.
      /// </summary>
      protected override void ApplySkill()
     {
-        this.byRuneType = SkillData.RuneType.THUNDER;        
+        this.byRuneType = SkillData.RuneType.AQUA;        
         base.ApplySkill();
     }   
 }
 
 /// <summary>
-/// Removes WIND runes from the board.
+/// Removes ELEMENTAL runes from the board.
 /// </summary>
 public class Skill_4214 : Utility_RemoveRuneOnBoard
 {
@@ -133,7 +133,7 @@ public class Skill_4214 : Utility_RemoveRuneOnBoard
 
 	public override int RemoveRuneType()
 	{
-		return (int)SkillData.RuneType.WIND;
+		return (int)SkillData.RuneType.ELEMENTAL;
 	}
 }
 
@@ -151,8 +151,8 @@ public class Skill_4216 : Skill_Stun
     /// </summary>
     public override int ApplyBuffForSkillCost(int cost)
     {
-        this.byRuneType = SkillData.RuneType.WIND;
-        // isImmune is false only against a WIND HenchType.
+        this.byRuneType = SkillData.RuneType.ELEMENTAL;
+        // isImmune is false only against an ELEMENTAL HenchType.
         this.isImmune = getOpponentHench().HenchType == this.byRuneType ? false : true;
         // Factor loses its fraction before the multiply. For example, att 100 with Factor 1.9
         // gives 100.
@@ -167,11 +167,11 @@ public class Skill_4217 : Buff_Shield
     public Skill_4217() { }
 
     /// <summary>
-    /// The WIND line's shield is keyed to EARTH, set before the base call.
+    /// The ELEMENTAL line's shield is keyed to MACHINE, set before the base call.
     /// </summary>
     protected override void ApplySkill()
     {
-        this.byRuneType = SkillData.RuneType.EARTH;        
+        this.byRuneType = SkillData.RuneType.MACHINE;        
         base.ApplySkill();
     }
 }

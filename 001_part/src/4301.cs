@@ -19,7 +19,7 @@ public class Skill_4302 : Skill_Damage
 }
 
 /// <summary>
-/// Multiple-rune generation, fixed to WIND.
+/// Multiple-rune generation, fixed to ELEMENTAL.
 /// </summary>
 public class Skill_4303 : Utility_GetMultipleRune
 {
@@ -27,12 +27,12 @@ public class Skill_4303 : Utility_GetMultipleRune
 
 	public override SkillData.RuneType GetRuneType()
 	{
-		return SkillData.RuneType.WIND;
+		return SkillData.RuneType.ELEMENTAL;
 	}
 }
 
 /// <summary>
-/// Board rune pickup, fixed to WIND.
+/// Board rune pickup, fixed to ELEMENTAL.
 /// </summary>
 public class Skill_4304 : Utility_GetRuneOnBoard
 {
@@ -40,7 +40,7 @@ public class Skill_4304 : Utility_GetRuneOnBoard
 
 	public override int GetRuneType()
 	{
-		return (int)SkillData.RuneType.WIND;
+		return (int)SkillData.RuneType.ELEMENTAL;
 	}
 }
 
@@ -85,7 +85,7 @@ public class Skill_4309 : Buff_IncreaseRune
 
     public override int IncreaseRuneType()
     {
-        return (int)SkillData.RuneType.WIND;
+        return (int)SkillData.RuneType.ELEMENTAL;
     }  
 }
 
@@ -104,11 +104,11 @@ public class Skill_4312 : Buff_IncreaseDamage
 	public Skill_4312() {}
 
     /// <summary>
-    /// WIND is set before base.ApplySkill.
+    /// ELEMENTAL is set before base.ApplySkill.
     /// </summary>
     protected override void ApplySkill()
     {
-        this.byRuneType = SkillData.RuneType.WIND;        
+        this.byRuneType = SkillData.RuneType.ELEMENTAL;        
         base.ApplySkill();
     }       
 }
@@ -118,17 +118,17 @@ public class Skill_4313 : Buff_DecreaseReduceDamage
 	public Skill_4313() {}
 
      /// <summary>
-     /// THUNDER is set before the base applies the debuff.
+     /// AQUA is set before the base applies the debuff.
      /// </summary>
      protected override void ApplySkill()
     {
-        this.byRuneType = SkillData.RuneType.THUNDER;        
+        this.byRuneType = SkillData.RuneType.AQUA;        
         base.ApplySkill();
     }    
 }
 
 /// <summary>
-/// Removes WIND runes from the board.
+/// Removes ELEMENTAL runes from the board.
 /// </summary>
 public class Skill_4314 : Utility_RemoveRuneOnBoard
 {
@@ -136,7 +136,7 @@ public class Skill_4314 : Utility_RemoveRuneOnBoard
 
 	public override int RemoveRuneType()
 	{
-		return (int)SkillData.RuneType.WIND;
+		return (int)SkillData.RuneType.ELEMENTAL;
 	}
 }
 
@@ -154,8 +154,8 @@ public class Skill_4316 : Skill_Stun
     /// </summary>
     public override int ApplyBuffForSkillCost(int cost)
     {
-        this.byRuneType = SkillData.RuneType.WIND;
-        // Only a WIND opponent is not immune.
+        this.byRuneType = SkillData.RuneType.ELEMENTAL;
+        // Only an ELEMENTAL opponent is not immune.
         this.isImmune = getOpponentHench().HenchType == this.byRuneType ? false : true;
         // The (int) cast truncates Factor. For example, att 70 with Factor 3.5 gives 210.
         this.CurSkillPower = this.OwnerHench.att * (int) this.Factor;
@@ -169,17 +169,17 @@ public class Skill_4317 : Buff_Shield
     public Skill_4317() { }
 
     /// <summary>
-    /// EARTH shield, assigned before the base reads it.
+    /// MACHINE shield, assigned before the base reads it.
     /// </summary>
     protected override void ApplySkill()
     {
-        this.byRuneType = SkillData.RuneType.EARTH;        
+        this.byRuneType = SkillData.RuneType.MACHINE;        
         base.ApplySkill();
     }
 }
 
 /// <summary>
-/// Board conversion, passing THUNDER and WIND with a count argument of 1.
+/// Board conversion, passing AQUA and ELEMENTAL with a count argument of 1.
 /// </summary>
 public class Skill_4318 : Utility_ChangeRuneOnBoard
 {
@@ -187,7 +187,7 @@ public class Skill_4318 : Utility_ChangeRuneOnBoard
 
     public override void ChangeRune()
     {
-		TurnManager.Singleton.PuzzleManager.ChangeRuneType((int)SkillData.RuneType.THUNDER, (int)SkillData.RuneType.WIND, 1);
+		TurnManager.Singleton.PuzzleManager.ChangeRuneType((int)SkillData.RuneType.AQUA, (int)SkillData.RuneType.ELEMENTAL, 1);
 
     }
 }

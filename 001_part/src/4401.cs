@@ -4,11 +4,11 @@ public class Skill_4401 : Buff_ThornDamage
 	public Skill_4401() {}
 
 	/// <summary>
-	/// Thorn buff keyed to THUNDER, set before the base applies it.
+	/// Thorn buff keyed to AQUA, set before the base applies it.
 	/// </summary>
 	protected override void ApplySkill()
 	{
-		byRuneType = SkillData.RuneType.THUNDER;        
+		byRuneType = SkillData.RuneType.AQUA;        
 		base.ApplySkill();
 	} 
 }
@@ -18,11 +18,11 @@ public class Skill_4402 : Buff_ReducePowRuneCond
 	public Skill_4402() {}
 
 	/// <summary>
-	/// WIND is assigned before the conditional power reduction is applied.
+	/// ELEMENTAL is assigned before the conditional power reduction is applied.
 	/// </summary>
 	protected override void ApplySkill()
 	{
-		byRuneType = SkillData.RuneType.WIND;        
+		byRuneType = SkillData.RuneType.ELEMENTAL;        
 		base.ApplySkill();
 	}   
 }
@@ -32,11 +32,11 @@ public class Skill_4403 : Debuff_Silence
 	public Skill_4403() {}
 
 	/// <summary>
-	/// WIND is assigned before the silence is applied.
+	/// ELEMENTAL is assigned before the silence is applied.
 	/// </summary>
 	protected override void ApplySkill()
 	{
-		byRuneType = SkillData.RuneType.WIND;        
+		byRuneType = SkillData.RuneType.ELEMENTAL;        
 		base.ApplySkill();
 	}   
 }
@@ -76,12 +76,12 @@ public class Skill_4410 : PhysicalDamage_PainStrikes
     public Skill_4410() { }
 
     /// <summary>
-    /// PainStrikes preparation, keyed to THUNDER.
+    /// PainStrikes preparation, keyed to AQUA.
     /// </summary>
     public override int ApplyBuffForSkillCost(int cost)
     {
-        this.byRuneType = SkillData.RuneType.THUNDER;
-        // Only a THUNDER opponent is not immune.
+        this.byRuneType = SkillData.RuneType.AQUA;
+        // Only an AQUA opponent is not immune.
         this.isImmune = getOpponentHench().HenchType == this.byRuneType ? false : true;
         // Factor is truncated first. For example, att 40 with Factor 2.5 gives 80.
         this.CurSkillPower = this.OwnerHench.att * (int) this.Factor;

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// THUNDER-line damage skill with an added critical roll.
+/// NATURE-line damage skill with an added critical roll.
 /// </summary>
 public class Skill_5001 : Skill_Damage
 {
@@ -21,7 +21,7 @@ public class Skill_5002 : Skill_Damage
 }
 
 /// <summary>
-/// Multiple-rune generation, fixed to THUNDER.
+/// Multiple-rune generation, fixed to NATURE.
 /// </summary>
 public class Skill_5003 : Utility_GetMultipleRune
 {
@@ -29,12 +29,12 @@ public class Skill_5003 : Utility_GetMultipleRune
 
 	public override SkillData.RuneType GetRuneType()
 	{
-		return SkillData.RuneType.THUNDER;
+		return SkillData.RuneType.NATURE;
 	}
 }
 
 /// <summary>
-/// Board rune pickup, fixed to THUNDER.
+/// Board rune pickup, fixed to NATURE.
 /// </summary>
 public class Skill_5004 : Utility_GetRuneOnBoard
 {
@@ -42,7 +42,7 @@ public class Skill_5004 : Utility_GetRuneOnBoard
 
 	public override int GetRuneType()
 	{
-		return (int)SkillData.RuneType.THUNDER;
+		return (int)SkillData.RuneType.NATURE;
 	}
 }
 
@@ -82,7 +82,7 @@ public class Skill_5008 : Skill_Damage
 }
 
 /// <summary>
-/// Rune-increase buff for THUNDER.
+/// Rune-increase buff for NATURE.
 /// </summary>
 public class Skill_5009 : Buff_IncreaseRune
 {
@@ -90,7 +90,7 @@ public class Skill_5009 : Buff_IncreaseRune
 
     public override int IncreaseRuneType()
     {
-        return (int)SkillData.RuneType.THUNDER;
+        return (int)SkillData.RuneType.NATURE;
     }  
 }
 

@@ -12,7 +12,7 @@ public class AntiBomb : SpecialBomb
         bomb.setBombData(bomb.BombType, bomb.levelOfBomb);//폭탄바뀌었을돼 스크립트도 바꾸어주기
         
         // Level 1 uses the explicit ANTI icon overload; other levels use the default.
-        if (bomb.levelOfBomb == BOMB_LEVEL.LV1){
+        if (bomb.levelOfBomb == BOMB_LEVEL.LEVEL1){
 			bomb.SetIcon (BOMB.ANTI,bomb.levelOfBomb,bomb.BombexplosionType);
 		}
 		else{

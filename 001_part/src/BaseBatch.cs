@@ -172,7 +172,7 @@ public class ResultSecondScene : BaseEventScene
             manager.windowPvpReward.Open(false);
             // The Facebook score is submitted with the weekly challenge points while the PvP
             // reward window opens. The callback only logs the outcome.
-            FacebookComm.Singleton.CallFacebookScore(UserDataTable.Singleton.Player.WeeklyChallengePoint, CallBackFacebookScore);
+            M3FacebookComm.Singleton.CallFacebookScore(UserDataTable.Singleton.Player.WeeklyChallengePoint, CallBackFacebookScore);
         }
     }
 
@@ -231,12 +231,12 @@ public class ResultSecondScene : BaseEventScene
 							UIOptions.AVATAR_SPRITENAME, henchId, 
 							"Won", TurnManager.Singleton.PuzzleManager.PuzzleEncount.TotalUsedSkill.ToString(),
 							bonusGoal }
-						, AnalyticsManager.RGACURRENCY.Paid, reward_exp.ToString(), UserDataTable.Singleton.Player.Experience.ToString());
+						, AnalyticsManager.RGACURRENCY.XP, reward_exp.ToString(), UserDataTable.Singleton.Player.Experience.ToString());
 					AnalyticsManager.Singleton.TrackEventForReliance("Stage_Clear", 
 						new string[] { EncounterDataTable.Singleton.SubzoneToPlay.ID, UIOptions.AVATAR_SPRITENAME, 
 							henchId, "Won", TurnManager.Singleton.PuzzleManager.PuzzleEncount.TotalUsedSkill.ToString(),
 							bonusGoal }
-						, AnalyticsManager.RGACURRENCY.Earned, goldRewardText, wallet.ToString());
+						, AnalyticsManager.RGACURRENCY.COIN, goldRewardText, wallet.ToString());
                 }
                 else if (TurnManager.Singleton.CurPlayMode == TurnManager.PlayMode.SPECIAL)
                 {
@@ -267,11 +267,11 @@ public class ResultSecondScene : BaseEventScene
                         new string[] { stageID, formationNum,
                     		UIOptions.AVATAR_SPRITENAME, henchId, 
                             "Won" }
-                        , AnalyticsManager.RGACURRENCY.Paid, reward_exp.ToString(), UserDataTable.Singleton.Player.Experience.ToString());
+                        , AnalyticsManager.RGACURRENCY.XP, reward_exp.ToString(), UserDataTable.Singleton.Player.Experience.ToString());
 					AnalyticsManager.Singleton.TrackEventForReliance(name,
                         new string[] { stageID, formationNum, UIOptions.AVATAR_SPRITENAME,
 							henchId, "Won" }
-                        , AnalyticsManager.RGACURRENCY.Earned, goldRewardText, wallet.ToString());
+                        , AnalyticsManager.RGACURRENCY.COIN, goldRewardText, wallet.ToString());
                 }
 
 
@@ -385,7 +385,7 @@ public class ResultThirdScene : BaseEventScene
                         {
 							AnalyticsManager.Singleton.TrackEventForReliance("Loot", 
 								new string[] { manager.myRewardData.StageRewardHenchs[i].HenchID, EncounterDataTable.Singleton.SubzoneToPlay.ID },
-								AnalyticsManager.RGACURRENCY.None);
+								AnalyticsManager.RGACURRENCY.NONE);
 						}
 						else if (TurnManager.Singleton.CurPlayMode == TurnManager.PlayMode.SPECIAL) 
 						{
@@ -399,7 +399,7 @@ public class ResultThirdScene : BaseEventScene
 							AnalyticsManager.Singleton.TrackEventForReliance(name,
 								new string[] { manager.myRewardData.StageRewardHenchs[i].HenchID, 
 									SpecialEncounterDataTable.Singleton.SpecialSubzoneToPlay.ID },
-								AnalyticsManager.RGACURRENCY.None);
+								AnalyticsManager.RGACURRENCY.NONE);
 						}
 
                         henchDatas.Add(new ResultManager.HenchDataForReward(manager.myRewardData.StageRewardHenchs[i], UIPuzzleRewardBoxAni.ITEMKIND.PUZZLE));
@@ -413,7 +413,7 @@ public class ResultThirdScene : BaseEventScene
                         {
 							AnalyticsManager.Singleton.TrackEventForReliance("PuzzleReward", 
 								new string[] { manager.myRewardData.EQRewardHenchs[i].HenchID, EncounterDataTable.Singleton.SubzoneToPlay.ID },
-								AnalyticsManager.RGACURRENCY.None);
+								AnalyticsManager.RGACURRENCY.NONE);
                         }
                         henchDatas.Add(new ResultManager.HenchDataForReward(manager.myRewardData.EQRewardHenchs[i], UIPuzzleRewardBoxAni.ITEMKIND.EQ));
                     }
@@ -432,7 +432,7 @@ public class ResultThirdScene : BaseEventScene
 					
                     AnalyticsManager.Singleton.TrackEventForReliance("Loot",
                         new string[] { mixingData.ID, subzoneId },
-                        AnalyticsManager.RGACURRENCY.None);
+                        AnalyticsManager.RGACURRENCY.NONE);
 					
 					mixingDatas.Add(new ResultManager.MixingDataForReward(mixingData, UIPuzzleRewardBoxAni.ITEMKIND.PUZZLE));
 				
@@ -448,7 +448,7 @@ public class ResultThirdScene : BaseEventScene
 					}
                     AnalyticsManager.Singleton.TrackEventForReliance("PuzzleReward", 
                     		new string[] { mixingData.ID, subzoneId },
-                    		AnalyticsManager.RGACURRENCY.None);
+                    		AnalyticsManager.RGACURRENCY.NONE);
                     mixingDatas.Add(new ResultManager.MixingDataForReward(mixingData, UIPuzzleRewardBoxAni.ITEMKIND.EQ));
                 }
 
@@ -632,9 +632,9 @@ public class StartFirstScene : BaseEventScene
         if (TurnManager.Singleton.CurPlayMode == TurnManager.PlayMode.PVE ||
             TurnManager.Singleton.CurPlayMode == TurnManager.PlayMode.SPECIAL) 
         {
-            // This defaults to LittleBoss, which means normal music and no boss intro if the mode
+            // This defaults to NONE, which means normal music and no boss intro if the mode
             // check below matches nothing.
-            EncounterData.BossKind curEnemyKind = EncounterData.BossKind.LittleBoss;
+            EncounterData.BossKind curEnemyKind = EncounterData.BossKind.NONE;
 
             if (TurnManager.Singleton.CurPlayMode == TurnManager.PlayMode.PVE)
             {
@@ -648,13 +648,13 @@ public class StartFirstScene : BaseEventScene
             }
         
             // Middle bosses and full bosses both get the boss intro and boss music.
-            if (curEnemyKind == EncounterData.BossKind.MiddleBoss || curEnemyKind == EncounterData.BossKind.Boss)
+            if (curEnemyKind == EncounterData.BossKind.BOSS1 || curEnemyKind == EncounterData.BossKind.BOSS2)
             {
                 manager.gameState = ResultManager.GAME_STATE.BOSS;
                 manager.SetStartScene(ResultManager.STARTSCENEKIND.START_BOSS);
                 SoundManager.singleton.PlayBattleBGM(SoundManager.BattleBGM.BOSS);
             }
-            else if (curEnemyKind == EncounterData.BossKind.LittleBoss)
+            else if (curEnemyKind == EncounterData.BossKind.NONE)
             {
                 manager.gameState = ResultManager.GAME_STATE.NORMAL;
                 manager.SetStartScene(ResultManager.STARTSCENEKIND.START_LABEL);

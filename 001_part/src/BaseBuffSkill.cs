@@ -13,7 +13,7 @@ public class BaseBuffSkill : BaseSkill
 		TurnManager.Singleton.ManagerEffect.Run(StartEffectName, TrailEffectName, EndEffectName,
 			(int)OwnerHench.Rarity, 0.5f, 
 			getOwnerHench().transform.parent.parent.FindChild("EffectPoint").transform, EffectStartPos, false, 
-			(mySkillData.Effect == SkillData.EffectType.Buff_All_Rune_Attack ? true : false),
+			(mySkillData.Effect == SkillData.EffectType.DEBUFF ? true : false),
 			7f, 0.2f,false,Skill.ID);
 
 	}
@@ -49,7 +49,7 @@ public class BaseBuffSkill : BaseSkill
 			if(myNeedToRemoveBuffEffect)
 			{
 				TurnManager.Singleton.ManagerEffect.RemoveNonDestructuableEffect(
-					OwnerHench.GetPilot() == SkillData.Pilot.MINE ? 
+					OwnerHench.GetPilot() == CurTurn.Player ? 
 					TurnManager.Singleton.EffectPointToPlayer.transform : TurnManager.Singleton.EffectPointToEnemy.transform);
 				myNeedToRemoveBuffEffect = false;
 			}

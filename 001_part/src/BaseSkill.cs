@@ -241,7 +241,7 @@ public class BaseSkill : MonoBehaviour
 		TurnManager.Singleton.ManagerEffect.Run(StartEffectName, TrailEffectName, EndEffectName, 
 									(int)OwnerHench.Rarity, 0.5f, 
 									getOpponentHench().transform.parent.parent.FindChild("EffectPoint").transform, 
-									EffectStartPos, false, mySkillData.Effect == SkillData.EffectType.MULTIPLECRIT ? true : false, 7f, 0.2f, false, Skill.ID);
+									EffectStartPos, false, mySkillData.Effect == SkillData.EffectType.DEBUFF ? true : false, 7f, 0.2f, false, Skill.ID);
 	}
 	
 	protected virtual void ApplySkill()

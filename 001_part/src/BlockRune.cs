@@ -15,9 +15,9 @@ public class BlockRune : BaseObstacleRune
 			this.rune = base.GetComponent<Rune>();
 		}
 		Sprt_name = "rune_boss_block";
-		obstacleRuneType = SkillData.RuneType.Block;
+		obstacleRuneType = SkillData.RuneType.RUNETYPE_BLOCK;
 		rune.kindType = Rune.KINDTYPE.OBSTACLERUNE;
-		rune.mRuneType = SkillData.RuneType.Block;
+		rune.mRuneType = SkillData.RuneType.RUNETYPE_BLOCK;
 		rune.Sprt_boss.spriteName = Sprt_name;
 		rune.Sprt_boss.enabled = true;
 		isDestroy = false;
@@ -57,7 +57,7 @@ public class BlockRune : BaseObstacleRune
 	public void OnDestroy()
 	{
 		rune.kindType = Rune.KINDTYPE.RUNE;
-		rune.SetType(rune.mLastRuneType);
+		rune.SetType((int)rune.mLastRuneType);
 		rune.Sprt_boss.enabled = false;
 		rune.ExplosionByBomb = false;
 	}

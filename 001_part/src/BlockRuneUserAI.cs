@@ -71,7 +71,7 @@ public class BlockRuneUserAI : PVEAI
 	{
 		// Places makeRuneCount Block tiles, each with runeHp hits. maxRuneCount is handed to the
 		// obstacle system as its cap.
-		obstacleRunesystem.Play(makeRuneCount, maxRuneCount, SkillData.RuneType.Block, runeHp);
+		obstacleRunesystem.Play(makeRuneCount, maxRuneCount, SkillData.RuneType.RUNETYPE_BLOCK, runeHp);
 	}
 	
 	public override void NonBehavior()

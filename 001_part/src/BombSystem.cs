@@ -28,12 +28,12 @@ public class BombSystem : MonoBehaviour {
 
 
 		public BombInfo() {	
-			m_BombKind = BOMB.NONE; 
-			m_BombLevel = BOMB_LEVEL.NULL; 
-			m_ExplosionType = BOMB_TYPE.NONE;
+			m_BombKind = BOMB.INVALID; 
+			m_BombLevel = BOMB_LEVEL.INVALID; 
+			m_ExplosionType = BOMB_TYPE.INVALID;
 			this.IsBoostBomb = false;
 		}	
-		public BombInfo(BOMB _kind=BOMB.NONE, BOMB_LEVEL _level=BOMB_LEVEL.NULL, BOMB_TYPE _explosionType=BOMB_TYPE.NONE, bool _IsBoostBomb = false) {
+		public BombInfo(BOMB _kind=BOMB.INVALID, BOMB_LEVEL _level=BOMB_LEVEL.INVALID, BOMB_TYPE _explosionType=BOMB_TYPE.INVALID, bool _IsBoostBomb = false) {
 			m_BombKind = _kind;
 			m_BombLevel = _level;
 			m_ExplosionType = _explosionType;
@@ -61,7 +61,7 @@ public class BombSystem : MonoBehaviour {
 
 		// -1,-1 marks that no last bomb position is set, so CheckCreatedBombPos cannot match a
 		// board cell until a chain sets one.
-		Init(-1, -1, BOMB_TYPE.NONE);
+		Init(-1, -1, BOMB_TYPE.INVALID);
 
 		puzzleManager = gameObject.GetComponent<PuzzleManager>();
 		wildRuneSystem = gameObject.GetComponent<WildRuneSystem>();
@@ -132,7 +132,7 @@ public class BombSystem : MonoBehaviour {
 			vPos.y = HitObjList[ (_bombData.BombCondition-puzzleManager.nBombConditionbySkill)*(i+1) - 1 ].RuneComp.PosY;
 			BombPosList.Add(vPos);
 
-			BombInfoList.Add(new BombInfo(_bombData.BombKind, _bombData.BombLevel, BOMB_TYPE.NONE, IsBoostBomb));
+			BombInfoList.Add(new BombInfo(_bombData.BombKind, _bombData.BombLevel, BOMB_TYPE.INVALID, IsBoostBomb));
 		}
 
 		DecideExplosionType();
@@ -157,7 +157,7 @@ public class BombSystem : MonoBehaviour {
 
 		BombPosList.Add(vPos);
 
-		BombInfoList.Add(new BombInfo(_bombData.BombKind, _bombData.BombLevel, BOMB_TYPE.NONE, IsBoostBomb));
+		BombInfoList.Add(new BombInfo(_bombData.BombKind, _bombData.BombLevel, BOMB_TYPE.INVALID, IsBoostBomb));
 
 		DecideExplosionType();
 	}
@@ -165,7 +165,7 @@ public class BombSystem : MonoBehaviour {
 
 
 	/// <summary>
-	/// Counting only covers levels 1 to 3; level 4 and NULL entries are not tallied.
+	/// Counting only covers levels 1 to 3; level 4 and INVALID entries are not tallied.
 	/// </summary>
 	void CountingBombLevel()
 	{
@@ -200,11 +200,11 @@ public class BombSystem : MonoBehaviour {
 		{
 			// Entries that already have a pattern are left alone, so calling this again never
 			// rerolls bombs queued earlier.
-			if(BombInfoList[i].m_ExplosionType != BOMB_TYPE.NONE)
+			if(BombInfoList[i].m_ExplosionType != BOMB_TYPE.INVALID)
 				continue;
 
 			// BOMB
-			if(BombInfoList[i].m_BombKind == BOMB.BOMB)
+			if(BombInfoList[i].m_BombKind == BOMB.NORMAL)
 			{
 				if(BombInfoList[i].m_BombLevel == BOMB_LEVEL.LEVEL1)
 				{
@@ -220,21 +220,21 @@ public class BombSystem : MonoBehaviour {
 				else if(BombInfoList[i].m_BombLevel == BOMB_LEVEL.LEVEL2)
 					BombInfoList[i].m_ExplosionType = BOMB_TYPE.CROSS;					// 3
 				else if(BombInfoList[i].m_BombLevel == BOMB_LEVEL.LEVEL3)
-					BombInfoList[i].m_ExplosionType = BOMB_TYPE.CROSSSTAR;				// 5
+					BombInfoList[i].m_ExplosionType = BOMB_TYPE.CROSS_STAR;				// 5
 				else if(BombInfoList[i].m_BombLevel == BOMB_LEVEL.LEVEL4)
-					BombInfoList[i].m_ExplosionType = BOMB_TYPE.CROSSEXPANSION;			// 4
+					BombInfoList[i].m_ExplosionType = BOMB_TYPE.CROSS_EXPANSION;			// 4
 			}
 			// ANTI BOMB
-			else if(BombInfoList[i].m_BombKind == BOMB.ANTIBOMB)
+			else if(BombInfoList[i].m_BombKind == BOMB.ANTI)
 			{
 				if(BombInfoList[i].m_BombLevel == BOMB_LEVEL.LEVEL1)		// Rare 헨치에서 사용
 					BombInfoList[i].m_ExplosionType = (BOMB_TYPE)Random.Range((int)BOMB_TYPE.COLUMN, (int)BOMB_TYPE.ROW+1);
 				else if(BombInfoList[i].m_BombLevel == BOMB_LEVEL.LEVEL2)
 					BombInfoList[i].m_ExplosionType = BOMB_TYPE.CROSS;
 				else if(BombInfoList[i].m_BombLevel == BOMB_LEVEL.LEVEL3)
-					BombInfoList[i].m_ExplosionType = BOMB_TYPE.CROSSSTAR;
+					BombInfoList[i].m_ExplosionType = BOMB_TYPE.CROSS_STAR;
 				else if(BombInfoList[i].m_BombLevel == BOMB_LEVEL.LEVEL4)
-					BombInfoList[i].m_ExplosionType = BOMB_TYPE.CROSSEXPANSION;
+					BombInfoList[i].m_ExplosionType = BOMB_TYPE.CROSS_EXPANSION;
 			}
 
 			// HEAL BOMB
@@ -245,9 +245,9 @@ public class BombSystem : MonoBehaviour {
 				else if(BombInfoList[i].m_BombLevel == BOMB_LEVEL.LEVEL2)
 					BombInfoList[i].m_ExplosionType = BOMB_TYPE.CROSS;
 				else if(BombInfoList[i].m_BombLevel == BOMB_LEVEL.LEVEL3)
-					BombInfoList[i].m_ExplosionType = BOMB_TYPE.CROSSSTAR;
+					BombInfoList[i].m_ExplosionType = BOMB_TYPE.CROSS_STAR;
 				else if(BombInfoList[i].m_BombLevel == BOMB_LEVEL.LEVEL4)
-					BombInfoList[i].m_ExplosionType = BOMB_TYPE.CROSSEXPANSION;
+					BombInfoList[i].m_ExplosionType = BOMB_TYPE.CROSS_EXPANSION;
 			}
 			
 			// RUNE CHAIN BOMB
@@ -264,7 +264,7 @@ public class BombSystem : MonoBehaviour {
 			// WARP BOMB
 			else if(BombInfoList[i].m_BombKind == BOMB.WARP)
 			{
-				// A warp bomb at level 1 or 4 keeps NONE, so it gets its kind behaviour but no
+				// A warp bomb at level 1 or 4 keeps INVALID, so it gets its kind behaviour but no
 				// blast pattern component.
 				if(BombInfoList[i].m_BombLevel == BOMB_LEVEL.LEVEL2)
 					BombInfoList[i].m_ExplosionType = BOMB_TYPE.CROSS;
@@ -272,8 +272,8 @@ public class BombSystem : MonoBehaviour {
 					BombInfoList[i].m_ExplosionType = BOMB_TYPE.CROSS;
 			}
 			
-			// CURSED BOMB
-			else if(BombInfoList[i].m_BombKind == BOMB.CURSED)
+			// CLUST BOMB
+			else if(BombInfoList[i].m_BombKind == BOMB.CLUST)
 			{
 				if(BombInfoList[i].m_BombLevel == BOMB_LEVEL.LEVEL1)
 					BombInfoList[i].m_ExplosionType = BOMB_TYPE.DOT;
@@ -291,9 +291,9 @@ public class BombSystem : MonoBehaviour {
 				else if(BombInfoList[i].m_BombLevel == BOMB_LEVEL.LEVEL2)
 					BombInfoList[i].m_ExplosionType = BOMB_TYPE.CROSS;
 				else if(BombInfoList[i].m_BombLevel == BOMB_LEVEL.LEVEL3)
-					BombInfoList[i].m_ExplosionType = BOMB_TYPE.CROSSSTAR;
+					BombInfoList[i].m_ExplosionType = BOMB_TYPE.CROSS_STAR;
 				else if(BombInfoList[i].m_BombLevel == BOMB_LEVEL.LEVEL4)
-					BombInfoList[i].m_ExplosionType = BOMB_TYPE.CROSSEXPANSION;
+					BombInfoList[i].m_ExplosionType = BOMB_TYPE.CROSS_EXPANSION;
 			}
 			
 			// RUNE DRAIN BOMB
@@ -304,12 +304,12 @@ public class BombSystem : MonoBehaviour {
 				else if(BombInfoList[i].m_BombLevel == BOMB_LEVEL.LEVEL2)
 					BombInfoList[i].m_ExplosionType = BOMB_TYPE.CROSS;
 				else if(BombInfoList[i].m_BombLevel == BOMB_LEVEL.LEVEL3)
-					BombInfoList[i].m_ExplosionType = BOMB_TYPE.CROSSSTAR;
+					BombInfoList[i].m_ExplosionType = BOMB_TYPE.CROSS_STAR;
 				else if(BombInfoList[i].m_BombLevel == BOMB_LEVEL.LEVEL4)
-					BombInfoList[i].m_ExplosionType = BOMB_TYPE.CROSSEXPANSION;
+					BombInfoList[i].m_ExplosionType = BOMB_TYPE.CROSS_EXPANSION;
 			}
 			else
-				BombInfoList[i].m_ExplosionType = BOMB_TYPE.NONE;
+				BombInfoList[i].m_ExplosionType = BOMB_TYPE.INVALID;
 		}
 	}
 
@@ -336,12 +336,12 @@ public class BombSystem : MonoBehaviour {
 				int x = (int)BombPosList[i].x;
 				int y = (int)BombPosList[i].y;
 				// The bomb is owned by whoever is moving now: the computer side or the user.
-				Rune.PERMISSION perm = (puzzleManager.IsCom == true) ? Rune.PERMISSION.COM : Rune.PERMISSION.USER;
+				Rune.PERMISSION perm = (puzzleManager.IsCom == true) ? Rune.PERMISSION.ENEMY : Rune.PERMISSION.PLAYER;
 
 				if( puzzleManager.GetRuneInfo(x, y) == null || puzzleManager.GetRuneInfo(x, y).Rune == null || puzzleManager.GetRuneInfo(x, y).RuneComp==null)
 					continue;
 
-				if(puzzleManager.GetRuneInfo(x, y).RuneComp.mRuneType == SkillData.RuneType.Crystal) continue;		// 크리스탈은 폭탄에 영향을 받지 않음
+				if(puzzleManager.GetRuneInfo(x, y).RuneComp.mRuneType == SkillData.RuneType.EVENT) continue;		// 크리스탈은 폭탄에 영향을 받지 않음
 
 				// A cell that already holds a bomb is skipped rather than stacked with a second
 				// one.
@@ -404,14 +404,14 @@ public class BombSystem : MonoBehaviour {
 						puzzleManager.GetRuneInfo(x, y).Rune.AddComponent<BombCross>().SetBomb(BombInfoList[i].m_ExplosionType, BombInfoList[i].m_BombLevel, perm, BombInfoList[i].m_BombKind, BombInfoList[i].IsBoostBomb);
 					}
 				}
-				else if(BombInfoList[i].m_ExplosionType == BOMB_TYPE.CROSSEXPANSION)
+				else if(BombInfoList[i].m_ExplosionType == BOMB_TYPE.CROSS_EXPANSION)
 				{
 					if(puzzleManager.GetRuneInfo(x, y).Rune.GetComponent<BombCrossExpansion>() == null)
 					{
 						puzzleManager.GetRuneInfo(x, y).Rune.AddComponent<BombCrossExpansion>().SetBomb(BombInfoList[i].m_ExplosionType, BombInfoList[i].m_BombLevel, perm, BombInfoList[i].m_BombKind, BombInfoList[i].IsBoostBomb);
 					}
 				}
-				else if(BombInfoList[i].m_ExplosionType == BOMB_TYPE.CROSSSTAR)
+				else if(BombInfoList[i].m_ExplosionType == BOMB_TYPE.CROSS_STAR)
 				{
 					if(puzzleManager.GetRuneInfo(x, y).Rune.GetComponent<BombCrossStar>() == null)
 					{
@@ -427,14 +427,14 @@ public class BombSystem : MonoBehaviour {
 				}
 				
 				// Kind behaviour is added even when no pattern matched, for example when the
-				// pattern is NONE.
+				// pattern is INVALID.
 				MakeKindType(i, x, y);
 
 			}
 		}
 
 		// Clearing here also resets the last bomb position to -1,-1.
-		Init(-1, -1, BOMB_TYPE.NONE);
+		Init(-1, -1, BOMB_TYPE.INVALID);
 	}
 
 
@@ -445,13 +445,13 @@ public class BombSystem : MonoBehaviour {
 	void MakeKindType(int i, int _last_bombX, int _last_bombY)
 	{
 		// These kinds have no extra behaviour; their effect is fully the blast pattern.
-		if(BombInfoList[i].m_BombKind == BOMB.NONE || // 없거나, 
-		   BombInfoList[i].m_BombKind == BOMB.BOMB || // 또는 폭발관련&기본이거나, 
-		   BombInfoList[i].m_BombKind == BOMB.CURSED  ||
+		if(BombInfoList[i].m_BombKind == BOMB.INVALID || // 없거나, 
+		   BombInfoList[i].m_BombKind == BOMB.NORMAL || // 또는 폭발관련&기본이거나, 
+		   BombInfoList[i].m_BombKind == BOMB.CLUST  ||
 		   BombInfoList[i].m_BombKind == BOMB.CLUST	)
 		   return;
 
-		if(BombInfoList[i].m_BombKind == BOMB.ANTIBOMB)					// 안티봄
+		if(BombInfoList[i].m_BombKind == BOMB.ANTI)					// 안티봄
 		{
 			if(puzzleManager.GetRuneInfo(_last_bombX, _last_bombY).Rune.GetComponent<AntiBomb>() == null)
 			{
@@ -550,7 +550,7 @@ public class BombSystem : MonoBehaviour {
 		{				
 			MasterAudio.PlaySound("Make_bomb");
 
-			Rune.PERMISSION perm = (puzzleManager.IsCom == true) ? Rune.PERMISSION.COM : Rune.PERMISSION.USER;
+			Rune.PERMISSION perm = (puzzleManager.IsCom == true) ? Rune.PERMISSION.ENEMY : Rune.PERMISSION.PLAYER;
 			
 			if(puzzleManager.GetRuneInfo(_x, _y).RuneComp.kindType == Rune.KINDTYPE.WILDRUNE)
 			{	
@@ -579,7 +579,7 @@ public class BombSystem : MonoBehaviour {
 				if(puzzleManager.GetRuneInfo(_x, _y).Rune.GetComponent<BombColumn>() == null)
 				{
 					// Cluster-made bombs always use the plain BOMB kind and are never boost bombs.
-					puzzleManager.GetRuneInfo(_x, _y).Rune.AddComponent<BombColumn>().SetBomb(_last_bombs, _levelofBomb, perm, BOMB.BOMB, false);
+					puzzleManager.GetRuneInfo(_x, _y).Rune.AddComponent<BombColumn>().SetBomb(_last_bombs, _levelofBomb, perm, BOMB.NORMAL, false);
 				}
 			}
 			else if(_last_bombs == BOMB_TYPE.ROW)
@@ -590,7 +590,7 @@ public class BombSystem : MonoBehaviour {
 
 				if(puzzleManager.GetRuneInfo(_x, _y).Rune.GetComponent<BombRow>() == null)
 				{
-					puzzleManager.GetRuneInfo(_x, _y).Rune.AddComponent<BombRow>().SetBomb(_last_bombs, _levelofBomb, perm, BOMB.BOMB, false);
+					puzzleManager.GetRuneInfo(_x, _y).Rune.AddComponent<BombRow>().SetBomb(_last_bombs, _levelofBomb, perm, BOMB.NORMAL, false);
 				}
 			}
 			else if(_last_bombs == BOMB_TYPE.CROSS)
@@ -600,7 +600,7 @@ public class BombSystem : MonoBehaviour {
 
 				if(puzzleManager.GetRuneInfo(_x, _y).Rune.GetComponent<BombCross>() == null)
 				{		
-					puzzleManager.GetRuneInfo(_x, _y).Rune.AddComponent<BombCross>().SetBomb(_last_bombs, _levelofBomb, perm, BOMB.BOMB, false);
+					puzzleManager.GetRuneInfo(_x, _y).Rune.AddComponent<BombCross>().SetBomb(_last_bombs, _levelofBomb, perm, BOMB.NORMAL, false);
 				}
 			}
 			else if(_last_bombs == BOMB_TYPE.DOT)		// DOT 폭탄일 경우
@@ -611,11 +611,11 @@ public class BombSystem : MonoBehaviour {
 
 				if(puzzleManager.GetRuneInfo(_x, _y).Rune.GetComponent<BombDot>() == null)
 				{		
-					puzzleManager.GetRuneInfo(_x, _y).Rune.AddComponent<BombDot>().SetBomb(_last_bombs, _levelofBomb, perm, BOMB.BOMB, false);
+					puzzleManager.GetRuneInfo(_x, _y).Rune.AddComponent<BombDot>().SetBomb(_last_bombs, _levelofBomb, perm, BOMB.NORMAL, false);
 				}
 			}
 		}
-		Init(-1, -1, BOMB_TYPE.NONE);
+		Init(-1, -1, BOMB_TYPE.INVALID);
 	}
 
 
@@ -651,8 +651,8 @@ public class BombSystem : MonoBehaviour {
 
 		for(int i=0; i<bombsExplosionList.Count; i++)
 		{
-			// Crystals are not added, so bombs never destroy them.
-			if(bombsExplosionList[i].RuneComp.mRuneType == SkillData.RuneType.Crystal) continue;		// 크리스탈은 폭탄에 영향을 받지 않음
+			// Event runes are not added, so bombs never destroy them.
+			if(bombsExplosionList[i].RuneComp.mRuneType == SkillData.RuneType.EVENT) continue;		// 크리스탈은 폭탄에 영향을 받지 않음
 
 			puzzleManager.RuneObjList.Add (bombsExplosionList[i]);
 		}

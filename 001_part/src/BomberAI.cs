@@ -81,7 +81,7 @@ public class BomberAI : PVPAI
 	
 	public override void Behavior()
 	{
-		obstacleRunesystem.Play(makeRuneCount, maxRuneCount, SkillData.RuneType.Timerbomb, runeHp);
+		obstacleRunesystem.Play(makeRuneCount, maxRuneCount, SkillData.RuneType.RUNETYPE_TIMERBOMB, runeHp);
 	}
 	
 	public override void NonBehavior()
@@ -98,7 +98,7 @@ public class BomberAI : PVPAI
 	{
 		int countBomb = 0;
 		
-		List<PuzzleManager.RuneInfo> runeInfoList = obstacleRunesystem.getRuneInfoList(SkillData.RuneType.Timerbomb);
+		List<PuzzleManager.RuneInfo> runeInfoList = obstacleRunesystem.getRuneInfoList(SkillData.RuneType.RUNETYPE_TIMERBOMB);
 		if (runeInfoList != null)
 		{
 			
@@ -148,7 +148,7 @@ public class BomberAI : PVPAI
 			}
 			
 			// The tracked list is cleared after every tick, including when it is empty.
-			obstacleRunesystem.RemoveRuneInfo(SkillData.RuneType.Timerbomb);
+			obstacleRunesystem.RemoveRuneInfo(SkillData.RuneType.RUNETYPE_TIMERBOMB);
 		}
 	}
 }

@@ -18,7 +18,7 @@ public class BoostBombCondition : MonoBehaviour {
 		public int[] Level_Boost_Condition;
 
 		public BombCondition() {
-			type = BOMB.NONE;
+			type = BOMB.INVALID;
 			Level_Boost_Condition = new int[3];
 		}
 	}

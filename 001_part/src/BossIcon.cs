@@ -128,7 +128,7 @@ public class BossIcon : MonoBehaviour{
             if (currentPlayMode == TurnManager.PlayMode.PVE)
             {
 				// Only these two boss kinds have a weakness dialog. Other PVE bosses show nothing.
-				if(currentBossKind == EncounterData.BossKind.DAY_BOSS_MINOR_BOFFED || currentBossKind == EncounterData.BossKind.DAY_BOSS_MAJOR_BOFFED)
+				if(currentBossKind == EncounterData.BossKind.BOSS1 || currentBossKind == EncounterData.BossKind.BOSS2)
                 {
 						// The key is built from subzone ID and wave. For example, subzone 12 wave
 						// 3 gives BDIALOG_12_WAVE3_WEAKNESS.
@@ -144,7 +144,7 @@ public class BossIcon : MonoBehaviour{
             }
             else if (currentPlayMode == TurnManager.PlayMode.SPECIAL)
             {
-				if(currentBossKind == EncounterData.BossKind.DAY_BOSS_MINOR_BOFFED || currentBossKind == EncounterData.BossKind.DAY_BOSS_MAJOR_BOFFED)
+				if(currentBossKind == EncounterData.BossKind.BOSS1 || currentBossKind == EncounterData.BossKind.BOSS2)
                 {
 						string BDidalog = string.Format("BDIALOG_{0}_WAVE{1}_WEAKNESS", SpecialEncounterDataTable.Singleton.SpecialSubzoneToPlay.ID, SpecialEncounterDataTable.Singleton.CurWave);
 						UIWorldBossTooltip.ShowText(LocalizeUILabel.Get(BDidalog, "BOSS_DIALOG"));

@@ -30,7 +30,7 @@ public class Buff_ThornDamage : BaseBuffSkill
 			TurnManager.Singleton.ManagerEffect.Run(null, null, ThornEffect, 
 										1, 0f, 
 										getOpponentHench().transform.parent.parent.FindChild("EffectPoint").transform, 
-										EffectStartPos, false, mySkillData.Effect == SkillData.EffectType.MULTIPLECRIT ? true : false, 7f, 0.2f, false, Skill.ID);
+										EffectStartPos, false, mySkillData.Effect == SkillData.EffectType.DEBUFF ? true : false, 7f, 0.2f, false, Skill.ID);
 
 			// The reflected hit is dealt to the opponent together with the thorn effect.
 			getOpponentHench().SetDamage(skillDamage, false, false, true);			

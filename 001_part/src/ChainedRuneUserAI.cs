@@ -12,9 +12,9 @@ public class ChainedRune : BaseObstacleRune
 			rune = base.GetComponent<Rune>();
 		}
 		Sprt_name = "rune_boss_chained";
-		this.obstacleRuneType = SkillData.RuneType.OBSTACLERUNETYPE3;
+		this.obstacleRuneType = SkillData.RuneType.RUNETYPE_CHAINED;
 		rune.kindType = Rune.KINDTYPE.OBSTACLERUNE;
-		rune.mRuneType = SkillData.RuneType.OBSTACLERUNETYPE3;
+		rune.mRuneType = SkillData.RuneType.RUNETYPE_CHAINED;
 		rune.Sprt_boss.spriteName = Sprt_name;
 		rune.Sprt_boss.enabled = true;
 		isDestroy = false;
@@ -125,7 +125,7 @@ public class ChainedRuneUserAI : PVEAI
 
 	public override void Behavior()
 	{
-		obstacleRunesystem.Play(makeRuneCount, maxRuneCount, SkillData.RuneType.OBSTACLERUNETYPE3, runeHp);
+		obstacleRunesystem.Play(makeRuneCount, maxRuneCount, SkillData.RuneType.RUNETYPE_CHAINED, runeHp);
 	}
 
 	public override void NonBehavior()

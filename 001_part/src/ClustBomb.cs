@@ -13,8 +13,8 @@ public class ClustBomb : Bomb
     public override void Start()
     {
         base.Start();
-        BombType = BOMB.BOMB;
-        rune.BombType = BOMB.BOMB;
+        BombType = BOMB.NORMAL;
+        rune.BombType = BOMB.NORMAL;
         rune.ExplosionByBomb = true;
         bombSystem.EventDelegateSetExplosionList += setExplosionList;
 
@@ -30,8 +30,8 @@ public class ClustBomb : Bomb
         int nCountX;
         int nCountY;
         int count = MAKECLUSTBOMBCOUNT;
-        // Level ONE makes five bombs; other levels make three.
-        if (levelOfBomb == BOMB_LEVEL.ONE)
+        // Level LEVEL1 makes five bombs; other levels make three.
+        if (levelOfBomb == BOMB_LEVEL.LEVEL1)
             count += 2;
 
         Random.seed = System.Environment.TickCount;
@@ -48,11 +48,11 @@ public class ClustBomb : Bomb
             {
                 if(    count <= 0    ) {    break;    }
 
-                // Skips its own tile, empty cells, existing bombs and boss tiles.
+                // Skips its own tile, empty cells, existing bombs and event runes.
                 if(    nCountX == x && nCountY == y          || 
                         puzzleManager.GetRuneInfo(   nCountX, nCountY   ) == null        ||
                         puzzleManager.GetRuneInfo(   nCountX, nCountY   ).RuneComp.kindType == Rune.KINDTYPE.BOMB        ||
-                        puzzleManager.GetRuneInfo(   nCountX, nCountY   ).RuneComp.mRuneType       == SkillData.RuneType.BOSS      )
+                        puzzleManager.GetRuneInfo(   nCountX, nCountY   ).RuneComp.mRuneType       == SkillData.RuneType.EVENT      )
                     continue;
 
                 // Both rolls 1 (about one in four) converts the tile at once; exactly one roll 1
@@ -95,18 +95,18 @@ public class ClustBomb : Bomb
     private void ClustCreate(int nBoom_x = 0, int nBoom_y = 0)
     {
         
-        if (levelOfBomb == BOMB_LEVEL.ONE)
+        if (levelOfBomb == BOMB_LEVEL.LEVEL1)
         {
-            bombSystem.ClustCreateBomb(nBoom_x, nBoom_y,   BOMB_TYPE.BOMB, BOMB_LEVEL.ONE);
+            bombSystem.ClustCreateBomb(nBoom_x, nBoom_y,   BOMB_TYPE.DOT, BOMB_LEVEL.LEVEL1);
         }
-        else if (levelOfBomb == BOMB_LEVEL.TWO)
+        else if (levelOfBomb == BOMB_LEVEL.LEVEL2)
         {
             // Int Random.Range(1,3) yields only 1 or 2, cast to a BOMB_TYPE value.
-            bombSystem.ClustCreateBomb(nBoom_x, nBoom_y,   (BOMB_TYPE)Random.Range(1,3) , BOMB_LEVEL.ONE);
+            bombSystem.ClustCreateBomb(nBoom_x, nBoom_y,   (BOMB_TYPE)Random.Range(1,3) , BOMB_LEVEL.LEVEL1);
         }
-        else if (levelOfBomb == BOMB_LEVEL.THREE)
+        else if (levelOfBomb == BOMB_LEVEL.LEVEL3)
         {
-            bombSystem.ClustCreateBomb(nBoom_x, nBoom_y, BOMB_TYPE.HORI, BOMB_LEVEL.TWO);
+            bombSystem.ClustCreateBomb(nBoom_x, nBoom_y, BOMB_TYPE.ROW, BOMB_LEVEL.LEVEL2);
         }
     }
 
@@ -126,7 +126,7 @@ public class ClustBomb : Bomb
             puzzleManager.GetRuneInfo(    _x, _y    ).RuneComp.GetComponent<Bomb>();
 
         // Plain bombs are not queued here.
-        if (nowBombType.BombType == BOMB.BOMB)
+        if (nowBombType.BombType == BOMB.NORMAL)
             return;
 
         bombSystem.bombsExplosionList.Add( puzzleManager.GetRuneInfo(    _x, _y    ) );

@@ -182,8 +182,8 @@ public class EvolveGame : PuzzleManager, JaltaTo.NetworkCaller
     {
         bool needToShowNetworkBlockA = false;
         bool needToShowNetworkBlockB = false;
-        needToShowNetworkBlockA = AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.HENCH, hench1Id, SpawnHench1, false);
-        needToShowNetworkBlockB = AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.HENCH, Hench2Id, SpawnHench2, false);
+        needToShowNetworkBlockA = AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.ABKIND_HENCH, hench1Id, SpawnHench1, false);
+        needToShowNetworkBlockB = AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.ABKIND_HENCH, Hench2Id, SpawnHench2, false);
 
         if (needToShowNetworkBlockA || needToShowNetworkBlockB)
         {
@@ -266,7 +266,7 @@ public class EvolveGame : PuzzleManager, JaltaTo.NetworkCaller
         }
 
         bool needToShowNetworkBlock = false;
-        needToShowNetworkBlock = AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.HENCH, Hench1Id, evolveHenchSpawn, false);
+        needToShowNetworkBlock = AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.ABKIND_HENCH, Hench1Id, evolveHenchSpawn, false);
 
         if (needToShowNetworkBlock)
         {
@@ -309,13 +309,13 @@ public class EvolveGame : PuzzleManager, JaltaTo.NetworkCaller
 
         if (myLoadedHench1 != null)
         {
-            AssetBundleManager.Singleton.Despawn(AssetVersionData.AssetBundleKind.HENCH, myLoadedHench1);
+            AssetBundleManager.Singleton.Despawn(AssetVersionData.AssetBundleKind.ABKIND_HENCH, myLoadedHench1);
             myLoadedHench1 = null;
         }
 
         if (myLoadedHench2 != null)
         {
-            AssetBundleManager.Singleton.Despawn(AssetVersionData.AssetBundleKind.HENCH, myLoadedHench2);
+            AssetBundleManager.Singleton.Despawn(AssetVersionData.AssetBundleKind.ABKIND_HENCH, myLoadedHench2);
             myLoadedHench2 = null;
         }       
 
@@ -366,7 +366,7 @@ public class EvolveGame : PuzzleManager, JaltaTo.NetworkCaller
         // A chain that ends on a connect rune but holds fewer than six runes is cancelled
         // outright, so it neither counts as a match nor costs a turn.
         if (hitObj.Count > 0 &&
-            hitObj[hitObj.Count - 1].RuneComp.mRuneType == SkillData.RuneType.CONNECT &&
+            hitObj[hitObj.Count - 1].RuneComp.mRuneType == SkillData.RuneType.EVENT &&
             hitObj.Count < 6)
         {
             for (int i = 0; i < hitObj.Count; i++)
@@ -466,7 +466,7 @@ public class EvolveGame : PuzzleManager, JaltaTo.NetworkCaller
         if (isBonus)
             isbonusSuccess = true;
 
-        if (hitObj[0].RuneComp.mRuneType == SkillData.RuneType.CONNECT)
+        if (hitObj[0].RuneComp.mRuneType == SkillData.RuneType.EVENT)
         {
             return true;
         }
@@ -608,7 +608,7 @@ public class EvolveGame : PuzzleManager, JaltaTo.NetworkCaller
                 if (GetRuneInfo(i, GetRuneList(i).Count - 1).RuneComp.kindType != Rune.KINDTYPE.BOMB)
                 {
                     goalRuneData[i].isMake = true;
-                    GetRuneInfo(i, GetRuneList(i).Count - 1).RuneComp.SetType((int)SkillData.RuneType.CONNECT);
+                    GetRuneInfo(i, GetRuneList(i).Count - 1).RuneComp.SetType((int)SkillData.RuneType.EVENT);
                     goalRuneData[i].runeInfo = GetRuneInfo(i, GetRuneList(i).Count - 1);
 
                     if (MainTutorialManager.Singleton != null)
@@ -673,7 +673,7 @@ public class EvolveGame : PuzzleManager, JaltaTo.NetworkCaller
             if (HitCount > 0)
             {
                 // The player's bomb type follows the last non-connect rune touched.
-                if (rune.mRuneType != SkillData.RuneType.CONNECT && PlayerAllBombData[0] != null)
+                if (rune.mRuneType != SkillData.RuneType.EVENT && PlayerAllBombData[0] != null)
                     PlayerAllBombData[0].RuneType = rune.mRuneType;
 
                 if (hitObj.Count <= 0)
@@ -683,7 +683,7 @@ public class EvolveGame : PuzzleManager, JaltaTo.NetworkCaller
                 // a bomb the player may not use, or when it is a bomb added to a connect chain.
                 if ((rune.kindType != Rune.KINDTYPE.BOMB && rune.Type != hitObj[0].RuneComp.Type) ||
                     (rune.kindType == Rune.KINDTYPE.BOMB && !rune.IsPermission(Rune.PERMISSION.PLAYER)) ||
-                    (hitObj[0].RuneComp.mRuneType == SkillData.RuneType.CONNECT && rune.kindType == Rune.KINDTYPE.BOMB))
+                    (hitObj[0].RuneComp.mRuneType == SkillData.RuneType.EVENT && rune.kindType == Rune.KINDTYPE.BOMB))
                     return;
 
                 // Moving back onto the second-to-last rune undoes the last selection. The code
@@ -751,7 +751,7 @@ public class EvolveGame : PuzzleManager, JaltaTo.NetworkCaller
             nLastRuneCount++;
 
             // A bomb is armed once the chain reaches BombCondition, but never for connect chains.
-            if (mBombData != null && nLastRuneCount >= mBombData.BombCondition && nLastSelectRune != SkillData.RuneType.CONNECT)
+            if (mBombData != null && nLastRuneCount >= mBombData.BombCondition && nLastSelectRune != SkillData.RuneType.EVENT)
             {
                 nUserBombData = new BombData();
                 nUserBombData.BombCondition = mBombData.BombCondition;
@@ -802,7 +802,7 @@ public class EvolveGame : PuzzleManager, JaltaTo.NetworkCaller
         if (isRetry)
         {
             RetryData retryData = RetryDataTable.Singleton.Find(myLoadedHench2 != null ?
-                RetryData.RetryKind.MIXING.ToString() : RetryData.RetryKind.EVOLVING.ToString());
+                RetryData.RetryKind.RETRY_MIX.ToString() : RetryData.RetryKind.RETRY_EVOLVE.ToString());
 
             // Coins are checked before gems. A player short on both sees only the coin message.
             if (retryData.CostCoin > UserDataTable.Singleton.Player.Coins)
@@ -848,17 +848,17 @@ public class EvolveGame : PuzzleManager, JaltaTo.NetworkCaller
     public void OnSuccessfulCall(JaltaTo.FUNC_ID funcID, object param = null)
     {
         // The value passed back by the retry call becomes the new turn count.
-        if (funcID == JaltaTo.FUNC_ID.FORMMIX_RETRY || funcID == JaltaTo.FUNC_ID.EVOLVE_RETRY)
+        if (funcID == JaltaTo.FUNC_ID.FN_ID_RETRY_FORMULAMIX || funcID == JaltaTo.FUNC_ID.FN_ID_RETRY_EVOLVE)
         {
             int remainGems = (int)param;
             turn = remainGems;
             RetryData retryData = RetryDataTable.Singleton.Find(myLoadedHench2 != null ?
-                RetryData.RetryKind.MIXING.ToString() : RetryData.RetryKind.EVOLVING.ToString());
+                RetryData.RetryKind.RETRY_MIX.ToString() : RetryData.RetryKind.RETRY_EVOLVE.ToString());
 
             if (gamestate == GAMESTATE.EVOLVE)
-                AnalyticsManager.Singleton.TrackEventForReliance("Evolve_Fight_Start", new string[] { "Extra Moves Purchase Yes" }, AnalyticsManager.RGACURRENCY.GEM_BUY, retryData.CostGem.ToString(), UserDataTable.Singleton.Player.Gems.ToString());
+                AnalyticsManager.Singleton.TrackEventForReliance("Evolve_Fight_Start", new string[] { "Extra Moves Purchase Yes" }, AnalyticsManager.RGACURRENCY.DIAMOND, retryData.CostGem.ToString(), UserDataTable.Singleton.Player.Gems.ToString());
             else if (gamestate == GAMESTATE.FORMULA)
-                AnalyticsManager.Singleton.TrackEventForReliance("Formula_Fight_Start", new string[] { HenchId1, HenchId2, "Extra Moves Purchase Yes" }, AnalyticsManager.RGACURRENCY.GEM_BUY, retryData.CostGem.ToString(), UserDataTable.Singleton.Player.Gems.ToString());
+                AnalyticsManager.Singleton.TrackEventForReliance("Formula_Fight_Start", new string[] { HenchId1, HenchId2, "Extra Moves Purchase Yes" }, AnalyticsManager.RGACURRENCY.DIAMOND, retryData.CostGem.ToString(), UserDataTable.Singleton.Player.Gems.ToString());
             
             // Resume here without TurnOver, so play continues with the restored turns.
             Resume();
@@ -867,9 +867,9 @@ public class EvolveGame : PuzzleManager, JaltaTo.NetworkCaller
 
     public void OnFailedCall(JaltaTo.FUNC_ID funcID, JaltaTo.RESULT_CODE resultCode = 0)
     {
-        if (funcID == JaltaTo.FUNC_ID.FORMMIX_RETRY || funcID == JaltaTo.FUNC_ID.EVOLVE_RETRY)
+        if (funcID == JaltaTo.FUNC_ID.FN_ID_RETRY_FORMULAMIX || funcID == JaltaTo.FUNC_ID.FN_ID_RETRY_EVOLVE)
         {
-            if (resultCode == JaltaTo.RESULT_CODE.CANT_USE_COIN)
+            if (resultCode == JaltaTo.RESULT_CODE.FAIL_NOTENOUGH_COIN)
             {
                 UIWindow.ShowMessagebox(LocalizeUILabel.Get("28_DESCRIPTION", "MESSAGEBOX"),
                                         OnCantRetry,
@@ -879,7 +879,7 @@ public class EvolveGame : PuzzleManager, JaltaTo.NetworkCaller
                                         true);
             }
 
-            else if (resultCode == JaltaTo.RESULT_CODE.CANT_USE_GEM)
+            else if (resultCode == JaltaTo.RESULT_CODE.FAIL_NOTENOUGH_GEM)
             {
                 UIWindow.ShowMessagebox(LocalizeUILabel.Get("29_DESCRIPTION", "MESSAGEBOX"),
                                         OnCantRetry,
@@ -918,7 +918,7 @@ public class EvolveGame : PuzzleManager, JaltaTo.NetworkCaller
             // A second loaded hench means a mix (formula) game, so the retry price is looked up
             // under MIXING. Otherwise it is looked up under EVOLVING.
             RetryData retryData = RetryDataTable.Singleton.Find(myLoadedHench2 != null ?
-                RetryData.RetryKind.MIXING.ToString() : RetryData.RetryKind.EVOLVING.ToString());
+                RetryData.RetryKind.RETRY_MIX.ToString() : RetryData.RetryKind.RETRY_EVOLVE.ToString());
 
             UIWindow.ShowMessagebox(
                 LocalizeUILabel.Get("32_DESCRIPTION", "MESSAGEBOX"),

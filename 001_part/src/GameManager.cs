@@ -3,9 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 
-using Facebook.MiniJSON;
 using JaltaTo;
-using SBS;
 using LitJson;
 
 /// <summary>
@@ -79,7 +77,7 @@ public class GameManager : MonoBehaviour, NetworkCaller
 
 		CurLanguage = Language.CurrentLanguage();
 		ChangeLanguageTo = LanguageCode.NONE;
-		NTGLogger.Log("Start with language : " + CurLanguage.ToString(), NTGLogger.LEVEL.HIGH);
+		ZENTATROLogger.Log("Start with language : " + CurLanguage.ToString(), ZENTATROLogger.LEVEL.HIGH);
 
         // Set before DontDestroyOnLoad so that later duplicates see it in their own Start.
         mySingleton = this;
@@ -155,7 +153,7 @@ public class GameManager : MonoBehaviour, NetworkCaller
         if (!NetworkComm.Singleton.IsCompletedToLoad)
             return;
 
-        NTGLogger.Log("Storing user data into PlayerPrefs", NTGLogger.LEVEL.HIGH);
+        ZENTATROLogger.Log("Storing user data into PlayerPrefs", ZENTATROLogger.LEVEL.HIGH);
 
         if (FriendDataTable.Singleton != null)
             FriendDataTable.Singleton.StoreDataLocally();
@@ -187,10 +185,10 @@ public class GameManager : MonoBehaviour, NetworkCaller
     /// </summary>
     private void DeleteDataLocally()
     {
-        NTGLogger.Log("Deleting UserID and ServicePlatformID", NTGLogger.LEVEL.HIGH);
+        ZENTATROLogger.Log("Deleting UserID and ServicePlatformID", ZENTATROLogger.LEVEL.HIGH);
         
         SystemConfig.StoredServicePlatformID = SystemConfig.StoredUserID = SystemConfig.StoredUserName = string.Empty;
-        SystemConfig.StoredServicePlatform = ServicePlatform.GUEST;
+        SystemConfig.StoredServicePlatform = ServicePlatform.NONE;
 
         if (FriendDataTable.Singleton != null)
             FriendDataTable.Singleton.DeleteDataLocally();
@@ -223,27 +221,27 @@ public class GameManager : MonoBehaviour, NetworkCaller
     /// </summary>
     private void OnNotifyLoadScene(string sceneName, AsyncOperation asyncOp)
     {
-        NTGLogger.Log("Change to scene:" + sceneName);
+        ZENTATROLogger.Log("Change to scene:" + sceneName);
         
         if (sceneName.Equals("load"))
         {
             if (myCurrentGameState == new GameState(MainSceneState))
             {
-                NTGLogger.Log("main -> startLoadingPuzzle");
+                ZENTATROLogger.Log("main -> startLoadingPuzzle");
                 myAsyncOpForLoadScene = asyncOp;
 				CurrentGameState = "StartLoadingPuzzleSceneState";
                 myCurrentGameState = new GameState(StartLoadingPuzzleSceneState);
             }
             else if (myCurrentGameState == new GameState(PuzzleSceneState))
             {
-                NTGLogger.Log("puzzle -> startLoadingMain");
+                ZENTATROLogger.Log("puzzle -> startLoadingMain");
                 myAsyncOpForLoadScene = asyncOp;
 				CurrentGameState = "StartLoadingMainSceneState";
                 myCurrentGameState = new GameState(StartLoadingMainSceneState);
             }
             else if (myCurrentGameState == new GameState(ReadyToReloadGameState))
             {
-                NTGLogger.Log("main -> reloadingGameState");
+                ZENTATROLogger.Log("main -> reloadingGameState");
                 myAsyncOpForLoadScene = asyncOp;
 				CurrentGameState = "StartReloadingGameState";
                 myCurrentGameState = new GameState(StartReloadingGameState);
@@ -264,7 +262,7 @@ public class GameManager : MonoBehaviour, NetworkCaller
 			}
 		}
 
-		NTGLogger.Log("Change language to : " + CurLanguage.ToString(),NTGLogger.LEVEL.HIGH);
+		ZENTATROLogger.Log("Change language to : " + CurLanguage.ToString(),ZENTATROLogger.LEVEL.HIGH);
 	}
 
 	/// <summary>
@@ -276,7 +274,7 @@ public class GameManager : MonoBehaviour, NetworkCaller
 	{
 		if (SceneLoader.Singleton == null)
 		{
-			NTGLogger.Log("SceneLoader hasn't been created", NTGLogger.LEVEL.ERROR);
+			ZENTATROLogger.Log("SceneLoader hasn't been created", ZENTATROLogger.LEVEL.ERROR);
 			return;
 		}
         
@@ -328,7 +326,7 @@ public class GameManager : MonoBehaviour, NetworkCaller
 	{
 		if (SceneLoader.Singleton == null)
 		{
-			NTGLogger.Log("SceneLoader hasn't been created", NTGLogger.LEVEL.ERROR);
+			ZENTATROLogger.Log("SceneLoader hasn't been created", ZENTATROLogger.LEVEL.ERROR);
 			return;
 		}
 
@@ -358,15 +356,15 @@ public class GameManager : MonoBehaviour, NetworkCaller
 	{
 		UILoadingScreen.Singleton.SetLoadingText("LABEL_LOADING02");
 		UILoadingScreen.Singleton.StartLoadScene();
-		AssetBundleManager.Singleton.SetEventDelegateForStatus(AssetBundleManager.Status.CHECKED, new AssetBundleManager.OnAssetBundleEvent(OnDownloadCheckEvent));
-		AssetBundleManager.Singleton.RunChecking(AssetVersionData.AssetBundleKind.REQUIRED, false);
+		AssetBundleManager.Singleton.SetEventDelegateForStatus(AssetBundleManager.Status.STATE_CHECKING, new AssetBundleManager.OnAssetBundleEvent(OnDownloadCheckEvent));
+		AssetBundleManager.Singleton.RunChecking(AssetVersionData.AssetBundleKind.ABKIND_ALL, false);
 	}
 
 	public void InitMainScene()
 	{
-		// Only applies with no subzone chosen or after the main PVE dungeon, and only when a PVP
+		// Only applies with no subzone chosen or after a stage outside the dungeons, and only when a PVP
 		// opponent is already set.
-		if (EncounterDataTable.Singleton.SubzoneToPlay == null || EncounterDataTable.Singleton.SubzoneToPlay.Dungeon == EncounterData.DungeonKind.MAIN_PVE)
+		if (EncounterDataTable.Singleton.SubzoneToPlay == null || EncounterDataTable.Singleton.SubzoneToPlay.Dungeon == EncounterData.DungeonKind.INVALID)
 		{
 			if (FriendDataTable.Singleton.PVPOpponent == null)
 				return;
@@ -411,7 +409,7 @@ public class GameManager : MonoBehaviour, NetworkCaller
                 myFacebookAppFriendList = new List<string>();
 
             SystemConfig.StoredServicePlatformID = string.Empty;
-            SystemConfig.StoredServicePlatform = ServicePlatform.GUEST;
+            SystemConfig.StoredServicePlatform = ServicePlatform.NONE;
         }
 
         UpdateGameServiceButtons();
@@ -482,12 +480,12 @@ public class GameManager : MonoBehaviour, NetworkCaller
 		// Waits for the asset manager to be idle before starting the one-time check.
 		if (NeedToSetABMChecking) 
 		{
-			if (AssetBundleManager.Singleton.CurStatus != AssetBundleManager.Status.NONE)
+			if (AssetBundleManager.Singleton.CurStatus != AssetBundleManager.Status.STATE_READY)
 				return;
 
 			NeedToSetABMChecking = false;
 
-			AssetBundleManager.Singleton.SetEventDelegateForStatus(AssetBundleManager.Status.CHECKED, new AssetBundleManager.OnAssetBundleEvent(OnABManagerCheckEvent));
+			AssetBundleManager.Singleton.SetEventDelegateForStatus(AssetBundleManager.Status.STATE_CHECKING, new AssetBundleManager.OnAssetBundleEvent(OnABManagerCheckEvent));
 
 			// Maps the stored download setting: 0 (unset) becomes 2, and anything above 2 becomes
 			// 1. Example: 0 → 2, 3 → 1, 1 → 1.
@@ -497,21 +495,21 @@ public class GameManager : MonoBehaviour, NetworkCaller
 			else if(settingValue > 2)
 				settingValue = 1;
 
-			NTGLogger.Log("Current download option is " + AssetBundleManager.ConvertIntToDownloadOption(settingValue).ToString(), NTGLogger.LEVEL.HIGH);
+			ZENTATROLogger.Log("Current download option is " + AssetBundleManager.ConvertIntToDownloadOption(settingValue).ToString(), ZENTATROLogger.LEVEL.HIGH);
 
 			// A value of 1 checks the required bundles. A value of 2 stores 3 and checks only
-			// OPTIONAL_3, so the next launch maps 3 back to 1 and checks the required set.
+			// ABKIND_ICON, so the next launch maps 3 back to 1 and checks the required set.
 			if(settingValue <= 1)
-            	AssetBundleManager.Singleton.RunChecking (AssetVersionData.AssetBundleKind.REQUIRED, false);
+            	AssetBundleManager.Singleton.RunChecking (AssetVersionData.AssetBundleKind.ABKIND_ALL, false);
 			else
 			{
 				SystemConfig.StoredSettingDownload = settingValue + 1;
-				AssetBundleManager.Singleton.RunChecking (AssetVersionData.AssetBundleKind.OPTIONAL_3, false);
+				AssetBundleManager.Singleton.RunChecking (AssetVersionData.AssetBundleKind.ABKIND_ICON, false);
 			}
 		}
 
 		// Runs again on each frame until the check and any download have finished.
-		if (AssetBundleManager.Singleton.CurStatus != AssetBundleManager.Status.NONE)
+		if (AssetBundleManager.Singleton.CurStatus != AssetBundleManager.Status.STATE_READY)
             return;
 
         if (SceneLoader.Singleton == null)
@@ -527,11 +525,11 @@ public class GameManager : MonoBehaviour, NetworkCaller
 
         List<EncounterQuestData> tutorialQuests = EncounterQuestDataTable.Singleton.GetOpenedTutorialQuests();
 		// A pending first tutorial goes straight into a battle, either from the tutorial manager
-		// or, without one, from the first opened tutorial quest in the main PVE dungeon.
+		// or, without one, from the first opened tutorial quest outside the dungeons.
 		// Everything else loads the main scene.
 		if ((MainTutorialManager.Singleton != null && MainTutorialManager.Singleton.HaveInitialTutorials)
             || 
-            (MainTutorialManager.Singleton == null && tutorialQuests.Count > 0 && tutorialQuests[0].Dungeon == EncounterData.DungeonKind.MAIN_PVE))
+            (MainTutorialManager.Singleton == null && tutorialQuests.Count > 0 && tutorialQuests[0].Dungeon == EncounterData.DungeonKind.INVALID))
         {
             UIOptions.LOAD_DATA_LOCALLY();
 
@@ -539,7 +537,7 @@ public class GameManager : MonoBehaviour, NetworkCaller
 
             // The battle scene loads from the SELECT_ENCOUNTER callback, after that battle's
             // bundles are spawned.
-            ClientNetwork.START_BATTLE(this, EncounterDataTable.Singleton.SubzoneToPlay.ID);
+            ClientNetwork.START_BATTLE(this, EncounterDataTable.Singleton.SubzoneToPlay.ID, string.Empty);
 
 			CurrentGameState = "WaitingStartBattle";
             myCurrentGameState = new GameState(WaitingStartBattle);
@@ -745,11 +743,11 @@ public class GameManager : MonoBehaviour, NetworkCaller
 		List<EncounterQuestData> tutorialQuests = EncounterQuestDataTable.Singleton.GetOpenedTutorialQuests();
 		if ((MainTutorialManager.Singleton != null && MainTutorialManager.Singleton.HaveInitialTutorials)
 		    || 
-		    (MainTutorialManager.Singleton == null && tutorialQuests.Count > 0 && tutorialQuests[0].Dungeon == EncounterData.DungeonKind.MAIN_PVE))
+		    (MainTutorialManager.Singleton == null && tutorialQuests.Count > 0 && tutorialQuests[0].Dungeon == EncounterData.DungeonKind.INVALID))
 		{
 			TurnManager.SetForPVE(MainTutorialManager.Singleton != null ? MainTutorialManager.Singleton.CurrentTutorialEncounter : EncounterDataTable.Singleton.Find(tutorialQuests[0].ID));
 
-			ClientNetwork.START_BATTLE(this, EncounterDataTable.Singleton.SubzoneToPlay.ID);
+			ClientNetwork.START_BATTLE(this, EncounterDataTable.Singleton.SubzoneToPlay.ID, string.Empty);
 
 			CurrentGameState = "WaitingStartBattle";
 			myCurrentGameState = new GameState(WaitingStartBattle);
@@ -796,15 +794,15 @@ public class GameManager : MonoBehaviour, NetworkCaller
             if (IAPManager.Singleton.IsHaveInventory())
             {
                 List<StoreData> storeItems = new List<StoreData>();
-                storeItems.AddRange(StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.PRODUCT_GEMSHPACK));
-                storeItems.AddRange(StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.PRODUCT_GEMPACK));
-                storeItems.AddRange(StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.PRODUCT_GEMPACKISPECIAL));
+                storeItems.AddRange(StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.GEM));
+                storeItems.AddRange(StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.BONUSPACK));
+                storeItems.AddRange(StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.GIFT));
 
                 List<GooglePurchaseTemplate> notConsumedItems = IAPManager.Singleton.GetInventoryItemList();
 
-                storeItems.AddRange(StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.PRODUCT_GEMSHPACK));
-                storeItems.AddRange(StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.PRODUCT_GEMPACK));
-                storeItems.AddRange(StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.PRODUCT_GEMPACKISPECIAL));
+                storeItems.AddRange(StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.GEM));
+                storeItems.AddRange(StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.BONUSPACK));
+                storeItems.AddRange(StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.GIFT));
 
                 // Each unconsumed SKU is matched to the first store item with the same IAP ID and
                 // sent once. The item is consumed in the PURCHASE_ITEM callback.
@@ -843,7 +841,7 @@ public class GameManager : MonoBehaviour, NetworkCaller
                 }
                 return;
             }
-            else if (MailDataTable.Singleton.GetMailListWithType(MailData.MailType.ITEM_FROM_SYSTEM).Count > 0)
+            else if (MailDataTable.Singleton.GetMailListWithType(MailData.MailType.ReceivedStamina).Count > 0)
             {
                 UIWindow.GetUIWindowWithName("UINoticeStamina").Open(true);
                 return;
@@ -1007,14 +1005,14 @@ public class GameManager : MonoBehaviour, NetworkCaller
             UIGameService uiGameService = (UIGameService)UIWindow.GetUIWindowWithName("UIGameService");
             if (uiGameService == null)
             {
-                NTGLogger.Log("UIGameService is missing!", NTGLogger.LEVEL.ERROR);
+                ZENTATROLogger.Log("UIGameService is missing!", ZENTATROLogger.LEVEL.ERROR);
                 return;
             }
             // Rejects a button whose name matches a UIGameService button but is a different
             // object.
             if (uiGameService.GetUIButton(button.name) != button)
             {
-                NTGLogger.Log("Button named : " + button.name + " hasn't registered in UIGameService");
+                ZENTATROLogger.Log("Button named : " + button.name + " hasn't registered in UIGameService");
             }
             else if (button.name.Equals("button_close"))
             {
@@ -1052,7 +1050,7 @@ public class GameManager : MonoBehaviour, NetworkCaller
 
     void GameServiceCallbackLoginSuccess()
     {
-        GameServiceManager.Singleton.gameServiceState = GameServiceManager.STATE.GAMESERVICE_LOGIN;
+        GameServiceManager.Singleton.gameServiceState = GameServiceManager.STATE.LOGINED;
         if (GameServiceManager.Singleton.IsLoggedIn)
         {
             PlayerPrefs.SetString("GameService", GameServiceManager.Singleton.IsLoggedIn.ToString());
@@ -1074,7 +1072,7 @@ public class GameManager : MonoBehaviour, NetworkCaller
 
     void GameServiceCallbackLogOut()
     {
-        GameServiceManager.Singleton.gameServiceState = GameServiceManager.STATE.GAMESERVICE_LOGOUT;
+        GameServiceManager.Singleton.gameServiceState = GameServiceManager.STATE.LOGOUT;
         GameServiceManager.Singleton.IsLoggedIn = false;
         PlayerPrefs.SetString("GameService", GameServiceManager.Singleton.IsLoggedIn.ToString());
         UpdateGameServiceButtons();
@@ -1089,7 +1087,7 @@ public class GameManager : MonoBehaviour, NetworkCaller
     {
         if (!string.IsNullOrEmpty(result.Error))
         {
-            NTGLogger.Log("Failed login Facebook", NTGLogger.LEVEL.ERROR);
+            ZENTATROLogger.Log("Failed login Facebook", ZENTATROLogger.LEVEL.ERROR);
             UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("21_DESCRIPTION"), null, LocalizeUILabel.Get("0_NOTICE"), LocalizeUILabel.Get("0_OK"));
             return;
         }
@@ -1146,7 +1144,7 @@ public class GameManager : MonoBehaviour, NetworkCaller
     {
         if (!string.IsNullOrEmpty(_result.Error))
         {
-            NTGLogger.Log("Error to find app friends in Facebook: " + _result.Error, NTGLogger.LEVEL.ERROR);
+            ZENTATROLogger.Log("Error to find app friends in Facebook: " + _result.Error, ZENTATROLogger.LEVEL.ERROR);
             return;
         }
 
@@ -1179,7 +1177,7 @@ public class GameManager : MonoBehaviour, NetworkCaller
 
         if (!string.IsNullOrEmpty(result.Error))
         {
-            NTGLogger.Log("Error RequestFriend : " + result.Error, NTGLogger.LEVEL.ERROR);
+            ZENTATROLogger.Log("Error RequestFriend : " + result.Error, ZENTATROLogger.LEVEL.ERROR);
             return;
         }
 
@@ -1188,7 +1186,7 @@ public class GameManager : MonoBehaviour, NetworkCaller
             UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("89_DESCRIPTION"), null, LocalizeUILabel.Get("0_NOTICE"), LocalizeUILabel.Get("0_OK"));
             return;
         }
-        NTGLogger.Log("Request Result : " + result.Text);
+        ZENTATROLogger.Log("Request Result : " + result.Text);
     }
     #endregion //LoadingScreenButtonEvent
 
@@ -1199,13 +1197,13 @@ public class GameManager : MonoBehaviour, NetworkCaller
 
 	public void OnSuccessfulCall(FUNC_ID funcID, System.Object param = null)
 	{
-		NTGLogger.Log ("Succeeded for " + funcID.ToString());
+		ZENTATROLogger.Log ("Succeeded for " + funcID.ToString());
 
 		// The type of param picks the path. A string creates a new player who must choose an
 		// avatar. OtherAccountInfo belongs to a platform-linked account: a different stored ID
 		// shows the link notice, otherwise it is adopted and either loads all data or asks for a
 		// nickname or avatar. Null takes the server's player ID and loads all data.
-		if (funcID == FUNC_ID.LOGIN)
+		if (funcID == FUNC_ID.FN_ID_LOGIN_USER)
 		{
 			myIsLoggedIn = true;
 			myHaveDefaultHench = true;
@@ -1250,7 +1248,7 @@ public class GameManager : MonoBehaviour, NetworkCaller
 					} else if (!string.IsNullOrEmpty (SystemConfig.StoredServicePlatformID)) {
 						SystemConfig.StoredUserID = UserDataTable.Singleton.Player.ID;
 					} else {
-						NTGLogger.Log ("Shouldn't reach to here. Param is null? " + (param == null) + " : Param type? " + (param != null ? param.GetType ().ToString () : "NULL") + " : StoredUserID? " + SystemConfig.StoredUserID + " : StoredUserName? " + SystemConfig.StoredUserName + " : StoredSocialPlatformID? " + SystemConfig.StoredServicePlatformID, NTGLogger.LEVEL.ERROR);
+						ZENTATROLogger.Log ("Shouldn't reach to here. Param is null? " + (param == null) + " : Param type? " + (param != null ? param.GetType ().ToString () : "NULL") + " : StoredUserID? " + SystemConfig.StoredUserID + " : StoredUserName? " + SystemConfig.StoredUserName + " : StoredSocialPlatformID? " + SystemConfig.StoredServicePlatformID, ZENTATROLogger.LEVEL.ERROR);
 					}
 				} else if (!SystemConfig.StoredUserID.Equals (UserDataTable.Singleton.Player.ID)) {
 					SystemConfig.StoredUserID = UserDataTable.Singleton.Player.ID;
@@ -1268,10 +1266,10 @@ public class GameManager : MonoBehaviour, NetworkCaller
 				ClientNetwork.UPDATE_ALLDATA (this);
 				UserDataTable.Singleton.Player.ServicePlatformFriendID = myFacebookAppFriendList.ToArray();
 			} else {
-				NTGLogger.Log ("Shouldn't reach to here. Param is null? " + (param == null) + " : Param type? " + (param != null ? param.GetType ().ToString () : "NULL") + " : StoredUserID? " + SystemConfig.StoredUserID + " : StoredUserName? " + SystemConfig.StoredUserName + " : StoredSocialPlatformID? " + SystemConfig.StoredServicePlatformID, NTGLogger.LEVEL.ERROR);
+				ZENTATROLogger.Log ("Shouldn't reach to here. Param is null? " + (param == null) + " : Param type? " + (param != null ? param.GetType ().ToString () : "NULL") + " : StoredUserID? " + SystemConfig.StoredUserID + " : StoredUserName? " + SystemConfig.StoredUserName + " : StoredSocialPlatformID? " + SystemConfig.StoredServicePlatformID, ZENTATROLogger.LEVEL.ERROR);
 			}
 		}
-		else if (funcID == FUNC_ID.UPDATE_ALLDATA)
+		else if (funcID == FUNC_ID.FN_ID_GET_ALLDATA)
 		{
 			// An empty leader slot is filled by selecting the first team that has a leader.
 			// Progress is not reported in that case.
@@ -1295,7 +1293,7 @@ public class GameManager : MonoBehaviour, NetworkCaller
 				myCurrentGameState = new GameState (CheckTutorialState);
 			}
 		}
-        else if (funcID == FUNC_ID.SELECT_DEFAULTHENCH)
+        else if (funcID == FUNC_ID.FN_ID_SELECT_DEFAULTHENCH)
         {
             UILoadingScreen.Singleton.LoadingProgress = 1f;
 
@@ -1310,7 +1308,7 @@ public class GameManager : MonoBehaviour, NetworkCaller
 				myCurrentGameState = new GameState (CheckTutorialState);
 			}
         }
-		else if (funcID == FUNC_ID.GET_PVPOPPONENT)
+		else if (funcID == FUNC_ID.FN_ID_GET_PVPOPPONENT)
 		{
 			FriendDataTable friend = (FriendDataTable)param;
 
@@ -1320,12 +1318,12 @@ public class GameManager : MonoBehaviour, NetworkCaller
 				UIArena.OpenUIForArena ();
 			}
 		}
-        else if (funcID == FUNC_ID.UPDATE_NOTI)
+        else if (funcID == FUNC_ID.FN_ID_GET_NOTIFICATION)
         {
             UILoadingScreen.Singleton.SetLoadingText("LABEL_LOADING01");
             ClientNetwork.UPDATE_ALLDATA(this);
         }
-		else if (funcID == FUNC_ID.GET_RANDOMUSER)
+		else if (funcID == FUNC_ID.FN_ID_GET_RANDOMUSER)
 		{
 			// Ignored outside login. During login it leads to avatar selection or a full data
 			// load.
@@ -1339,7 +1337,7 @@ public class GameManager : MonoBehaviour, NetworkCaller
 				ClientNetwork.UPDATE_ALLDATA(this);
 			}
 		}
-        else if(funcID == FUNC_ID.PURCHASE_ITEM)
+        else if(funcID == FUNC_ID.FN_ID_PURCHASE_ITEM_RELIANCE)
         {
             NetworkComm.PurchasedStoreItem itemData = (NetworkComm.PurchasedStoreItem)param;
 
@@ -1347,10 +1345,10 @@ public class GameManager : MonoBehaviour, NetworkCaller
 
             IAPManager.Singleton.ConsumeItem(storeItem.IAP_ID);
             UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("120_DESCRIPTION"), null, LocalizeUILabel.Get("120_TITLE"), LocalizeUILabel.Get("120_YES"));
-            AnalyticsManager.Singleton.TrackEventForReliance ("Store", new string[]{storeItem.IAP_ID}, AnalyticsManager.RGACURRENCY.IAP, itemData.RewardGem.ToString(), UserDataTable.Singleton.Player.Gems.ToString ());
+            AnalyticsManager.Singleton.TrackEventForReliance ("Store", new string[]{storeItem.IAP_ID}, AnalyticsManager.RGACURRENCY.DIAMOND, itemData.RewardGem.ToString(), UserDataTable.Singleton.Player.Gems.ToString ());
 
         }
-		else if (funcID == FUNC_ID.SELECT_ENCOUNTER)
+		else if (funcID == FUNC_ID.FN_ID_START_BATTLE)
 		{
 			EncounterData encounterData = (EncounterData)param;
 
@@ -1365,7 +1363,7 @@ public class GameManager : MonoBehaviour, NetworkCaller
 				if (spawningHenchs.ContainsKey (myHenchToLoadBeforePVE [i].HenchID))
 					continue;
 
-				if (AssetBundleManager.Singleton.StartSpawning (AssetVersionData.AssetBundleKind.HENCH, myHenchToLoadBeforePVE [i].HenchID, OnFinishToDownload, true))
+				if (AssetBundleManager.Singleton.StartSpawning (AssetVersionData.AssetBundleKind.ABKIND_HENCH, myHenchToLoadBeforePVE [i].HenchID, OnFinishToDownload, true))
 					spawningHenchs [myHenchToLoadBeforePVE [i].HenchID] = true;
 			}
 
@@ -1444,13 +1442,13 @@ public class GameManager : MonoBehaviour, NetworkCaller
 		myDownloadCount--;
 	}
 
-	public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.RESULT_NULL)
+	public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.INVALID)
 	{
-		NTGLogger.Log ("Failed for " + funcID.ToString() + " ResultCode: " + resultCode.ToString ());
+		ZENTATROLogger.Log ("Failed for " + funcID.ToString() + " ResultCode: " + resultCode.ToString ());
 
-		if (funcID == FUNC_ID.UPDATE_ALLDATA)
+		if (funcID == FUNC_ID.FN_ID_GET_ALLDATA)
 		{
-			if(resultCode == RESULT_CODE.CAN_NOT_PROCESS)
+			if(resultCode == RESULT_CODE.FAIL_INVALID_SESSION)
 			{
 				string _description = string.Format(LocalizeUILabel.Get("25_DESCRIPTION"),(int)funcID);
 				
@@ -1459,9 +1457,9 @@ public class GameManager : MonoBehaviour, NetworkCaller
 			else
 				NetworkComm.Singleton.ShowReloadMessagebox (funcID, resultCode.ToString());
 		}
-        else if (funcID == FUNC_ID.LOGIN)
+        else if (funcID == FUNC_ID.FN_ID_LOGIN_USER)
         {
-            if(resultCode == RESULT_CODE.CAN_NOT_PROCESS)
+            if(resultCode == RESULT_CODE.FAIL_INVALID_SESSION)
             {
                 NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString() + " for " + SystemConfig.StoredUserID);
                 
@@ -1473,9 +1471,9 @@ public class GameManager : MonoBehaviour, NetworkCaller
                 NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString() + " for " + SystemConfig.ID_PLAYER);
             }
         }
-		else if (funcID == FUNC_ID.SELECT_TEAM)
+		else if (funcID == FUNC_ID.FN_ID_SELECT_TEAM)
 		{
-			if(resultCode == RESULT_CODE.CAN_NOT_PROCESS)
+			if(resultCode == RESULT_CODE.FAIL_INVALID_SESSION)
 			{
 				NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString() + " for " + SystemConfig.ID_PLAYER);
 			}
@@ -1484,13 +1482,13 @@ public class GameManager : MonoBehaviour, NetworkCaller
 				NetworkComm.Singleton.ShowReloadMessagebox (funcID, resultCode.ToString());
 			}
 		}
-        else if (funcID == FUNC_ID.SELECT_ENCOUNTER)
+        else if (funcID == FUNC_ID.FN_ID_START_BATTLE)
         {
-            if(resultCode == RESULT_CODE.CAN_NOT_PROCESS)
+            if(resultCode == RESULT_CODE.FAIL_INVALID_SESSION)
             {
                 NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString() + " for SubzoneToPlay ID " + EncounterDataTable.Singleton.SubzoneToPlay.ID);
             }
-            else if (resultCode == RESULT_CODE.PLAYER_WRONG_TEAM)
+            else if (resultCode == RESULT_CODE.FAIL_PVP_TEAM)
             {
                 NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString() + " for CurTeam ID " + UserDataTable.Singleton.Player.TeamID);
             }
@@ -1499,22 +1497,22 @@ public class GameManager : MonoBehaviour, NetworkCaller
                 NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString());
             }
         }
-		else if (funcID == FUNC_ID.SELECT_DEFAULTHENCH)
+		else if (funcID == FUNC_ID.FN_ID_SELECT_DEFAULTHENCH)
 		{
 			NetworkComm.Singleton.OnRetry = OnEditTeam;
 			NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString());
 		}
-		else if (funcID == FUNC_ID.GET_PVPOPPONENT) {
+		else if (funcID == FUNC_ID.FN_ID_GET_PVPOPPONENT) {
 			NetworkComm.Singleton.ShowReloadMessagebox (funcID, resultCode.ToString ());
 		}
-        else if (funcID == FUNC_ID.PURCHASE_ITEM)
+        else if (funcID == FUNC_ID.FN_ID_PURCHASE_ITEM_RELIANCE)
         {
-            if(resultCode == RESULT_CODE.STOREDATA_NOT_FOUND)
+            if(resultCode == RESULT_CODE.FAIL_NOTEXISTED_ITEM)
             {
                 
                  UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("78_DESCRIPTION"), null, LocalizeUILabel.Get("0_NOTICE"), LocalizeUILabel.Get("0_OK"));
             }
-            else if(resultCode == RESULT_CODE.EXCEEDED_MAX_DAILY_COUNT)
+            else if(resultCode == RESULT_CODE.FAIL_SOLDOUT_ITEM)
             {
                 string _description = string.Format(LocalizeUILabel.Get("79_DESCRIPTION"));
                 
@@ -1574,8 +1572,8 @@ public class GameManager : MonoBehaviour, NetworkCaller
 
 		if (numberToDownload > 0)
 		{
-			// Downloads that include HENCH or OPTIONAL_2 bundles offer a choice: the full size, or
-			// only the OPTIONAL_3 items not yet downloaded. Sizes are whole MB, rounded down.
+			// Downloads that include ABKIND_HENCH or ABKIND_ZONE bundles offer a choice: the full size, or
+			// only the ABKIND_ICON items not yet downloaded. Sizes are whole MB, rounded down.
 			// Example: 5,000,000 bytes → 4 MB.
 			List<AssetVersionData> needToDownloadListCopy = new List<AssetVersionData> (AssetBundleManager.Singleton.ActualNeedToDownloadList);
 			bool hasOldVersionDataToDownload = false;
@@ -1583,12 +1581,12 @@ public class GameManager : MonoBehaviour, NetworkCaller
 			long optionalSize = 0;
 			for(int index = 0; index < needToDownloadListCopy.Count; ++index)
 			{
-                if (needToDownloadListCopy[index].DownloadURL.Contains(AssetVersionData.GetKeyword(AssetVersionData.AssetBundleKind.HENCH))
-                   || needToDownloadListCopy[index].DownloadURL.Contains(AssetVersionData.GetKeyword(AssetVersionData.AssetBundleKind.OPTIONAL_2)))
+                if (needToDownloadListCopy[index].DownloadURL.Contains(AssetVersionData.GetKeyword(AssetVersionData.AssetBundleKind.ABKIND_HENCH))
+                   || needToDownloadListCopy[index].DownloadURL.Contains(AssetVersionData.GetKeyword(AssetVersionData.AssetBundleKind.ABKIND_ZONE)))
                 {
                         hasOldVersionDataToDownload = true;
                 }
-                else if (needToDownloadListCopy [index].DownloadURL.Contains (AssetVersionData.GetKeyword (AssetVersionData.AssetBundleKind.OPTIONAL_3))) 
+                else if (needToDownloadListCopy [index].DownloadURL.Contains (AssetVersionData.GetKeyword (AssetVersionData.AssetBundleKind.ABKIND_ICON))) 
                 {
                     if (!needToDownloadListCopy [index].HasBeenDownloaded) {
                         optionalSize += needToDownloadListCopy [index].Size;
@@ -1603,13 +1601,13 @@ public class GameManager : MonoBehaviour, NetworkCaller
             }
             else
             {
-				// Silent mode downloads without asking. Other modes ask first and quit if the
+				// The minimum mode downloads without asking. Other modes ask first and quit if the
 				// player declines.
 				AssetBundleManager.DownloadOption option = AssetBundleManager.ConvertIntToDownloadOption(SystemConfig.StoredSettingDownload);
-				if(option == AssetBundleManager.DownloadOption.SILENCE)
+				if(option == AssetBundleManager.DownloadOption.DOWNLOAD_MINIMUM)
 				{
 					UILoadingScreen.Singleton.SetLoadingText("LABEL_LOADING02");
-					AssetBundleManager.Singleton.SetEventDelegateForStatus(AssetBundleManager.Status.DOWNLOADED, new AssetBundleManager.OnAssetBundleEvent(OnABManagerDownloadEvent));
+					AssetBundleManager.Singleton.SetEventDelegateForStatus(AssetBundleManager.Status.STATE_DOWNLOADING, new AssetBundleManager.OnAssetBundleEvent(OnABManagerDownloadEvent));
 					AssetBundleManager.Singleton.RunDownloading();
 				}
 				else
@@ -1621,7 +1619,7 @@ public class GameManager : MonoBehaviour, NetworkCaller
 		else
 		{
 			UILoadingScreen.Singleton.SetLoadingText("LABEL_LOADING03");
-			AssetBundleManager.Singleton.SetEventDelegateForStatus(AssetBundleManager.Status.DOWNLOADED, new AssetBundleManager.OnAssetBundleEvent(OnABManagerDownloadEvent));
+			AssetBundleManager.Singleton.SetEventDelegateForStatus(AssetBundleManager.Status.STATE_DOWNLOADING, new AssetBundleManager.OnAssetBundleEvent(OnABManagerDownloadEvent));
 			AssetBundleManager.Singleton.RunDownloading();
 		}
 	}
@@ -1656,7 +1654,7 @@ public class GameManager : MonoBehaviour, NetworkCaller
 			AnalyticsManager.Singleton.TrackEventForReliance ("Download_Required", new string[]{"Download"});
 			myIsDownloadStart = true;
 			UILoadingScreen.Singleton.SetLoadingText("LABEL_LOADING02");
-			AssetBundleManager.Singleton.SetEventDelegateForStatus(AssetBundleManager.Status.DOWNLOADED, new AssetBundleManager.OnAssetBundleEvent(OnABManagerDownloadEvent));
+			AssetBundleManager.Singleton.SetEventDelegateForStatus(AssetBundleManager.Status.STATE_DOWNLOADING, new AssetBundleManager.OnAssetBundleEvent(OnABManagerDownloadEvent));
 			AssetBundleManager.Singleton.RunDownloading();
 		}
 		else
@@ -1674,7 +1672,7 @@ public class GameManager : MonoBehaviour, NetworkCaller
 	{
 		if(yesToDownload)
 		{
-			AssetBundleManager.Singleton.SetEventDelegateForStatus(AssetBundleManager.Status.DOWNLOADED, new AssetBundleManager.OnAssetBundleEvent(OnDownloadEvent));
+			AssetBundleManager.Singleton.SetEventDelegateForStatus(AssetBundleManager.Status.STATE_DOWNLOADING, new AssetBundleManager.OnAssetBundleEvent(OnDownloadEvent));
 			AssetBundleManager.Singleton.RunDownloading();
 		}
 		else
@@ -1689,14 +1687,14 @@ public class GameManager : MonoBehaviour, NetworkCaller
 
 	/// <summary>
 	/// Yes stores 1 (full) and asks for confirmation. No moves the setting up one step and checks
-	/// only OPTIONAL_3 again: 1 → 2, 2 → 3, and anything else becomes 2.
+	/// only ABKIND_ICON again: 1 → 2, 2 → 3, and anything else becomes 2.
 	/// </summary>
 	public void OnDownloadOptions(bool yesToDownloadAll)
 	{
 		if(yesToDownloadAll)
 		{
 			SystemConfig.StoredSettingDownload = 1;
-			NTGLogger.Log("Download option is changed to " + AssetBundleManager.ConvertIntToDownloadOption(1).ToString(), NTGLogger.LEVEL.HIGH);
+			ZENTATROLogger.Log("Download option is changed to " + AssetBundleManager.ConvertIntToDownloadOption(1).ToString(), ZENTATROLogger.LEVEL.HIGH);
 			UIWindow.ShowMessagebox(LocalizeUILabel.Get("3_DESCRIPTION"), OnDownloadDecision, LocalizeUILabel.Get("0_NOTICE"), LocalizeUILabel.Get("3_YES"), LocalizeUILabel.Get("0_QUIT"));
 			AnalyticsManager.Singleton.TrackEventForReliance("AB_Download",new string[]{"Full_Download"});
 		}
@@ -1709,9 +1707,9 @@ public class GameManager : MonoBehaviour, NetworkCaller
 			else
 				SystemConfig.StoredSettingDownload = SystemConfig.StoredSettingDownload + 1;
 
-			NTGLogger.Log("Download option is changed to " + AssetBundleManager.ConvertIntToDownloadOption(SystemConfig.StoredSettingDownload).ToString(), NTGLogger.LEVEL.HIGH);
-			AssetBundleManager.Singleton.SetEventDelegateForStatus(AssetBundleManager.Status.CHECKED, new AssetBundleManager.OnAssetBundleEvent(OnABManagerCheckEvent));
-			AssetBundleManager.Singleton.RunChecking(AssetVersionData.AssetBundleKind.OPTIONAL_3, false);
+			ZENTATROLogger.Log("Download option is changed to " + AssetBundleManager.ConvertIntToDownloadOption(SystemConfig.StoredSettingDownload).ToString(), ZENTATROLogger.LEVEL.HIGH);
+			AssetBundleManager.Singleton.SetEventDelegateForStatus(AssetBundleManager.Status.STATE_CHECKING, new AssetBundleManager.OnAssetBundleEvent(OnABManagerCheckEvent));
+			AssetBundleManager.Singleton.RunChecking(AssetVersionData.AssetBundleKind.ABKIND_ICON, false);
 			AnalyticsManager.Singleton.TrackEventForReliance("AB_Download",new string[]{"Min_Download"});
 		}
 	}
@@ -1735,7 +1733,7 @@ public class GameManager : MonoBehaviour, NetworkCaller
     {
         if (!IAPManager.Singleton.CanPurchase)
         {
-            NTGLogger.Log("Store data hasn't been loaded", NTGLogger.LEVEL.ERROR);
+            ZENTATROLogger.Log("Store data hasn't been loaded", ZENTATROLogger.LEVEL.ERROR);
         }
         UIWindow.GetUIWindowWithName("UIDailyRewards").Open(true);
     }

@@ -117,7 +117,7 @@ public class Grid2D : MonoBehaviour
 				{
 					myEQCleared = transform.Find("Cleared/starholder/star/sprite_star").GetComponent<UISprite>();
 					if (myEQCleared == null)
-						ZENTATROLogger.Log("Can't find GameObject named \"Cleared\\starholder\\star\\sprite_star\"", ZENTATROLogger.LEVEL.Error);
+						ZENTATROLogger.Log("Can't find GameObject named \"Cleared\\starholder\\star\\sprite_star\"", ZENTATROLogger.LEVEL.ERROR);
 				}
 			}
 			else if(tr.name.Equals("Locked"))
@@ -183,7 +183,7 @@ public class Grid2D : MonoBehaviour
 		if(!myStarted)
 			UpdateGrid();
 
-		if(Dungeon == EncounterData.DungeonKind.Special)
+		if(Dungeon == EncounterData.DungeonKind.SPECIAL)
 		{
 			if(mySpecialEPToUnlock == null)
 				return;
@@ -215,7 +215,7 @@ public class Grid2D : MonoBehaviour
 		}
 
 
-		if(Dungeon == EncounterData.DungeonKind.Special)
+		if(Dungeon == EncounterData.DungeonKind.SPECIAL)
 		{
 			if(mySpecialEPToUnlock == null)
 			{
@@ -243,7 +243,7 @@ public class Grid2D : MonoBehaviour
 		// Subzones get no indicator here; it is set once the encounter animation ends.
 		ChangeState(State.Encounter, GridType != GridTypes.Subzone);
 
-		if(Dungeon == EncounterData.DungeonKind.Special)
+		if(Dungeon == EncounterData.DungeonKind.SPECIAL)
 		{
 			if(mySpecialEPToUnlock != null)
 			{
@@ -333,7 +333,7 @@ public class Grid2D : MonoBehaviour
 				// is left as it was.
 				if(epData.PlayUnlockedStage)
 				{
-					ZENTATROLogger.Log("First EP with ID: " + epData.ID + " played UnlockStage before, but is still set to be NEW", ZENTATROLogger.LEVEL.Error);
+					ZENTATROLogger.Log("First EP with ID: " + epData.ID + " played UnlockStage before, but is still set to be NEW", ZENTATROLogger.LEVEL.ERROR);
 					return;
 				}
 				myEPToUnlock = epData;
@@ -353,7 +353,7 @@ public class Grid2D : MonoBehaviour
 			}
 			else
 			{
-				ZENTATROLogger.Log("Invalid Dungeon State", ZENTATROLogger.LEVEL.Error);
+				ZENTATROLogger.Log("Invalid Dungeon State", ZENTATROLogger.LEVEL.ERROR);
 			}
 		}
 
@@ -370,7 +370,7 @@ public class Grid2D : MonoBehaviour
 			{
 				if(epData.PlayUnlockedStage)
 				{
-					ZENTATROLogger.Log("First EP with ID: " + epData.ID + " played UnlockStage before, but is still set to be NEW", ZENTATROLogger.LEVEL.Error);
+					ZENTATROLogger.Log("First EP with ID: " + epData.ID + " played UnlockStage before, but is still set to be NEW", ZENTATROLogger.LEVEL.ERROR);
 					return;
 				}
 				myEPToUnlock = epData;
@@ -390,7 +390,7 @@ public class Grid2D : MonoBehaviour
 			}
 			else
 			{
-				ZENTATROLogger.Log("Invalid Dungeon State", ZENTATROLogger.LEVEL.Error);
+				ZENTATROLogger.Log("Invalid Dungeon State", ZENTATROLogger.LEVEL.ERROR);
 			}
 		}
 
@@ -520,7 +520,7 @@ public class Grid2D : MonoBehaviour
 			if (GridType == GridTypes.SpecialSubzone)
 			{
 				SpecialEncounterData seData = SpecialEncounterDataTable.Singleton.
-											  Find(string.Format("{0:D1}{1:D2}{2:D2}", (int)EncounterData.DungeonKind.Special,
+											  Find(string.Format("{0:D1}{1:D2}{2:D2}", (int)EncounterData.DungeonKind.SPECIAL,
 																										Zone, Stage) );
 				if (seData == null)
 					UIWindow.ShowParentObject(myIndicator, false);
@@ -550,7 +550,7 @@ public class Grid2D : MonoBehaviour
 		}
 		else if (newState == State.Encounter)
 		{
-			if (Dungeon != EncounterData.DungeonKind.Special && myIndicator != null)
+			if (Dungeon != EncounterData.DungeonKind.SPECIAL && myIndicator != null)
 			{
 				SetHenchIcon();
 
@@ -566,7 +566,7 @@ public class Grid2D : MonoBehaviour
 		else if (newState == State.Normal)
 		{
 			UIWindow.ShowParentObject(myNormal, true);
-			if (Dungeon != EncounterData.DungeonKind.Special && myIndicator != null && setIndicator)
+			if (Dungeon != EncounterData.DungeonKind.SPECIAL && myIndicator != null && setIndicator)
 			{
 				SetHenchIcon();
 				UIWindow.ShowParentObject(myIndicator, true);
@@ -584,7 +584,7 @@ public class Grid2D : MonoBehaviour
 		}
 		else
 		{
-			ZENTATROLogger.Log("Received state: " + newState.ToString(), ZENTATROLogger.LEVEL.Error);
+			ZENTATROLogger.Log("Received state: " + newState.ToString(), ZENTATROLogger.LEVEL.ERROR);
 		}
 	}
 

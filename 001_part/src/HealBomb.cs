@@ -39,13 +39,13 @@ public class HealBomb : SpecialBomb
 			// No healing while the last bomb is being played.
 			if(TurnManager.Singleton.PuzzleManager.IsPlayLastBomb == false)
 			{
-				Hench nowHench = (TurnManager.Singleton.Turn == TURN.PLAYER1) ? TurnManager.Singleton.Hench_player : TurnManager.Singleton.Hench_enemy;
+				Hench nowHench = (TurnManager.Singleton.Turn == CurTurn.Player) ? TurnManager.Singleton.Hench_player : TurnManager.Singleton.Hench_enemy;
 				
 				for(int i = 0; i<bomb.bombSystem.bombsExplosionList.Count; i++)
 				{
-					// Only rune types after NONE up to RUNE_WA5 add to the heal; other explosions
+					// Only rune types after INVALID up to ELEMENTAL add to the heal; other explosions
 					// add nothing.
-					if(bomb.bombSystem.bombsExplosionList[i].RuneComp.mRuneType > SkillData.RuneType.NONE && bomb.bombSystem.bombsExplosionList[i].RuneComp.mRuneType <= SkillData.RuneType.RUNE_WA5)
+					if(bomb.bombSystem.bombsExplosionList[i].RuneComp.mRuneType > SkillData.RuneType.INVALID && bomb.bombSystem.bombsExplosionList[i].RuneComp.mRuneType <= SkillData.RuneType.ELEMENTAL)
 					{
 						healingPoint += (int)TurnManager.Singleton.calculateDamage(nowHench, 1, (int)bomb.bombSystem.bombsExplosionList[i].RuneComp.mRuneType);
 					}	
@@ -62,7 +62,7 @@ public class HealBomb : SpecialBomb
 		
 		healingPoint = healingPoint * (1 * 1);
 		
-		if(TurnManager.Singleton.Turn == TURN.PLAYER1)
+		if(TurnManager.Singleton.Turn == CurTurn.Player)
 		{
 			// A negative damage value is applied as healing.
 			TurnManager.Singleton.Hench_player.SetDamage(-healingPoint, true, false, false);

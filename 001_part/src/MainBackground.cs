@@ -17,7 +17,7 @@ public class MainBackground : UIWindow
 		// Only the first instance becomes the shared one; later copies skip base.Start.
 		if(Singleton != null)
 		{
-			ZENTATROLogger.Log("Same kind UIWindow already existed", ZENTATROLogger.LEVEL.Warning);
+			ZENTATROLogger.Log("Same kind UIWindow already existed", ZENTATROLogger.LEVEL.WARNING);
 			return;
 		}
 

@@ -217,7 +217,7 @@ public class MainTutorialManager : MonoBehaviour, JaltaTo.NetworkCaller, FSMClie
         }
 
         if (!Initialized) {
-            ZENTATROLogger.Log("Need to be initialized, first", ZENTATROLogger.LEVEL.WARN);
+            ZENTATROLogger.Log("Need to be initialized, first", ZENTATROLogger.LEVEL.WARNING);
             return;
         }
 
@@ -264,7 +264,7 @@ public class MainTutorialManager : MonoBehaviour, JaltaTo.NetworkCaller, FSMClie
 		// Tutorials stop when no quest remains or the current encounter has no dungeon, and the
 		// machine parks in EmptyState.
 		if (string.IsNullOrEmpty(CurrentTutorialQuestID) || 
-            (CurrentTutorialEncounter != null && CurrentTutorialEncounter.Dungeon == EncounterData.DungeonKind.NONE))
+            (CurrentTutorialEncounter != null && CurrentTutorialEncounter.Dungeon == EncounterData.DungeonKind.INVALID))
 		{
             ZENTATROLogger.Log("No more tutorial for now");
             CloseTutorialUIs();
@@ -279,7 +279,7 @@ public class MainTutorialManager : MonoBehaviour, JaltaTo.NetworkCaller, FSMClie
         
 		if (FSMManager.Singleton.ContainsState(stateName, this)==false)
 		{
-			ZENTATROLogger.Log("StateName: " + stateName + " is not registered", ZENTATROLogger.LEVEL.WARN);
+			ZENTATROLogger.Log("StateName: " + stateName + " is not registered", ZENTATROLogger.LEVEL.WARNING);
 			return;
 		}
 
@@ -309,7 +309,7 @@ public class MainTutorialManager : MonoBehaviour, JaltaTo.NetworkCaller, FSMClie
         get {
             if (IsTutorialInProgress == false || myTutorialEQuest.Count == 0)   return false;
             
-            return myTutorialEQuest[0].Dungeon == EncounterData.DungeonKind.NONE && myTutorialEQuest[0].IsCleared == false;
+            return myTutorialEQuest[0].Dungeon == EncounterData.DungeonKind.INVALID && myTutorialEQuest[0].IsCleared == false;
         }
     }
     #endregion  // Main Logic methods
@@ -387,7 +387,7 @@ public class MainTutorialManager : MonoBehaviour, JaltaTo.NetworkCaller, FSMClie
 
                     string interativeTutorialStateName = "Tutorial_" + CurrentTutorialQuestID + "_Start";
                     if (FSMManager.Singleton.ContainsState(interativeTutorialStateName, this) == false) {
-                        ZENTATROLogger.Log("StateName: " + interativeTutorialStateName + " is not registered", ZENTATROLogger.LEVEL.WARN);
+                        ZENTATROLogger.Log("StateName: " + interativeTutorialStateName + " is not registered", ZENTATROLogger.LEVEL.WARNING);
                         break;
                     }
 
@@ -511,7 +511,7 @@ public class MainTutorialManager : MonoBehaviour, JaltaTo.NetworkCaller, FSMClie
 	// Event From Server
 	public void OnSuccessfulCall(JaltaTo.FUNC_ID funcID, object param = null)
 	{
-		if (funcID == JaltaTo.FUNC_ID.SXS_0004_401)
+		if (funcID == JaltaTo.FUNC_ID.FN_ID_CHECK_QUEST)
 		{
 			QuestData retQuestData = (QuestData)param;
 			if (retQuestData == null)
@@ -557,20 +557,20 @@ public class MainTutorialManager : MonoBehaviour, JaltaTo.NetworkCaller, FSMClie
 				UIWindow.GetUIWindowWithName("UIQuestReward").Open(true);
 			}
 		}
-		else if (funcID == JaltaTo.FUNC_ID.SXS_0004_409) {
+		else if (funcID == JaltaTo.FUNC_ID.FN_ID_CHECK_TUTORIAL) {
             // Passed on to the current tutorial state as a network success event.
             MainTutorialManager.Singleton.OnNetworkEventSuccess(funcID, param);
         }
 	}
 
-	public void OnFailedCall(JaltaTo.FUNC_ID funcID, JaltaTo.RESULT_CODE resultCode = JaltaTo.RESULT_CODE.NONE)
+	public void OnFailedCall(JaltaTo.FUNC_ID funcID, JaltaTo.RESULT_CODE resultCode = JaltaTo.RESULT_CODE.INVALID)
 	{
-		if (funcID == JaltaTo.FUNC_ID.SXS_0004_401 || funcID == JaltaTo.FUNC_ID.SXS_0004_409) {
+		if (funcID == JaltaTo.FUNC_ID.FN_ID_CHECK_QUEST || funcID == JaltaTo.FUNC_ID.FN_ID_CHECK_TUTORIAL) {
 			NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString() + " for " + CurrentTutorialQuestID);			
         }
-        else if (funcID == JaltaTo.FUNC_ID.SDS_0003_401)
+        else if (funcID == JaltaTo.FUNC_ID.FN_ID_GET_USER)
         {
-            if (resultCode == JaltaTo.RESULT_CODE.SEI_90072906)
+            if (resultCode == JaltaTo.RESULT_CODE.FAIL_NOTEXISTED_ID)
             {
                 NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString() + " for " + SystemConfig.ID_PLAYER);
             }

@@ -160,9 +160,9 @@ public class MixGame : PuzzleManager
 	
 	private void SetViewHench(string Hench1Id, string Hench2Id)
 	{
-		GameObject henchPrefab = AssetBundleManager.Singleton.Spawn(AssetVersionData.AssetBundleKind.HENCH,Hench1Id);
+		GameObject henchPrefab = AssetBundleManager.Singleton.Spawn(AssetVersionData.AssetBundleKind.ABKIND_HENCH,Hench1Id);
 		
-	    GameObject henchPrefab2 = AssetBundleManager.Singleton.Spawn(AssetVersionData.AssetBundleKind.HENCH, Hench2Id);
+	    GameObject henchPrefab2 = AssetBundleManager.Singleton.Spawn(AssetVersionData.AssetBundleKind.ABKIND_HENCH, Hench2Id);
 		
 		henchPrefab.transform.parent = Hench1.transform;
 		henchPrefab2.transform.parent = Hench2.transform;
@@ -187,8 +187,8 @@ public class MixGame : PuzzleManager
 		bool needToShowNetworkBlockA = false;
 		bool needToShowNetworkBlockB = false;
 		
-		needToShowNetworkBlockA = AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.HENCH, hench1Id, SpawnHench1);
-		needToShowNetworkBlockB = AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.HENCH, Hench2Id, SpawnHench2);
+		needToShowNetworkBlockA = AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.ABKIND_HENCH, hench1Id, SpawnHench1);
+		needToShowNetworkBlockB = AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.ABKIND_HENCH, Hench2Id, SpawnHench2);
 		
 		if(needToShowNetworkBlockA || needToShowNetworkBlockB)
 		{
@@ -244,13 +244,13 @@ public class MixGame : PuzzleManager
 		
 		if(myLoadedHench1 != null)
 		{
-			AssetBundleManager.Singleton.Despawn(AssetVersionData.AssetBundleKind.HENCH, myLoadedHench1);
+			AssetBundleManager.Singleton.Despawn(AssetVersionData.AssetBundleKind.ABKIND_HENCH, myLoadedHench1);
 			myLoadedHench1 = null;
 		}
 		
 		if(myLoadedHench2 != null)
 		{
-			AssetBundleManager.Singleton.Despawn(AssetVersionData.AssetBundleKind.HENCH, myLoadedHench2);
+			AssetBundleManager.Singleton.Despawn(AssetVersionData.AssetBundleKind.ABKIND_HENCH, myLoadedHench2);
 			myLoadedHench2 = null;
 		}
 	}
@@ -279,7 +279,7 @@ public class MixGame : PuzzleManager
         }
         
 		// Cleanup waits for the board to settle so no running drop or bomb loop is cut off.
-		while(CurPuzzleState != PUZZLESTATE.IDLE)
+		while(CurPuzzleState != PUZZLESTATE.NOTHING)
 		{
 			yield return new WaitForEndOfFrame();
 		}
@@ -292,7 +292,7 @@ public class MixGame : PuzzleManager
 			{
 				// Returns each creature to the HENCH pool and drops the array so this can't run
 				// twice.
-				PathologicalGames.PoolManager.Pools[AssetVersionData.GetKeyword(AssetVersionData.AssetBundleKind.HENCH)].Despawn(myHenchsToMix[i].transform);
+				PathologicalGames.PoolManager.Pools[AssetVersionData.GetKeyword(AssetVersionData.AssetBundleKind.ABKIND_HENCH)].Despawn(myHenchsToMix[i].transform);
 			}
 			
 			myHenchsToMix = null;
@@ -515,7 +515,7 @@ public class MixGame : PuzzleManager
 					
 					if (hitObj.Count <= 0)
 					{
-						nLastSelectRune = SkillData.RuneType.NONE; 
+						nLastSelectRune = SkillData.RuneType.INVALID; 
 					}
 
                     RuneObjList[RuneObjList.Count - 1].RuneComp.SetCancel();
@@ -574,7 +574,7 @@ public class MixGame : PuzzleManager
 			
 			HitCount++;
 
-            if (nLastSelectRune == SkillData.RuneType.NONE)
+            if (nLastSelectRune == SkillData.RuneType.INVALID)
             {
                 nLastSelectRune = tempRune.mRuneType;
             }

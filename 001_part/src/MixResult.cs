@@ -74,7 +74,7 @@ public class MixResult : UIWindow
 		{
 			if(myMixedHench == null)
 			{
-				ZENTATROLogger.Log("MixedHench hasn't been set", ZENTATROLogger.LEVEL.Error);
+				ZENTATROLogger.Log("MixedHench hasn't been set", ZENTATROLogger.LEVEL.ERROR);
 				return;
 			}
 			StartCoroutine("RunningMixResult");

@@ -68,7 +68,7 @@ public class NonBlockRuneUserAI : PVPAI
 
     public override void Behavior()
     {
-        obstacleRunesystem.Play(makeRuneCount, maxRuneCount, SkillData.RuneType.BLUE_BLOCK, runeHp);
+        obstacleRunesystem.Play(makeRuneCount, maxRuneCount, SkillData.RuneType.RUNETYPE_BLOCK, runeHp);
     }
 
     public override void NonBehavior()

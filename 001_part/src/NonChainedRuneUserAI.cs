@@ -69,8 +69,8 @@ public class NonChainedRuneUserAI : PVPAI
     // 블럭 공격을 실시함.
     public override void Behavior()
     {
-        // Same flow as the blocking AI but drops chained PURPLE_LOCK runes.
-        obstacleRunesystem.Play(makeRuneCount, maxRuneCount, SkillData.RuneType.PURPLE_LOCK, runeHp);
+        // Same flow as the blocking AI but drops chained RUNETYPE_CHAINED runes.
+        obstacleRunesystem.Play(makeRuneCount, maxRuneCount, SkillData.RuneType.RUNETYPE_CHAINED, runeHp);
     }
 
     public override void NonBehavior()

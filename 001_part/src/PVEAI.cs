@@ -47,11 +47,11 @@ public class PVEAI : BaseAI {
 						  Weight +=1;
 						else
 						{
-							if(bomb.levelOfBomb == BOMB_LEVEL.LEVEL_1)
+							if(bomb.levelOfBomb == BOMB_LEVEL.LEVEL1)
 								Weight +=3;
-							else if(bomb.levelOfBomb == BOMB_LEVEL.LEVEL_2)
+							else if(bomb.levelOfBomb == BOMB_LEVEL.LEVEL2)
 								Weight +=6;
-							else if(bomb.levelOfBomb == BOMB_LEVEL.LEVEL_3)
+							else if(bomb.levelOfBomb == BOMB_LEVEL.LEVEL3)
 								Weight +=18;
 						}
 					}

@@ -103,7 +103,7 @@ public class PVPAI : BaseAI {
 		// Upper bound is exclusive, so the rune type is 1 to 6.
 		int type = Random.Range(1, 7);
 		
-		if(TurnManager.Singleton.curEnemyKind == EncounterData.BossKind.SUBZONE_1_BOSS || TurnManager.Singleton.curEnemyKind== EncounterData.BossKind.SUBZONE_2_BOSS || TurnManager.Singleton.curEnemyKind ==  EncounterData.BossKind.SUBZONE_3_BOSS){
+		if(TurnManager.Singleton.curEnemyKind == EncounterData.BossKind.BOSS1 || TurnManager.Singleton.curEnemyKind== EncounterData.BossKind.BOSS2 || TurnManager.Singleton.curEnemyKind ==  EncounterData.BossKind.WORLDBOSS){
 			// Bosses always attack with a length of 10.
 			length = 10;
 		}
@@ -325,7 +325,7 @@ public class PVPAI : BaseAI {
 		int damage = 0;
 		if( TurnManager.Singleton.curEnemyKind == EncounterData.BossKind.NONE ) {
 			damage = TurnManager.Singleton.calculateDamage(hench, moveLength, attackType);
-		} else if(TurnManager.Singleton.curEnemyKind == EncounterData.BossKind.SUBZONE_1_BOSS || TurnManager.Singleton.curEnemyKind== EncounterData.BossKind.SUBZONE_2_BOSS || TurnManager.Singleton.curEnemyKind ==  EncounterData.BossKind.SUBZONE_3_BOSS) {
+		} else if(TurnManager.Singleton.curEnemyKind == EncounterData.BossKind.BOSS1 || TurnManager.Singleton.curEnemyKind== EncounterData.BossKind.BOSS2 || TurnManager.Singleton.curEnemyKind ==  EncounterData.BossKind.WORLDBOSS) {
 			if(TurnManager.Singleton != null)
 			{
 				damage = TurnManager.Singleton.Attack(hench.att, BossdamageFactor);

@@ -153,32 +153,32 @@ public class PuzzleEffectManager : MonoBehaviour
 
 
     /// <summary>
-    /// Six rune types use two-letter codes; others use their lowercased enum name, so none looks up
-    /// "Effects/rune_basic_none".
+    /// Six rune types use two-letter codes; others use their lowercased enum name, so INVALID looks
+    /// up "Effects/rune_basic_invalid".
     /// </summary>
-    public Object getRuneEffectResource(SkillData.RuneType _type = SkillData.RuneType.none) {
+    public Object getRuneEffectResource(SkillData.RuneType _type = SkillData.RuneType.INVALID) {
         string _runName = null;
-        if (_type == SkillData.RuneType.dark)
+        if (_type == SkillData.RuneType.DRAGON)
         {
             _runName = "dr";
         }
-        else if (_type == SkillData.RuneType.aqua)
+        else if (_type == SkillData.RuneType.AQUA)
         {
             _runName = "aq";
         }
-        else if (_type == SkillData.RuneType.dive)
+        else if (_type == SkillData.RuneType.DEVIL)
         {
             _runName = "dv";
         }
-        else if(_type == SkillData.RuneType.nature)
+        else if(_type == SkillData.RuneType.NATURE)
         {
             _runName = "na";
         }
-        else if (_type == SkillData.RuneType.magic)
+        else if (_type == SkillData.RuneType.MACHINE)
         {
             _runName = "ma";
         }
-        else if (_type == SkillData.RuneType.electronic)
+        else if (_type == SkillData.RuneType.ELEMENTAL)
         {
             _runName = "el";
         }
@@ -188,7 +188,7 @@ public class PuzzleEffectManager : MonoBehaviour
         }
 
 
-       // For example, aqua gives "Effects/rune_basic_aq". Uncached keys return null.
+       // For example, AQUA gives "Effects/rune_basic_aq". Uncached keys return null.
        string _path = "Effects/rune_basic_" +  _runName;
         if (myData.ContainsKey(_path))
         {
@@ -198,30 +198,30 @@ public class PuzzleEffectManager : MonoBehaviour
         return null;
     }
 
-    public string getRuneEffectResourceToString(SkillData.RuneType _type = SkillData.RuneType.none)
+    public string getRuneEffectResourceToString(SkillData.RuneType _type = SkillData.RuneType.INVALID)
     {
         string _runName = null;
-        if (_type == SkillData.RuneType.dark)
+        if (_type == SkillData.RuneType.DRAGON)
         {
             _runName = "dr";
         }
-        else if (_type == SkillData.RuneType.aqua)
+        else if (_type == SkillData.RuneType.AQUA)
         {
             _runName = "aq";
         }
-        else if (_type == SkillData.RuneType.dive)
+        else if (_type == SkillData.RuneType.DEVIL)
         {
             _runName = "dv";
         }
-        else if (_type == SkillData.RuneType.nature)
+        else if (_type == SkillData.RuneType.NATURE)
         {
             _runName = "na";
         }
-        else if (_type == SkillData.RuneType.magic)
+        else if (_type == SkillData.RuneType.MACHINE)
         {
             _runName = "ma";
         }
-        else if (_type == SkillData.RuneType.electronic)
+        else if (_type == SkillData.RuneType.ELEMENTAL)
         {
             _runName = "el";
         }
@@ -237,8 +237,8 @@ public class PuzzleEffectManager : MonoBehaviour
         return _path;
     }
 
-    public Object getRuneBoltResource(SkillData.RuneType _type = SkillData.RuneType.none ) {
-        if (_type == SkillData.RuneType.none)
+    public Object getRuneBoltResource(SkillData.RuneType _type = SkillData.RuneType.INVALID ) {
+        if (_type == SkillData.RuneType.INVALID)
             return null;
 
         // Unlike the basic rune path, the enum name is not lowercased here, so the prefab names
@@ -252,9 +252,9 @@ public class PuzzleEffectManager : MonoBehaviour
         return null;
     }
 
-    public string getRuneBoltResourceToString(SkillData.RuneType _type = SkillData.RuneType.none)
+    public string getRuneBoltResourceToString(SkillData.RuneType _type = SkillData.RuneType.INVALID)
     {
-        if (_type == SkillData.RuneType.none)
+        if (_type == SkillData.RuneType.INVALID)
             return null;
 
         string _path = "rune_bolt_" + _type.ToString();
@@ -287,8 +287,8 @@ public class PuzzleEffectManager : MonoBehaviour
         return null;
     }
 
-    public Object getExplosionResource( BOMB _type = BOMB.None ) {
-        if (_type == BOMB.None)
+    public Object getExplosionResource( BOMB _type = BOMB.INVALID ) {
+        if (_type == BOMB.INVALID)
             return null;
 
         string _path = "Effects/bomb_explosion_" +  _type.ToString().ToLower();
@@ -301,9 +301,9 @@ public class PuzzleEffectManager : MonoBehaviour
     }
 
 
-    public Object getAfterExplosionResource(BOMB _type = BOMB.None)
+    public Object getAfterExplosionResource(BOMB _type = BOMB.INVALID)
     {
-        if (_type == BOMB.None)
+        if (_type == BOMB.INVALID)
             return null;
 
         // There is no separator before the type here, so a value named Cross gives
@@ -331,10 +331,10 @@ public class PuzzleEffectManager : MonoBehaviour
 
     public static string getRuneSpriteName(SkillData.RuneType _type)
     {
-        if (_type == SkillData.RuneType.none)
+        if (_type == SkillData.RuneType.INVALID)
             return string.Empty;
 
-        // Unlike the effect paths, rune types get no short codes here; aqua gives "icon_aqua".
+        // Unlike the effect paths, rune types get no short codes here; AQUA gives "icon_aqua".
         string _path = "icon_" + _type.ToString().ToLower();
         return _path;    
     }

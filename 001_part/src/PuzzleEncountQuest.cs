@@ -68,7 +68,7 @@ public class PuzzleEncountQuest : MonoBehaviour
 			// Writes are ignored, not queued, unless a turn manager and puzzle manager exist, the
 			// final bomb sequence is not playing, and it is the player's turn. A caller doing
 			// "x.TotalExplosionBomb++" during the enemy turn leaves the value unchanged.
-			if (TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && !TurnManager.Singleton.PuzzleManager.IsPlayLastBomb && TurnManager.Singleton.Turn == TurnManager.State.PLAYER)
+			if (TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && !TurnManager.Singleton.PuzzleManager.IsPlayLastBomb && TurnManager.Singleton.Turn == CurTurn.Player)
 			{
 				totalExplosionBomb = value;
 			}
@@ -83,7 +83,7 @@ public class PuzzleEncountQuest : MonoBehaviour
 		}
 		set
 		{
-			if (TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && !TurnManager.Singleton.PuzzleManager.IsPlayLastBomb && TurnManager.Singleton.Turn == TurnManager.State.PLAYER)
+			if (TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && !TurnManager.Singleton.PuzzleManager.IsPlayLastBomb && TurnManager.Singleton.Turn == CurTurn.Player)
 			{
 				chainExplosionBomb = value;
 			}
@@ -98,7 +98,7 @@ public class PuzzleEncountQuest : MonoBehaviour
 		}
 		set
 		{
-			if (TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && !TurnManager.Singleton.PuzzleManager.IsPlayLastBomb && TurnManager.Singleton.Turn == TurnManager.State.PLAYER)
+			if (TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && !TurnManager.Singleton.PuzzleManager.IsPlayLastBomb && TurnManager.Singleton.Turn == CurTurn.Player)
 			{
 				createdBomb_Lev1 = value;
 			}
@@ -113,7 +113,7 @@ public class PuzzleEncountQuest : MonoBehaviour
 		}
 		set
 		{
-			if (TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && !TurnManager.Singleton.PuzzleManager.IsPlayLastBomb && TurnManager.Singleton.Turn == TurnManager.State.PLAYER)
+			if (TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && !TurnManager.Singleton.PuzzleManager.IsPlayLastBomb && TurnManager.Singleton.Turn == CurTurn.Player)
 			{
 				createdBomb_Lev2 = value;
 			}
@@ -128,7 +128,7 @@ public class PuzzleEncountQuest : MonoBehaviour
 		}
 		set
 		{
-			if (TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && !TurnManager.Singleton.PuzzleManager.IsPlayLastBomb && TurnManager.Singleton.Turn == TurnManager.State.PLAYER)
+			if (TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && !TurnManager.Singleton.PuzzleManager.IsPlayLastBomb && TurnManager.Singleton.Turn == CurTurn.Player)
 			{
 				createdBomb_Lev3 = value;
 			}
@@ -143,7 +143,7 @@ public class PuzzleEncountQuest : MonoBehaviour
 		}
 		set
 		{
-			if (TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && !TurnManager.Singleton.PuzzleManager.IsPlayLastBomb && TurnManager.Singleton.Turn == TurnManager.State.PLAYER)
+			if (TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && !TurnManager.Singleton.PuzzleManager.IsPlayLastBomb && TurnManager.Singleton.Turn == CurTurn.Player)
 			{
 				totalCollectedRune = value;
 			}
@@ -157,7 +157,7 @@ public class PuzzleEncountQuest : MonoBehaviour
 		}
 		set
 		{
-			if (TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && !TurnManager.Singleton.PuzzleManager.IsPlayLastBomb && TurnManager.Singleton.Turn == TurnManager.State.PLAYER)
+			if (TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && !TurnManager.Singleton.PuzzleManager.IsPlayLastBomb && TurnManager.Singleton.Turn == CurTurn.Player)
 			{
 				dragonRune = value;
 			}
@@ -172,7 +172,7 @@ public class PuzzleEncountQuest : MonoBehaviour
 		}
 		set
 		{
-			if (TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && !TurnManager.Singleton.PuzzleManager.IsPlayLastBomb && TurnManager.Singleton.Turn == TurnManager.State.PLAYER)
+			if (TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && !TurnManager.Singleton.PuzzleManager.IsPlayLastBomb && TurnManager.Singleton.Turn == CurTurn.Player)
 			{
 				devilRune = value;
 			}
@@ -187,7 +187,7 @@ public class PuzzleEncountQuest : MonoBehaviour
 		}
 		set
 		{
-			if (TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && !TurnManager.Singleton.PuzzleManager.IsPlayLastBomb && TurnManager.Singleton.Turn == TurnManager.State.PLAYER)
+			if (TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && !TurnManager.Singleton.PuzzleManager.IsPlayLastBomb && TurnManager.Singleton.Turn == CurTurn.Player)
 			{
 				natureRune = value;
 			}
@@ -202,7 +202,7 @@ public class PuzzleEncountQuest : MonoBehaviour
 		}
 		set
 		{
-			if (TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && !TurnManager.Singleton.PuzzleManager.IsPlayLastBomb && TurnManager.Singleton.Turn == TurnManager.State.PLAYER)
+			if (TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && !TurnManager.Singleton.PuzzleManager.IsPlayLastBomb && TurnManager.Singleton.Turn == CurTurn.Player)
 			{
 				aquaRune = value;
 			}
@@ -217,7 +217,7 @@ public class PuzzleEncountQuest : MonoBehaviour
 		}
 		set
 		{
-			if (TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && !TurnManager.Singleton.PuzzleManager.IsPlayLastBomb && TurnManager.Singleton.Turn == TurnManager.State.PLAYER)
+			if (TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && !TurnManager.Singleton.PuzzleManager.IsPlayLastBomb && TurnManager.Singleton.Turn == CurTurn.Player)
 			{
 				elementalRune = value;
 			}
@@ -232,7 +232,7 @@ public class PuzzleEncountQuest : MonoBehaviour
 		}
 		set
 		{
-			if (TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && !TurnManager.Singleton.PuzzleManager.IsPlayLastBomb && TurnManager.Singleton.Turn == TurnManager.State.PLAYER)
+			if (TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && !TurnManager.Singleton.PuzzleManager.IsPlayLastBomb && TurnManager.Singleton.Turn == CurTurn.Player)
 			{
 				machineRune = value;
 			}
@@ -247,7 +247,7 @@ public class PuzzleEncountQuest : MonoBehaviour
 		}
 		set
 		{
-			if (TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && !TurnManager.Singleton.PuzzleManager.IsPlayLastBomb && TurnManager.Singleton.Turn == TurnManager.State.PLAYER)
+			if (TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && !TurnManager.Singleton.PuzzleManager.IsPlayLastBomb && TurnManager.Singleton.Turn == CurTurn.Player)
 			{
 				racialRune = value;
 			}
@@ -266,7 +266,7 @@ public class PuzzleEncountQuest : MonoBehaviour
 		}
 		set
 		{
-			if (TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && !TurnManager.Singleton.PuzzleManager.IsPlayLastBomb && TurnManager.Singleton.Turn == TurnManager.State.PLAYER)
+			if (TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && !TurnManager.Singleton.PuzzleManager.IsPlayLastBomb && TurnManager.Singleton.Turn == CurTurn.Player)
 			{
 				longestRune = value;
 			}
@@ -281,7 +281,7 @@ public class PuzzleEncountQuest : MonoBehaviour
 		}
 		set
 		{
-			if (TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && !TurnManager.Singleton.PuzzleManager.IsPlayLastBomb && TurnManager.Singleton.Turn == TurnManager.State.PLAYER)
+			if (TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && !TurnManager.Singleton.PuzzleManager.IsPlayLastBomb && TurnManager.Singleton.Turn == CurTurn.Player)
 			{
 				totalUsedSkill = value;
 			}
@@ -298,7 +298,7 @@ public class PuzzleEncountQuest : MonoBehaviour
 		{
 			// Inverse of the other setters: bonus coins count only while the final bomb sequence
 			// plays, still on the player's turn.
-			if (TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && TurnManager.Singleton.PuzzleManager.IsPlayLastBomb && TurnManager.Singleton.Turn == TurnManager.State.PLAYER)
+			if (TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && TurnManager.Singleton.PuzzleManager.IsPlayLastBomb && TurnManager.Singleton.Turn == CurTurn.Player)
 			{
 				BonusCoinCount = value;
 			}
@@ -307,7 +307,7 @@ public class PuzzleEncountQuest : MonoBehaviour
 
 	/// <summary>
 	/// Copies the matching type's count into racialRune directly, bypassing the turn gate. A type
-	/// not listed, such as NONE, leaves racialRune unchanged.
+	/// not listed, such as INVALID, leaves racialRune unchanged.
 	/// </summary>
 	public void SetRacial(SkillData.RuneType mainHenchType)
 	{
@@ -323,7 +323,7 @@ public class PuzzleEncountQuest : MonoBehaviour
 		{
 			racialRune = devilRune;
 		}
-		else if (mainHenchType == SkillData.RuneType.MECHANIC)
+		else if (mainHenchType == SkillData.RuneType.MACHINE)
 		{
 			racialRune = machineRune;
 		}
@@ -344,7 +344,7 @@ public class PuzzleEncountQuest : MonoBehaviour
 	/// </summary>
 	private static int getLeaderHenchRacial()
 	{
-		SkillData.RuneType runeType = SkillData.RuneType.NONE;
+		SkillData.RuneType runeType = SkillData.RuneType.INVALID;
 		if (TurnManager.Singleton != null && TurnManager.Singleton.PlayerHenchTeam != null && TurnManager.Singleton.PlayerHenchTeam.GetMember(0) != null)
 		{
 			runeType = TurnManager.Singleton.PlayerHenchTeam.GetMember(0).RaceToRuneType;
@@ -357,7 +357,7 @@ public class PuzzleEncountQuest : MonoBehaviour
 			return aquaRune;
 		case SkillData.RuneType.DEVIL:
 			return devilRune;
-		case SkillData.RuneType.MECHANIC:
+		case SkillData.RuneType.MACHINE:
 			return machineRune;
 		case SkillData.RuneType.NATURE:
 			return natureRune;
@@ -376,36 +376,36 @@ public class PuzzleEncountQuest : MonoBehaviour
 	{
 		switch (kind)
 		{
-		case EncounterQuestData.CountCondKind.EXPLOSION_BOMB_TOTAL:
+		case EncounterQuestData.CountCondKind.TOTAL_EXPLOSION_BOMB:
 			return totalExplosionBomb;
-		case EncounterQuestData.CountCondKind.EXPLOSION_BOMB_CHAIN:
+		case EncounterQuestData.CountCondKind.CHAIN_EXPLOSION_BOMB:
 			return chainExplosionBomb;
-		case EncounterQuestData.CountCondKind.CREATED_BOMB_LEV1:
+		case EncounterQuestData.CountCondKind.CREATED_BOMB_LEVEL1:
 			return createdBomb_Lev1;
-		case EncounterQuestData.CountCondKind.CREATED_BOMB_LEV2:
+		case EncounterQuestData.CountCondKind.CREATED_BOMB_LEVEL2:
 			return createdBomb_Lev2;
-		case EncounterQuestData.CountCondKind.CREATED_BOMB_LEV3:
+		case EncounterQuestData.CountCondKind.CREATED_BOMB_LEVEL3:
 			return createdBomb_Lev3;
-		case EncounterQuestData.CountCondKind.RUNE_TOTAL:
+		case EncounterQuestData.CountCondKind.TOTAL_COLLECTED_RUNE:
 			return totalCollectedRune;
-		case EncounterQuestData.CountCondKind.RUNE_DRAGON:
+		case EncounterQuestData.CountCondKind.DRAGON_RUNE:
 			return dragonRune;
-		case EncounterQuestData.CountCondKind.RUNE_DEVIL:
+		case EncounterQuestData.CountCondKind.DEVIL_RUNE:
 			return devilRune;
-		case EncounterQuestData.CountCondKind.RUNE_NATURE:
+		case EncounterQuestData.CountCondKind.NATURE_RUNE:
 			return natureRune;
-		case EncounterQuestData.CountCondKind.RUNE_AQUA:
+		case EncounterQuestData.CountCondKind.AQUA_RUNE:
 			return aquaRune;
-		case EncounterQuestData.CountCondKind.RUNE_ELEMENTAL:
+		case EncounterQuestData.CountCondKind.ELEMENTAL_RUNE:
 			return elementalRune;
-		case EncounterQuestData.CountCondKind.RUNE_MACHINE:
+		case EncounterQuestData.CountCondKind.MACHINE_RUNE:
 			return machineRune;
-		case EncounterQuestData.CountCondKind.RUNE_RACIAL:
+		case EncounterQuestData.CountCondKind.RACIAL_RUNE:
 			// Computed from the current leader instead of returning the racialRune field.
 			return getLeaderHenchRacial();
-		case EncounterQuestData.CountCondKind.RUNE_CHAIN:
+		case EncounterQuestData.CountCondKind.LONGEST_RUNE:
 			return longestRune;
-		case EncounterQuestData.CountCondKind.USED_SKILL_TOTAL:
+		case EncounterQuestData.CountCondKind.TOTAL_USED_SKILL:
 			return totalUsedSkill;
 		default:
 			return 0;

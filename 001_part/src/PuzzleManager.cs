@@ -245,7 +245,7 @@ public class PuzzleManager : MonoBehaviour {
 	/// <summary>
 	/// 각 점 분류에 따른 현재 턴에 해당되는 데미지 계산용
 	/// </summary>
-    public SkillData.RuneType curCalculateRuneType = SkillData.RuneType.NONE;
+    public SkillData.RuneType curCalculateRuneType = SkillData.RuneType.INVALID;
     
     /// <summary>
     /// Weights for CreateRandom, one per rune type 1 to 6 in order. Init may replace them for a
@@ -336,7 +336,7 @@ public class PuzzleManager : MonoBehaviour {
     /// 폭탄에 의해 터진 룬의 데미지인지 여부
     /// </summary>
     private bool isBombDamage = false;
-    private SkillData.RuneType getRuneTypeTimes = SkillData.RuneType.NONE;
+    private SkillData.RuneType getRuneTypeTimes = SkillData.RuneType.INVALID;
 
     /// <summary>
     /// Rune type the current SearchWay walk matches against.
@@ -434,7 +434,7 @@ public class PuzzleManager : MonoBehaviour {
     {
         UnityEngine.Random.seed = System.Environment.TickCount;
         int ran1 =  UnityEngine.Random.Range(0, BoostBombData.Length);
-        if (SelectBoostBomb.BombKind == BOMB.BOMB_NONE || SelectBoostBomb.BombLevel == BOMB_LEVEL.BOMB_LEVEL_NONE)
+        if (SelectBoostBomb.BombKind == BOMB.INVALID || SelectBoostBomb.BombLevel == BOMB_LEVEL.INVALID)
         {
             SelectBoostBomb.BombCondition = BoostBombData[ran1].BombCondition;
             SelectBoostBomb.BombKind = BoostBombData[ran1].BombKind;
@@ -451,7 +451,7 @@ public class PuzzleManager : MonoBehaviour {
     {
         if (SelectBoostBomb == null)
             return false;
-        if (SelectBoostBomb.BombKind == BOMB.BOMB_NONE || SelectBoostBomb.BombLevel == BOMB_LEVEL.BOMB_LEVEL_NONE)
+        if (SelectBoostBomb.BombKind == BOMB.INVALID || SelectBoostBomb.BombLevel == BOMB_LEVEL.INVALID)
             return false;
         if (!BoostCondition.BombConditionDictionary.ContainsKey(SelectBoostBomb.BombKind))
         {
@@ -478,8 +478,8 @@ public class PuzzleManager : MonoBehaviour {
         nTotalRunesCount -= BoostCondition.BombConditionDictionary[SelectBoostBomb.BombKind][(int)SelectBoostBomb.BombLevel-1];    // 룬 개수 초기화
         // Clearing the selection first lets setBoostBomb roll a new bomb, since it never
         // overwrites a filled one.
-        SelectBoostBomb.BombKind = BOMB.BOMB_NONE;
-        SelectBoostBomb.BombLevel = BOMB_LEVEL.BOMB_LEVEL_NONE;
+        SelectBoostBomb.BombKind = BOMB.INVALID;
+        SelectBoostBomb.BombLevel = BOMB_LEVEL.INVALID;
 
         this.setBoostBomb();
     }
@@ -561,7 +561,7 @@ public class PuzzleManager : MonoBehaviour {
             SkillData.RuneType _get = EncounterData.DungeonKindToRuneType(EncounterDataTable.Singleton.SubzoneToPlay.Dungeon);
             // The dungeon's rune type gets weight 0.2 and the others 0.16. Over six types that
             // sums to 0.2 + 5 x 0.16 = 1.0.
-            for (int i = 0; i < (int)SkillData.RuneType.HEART; i++)
+            for (int i = 0; i < (int)SkillData.RuneType.ELEMENTAL; i++)
             {
                 if (i + 1 == (int)_get)
                     this.probability_rune[(int)_get - 1] = 1 / 5f;
@@ -922,7 +922,7 @@ public class PuzzleManager : MonoBehaviour {
                         return;
                     // In the tutorial, a release the script rejects cancels the drag instead of
                     // committing it.
-                    if (PuzzleTutorialManager.Singleton.OnMouseEvent(EventType.mouseUp) == false && TurnManager.Singleton.tutorialUtility.IsFinishedTutorial == false)
+                    if (PuzzleTutorialManager.Singleton.OnMouseEvent(EventType.MouseUp) == false && TurnManager.Singleton.tutorialUtility.IsFinishedTutorial == false)
                     {
                         TutorialDragCancle();
                         return;
@@ -1117,7 +1117,7 @@ public class PuzzleManager : MonoBehaviour {
             {
                 _type = CreateRandom();
             }
-            if(_type > (int)SkillData.RuneType.HEART || _type < (int)SkillData.RuneType.SWORD)
+            if(_type > (int)SkillData.RuneType.ELEMENTAL || _type < (int)SkillData.RuneType.DRAGON)
             {
                 _type = CreateRandom();
             }
@@ -1524,7 +1524,7 @@ public class PuzzleManager : MonoBehaviour {
         // -1 marks no chain; GameInput fires mouse-down only once hitType is set.
         this.hitType = -1;
         this.getRuneTimes = 1;
-        this.getRuneTypeTimes = SkillData.RuneType.NONE;
+        this.getRuneTypeTimes = SkillData.RuneType.INVALID;
         // Trims any column that grew past six before the next turn.
         CheckRuneList();
         // Mouse-up fires only when mouse-down did.
@@ -1540,7 +1540,7 @@ public class PuzzleManager : MonoBehaviour {
         this.ByCall = RUNEDROPCALL.NOTHING;
         this.hitCount = 0;
         nEnemyLastRuneCount = 0;
-        nEnemyLastSelectRune = SkillData.RuneType.NONE;
+        nEnemyLastSelectRune = SkillData.RuneType.INVALID;
         nLastSelectRune = 0;
         nLastRuneCount = 0;
 		nLastBombCount = 0;
@@ -1586,7 +1586,7 @@ public class PuzzleManager : MonoBehaviour {
                             _index = 0;
 
                         else if (_index > (int)SkillData.RuneType.EVENT)
-                            _index = (int)SkillData.RuneType.HEART - 1;
+                            _index = (int)SkillData.RuneType.ELEMENTAL - 1;
 
                         MidDamageCounts[_index]++;
                     }
@@ -1707,27 +1707,27 @@ public class PuzzleManager : MonoBehaviour {
         }
         this.PuzzleEncount.TotalCollectedRune = this.TotalRune;
         
-        if (runeType == (int)SkillData.RuneType.SWORD - 1)
+        if (runeType == (int)SkillData.RuneType.DRAGON - 1)
         {
             this.PuzzleEncount.DragonRune += this.increaseRune[runeType];
         }
-        else if (runeType == (int)SkillData.RuneType.BOOK - 1)
+        else if (runeType == (int)SkillData.RuneType.AQUA - 1)
         {
             this.PuzzleEncount.AquaRune += this.increaseRune[runeType];
         }
-        else if (runeType == (int)SkillData.RuneType.GUN - 1)
+        else if (runeType == (int)SkillData.RuneType.DEVIL - 1)
         {
             this.PuzzleEncount.DevilRune += this.increaseRune[runeType];
         }
-        else if (runeType == (int)SkillData.RuneType.STAFF - 1)
+        else if (runeType == (int)SkillData.RuneType.NATURE - 1)
         {
             this.PuzzleEncount.NatureRune += this.increaseRune[runeType];
         }
-        else if (runeType == (int)SkillData.RuneType.SHIELD - 1)
+        else if (runeType == (int)SkillData.RuneType.MACHINE - 1)
         {
             this.PuzzleEncount.MachineRune += this.increaseRune[runeType];
         }
-        else if (runeType == (int)SkillData.RuneType.HEART - 1)
+        else if (runeType == (int)SkillData.RuneType.ELEMENTAL - 1)
         {
             this.PuzzleEncount.ElementalRune += this.increaseRune[runeType];
         }
@@ -2321,13 +2321,13 @@ public class PuzzleManager : MonoBehaviour {
 		return nCount;
     }
     /// <summary>
-    /// Places a level 2 love bomb on each stored cell, queues all bombs on the board and starts a
+    /// Places a level 2 cross bomb on each stored cell, queues all bombs on the board and starts a
     /// pop.
     /// </summary>
     public void LastSkillBomb() {
         BombSystem bombPuzzle = GameObject.Find("PuzzleManager").GetComponent<BombSystem>();
         for (int num = 0; num < LastSkillBombVec.Count; num++) {
-            bombPuzzle.ClustCreateBomb((int)LastSkillBombVec[num].x, (int)LastSkillBombVec[num].y, BOMB_TYPE.BOMB_TYPE_LOVE, BOMB_LEVEL.BOMB_LEVEL_2);
+            bombPuzzle.ClustCreateBomb((int)LastSkillBombVec[num].x, (int)LastSkillBombVec[num].y, BOMB_TYPE.CROSS, BOMB_LEVEL.LEVEL2);
         }
         LastSerchBomb();
         CurPuzzleState = PUZZLESTATE.RUNE_POP;
@@ -2543,7 +2543,7 @@ public class PuzzleManager : MonoBehaviour {
     {
         public SkillChargingStruct()
         {
-            runeType = SkillData.RuneType.NONE;
+            runeType = SkillData.RuneType.INVALID;
             SkillChargingMaxCount = 0;
             SkillChargingCurCount = 0;
             SkillChargingOldCount = 0;

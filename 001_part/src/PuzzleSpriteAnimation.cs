@@ -83,7 +83,7 @@ public class PuzzleSpriteAnimation : MonoBehaviour
 	{
 		// While hits are pending and the board is idle, every flash is hidden except the
 		// rune-to-bomb preview.
-		if(puzzleManager != null && puzzleManager.hitObj.Count > 0 && puzzleManager.CurPuzzleState == PUZZLE_STATE.NONE && !isWillBeBomb)
+		if(puzzleManager != null && puzzleManager.hitObj.Count > 0 && puzzleManager.CurPuzzleState == PuzzleManager.PUZZLESTATE.NOTHING && !isWillBeBomb)
 		{
 			mSprite.enabled = false;
 			return;

@@ -35,40 +35,40 @@ public class PuzzleTutorial1Data
 	{
 		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(0, 0, SkillData.RuneType.NATURE));
 		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(0, 1, SkillData.RuneType.NATURE));
-		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(0, 2, SkillData.RuneType.MECHANIC));
-		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(0, 3, SkillData.RuneType.MECHANIC));
+		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(0, 2, SkillData.RuneType.MACHINE));
+		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(0, 3, SkillData.RuneType.MACHINE));
 		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(0, 4, SkillData.RuneType.AQUA));
 		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(0, 5, SkillData.RuneType.AQUA));
 		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(1, 0, SkillData.RuneType.AQUA));
 		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(1, 1, SkillData.RuneType.NATURE));
 		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(1, 2, SkillData.RuneType.ELEMENTAL));
-		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(1, 3, SkillData.RuneType.MECHANIC));
+		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(1, 3, SkillData.RuneType.MACHINE));
 		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(1, 4, SkillData.RuneType.DEVIL));
 		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(1, 5, SkillData.RuneType.AQUA));
 		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(2, 0, SkillData.RuneType.AQUA));
-		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(2, 1, SkillData.RuneType.MECHANIC));
+		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(2, 1, SkillData.RuneType.MACHINE));
 		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(2, 2, SkillData.RuneType.ELEMENTAL));
 		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(2, 3, SkillData.RuneType.NATURE));
 		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(2, 4, SkillData.RuneType.DEVIL));
 		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(2, 5, SkillData.RuneType.DRAGON));
 		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(3, 0, SkillData.RuneType.AQUA));
-		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(3, 1, SkillData.RuneType.MECHANIC));
+		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(3, 1, SkillData.RuneType.MACHINE));
 		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(3, 2, SkillData.RuneType.ELEMENTAL));
 		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(3, 3, SkillData.RuneType.NATURE));
 		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(3, 4, SkillData.RuneType.DEVIL));
 		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(3, 5, SkillData.RuneType.DRAGON));
 		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(4, 0, SkillData.RuneType.DRAGON));
-		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(4, 1, SkillData.RuneType.MECHANIC));
+		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(4, 1, SkillData.RuneType.MACHINE));
 		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(4, 2, SkillData.RuneType.DEVIL));
 		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(4, 3, SkillData.RuneType.NATURE));
-		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(4, 4, SkillData.RuneType.MECHANIC));
+		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(4, 4, SkillData.RuneType.MACHINE));
 		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(4, 5, SkillData.RuneType.DRAGON));
 		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(5, 0, SkillData.RuneType.DRAGON));
 		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(5, 1, SkillData.RuneType.DRAGON));
 		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(5, 2, SkillData.RuneType.DEVIL));
 		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(5, 3, SkillData.RuneType.DEVIL));
-		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(5, 4, SkillData.RuneType.MECHANIC));
-		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(5, 5, SkillData.RuneType.MECHANIC));
+		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(5, 4, SkillData.RuneType.MACHINE));
+		tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(5, 5, SkillData.RuneType.MACHINE));
 		// Tells the utility that scripted runes are waiting so it places them instead of random
 		// ones.
 		tutorialUtility.IsRuneSetting = true;
@@ -98,18 +98,18 @@ public class PuzzleTutorial1Data
 		tutorialUtility.setRuneInfoList[4].Add(new PuzzleTutorialUtility.SettingRuneInfo(2, 6, SkillData.RuneType.NATURE));
 		tutorialUtility.setRuneInfoList[4].Add(new PuzzleTutorialUtility.SettingRuneInfo(3, 6, SkillData.RuneType.AQUA));
 		tutorialUtility.setRuneInfoList[4].Add(new PuzzleTutorialUtility.SettingRuneInfo(4, 6, SkillData.RuneType.NATURE));
-		tutorialUtility.setRuneInfoList[4].Add(new PuzzleTutorialUtility.SettingRuneInfo(4, 7, SkillData.RuneType.MECHANIC));
+		tutorialUtility.setRuneInfoList[4].Add(new PuzzleTutorialUtility.SettingRuneInfo(4, 7, SkillData.RuneType.MACHINE));
 		tutorialUtility.setRuneInfoList[4].Add(new PuzzleTutorialUtility.SettingRuneInfo(5, 6, SkillData.RuneType.ELEMENTAL));
-		tutorialUtility.setRuneInfoList[4].Add(new PuzzleTutorialUtility.SettingRuneInfo(5, 7, SkillData.RuneType.MECHANIC));
+		tutorialUtility.setRuneInfoList[4].Add(new PuzzleTutorialUtility.SettingRuneInfo(5, 7, SkillData.RuneType.MACHINE));
 		// Lists 4 and 5 hold identical entries, so two successive refills drop the same runes.
 		tutorialUtility.setRuneInfoList[5].Add(new PuzzleTutorialUtility.SettingRuneInfo(2, 6, SkillData.RuneType.NATURE));
 		tutorialUtility.setRuneInfoList[5].Add(new PuzzleTutorialUtility.SettingRuneInfo(3, 6, SkillData.RuneType.AQUA));
 		tutorialUtility.setRuneInfoList[5].Add(new PuzzleTutorialUtility.SettingRuneInfo(4, 6, SkillData.RuneType.NATURE));
-		tutorialUtility.setRuneInfoList[5].Add(new PuzzleTutorialUtility.SettingRuneInfo(4, 7, SkillData.RuneType.MECHANIC));
+		tutorialUtility.setRuneInfoList[5].Add(new PuzzleTutorialUtility.SettingRuneInfo(4, 7, SkillData.RuneType.MACHINE));
 		tutorialUtility.setRuneInfoList[5].Add(new PuzzleTutorialUtility.SettingRuneInfo(5, 6, SkillData.RuneType.ELEMENTAL));
-		tutorialUtility.setRuneInfoList[5].Add(new PuzzleTutorialUtility.SettingRuneInfo(5, 7, SkillData.RuneType.MECHANIC));
+		tutorialUtility.setRuneInfoList[5].Add(new PuzzleTutorialUtility.SettingRuneInfo(5, 7, SkillData.RuneType.MACHINE));
 		tutorialUtility.setRuneInfoList[6].Add(new PuzzleTutorialUtility.SettingRuneInfo(1, 6, SkillData.RuneType.DRAGON));
-		tutorialUtility.setRuneInfoList[6].Add(new PuzzleTutorialUtility.SettingRuneInfo(2, 6, SkillData.RuneType.MECHANIC));
+		tutorialUtility.setRuneInfoList[6].Add(new PuzzleTutorialUtility.SettingRuneInfo(2, 6, SkillData.RuneType.MACHINE));
 		tutorialUtility.setRuneInfoList[6].Add(new PuzzleTutorialUtility.SettingRuneInfo(3, 6, SkillData.RuneType.AQUA));
 		tutorialUtility.setRuneInfoList[6].Add(new PuzzleTutorialUtility.SettingRuneInfo(3, 7, SkillData.RuneType.AQUA));
 		tutorialUtility.setRuneInfoList[6].Add(new PuzzleTutorialUtility.SettingRuneInfo(3, 8, SkillData.RuneType.ELEMENTAL));
@@ -117,7 +117,7 @@ public class PuzzleTutorial1Data
 		tutorialUtility.setRuneInfoList[6].Add(new PuzzleTutorialUtility.SettingRuneInfo(4, 7, SkillData.RuneType.DRAGON));
 		tutorialUtility.setRuneInfoList[6].Add(new PuzzleTutorialUtility.SettingRuneInfo(5, 6, SkillData.RuneType.DRAGON));
 		tutorialUtility.setRuneInfoList[6].Add(new PuzzleTutorialUtility.SettingRuneInfo(5, 7, SkillData.RuneType.NATURE));
-		tutorialUtility.setRuneInfoList[6].Add(new PuzzleTutorialUtility.SettingRuneInfo(5, 8, SkillData.RuneType.MECHANIC));
+		tutorialUtility.setRuneInfoList[6].Add(new PuzzleTutorialUtility.SettingRuneInfo(5, 8, SkillData.RuneType.MACHINE));
 		tutorialUtility.setRuneInfoList[6].Add(new PuzzleTutorialUtility.SettingRuneInfo(5, 9, SkillData.RuneType.DRAGON));
 		tutorialUtility.IsRuneSetting = true;
 	}

@@ -38,47 +38,47 @@ public class PuzzleTutorial2Data
     // Slot 0 holds the opening board: thirty-six entries covering columns 0 to 5 and rows 0 to 5,
     // one per cell. The first number appears to be the column, since the refill entries below keep
     // it in 0 to 5 while the second runs past 5.
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,0, SkillData.RuneType.FIRE));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,1, SkillData.RuneType.FIRE));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,2, SkillData.RuneType.DARK));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,3, SkillData.RuneType.FOREST));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,4, SkillData.RuneType.HP));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,5, SkillData.RuneType.FIRE));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,0, SkillData.RuneType.DRAGON));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,1, SkillData.RuneType.DRAGON));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,2, SkillData.RuneType.DEVIL));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,3, SkillData.RuneType.NATURE));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,4, SkillData.RuneType.MACHINE));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,5, SkillData.RuneType.DRAGON));
 
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,0, SkillData.RuneType.FOREST));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,1, SkillData.RuneType.FIRE));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,2, SkillData.RuneType.FOREST));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,3, SkillData.RuneType.FIRE));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,4, SkillData.RuneType.HP));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,5, SkillData.RuneType.FROST));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,0, SkillData.RuneType.NATURE));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,1, SkillData.RuneType.DRAGON));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,2, SkillData.RuneType.NATURE));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,3, SkillData.RuneType.DRAGON));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,4, SkillData.RuneType.MACHINE));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,5, SkillData.RuneType.AQUA));
 
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,0, SkillData.RuneType.FOREST));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,1, SkillData.RuneType.LIGHT));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,2, SkillData.RuneType.FROST));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,3, SkillData.RuneType.LIGHT));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,4, SkillData.RuneType.HP));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,5, SkillData.RuneType.FROST));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,0, SkillData.RuneType.NATURE));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,1, SkillData.RuneType.ELEMENTAL));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,2, SkillData.RuneType.AQUA));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,3, SkillData.RuneType.ELEMENTAL));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,4, SkillData.RuneType.MACHINE));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,5, SkillData.RuneType.AQUA));
 
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,0, SkillData.RuneType.FROST));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,1, SkillData.RuneType.FIRE));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,2, SkillData.RuneType.LIGHT));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,3, SkillData.RuneType.HP));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,4, SkillData.RuneType.LIGHT));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,5, SkillData.RuneType.LIGHT));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,0, SkillData.RuneType.AQUA));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,1, SkillData.RuneType.DRAGON));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,2, SkillData.RuneType.ELEMENTAL));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,3, SkillData.RuneType.MACHINE));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,4, SkillData.RuneType.ELEMENTAL));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,5, SkillData.RuneType.ELEMENTAL));
 
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,0, SkillData.RuneType.HP));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,1, SkillData.RuneType.DARK));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,2, SkillData.RuneType.FOREST));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,3, SkillData.RuneType.HP));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,4, SkillData.RuneType.DARK));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,5, SkillData.RuneType.FIRE));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,0, SkillData.RuneType.MACHINE));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,1, SkillData.RuneType.DEVIL));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,2, SkillData.RuneType.NATURE));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,3, SkillData.RuneType.MACHINE));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,4, SkillData.RuneType.DEVIL));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,5, SkillData.RuneType.DRAGON));
 
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,0, SkillData.RuneType.HP));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,1, SkillData.RuneType.FOREST));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,2, SkillData.RuneType.FROST));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,3, SkillData.RuneType.HP));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,4, SkillData.RuneType.LIGHT));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,5, SkillData.RuneType.FROST));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,0, SkillData.RuneType.MACHINE));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,1, SkillData.RuneType.NATURE));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,2, SkillData.RuneType.AQUA));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,3, SkillData.RuneType.MACHINE));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,4, SkillData.RuneType.ELEMENTAL));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,5, SkillData.RuneType.AQUA));
 		
 		// Set only after every cell has been queued, so the flag never marks a half-built board.
 		tutorialUtility.IsRuneSetting = true;
@@ -92,44 +92,44 @@ public class PuzzleTutorial2Data
 	public void RefillSettingRunes()
 	{
     // After the first move, one rune falls into each of the six columns.
-    tutorialUtility.setRuneInfoList[1].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,6,SkillData.RuneType.FROST));
-    tutorialUtility.setRuneInfoList[1].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,6,SkillData.RuneType.FROST));
-    tutorialUtility.setRuneInfoList[1].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,6,SkillData.RuneType.LIGHT));
-    tutorialUtility.setRuneInfoList[1].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,6,SkillData.RuneType.HP));
-    tutorialUtility.setRuneInfoList[1].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,6,SkillData.RuneType.HP));
-    tutorialUtility.setRuneInfoList[1].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,6,SkillData.RuneType.HP));
+    tutorialUtility.setRuneInfoList[1].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,6,SkillData.RuneType.AQUA));
+    tutorialUtility.setRuneInfoList[1].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,6,SkillData.RuneType.AQUA));
+    tutorialUtility.setRuneInfoList[1].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,6,SkillData.RuneType.ELEMENTAL));
+    tutorialUtility.setRuneInfoList[1].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,6,SkillData.RuneType.MACHINE));
+    tutorialUtility.setRuneInfoList[1].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,6,SkillData.RuneType.MACHINE));
+    tutorialUtility.setRuneInfoList[1].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,6,SkillData.RuneType.MACHINE));
 
     // Column 0 gets two runes here, at rows 6 and 7, so this move must clear two cells in that
     // column. Column 4 and column 5 get none.
-    tutorialUtility.setRuneInfoList[2].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,6, SkillData.RuneType.DARK));
-    tutorialUtility.setRuneInfoList[2].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,7, SkillData.RuneType.HP));
-    tutorialUtility.setRuneInfoList[2].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,6, SkillData.RuneType.HP));
-    tutorialUtility.setRuneInfoList[2].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,6, SkillData.RuneType.HP));
-    tutorialUtility.setRuneInfoList[2].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,6, SkillData.RuneType.DARK));
+    tutorialUtility.setRuneInfoList[2].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,6, SkillData.RuneType.DEVIL));
+    tutorialUtility.setRuneInfoList[2].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,7, SkillData.RuneType.MACHINE));
+    tutorialUtility.setRuneInfoList[2].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,6, SkillData.RuneType.MACHINE));
+    tutorialUtility.setRuneInfoList[2].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,6, SkillData.RuneType.MACHINE));
+    tutorialUtility.setRuneInfoList[2].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,6, SkillData.RuneType.DEVIL));
 
     // Only column 5 refills here, with two runes, so this move clears exactly two cells there.
-    tutorialUtility.setRuneInfoList[3].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,6,SkillData.RuneType.DARK));
-    tutorialUtility.setRuneInfoList[3].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,7,SkillData.RuneType.DARK));
+    tutorialUtility.setRuneInfoList[3].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,6,SkillData.RuneType.DEVIL));
+    tutorialUtility.setRuneInfoList[3].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,7,SkillData.RuneType.DEVIL));
 
-    tutorialUtility.setRuneInfoList[4].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,6,SkillData.RuneType.FIRE));
-    tutorialUtility.setRuneInfoList[4].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,6,SkillData.RuneType.FIRE));
-    tutorialUtility.setRuneInfoList[4].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,6,SkillData.RuneType.LIGHT));
-    tutorialUtility.setRuneInfoList[4].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,6,SkillData.RuneType.FOREST));
-    tutorialUtility.setRuneInfoList[4].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,6,SkillData.RuneType.FOREST));
-    tutorialUtility.setRuneInfoList[4].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,6,SkillData.RuneType.LIGHT));
+    tutorialUtility.setRuneInfoList[4].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,6,SkillData.RuneType.DRAGON));
+    tutorialUtility.setRuneInfoList[4].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,6,SkillData.RuneType.DRAGON));
+    tutorialUtility.setRuneInfoList[4].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,6,SkillData.RuneType.ELEMENTAL));
+    tutorialUtility.setRuneInfoList[4].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,6,SkillData.RuneType.NATURE));
+    tutorialUtility.setRuneInfoList[4].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,6,SkillData.RuneType.NATURE));
+    tutorialUtility.setRuneInfoList[4].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,6,SkillData.RuneType.ELEMENTAL));
 
-    tutorialUtility.setRuneInfoList[5].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,6,SkillData.RuneType.DARK));
-    tutorialUtility.setRuneInfoList[5].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,6,SkillData.RuneType.DARK));
-    tutorialUtility.setRuneInfoList[5].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,7,SkillData.RuneType.HP));
-    tutorialUtility.setRuneInfoList[5].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,6,SkillData.RuneType.FROST));
-    tutorialUtility.setRuneInfoList[5].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,6,SkillData.RuneType.FROST));
-    tutorialUtility.setRuneInfoList[5].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,6,SkillData.RuneType.FROST));
+    tutorialUtility.setRuneInfoList[5].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,6,SkillData.RuneType.DEVIL));
+    tutorialUtility.setRuneInfoList[5].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,6,SkillData.RuneType.DEVIL));
+    tutorialUtility.setRuneInfoList[5].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,7,SkillData.RuneType.MACHINE));
+    tutorialUtility.setRuneInfoList[5].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,6,SkillData.RuneType.AQUA));
+    tutorialUtility.setRuneInfoList[5].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,6,SkillData.RuneType.AQUA));
+    tutorialUtility.setRuneInfoList[5].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,6,SkillData.RuneType.AQUA));
 
-    tutorialUtility.setRuneInfoList[6].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,6,SkillData.RuneType.DARK));
-    tutorialUtility.setRuneInfoList[6].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,7,SkillData.RuneType.FOREST));
-    tutorialUtility.setRuneInfoList[6].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,8,SkillData.RuneType.FIRE));
-    tutorialUtility.setRuneInfoList[6].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,9,SkillData.RuneType.DARK));
-    tutorialUtility.setRuneInfoList[6].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,10,SkillData.RuneType.FOREST));
+    tutorialUtility.setRuneInfoList[6].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,6,SkillData.RuneType.DEVIL));
+    tutorialUtility.setRuneInfoList[6].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,7,SkillData.RuneType.NATURE));
+    tutorialUtility.setRuneInfoList[6].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,8,SkillData.RuneType.DRAGON));
+    tutorialUtility.setRuneInfoList[6].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,9,SkillData.RuneType.DEVIL));
+    tutorialUtility.setRuneInfoList[6].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,10,SkillData.RuneType.NATURE));
 		
 		// Raised again so the refill data is picked up the same way as the opening board.
 		tutorialUtility.IsRuneSetting = true;
@@ -165,7 +165,7 @@ public class PuzzleTutorial2Data
   {
     //조건1
     tutorialUtility.setUserWayList[0].Add(new Vector2(0,4));
-    // Starts after (0,4) and runs down the three HP cells of the opening board, (0,4), (1,4) and
+    // Starts after (0,4) and runs down the three MACHINE cells of the opening board, (0,4), (1,4) and
     // (2,4), then (3,3), (4,3) and (5,3).
     tutorialUtility.setUserWayList[0].Add(new Vector2(1,4));
     tutorialUtility.setUserWayList[0].Add(new Vector2(2,4));
@@ -188,7 +188,7 @@ public class PuzzleTutorial2Data
   {
     //조건1
     tutorialUtility.setEnemyWayList[0].Add(new Vector2(0,0));
-    // Continues from (0,0). The opening board puts FIRE at (0,0), (0,1) and (1,1), and the path
+    // Continues from (0,0). The opening board puts DRAGON at (0,0), (0,1) and (1,1), and the path
     // then passes through wild spots (2,2) and (3,1).
     tutorialUtility.setEnemyWayList[0].Add(new Vector2(0,1));
     tutorialUtility.setEnemyWayList[0].Add(new Vector2(1,1));
@@ -211,12 +211,12 @@ public class PuzzleTutorial2Data
   }
 
   /// <summary>
-  /// Bombs are handed out in list order: a CROSS first, then a COLOR.
+  /// Bombs are handed out in list order: a CROSS first, then a COLUMN.
   /// </summary>
   public void BombOrder()
   {
     tutorialUtility.setBombTypeList.Add(BOMB_TYPE.CROSS);
-    tutorialUtility.setBombTypeList.Add(BOMB_TYPE.COLOR);		
+    tutorialUtility.setBombTypeList.Add(BOMB_TYPE.COLUMN);		
     // Leaving this false allows bombs to be made, so the order above takes effect.
     tutorialUtility.DontMakeBomb = false;
   }

@@ -34,47 +34,47 @@ public class PuzzleTutorial3Data
 	public void StartBoard()
 	{
     // Slot 0 is the full 6x6 opening board, one entry per cell.
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,0, SkillData.RuneType.LIGHT));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,1, SkillData.RuneType.FIRE));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,2, SkillData.RuneType.DARK));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,3, SkillData.RuneType.DARK));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,4, SkillData.RuneType.FROST));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,5, SkillData.RuneType.HP));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,0, SkillData.RuneType.ELEMENTAL));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,1, SkillData.RuneType.DRAGON));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,2, SkillData.RuneType.DEVIL));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,3, SkillData.RuneType.DEVIL));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,4, SkillData.RuneType.AQUA));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,5, SkillData.RuneType.MACHINE));
 
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,0, SkillData.RuneType.FROST));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,1, SkillData.RuneType.FIRE));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,2, SkillData.RuneType.FIRE));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,3, SkillData.RuneType.FROST));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,4, SkillData.RuneType.HP));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,5, SkillData.RuneType.FOREST));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,0, SkillData.RuneType.AQUA));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,1, SkillData.RuneType.DRAGON));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,2, SkillData.RuneType.DRAGON));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,3, SkillData.RuneType.AQUA));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,4, SkillData.RuneType.MACHINE));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,5, SkillData.RuneType.NATURE));
 
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,0, SkillData.RuneType.FIRE));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,1, SkillData.RuneType.FROST));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,2, SkillData.RuneType.FOREST));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,3, SkillData.RuneType.FROST));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,4, SkillData.RuneType.DARK));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,5, SkillData.RuneType.HP));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,0, SkillData.RuneType.DRAGON));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,1, SkillData.RuneType.AQUA));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,2, SkillData.RuneType.NATURE));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,3, SkillData.RuneType.AQUA));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,4, SkillData.RuneType.DEVIL));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,5, SkillData.RuneType.MACHINE));
 
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,0, SkillData.RuneType.FOREST));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,1, SkillData.RuneType.FOREST));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,2, SkillData.RuneType.FROST));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,3, SkillData.RuneType.HP));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,4, SkillData.RuneType.HP));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,5, SkillData.RuneType.FROST));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,0, SkillData.RuneType.NATURE));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,1, SkillData.RuneType.NATURE));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,2, SkillData.RuneType.AQUA));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,3, SkillData.RuneType.MACHINE));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,4, SkillData.RuneType.MACHINE));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,5, SkillData.RuneType.AQUA));
 
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,0, SkillData.RuneType.FOREST));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,1, SkillData.RuneType.HP));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,2, SkillData.RuneType.HP));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,3, SkillData.RuneType.LIGHT));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,4, SkillData.RuneType.LIGHT));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,5, SkillData.RuneType.FIRE));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,0, SkillData.RuneType.NATURE));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,1, SkillData.RuneType.MACHINE));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,2, SkillData.RuneType.MACHINE));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,3, SkillData.RuneType.ELEMENTAL));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,4, SkillData.RuneType.ELEMENTAL));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,5, SkillData.RuneType.DRAGON));
 
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,0, SkillData.RuneType.FIRE));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,1, SkillData.RuneType.FIRE));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,2, SkillData.RuneType.LIGHT));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,3, SkillData.RuneType.LIGHT));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,4, SkillData.RuneType.HP));
-    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,5, SkillData.RuneType.FROST));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,0, SkillData.RuneType.DRAGON));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,1, SkillData.RuneType.DRAGON));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,2, SkillData.RuneType.ELEMENTAL));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,3, SkillData.RuneType.ELEMENTAL));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,4, SkillData.RuneType.MACHINE));
+    tutorialUtility.setRuneInfoList[0].Add(new PuzzleTutorialUtility.SettingRuneInfo(5,5, SkillData.RuneType.AQUA));
 		
 		// Raised only once all thirty-six cells have been queued.
 		tutorialUtility.IsRuneSetting = true;
@@ -86,21 +86,21 @@ public class PuzzleTutorial3Data
 	/// </summary>
 	public void RefillSettingRunes()
 	{
-    tutorialUtility.setRuneInfoList[1].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,6,SkillData.RuneType.DARK));
-    tutorialUtility.setRuneInfoList[1].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,6,SkillData.RuneType.HP));
-    tutorialUtility.setRuneInfoList[1].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,6,SkillData.RuneType.FROST));
-    tutorialUtility.setRuneInfoList[1].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,6,SkillData.RuneType.FROST));
-    tutorialUtility.setRuneInfoList[1].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,7,SkillData.RuneType.FIRE));
-    tutorialUtility.setRuneInfoList[1].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,8,SkillData.RuneType.HP));
-    tutorialUtility.setRuneInfoList[1].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,6,SkillData.RuneType.FIRE));
-    tutorialUtility.setRuneInfoList[1].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,7,SkillData.RuneType.DARK));
+    tutorialUtility.setRuneInfoList[1].Add(new PuzzleTutorialUtility.SettingRuneInfo(0,6,SkillData.RuneType.DEVIL));
+    tutorialUtility.setRuneInfoList[1].Add(new PuzzleTutorialUtility.SettingRuneInfo(1,6,SkillData.RuneType.MACHINE));
+    tutorialUtility.setRuneInfoList[1].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,6,SkillData.RuneType.AQUA));
+    tutorialUtility.setRuneInfoList[1].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,6,SkillData.RuneType.AQUA));
+    tutorialUtility.setRuneInfoList[1].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,7,SkillData.RuneType.DRAGON));
+    tutorialUtility.setRuneInfoList[1].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,8,SkillData.RuneType.MACHINE));
+    tutorialUtility.setRuneInfoList[1].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,6,SkillData.RuneType.DRAGON));
+    tutorialUtility.setRuneInfoList[1].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,7,SkillData.RuneType.DEVIL));
 
     // Columns 2, 3 and 4 take one, two and one runes, so the second move must clear exactly those
     // counts.
-    tutorialUtility.setRuneInfoList[2].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,6,SkillData.RuneType.DARK));
-    tutorialUtility.setRuneInfoList[2].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,6,SkillData.RuneType.FROST));
-    tutorialUtility.setRuneInfoList[2].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,7,SkillData.RuneType.HP));
-    tutorialUtility.setRuneInfoList[2].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,6,SkillData.RuneType.DARK));
+    tutorialUtility.setRuneInfoList[2].Add(new PuzzleTutorialUtility.SettingRuneInfo(2,6,SkillData.RuneType.DEVIL));
+    tutorialUtility.setRuneInfoList[2].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,6,SkillData.RuneType.AQUA));
+    tutorialUtility.setRuneInfoList[2].Add(new PuzzleTutorialUtility.SettingRuneInfo(3,7,SkillData.RuneType.MACHINE));
+    tutorialUtility.setRuneInfoList[2].Add(new PuzzleTutorialUtility.SettingRuneInfo(4,6,SkillData.RuneType.DEVIL));
 		
 		tutorialUtility.IsRuneSetting = true;
 	}
@@ -159,13 +159,13 @@ public class PuzzleTutorial3Data
   }
 
   /// <summary>
-  /// Two COLOR bombs come before a CROSS here, the reverse of stage 2's order. Duplicate entries
+  /// Two COLUMN bombs come before a CROSS here, the reverse of stage 2's order. Duplicate entries
   /// are meant to stay in the list, since each one is used in turn.
   /// </summary>
   public void BombOrder()
   {
-    tutorialUtility.setBombTypeList.Add(BOMB_TYPE.COLOR);
-    tutorialUtility.setBombTypeList.Add(BOMB_TYPE.COLOR);
+    tutorialUtility.setBombTypeList.Add(BOMB_TYPE.COLUMN);
+    tutorialUtility.setBombTypeList.Add(BOMB_TYPE.COLUMN);
     tutorialUtility.setBombTypeList.Add(BOMB_TYPE.CROSS);
     tutorialUtility.DontMakeBomb = false;
   }

@@ -20,7 +20,7 @@ public class PuzzleTutorialUtility
 		{
 			x = 0;
             y = 0;
-			runeType = SkillData.RuneType.NULL;
+			runeType = SkillData.RuneType.INVALID;
 		}
 
 		public SettingRuneInfo( int _x, int _y, SkillData.RuneType _runeType )
@@ -263,7 +263,7 @@ public class PuzzleTutorialUtility
 		
 		lineDraw.Delete();
 
-		TurnManager.Singleton.PuzzleManager.HitRuneType = (int)Rune.RUNETYPE.NONE;
+		TurnManager.Singleton.PuzzleManager.HitRuneType = (int)SkillData.RuneType.INVALID;
 
 		if( TurnManager.Singleton.PuzzleManager.OnMouseUpEventDelegate != null )
 			TurnManager.Singleton.PuzzleManager.OnMouseUpEventDelegate();
@@ -547,7 +547,7 @@ public class PuzzleTutorialUtility
 		mustBeClickRune.SetCancel();
 		lineDraw.Delete();
 		
-		TurnManager.Singleton.PuzzleManager.HitRuneType = (int)Rune.RUNETYPE.NONE;
+		TurnManager.Singleton.PuzzleManager.HitRuneType = (int)SkillData.RuneType.INVALID;
 		
 		if( TurnManager.Singleton.PuzzleManager.OnMouseUpEventDelegate != null )
 			TurnManager.Singleton.PuzzleManager.OnMouseUpEventDelegate();
@@ -841,15 +841,15 @@ public class PuzzleTutorialUtility
 	{
 		if( setBombTypeList == null )
 		{
-			return BOMB_TYPE.NONE;
+			return BOMB_TYPE.INVALID;
 		}
 		
 		if( setBombTypeList.Count <= 0 )
 		{
-			return BOMB_TYPE.NONE;
+			return BOMB_TYPE.INVALID;
 		}
 
-		// Bomb types are handed out in the order they were added. NONE means the list is used up.
+		// Bomb types are handed out in the order they were added. INVALID means the list is used up.
 		BOMB_TYPE item = setBombTypeList[0];
 		setBombTypeList.RemoveAt(0);
 

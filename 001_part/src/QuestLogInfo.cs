@@ -73,19 +73,19 @@ public class QuestLogInfo : MonoBehaviour {
 		}
 
 
-		myLabelQuestTitle.text = LocalizeUILabel.Get(quest.TitleID, ID.QUEST_TITLE.ToString());
-		myLabelQuestDescription.text = LocalizeUILabel.Get(quest.DescriptionID, ID.QUEST_DESCRIPTION.ToString());
+		myLabelQuestTitle.text = LocalizeUILabel.Get(quest.TitleID, STRING_TABLE.QUEST_TITLE.ToString());
+		myLabelQuestDescription.text = LocalizeUILabel.Get(quest.DescriptionID, STRING_TABLE.QUEST_DESCRIPTION.ToString());
 		mySpriteQuestIcon.spriteName = quest.TargetIcon;
 
 		if(myProgressbarQuest != null && myLabelProgress != null)
 		{
-			if(quest.CountConditionKind != QuestData.CountCondKind.None) {
+			if(quest.CountConditionKind != QuestData.CountCondKind.NONE) {
 				// The bar shows the portion done, (max - remaining) / max. For max 10 and
 				// remaining 3 this gives 0.7 and "7/10". A max of 0 gives NaN.
 				myProgressbarQuest.value = (float)(quest.MaxCountCondition - quest.CountCondition) / (float)quest.MaxCountCondition;
 				myLabelProgress.text = string.Format("{0}/{1}", quest.MaxCountCondition - quest.CountCondition, quest.MaxCountCondition);
 			}
-			else if(quest.BoolConditionKind != QuestData.BoolCondKind.None || quest.DestConditionKind != QuestData.DestCondKind.None || quest.Type == QuestData.QuestType.Level)
+			else if(quest.BoolConditionKind != QuestData.BoolCondKind.NONE || quest.DestConditionKind != QuestData.DestCondKind.NONE || quest.Type == QuestData.QuestType.Level)
 			{
 				myProgressbarQuest.value = 0;
 				myLabelProgress.text = "0/1";
@@ -104,15 +104,15 @@ public class QuestLogInfo : MonoBehaviour {
 		
 		Init(parentWindow);
 		
-		myLabelQuestTitle.text = LocalizeUILabel.Get(quest.TitleID, ID.EQUEST_TITLE.ToString());
-		myLabelQuestDescription.text = LocalizeUILabel.Get(quest.DescriptionID, ID.EQUEST_DESCRIPTION.ToString());
+		myLabelQuestTitle.text = LocalizeUILabel.Get(quest.TitleID, STRING_TABLE.EQUEST_TITLE.ToString());
+		myLabelQuestDescription.text = LocalizeUILabel.Get(quest.DescriptionID, STRING_TABLE.EQUEST_DESCRIPTION.ToString());
 		
 		string goalText = null;
 
 		// The goal key is the name of the enum value. When no case matches it stays null.
-		if(quest.CountConditionKind != EncounterQuestData.CountCondKind.None) {
+		if(quest.CountConditionKind != EncounterQuestData.CountCondKind.NONE) {
 			goalText = quest.CountConditionKind.ToString();
-		} else if(quest.BoolConditionKind != EncounterQuestData.BoolCondKind.None) {
+		} else if(quest.BoolConditionKind != EncounterQuestData.BoolCondKind.NONE) {
 			goalText = quest.BoolConditionKind.ToString();
 		} else if(quest.Type == EncounterQuestData.EQuestType.WinBattle) {
 			goalText = EncounterQuestData.EQuestType.WinBattle.ToString();
@@ -124,9 +124,9 @@ public class QuestLogInfo : MonoBehaviour {
 	
 
 		// When no case matches, the goal count label keeps its earlier text.
-		if(quest.CountConditionKind != EncounterQuestData.CountCondKind.None) {
+		if(quest.CountConditionKind != EncounterQuestData.CountCondKind.NONE) {
 			myLabelQuestGoalCount.text = quest.CountCondition.ToString();
-		} else if(quest.BoolConditionKind != EncounterQuestData.BoolCondKind.None) {
+		} else if(quest.BoolConditionKind != EncounterQuestData.BoolCondKind.NONE) {
 			myLabelQuestGoalCount.text = "Yes" ;
 		} else if(quest.Type == EncounterQuestData.EQuestType.WinBattle) {
 			myLabelQuestGoalCount.text = "Yes" ;

@@ -48,8 +48,8 @@ public class QuestRewardInfo : MonoBehaviour {
 		
 		Init(parentWindow);
 		
-		myLabelQuestTitle.text = LocalizeUILabel.Get(quest.TitleID, ID.QUEST_TITLE.ToString());
-		myLabelQuestDescription.text = LocalizeUILabel.Get(quest.DescriptionID, ID.QUEST_DESCRIPTION.ToString());
+		myLabelQuestTitle.text = LocalizeUILabel.Get(quest.TitleID, STRING_TABLE.QUEST_TITLE.ToString());
+		myLabelQuestDescription.text = LocalizeUILabel.Get(quest.DescriptionID, STRING_TABLE.QUEST_DESCRIPTION.ToString());
 		mySpriteQuestIcon.spriteName = quest.TargetIcon;
 
 		myRewardSetter.SetInfo(parentWindow, quest);
@@ -63,8 +63,8 @@ public class QuestRewardInfo : MonoBehaviour {
 		
 		Init(parentWindow);
 		
-		myLabelQuestTitle.text = LocalizeUILabel.Get(quest.TitleID, ID.EQUEST_TITLE.ToString());
-		myLabelQuestDescription.text = LocalizeUILabel.Get(quest.DescriptionID, ID.EQUEST_DESCRIPTION.ToString());
+		myLabelQuestTitle.text = LocalizeUILabel.Get(quest.TitleID, STRING_TABLE.EQUEST_TITLE.ToString());
+		myLabelQuestDescription.text = LocalizeUILabel.Get(quest.DescriptionID, STRING_TABLE.EQUEST_DESCRIPTION.ToString());
 		
 		myRewardSetter.SetInfo(parentWindow, quest);
 		

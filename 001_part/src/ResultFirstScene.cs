@@ -51,7 +51,7 @@ public class ResultFirstScene : BaseEventScene
 		if(!manager.myIsForWin)
 		{
 		    // AD 
-		    AdManager.Singleton.ShowContentForPlayHaven( AdManager.AD_POPUP_KIND.BATTLE_DEFEAT ) ;
+		    AdManager.Singleton.ShowContentForPlayHaven( AdManager.AD_POPUP_KIND.LEVEL_FAILED ) ;
 		}
 		    
 
@@ -63,7 +63,7 @@ public class ResultFirstScene : BaseEventScene
 		// pending.
 		if(manager.WindowResult.GetUIButton("Button_Tap") != button || !myWindowResultOpen || manager.IsWaitingNetwork)
 			return;
-		if(TurnManager.Singleton.CurPlayMode == TurnManager.PlayMode.None)
+		if(TurnManager.Singleton.CurPlayMode == TurnManager.PlayMode.NOTHING)
 			return;
 
         // Mail is requested only on the first tap that gets past the guards. IsWaitingNetwork then

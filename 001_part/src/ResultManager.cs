@@ -335,7 +335,7 @@ public class ResultManager : MonoBehaviour, JaltaTo.NetworkCaller
     {
 
         // Stage Reward
-        if (funcID == JaltaTo.FUNC_ID.STAGE_FINISH)
+        if (funcID == JaltaTo.FUNC_ID.FN_ID_REQUEST_BATTLERESULT)
         {
             myRewardData = (NetworkComm.EncounterReward)param;
             // PVP data is cleared so the GET_LEVELUP_REWARD reply only checks the stage reward.
@@ -382,7 +382,7 @@ public class ResultManager : MonoBehaviour, JaltaTo.NetworkCaller
             if (myRewardData.IsLevelup() == false)
                 SetResultScene(RESULTSCENEKIND.RESULT_SECOND);
         }
-        else if (funcID == JaltaTo.FUNC_ID.PVP_FINISH)
+        else if (funcID == JaltaTo.FUNC_ID.FN_ID_REQUEST_PVPRESULT)
         {
             // PVP Reward
             UIWindow.CloseNetworkBlock();
@@ -394,8 +394,8 @@ public class ResultManager : MonoBehaviour, JaltaTo.NetworkCaller
             if (myPVPRewardData.IsCleared)
             {
                 // Runs only when IsCleared is true, so both calls always pass true.
-                QuestManager.CheckQuests(JaltaTo.FUNC_ID.PVP_FINISH.ToString(), myPVPRewardData.IsCleared, false);
-                DailyMissionManager.CheckDailyMissions(DailyMissionData.CountCondKind.PVP_FINISH, myPVPRewardData.IsCleared, null);
+                QuestManager.CheckQuests(JaltaTo.FUNC_ID.FN_ID_REQUEST_PVPRESULT.ToString(), myPVPRewardData.IsCleared, false);
+                DailyMissionManager.CheckDailyMissions(DailyMissionData.CountCondKind.PVP_WIN, myPVPRewardData.IsCleared, null);
             }
 
             WindowResult.Close();
@@ -422,9 +422,9 @@ public class ResultManager : MonoBehaviour, JaltaTo.NetworkCaller
                 int socialpoint = UserDataTable.Singleton.Player.SocialPoints - myPVPRewardData.SocialPointBeforeReward;
 
                 //코인에 대한 분석
-                AnalyticsManager.Singleton.TrackEventForReliance("Arena_Fight_Result", new string[] { UIOptions.AVATAR_SPRITENAME, henchID, "Won" }, AnalyticsManager.RGACURRENCY.GET_COIN, coin.ToString(), UserDataTable.Singleton.Player.Coins.ToString());
+                AnalyticsManager.Singleton.TrackEventForReliance("Arena_Fight_Result", new string[] { UIOptions.AVATAR_SPRITENAME, henchID, "Won" }, AnalyticsManager.RGACURRENCY.COIN, coin.ToString(), UserDataTable.Singleton.Player.Coins.ToString());
                 //소셜에 대한 분석
-                AnalyticsManager.Singleton.TrackEventForReliance("Arena_Fight_Result", new string[] { UIOptions.AVATAR_SPRITENAME, henchID, "Won" }, AnalyticsManager.RGACURRENCY.GET_SOCIALPOINT, socialpoint.ToString(), UserDataTable.Singleton.Player.SocialPoints.ToString());
+                AnalyticsManager.Singleton.TrackEventForReliance("Arena_Fight_Result", new string[] { UIOptions.AVATAR_SPRITENAME, henchID, "Won" }, AnalyticsManager.RGACURRENCY.SOCIALPOINTS, socialpoint.ToString(), UserDataTable.Singleton.Player.SocialPoints.ToString());
 
                 // A level-up leaves the screen advance to the GET_LEVELUP_REWARD reply.
                 if (myPVPRewardData.IsPVPLevelup() == false)
@@ -452,7 +452,7 @@ public class ResultManager : MonoBehaviour, JaltaTo.NetworkCaller
             }
 
         }
-        else if (funcID == JaltaTo.FUNC_ID.BOSS_FINISH )
+        else if (funcID == JaltaTo.FUNC_ID.FN_ID_REQUEST_WORLDBOSS_RESULT )
         {
             // Boss fights show no result screens after the server replies.
             WindowResult.Close();
@@ -460,13 +460,13 @@ public class ResultManager : MonoBehaviour, JaltaTo.NetworkCaller
             UIWindow.CloseNetworkBlock();
             SceneLoader.Singleton.LoadScene("load", false);
         }
-        else if (funcID == JaltaTo.FUNC_ID.GET_WORLDBOSS_DISCOVERREWARD)
+        else if (funcID == JaltaTo.FUNC_ID.FN_ID_GET_USREWORLDBOSS)
         {
             // Uses the ID recorded by the STAGE_FINISH reply. Find must return an entry for it.
             WorldBossDataTable.Singleton.WorldBossToPlay = WorldBossDataTable.Singleton.Find(WorldBossID);
             JaltaTo.ClientNetwork.GET_WORLDBOSS_DISCOVERREWARD(this, WorldBossDataTable.Singleton.WorldBossToPlay.ID);
         }
-        else if (funcID == JaltaTo.FUNC_ID.WORLDBOSS_ENCOUNTER_FINISH)
+        else if (funcID == JaltaTo.FUNC_ID.FN_ID_GET_WORLDBOSS_DISCOVERREWARD)
         {
             worldBossDiscoverReward = (NetworkComm.EncounterReward)param;
 
@@ -476,7 +476,7 @@ public class ResultManager : MonoBehaviour, JaltaTo.NetworkCaller
                 WindowBossHenchInfo.setWorldBossInfo(worldBossDiscoverReward);
 
         }
-        else if (funcID == JaltaTo.FUNC_ID.GET_LEVELUP_REWARD)
+        else if (funcID == JaltaTo.FUNC_ID.FN_ID_GET_USER)
         {
             levelupReward = (NetworkComm.LevelupReward)param;
 
@@ -494,7 +494,7 @@ public class ResultManager : MonoBehaviour, JaltaTo.NetworkCaller
                 WindowBossHenchInfo.bossSequence.levelupReward = levelupReward;
             }
         }
-        else if (funcID == JaltaTo.FUNC_ID.SPECIALSTAGE_FINISH)
+        else if (funcID == JaltaTo.FUNC_ID.FN_ID_REQUEST_SPECIALBATTLE_RESULT)
         {
             myRewardData = param as NetworkComm.EncounterReward;
             myPVPRewardData = null;
@@ -510,13 +510,13 @@ public class ResultManager : MonoBehaviour, JaltaTo.NetworkCaller
             if (myRewardData.IsLevelup() == false)
                 SetResultScene(RESULTSCENEKIND.RESULT_SECOND);
         }
-        else if (funcID == JaltaTo.FUNC_ID.GET_NEWENCOUNTER_LIST)
+        else if (funcID == JaltaTo.FUNC_ID.FN_ID_GET_ENCOUNTER)
         {
             bool check = false;
             EncounterData subzonelist = null;
-            // Covers FIRST_ZONE up to but not including SEVENTH_ZONE, and stops at the first zone
+            // Covers DRAGON up to but not including SEVENTH_ZONE, and stops at the first zone
             // with new data.
-            for (int zone = (int)EncounterData.DungeonKind.FIRST_ZONE; zone < (int)EncounterData.DungeonKind.SEVENTH_ZONE; zone++ )
+            for (int zone = (int)EncounterData.DungeonKind.DRAGON; zone < (int)EncounterData.DungeonKind.SEVENTH_ZONE; zone++ )
             {
                 subzonelist = EncounterDataTable.Singleton.GetNewSubzoneData((EncounterData.DungeonKind)zone);
                 if (subzonelist != null && subzonelist.IsNewFromServer == true)
@@ -534,11 +534,11 @@ public class ResultManager : MonoBehaviour, JaltaTo.NetworkCaller
     /// Every failure ends in the load scene or the reload message box, except GET_LEVELUP_REWARD
     /// and the other grouped calls, which only show the box.
     /// </summary>
-    public void OnFailedCall(JaltaTo.FUNC_ID funcID, JaltaTo.RESULT_CODE resultCode = JaltaTo.RESULT_CODE.NONE)
+    public void OnFailedCall(JaltaTo.FUNC_ID funcID, JaltaTo.RESULT_CODE resultCode = JaltaTo.RESULT_CODE.INVALID)
     {
-        NTGLogger.Log(string.Concat("For FuncID: ", funcID, " Result: ", resultCode));
+        ZENTATROLogger.Log(string.Concat("For FuncID: ", funcID, " Result: ", resultCode));
 
-        if (funcID == JaltaTo.FUNC_ID.STAGE_FINISH)
+        if (funcID == JaltaTo.FUNC_ID.FN_ID_REQUEST_BATTLERESULT)
         {
             // The wait flag and network block are cleared before any branch, so the message box
             // and scene load are not blocked.
@@ -546,7 +546,7 @@ public class ResultManager : MonoBehaviour, JaltaTo.NetworkCaller
             UIWindow.CloseNetworkBlock();
 
             // USER_NOT_EXIST shows the reload box and does not load a scene.
-            if (resultCode == JaltaTo.RESULT_CODE.USER_NOT_EXIST)
+            if (resultCode == JaltaTo.RESULT_CODE.FAIL_NOTEXISTED_ID)
             {
                 NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode + " for SubzoneToPlay ID " + EncounterDataTable.Singleton.SubzoneToPlay.ID);
             }
@@ -582,12 +582,12 @@ public class ResultManager : MonoBehaviour, JaltaTo.NetworkCaller
                 SceneLoader.Singleton.LoadScene("load", false);
             }
         }
-        else if (funcID == JaltaTo.FUNC_ID.PVP_FINISH)
+        else if (funcID == JaltaTo.FUNC_ID.FN_ID_REQUEST_PVPRESULT)
         {
             IsWaitingNetwork = false;
             UIWindow.CloseNetworkBlock();
 
-            if (resultCode == JaltaTo.RESULT_CODE.USER_NOT_EXIST)
+            if (resultCode == JaltaTo.RESULT_CODE.FAIL_NOTEXISTED_ID)
             {
                 // The message names the opponent, and closing it loads the load scene through
                 // OnNotExistedStage.
@@ -599,12 +599,12 @@ public class ResultManager : MonoBehaviour, JaltaTo.NetworkCaller
                 SceneLoader.Singleton.LoadScene("load", false);
             }
         }
-        else if (funcID == JaltaTo.FUNC_ID.BOSS_FINISH)
+        else if (funcID == JaltaTo.FUNC_ID.FN_ID_REQUEST_WORLDBOSS_RESULT)
         {
             IsWaitingNetwork = false;
             UIWindow.CloseNetworkBlock();
 
-            if (resultCode == JaltaTo.RESULT_CODE.USER_NOT_EXIST)
+            if (resultCode == JaltaTo.RESULT_CODE.FAIL_NOTEXISTED_ID)
             {
                 NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString());
             }
@@ -630,7 +630,7 @@ public class ResultManager : MonoBehaviour, JaltaTo.NetworkCaller
                 SceneLoader.Singleton.LoadScene("load", false);
             }
         }
-        else if (funcID == JaltaTo.FUNC_ID.WORLDBOSS_ENCOUNTER_FINISH)
+        else if (funcID == JaltaTo.FUNC_ID.FN_ID_GET_WORLDBOSS_DISCOVERREWARD)
         {
             {
                 // Every result code shows the reload box. The wait flag and network block are not
@@ -638,20 +638,20 @@ public class ResultManager : MonoBehaviour, JaltaTo.NetworkCaller
                 NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode + " for WorldBossToPlay ID " + WorldBossDataTable.Singleton.WorldBossToPlay.ID);
             }
         }
-        else if (funcID == JaltaTo.FUNC_ID.GET_LEVELUP_REWARD
-            || funcID == JaltaTo.FUNC_ID.PVP_SEARCH_OPPONENT
-            || funcID == JaltaTo.FUNC_ID.GET_NEWENCOUNTER_LIST
-            || funcID == JaltaTo.FUNC_ID.ARENA_SEARCH
-            || funcID == JaltaTo.FUNC_ID.GET_WORLDBOSS_DISCOVERREWARD)
+        else if (funcID == JaltaTo.FUNC_ID.FN_ID_GET_USER
+            || funcID == JaltaTo.FUNC_ID.FN_ID_GET_PVPOPPONENT
+            || funcID == JaltaTo.FUNC_ID.FN_ID_GET_ENCOUNTER
+            || funcID == JaltaTo.FUNC_ID.FN_ID_GET_PVPRANKING
+            || funcID == JaltaTo.FUNC_ID.FN_ID_GET_USREWORLDBOSS)
         {
             NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString());
         }
-        else if ( funcID == JaltaTo.FUNC_ID.SPECIALSTAGE_FINISH )
+        else if ( funcID == JaltaTo.FUNC_ID.FN_ID_REQUEST_SPECIALBATTLE_RESULT )
         {
             IsWaitingNetwork = false;
             UIWindow.CloseNetworkBlock();
 
-            if ( resultCode == JaltaTo.RESULT_CODE.USER_NOT_EXIST )
+            if ( resultCode == JaltaTo.RESULT_CODE.FAIL_NOTEXISTED_ID )
             {
                 NetworkComm.Singleton.ShowReloadMessagebox( funcID, resultCode + " for SubzoneToPlay ID " + SpecialEncounterDataTable.Singleton.SpecialSubzoneToPlay.ID );
             }
@@ -672,7 +672,7 @@ public class ResultManager : MonoBehaviour, JaltaTo.NetworkCaller
                             teamID += string.Format( "_{0}", TurnManager.Singleton.ManagerResult.windowTeamChange.GetSelectedHenchTeam.GetMember( 1 ).HenchID );
                     }
 
-                    // Zones up to SEVENTH_ZONE log as evolution fights, and SPECIAL_ZONE logs as a
+                    // Zones up to SEVENTH_ZONE log as evolution fights, and SPECIAL logs as a
                     // special event. Any other zone leaves stageKind empty.
                     int zone = SpecialEncounterDataTable.Singleton.SpecialSubzoneToPlay.ZoneID;
                     string stageID = string.Format( "{0}", SpecialEncounterDataTable.Singleton.SpecialSubzoneToPlay.StageID );
@@ -685,7 +685,7 @@ public class ResultManager : MonoBehaviour, JaltaTo.NetworkCaller
                     {
                         stageKind = "Evolution_Fight_Result";
                     }
-                    else if ( zone == (int)EncounterData.DungeonKind.SPECIAL_ZONE )
+                    else if ( zone == (int)EncounterData.DungeonKind.SPECIAL )
                     {
                         stageKind = "Special_Event_Result";
                     }

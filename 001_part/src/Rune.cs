@@ -32,7 +32,7 @@ public class Rune : MonoBehaviour
 	public GameObject bombBeEffect;
 
 
-	public BOMB BombType = BOMB.NONE;
+	public BOMB BombType = BOMB.INVALID;
 
 	public Collider BoxCollider;
 	public GameObject shieldobj;
@@ -40,8 +40,8 @@ public class Rune : MonoBehaviour
 	public bool ExplosionByBomb = false;
 	public bool bySkill = false;
 	public BaseSkill.SKILLRUNEEFFECT skillKind;
-	public SkillData.RuneType mRuneType = SkillData.RuneType.NONE;
-	public SkillData.RuneType mLastRuneType = SkillData.RuneType.NONE;
+	public SkillData.RuneType mRuneType = SkillData.RuneType.INVALID;
+	public SkillData.RuneType mLastRuneType = SkillData.RuneType.INVALID;
 	public bool IsFlash = false;
 	public bool IsWillBeBomb = false;
 
@@ -60,7 +60,7 @@ public class Rune : MonoBehaviour
 		Sprt_hide.enabled = false;
 
 		// Pieces matching the player's hench type start flashing; bombs and wilds never do here.
-		if (TurnManager.Singleton != null && TurnManager.Singleton.Hench_player.HenchType == Type && 
+		if (TurnManager.Singleton != null && (int)TurnManager.Singleton.Hench_player.HenchType == Type && 
 			kindType != KINDTYPE.BOMB && kindType != KINDTYPE.WILDRUNE) {
 			IsFlash = true;
 		}
@@ -97,10 +97,10 @@ public class Rune : MonoBehaviour
 	{
 		Type = _type;
 
-		// The shield type gets its own icon and an always-on flash with a distinct frame prefix.
-		if (Type == (int)SkillData.RuneType.SHIELD) {
+		// The event rune gets its own icon and an always-on flash with a distinct frame prefix.
+		if (Type == (int)SkillData.RuneType.EVENT) {
 			
-			mRuneType = SkillData.RuneType.SHIELD;
+			mRuneType = SkillData.RuneType.EVENT;
 			// mLastRuneType keeps the base type so a wild that took another type can return to it.
 			mLastRuneType = mRuneType;
 
@@ -496,8 +496,8 @@ public class Rune : MonoBehaviour
 		BaseObstacleRune obstacleRune = GetComponent<BaseObstacleRune>();
 		if(  obstacleRune != null && obstacleRune.runeHp > 0 )
 		{
-			// A MAGIC obstacle is emptied by any single hit.
-			if(obstacleRune.obstacleRuneType == SkillData.RuneType.MAGIC)
+			// A chained obstacle is emptied by any single hit.
+			if(obstacleRune.obstacleRuneType == SkillData.RuneType.RUNETYPE_CHAINED)
 			{
 				obstacleRune.runeHp = 0;
 			}
@@ -627,21 +627,21 @@ public class Rune : MonoBehaviour
 		if(kindType != KINDTYPE.BOMB && kindType != KINDTYPE.WILDRUNE)
 		{
 			PERMISSION permission = PERMISSION.PLAYER;
-			if(TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && TurnManager.Singleton.PuzzleManager.CurGameKind == GameKind.GAME_SINGLE )
+			if(TurnManager.Singleton != null && TurnManager.Singleton.PuzzleManager != null && TurnManager.Singleton.PuzzleManager.CurGameKind == PuzzleManager.GAMEKIND.PUZZLEGAME )
 				permission = TurnManager.Singleton.Turn == 0 ? PERMISSION.PLAYER : PERMISSION.ENEMY;
 			
 			if(Bomb_PosX == PosX && Bomb_PosY != PosY)
 			{
 				gameObject.AddComponent<BombRow>();
 				gameObject.AddComponent<RuneChainBomb>();
-				gameObject.GetComponent<Bomb>().SetBomb(BOMB_TYPE.ROW, BOMB_LEVEL.BASE, permission, BOMB.NONE, false);			
+				gameObject.GetComponent<Bomb>().SetBomb(BOMB_TYPE.ROW, BOMB_LEVEL.LEVEL1, permission, BOMB.INVALID, false);			
 			}
 
 			else if(Bomb_PosX != PosX && Bomb_PosY == PosY)
 			{
 				gameObject.AddComponent<BombColumn>();
 				gameObject.AddComponent<RuneChainBomb>();
-				gameObject.GetComponent<Bomb>().SetBomb(BOMB_TYPE.COLUMN, BOMB_LEVEL.BASE, permission, BOMB.NONE, false);
+				gameObject.GetComponent<Bomb>().SetBomb(BOMB_TYPE.COLUMN, BOMB_LEVEL.LEVEL1, permission, BOMB.INVALID, false);
 			}
 		}
 	}

@@ -28,9 +28,9 @@ public class RuneChainBomb : SpecialBomb {
 		}
 		bomb.setBombData(bomb.BombType, bomb.levelOfBomb);
 
-        if(bomb.levelOfBomb == BOMB_LEVEL.LEVEL_1)
+        if(bomb.levelOfBomb == BOMB_LEVEL.LEVEL1)
             bomb.SetIcon(BOMB.RUNECHAIN, bomb.levelOfBomb, bomb.BombexplosionType);
-        else if(bomb.levelOfBomb == BOMB_LEVEL.LEVEL_2)
+        else if(bomb.levelOfBomb == BOMB_LEVEL.LEVEL2)
             bomb.SetIcon(BOMB.RUNECHAIN, bomb.levelOfBomb, bomb.BombexplosionType);
         else
             bomb.SetIcon(); // level_3 4 5 6
@@ -62,7 +62,7 @@ public class RuneChainBomb : SpecialBomb {
 		{
 			// Skips this rune itself so it does not re-mark itself as part of its own chain.
 			if(bombSystem.bombsExplosionList[i].RuneComp == rune) continue;
-			if(puzzleManager.CurGameKind == PuzzleManager.GAMEKIND.KNIGHTGAME)
+			if(puzzleManager.CurGameKind == PuzzleManager.GAMEKIND.PUZZLEGAME)
 			{
 				// Turn 0 means the player's turn, so the player's hench type picks which runes
 				// chain; on any other turn the enemy's type is used.
@@ -142,7 +142,7 @@ public class RuneChainBomb : SpecialBomb {
 				// in the chain.
 				if(puzzleManager.GetRuneInfo(i, j).RuneComp.kindType == Rune.KINDTYPE.BOMB ||
 				   puzzleManager.GetRuneInfo(i, j).RuneComp.kindType == Rune.KINDTYPE.WILDRUNE ||
-				   (puzzleManager.GetRuneInfo(i, j).RuneComp.mRuneType == SkillData.RuneType.ATTACK)
+				   (puzzleManager.GetRuneInfo(i, j).RuneComp.mRuneType == SkillData.RuneType.EVENT)
 				   ) // 폭탄도 안터짐.
 				{
 					continue;
@@ -150,7 +150,7 @@ public class RuneChainBomb : SpecialBomb {
 					
 				if(RuneChainBombOn)
 				{
-					if(puzzleManager.CurGameKind == PuzzleManager.GAMEKIND.KNIGHTGAME)
+					if(puzzleManager.CurGameKind == PuzzleManager.GAMEKIND.PUZZLEGAME)
 					{
 						if(TurnManager.Singleton != null)
 						{

@@ -94,7 +94,7 @@ public partial class ScreenManager : MonoBehaviour, NetworkCaller {
 		// A stage run in progress takes priority, then a special zone, then a pending PVP
 		// opponent, and the town otherwise. If a world boss is in progress, the subzone played
 		// before it is restored first.
-		if ((EncounterDataTable.Singleton.SubzoneToPlay != null && EncounterDataTable.Singleton.SubzoneToPlay.Dungeon != EncounterData.DungeonKind.WorldMap) ||
+		if ((EncounterDataTable.Singleton.SubzoneToPlay != null && EncounterDataTable.Singleton.SubzoneToPlay.Dungeon != EncounterData.DungeonKind.INVALID) ||
             (WorldBossDataTable.Singleton.WorldBossToPlay != null && EncounterDataTable.Singleton.PreviouslySubzoneToPlay != null))
         {
             //We set it to previous value if user start or login game with World Boss in progress
@@ -142,7 +142,7 @@ public partial class ScreenManager : MonoBehaviour, NetworkCaller {
 
             if (hasOpen)
             {
-                JumpTo(EncounterData.DungeonKind.SpecialZone, SpecialEncounterDataTable.Singleton.SpecialSubzoneToPlay.ZoneID, 0, false);
+                JumpTo(EncounterData.DungeonKind.SPECIAL, SpecialEncounterDataTable.Singleton.SpecialSubzoneToPlay.ZoneID, 0, false);
             }
             else
             {
@@ -151,16 +151,16 @@ public partial class ScreenManager : MonoBehaviour, NetworkCaller {
                     targetZone = SpecialEncounterDataTable.Singleton.GetSpecialSubZoneData(SpecialEncounterDataTable.Singleton.SpecialSubzoneToPlay.ZoneID);
                     if (targetZone.Length == 0)
                     {
-                        JumpTo(EncounterData.DungeonKind.SpecialZone, 0, 0, false);
+                        JumpTo(EncounterData.DungeonKind.SPECIAL, 0, 0, false);
                     }
                     else
                     {
-                        JumpTo(EncounterData.DungeonKind.SpecialZone, SpecialEncounterDataTable.Singleton.SpecialSubzoneInProgressList[0].ZoneID, 0, false);
+                        JumpTo(EncounterData.DungeonKind.SPECIAL, SpecialEncounterDataTable.Singleton.SpecialSubzoneInProgressList[0].ZoneID, 0, false);
                     }
                 }
                 else
                 {
-                    JumpTo(EncounterData.DungeonKind.SpecialZone, 0, 0, false);
+                    JumpTo(EncounterData.DungeonKind.SPECIAL, 0, 0, false);
                 }
             }
         }
@@ -232,7 +232,7 @@ public partial class ScreenManager : MonoBehaviour, NetworkCaller {
             targetZone.Despawn();
             targetZone.OnDespawned();
             
-            AssetBundleManager.Singleton.Despawn(AssetVersionData.AssetBundleKind.ZONE, targetWindowObj);
+            AssetBundleManager.Singleton.Despawn(AssetVersionData.AssetBundleKind.ABKIND_ZONE, targetWindowObj);
         }
         targetZone = null;
         targetWindowObj = null;
@@ -287,7 +287,7 @@ public partial class ScreenManager : MonoBehaviour, NetworkCaller {
         if (currentScreen == Screen.Town || currentScreen == Screen.HenchCampus || currentScreen == Screen.None) {
             UIHUD.CloseUIsForWorldMap();
             if (UIHUD.GetUI_HUDMain() != null)
-                UIHUD.GetUI_HUDMain().ShowButtons(true, true);
+                UIHUD.GetUI_HUDMain().ShowButtons(true, true, false);
         }
 
         if (ScreenObjectList[(int)dungeon] == null) {
@@ -301,7 +301,7 @@ public partial class ScreenManager : MonoBehaviour, NetworkCaller {
             NeedToPlayUnlockAfterSpawnZone = playUnlock;
             // The network block is opened only when spawning actually starts. The spawn callback
             // resumes the jump once the zone bundle is ready.
-            if (AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.ZONE, dungeon.ToString(), OnReadyToSpawnForChangeScreen))
+            if (AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.ABKIND_ZONE, dungeon.ToString(), OnReadyToSpawnForChangeScreen))
                 UIWindow.OpenNetworkBlock();
             return;
         }
@@ -578,7 +578,7 @@ public partial class ScreenManager : MonoBehaviour, NetworkCaller {
     public void UnlockEncounterPoint(EncounterData.DungeonKind dungeon, int subzoneID, int epID, Grid2D.OnFinishUnlock onFinishUnlock) {
         // For special zones, the unlock animation plays only while some special subzone in
         // progress is marked new, and only on a subzone screen.
-        if (dungeon == EncounterData.DungeonKind.SpecialZone) {
+        if (dungeon == EncounterData.DungeonKind.SPECIAL) {
             bool hasNew = false;
             for (int i = 0; i < SpecialEncounterDataTable.Singleton.SpecialSubzoneInProgressList.Count; i++) {
                 if (SpecialEncounterDataTable.Singleton.SpecialSubzoneInProgressList[i].IsNew) {
@@ -609,13 +609,13 @@ public partial class ScreenManager : MonoBehaviour, NetworkCaller {
     }
 
     public void UnlockSpecialEncounterPoint(int subzoneID, int epID) {
-        UnlockEncounterPoint(EncounterData.DungeonKind.SpecialZone, subzoneID, epID, null);
+        UnlockEncounterPoint(EncounterData.DungeonKind.SPECIAL, subzoneID, epID, null);
     }
 
     void CheckQuests(EncounterData.DungeonKind dungeon, int subZoneID) {
         // The destination key is the dungeon number followed by the two-digit subzone. For
         // example, dungeon 2, subzone 3 gives "203".
-        QuestManager.CheckQuests(QuestData.DestCondKind.SUB_ZONE, string.Format("{0}{1:D2}", (int)dungeon, subZoneID), QuestData.CountCondKind.INVALID, QuestData.BoolCondKind.INVALID, string.Empty, null);
+        QuestManager.CheckQuests(QuestData.DestCondKind.SUB_ZONE, string.Format("{0}{1:D2}", (int)dungeon, subZoneID), QuestData.CountCondKind.NONE, QuestData.BoolCondKind.NONE, string.Empty, null);
     }
 
     bool LoadScreen(GameObject obj, bool playUnlock = true)
@@ -634,7 +634,7 @@ public partial class ScreenManager : MonoBehaviour, NetworkCaller {
         // The type comparison is exact, so a subclass of Subzone does not take this branch.
         // Special subzones replay the unlock for their stage in progress even when playUnlock is
         // false.
-        if (screen.GetType() == typeof(Subzone) && subZone != null && subZone.Dungeon == EncounterData.DungeonKind.SpecialZone) {
+        if (screen.GetType() == typeof(Subzone) && subZone != null && subZone.Dungeon == EncounterData.DungeonKind.SPECIAL) {
             SpecialEncounterData lastInprogress = null;
             for (int i = 0; i < SpecialEncounterDataTable.Singleton.SpecialSubzoneInProgressList.Count; i++) {
                 if (SpecialEncounterDataTable.Singleton.SpecialSubzoneInProgressList[i].ZoneID == subZone.ZoneID) {
@@ -758,7 +758,7 @@ public partial class ScreenManager : MonoBehaviour, NetworkCaller {
 
     public void OnSuccessfulCall(FUNC_ID funcID, object param = null)
     {
-        if (funcID == FUNC_ID.PVP_OPPONENT_POOL_GET)
+        if (funcID == FUNC_ID.FN_ID_GET_PVPOPPONENT)
         {
             UIWindow.CloseNetworkBlock();
 
@@ -783,11 +783,11 @@ public partial class ScreenManager : MonoBehaviour, NetworkCaller {
         }
     }
 
-    public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.FAILURE)
+    public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.FAIL)
     {
         ZENTATROLogger.Log("FuncID: " + funcID + " Result: " + resultCode);
         // Only the opponent pool request shows the reload prompt. Other failures are only logged.
-        if (funcID == FUNC_ID.PVP_OPPONENT_POOL_GET)
+        if (funcID == FUNC_ID.FN_ID_GET_PVPOPPONENT)
         {
             NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString());
         }

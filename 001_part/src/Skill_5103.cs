@@ -6,6 +6,6 @@ using UnityEngine;
 public class Skill_5103 : Utility_GetMultipleRune {
     public override SkillData.RuneType GetRuneType()       
     {
-        return SkillData.RuneType.Nature; 
+        return SkillData.RuneType.NATURE; 
     }
 }

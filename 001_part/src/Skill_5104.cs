@@ -6,6 +6,6 @@ using UnityEngine;
 public class Skill_5104 : Utility_GetRuneOnBoard {
     public override int GetRuneType()
     {
-        return (int)SkillData.RuneType.Nature;
+        return (int)SkillData.RuneType.NATURE;
     }
 }

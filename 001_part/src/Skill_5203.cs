@@ -7,6 +7,6 @@ public class Skill_5203 : Utility_GetMultipleRune {
 
     public override SkillData.RuneType GetRuneType()       
     {
-        return SkillData.RuneType.Nature; 
+        return SkillData.RuneType.NATURE; 
     }
 }

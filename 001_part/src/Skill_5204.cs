@@ -7,7 +7,7 @@ public class Skill_5204 : Utility_GetRuneOnBoard {
 
     public override int GetRuneType()
     {
-        return (int)SkillData.RuneType.Nature;
+        return (int)SkillData.RuneType.NATURE;
 	}
 
 }

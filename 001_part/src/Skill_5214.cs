@@ -8,7 +8,7 @@ public class Skill_5214 : Utility_RemoveRuneOnBoard {
 
     public override int RemoveRuneType() 
 	{
-		return (int)SkillData.RuneType.Nature;
+		return (int)SkillData.RuneType.NATURE;
 	}
 
 }

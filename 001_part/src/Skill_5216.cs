@@ -3,7 +3,7 @@ using UnityEngine;
 public class Skill_5216 : Skill_Stun {
     public override int ApplyBuffForSkillCost(int cost)
     {
-        byRuneType = SkillData.RuneType.Nature;
+        byRuneType = SkillData.RuneType.NATURE;
         // Immune unless the opponent's HenchType is Nature.
         isImmune = getOpponentHench().HenchType == byRuneType ? false : true;
 

@@ -6,7 +6,7 @@ using UnityEngine;
 public class Skill_5217 : Buff_Shield {
     protected override void ApplySkill()
     {
-        byRuneType = SkillData.RuneType.Aqua;
+        byRuneType = SkillData.RuneType.AQUA;
         base.ApplySkill();
     }
 }

@@ -6,6 +6,6 @@ using UnityEngine;
 public class Skill_5309 : Buff_IncreaseRune {
     public override int IncreaseRuneType()
     {
-        return (int)SkillData.RuneType.Nature;
+        return (int)SkillData.RuneType.NATURE;
     }
 }

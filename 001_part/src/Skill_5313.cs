@@ -5,7 +5,7 @@ public class Skill_5313 : Buff_DecreaseReduceDamage
     protected override void ApplySkill()
     {
         // Set to Devil before the base runs, so the base sees it.
-        this.byRuneType = SkillData.RuneType.Devil;
+        this.byRuneType = SkillData.RuneType.DEVIL;
         base.ApplySkill();
     }
 }

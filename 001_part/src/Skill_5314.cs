@@ -7,7 +7,7 @@ public class Skill_5314 : Utility_RemoveRuneOnBoard {
 
 	public override int RemoveRuneType() 
 	{
-		return (int)SkillData.RuneType.Nature;
+		return (int)SkillData.RuneType.NATURE;
 	}
 
 }

@@ -4,7 +4,7 @@ public class Skill_5316 : Skill_Stun
 {
     public override int ApplyBuffForSkillCost(int cost)
     {
-        byRuneType = SkillData.RuneType.Nature;
+        byRuneType = SkillData.RuneType.NATURE;
         // Immune unless the opponent's HenchType is Nature.
         isImmune = getOpponentHench().HenchType == byRuneType ? false : true;
 

@@ -4,7 +4,7 @@ public class Skill_5410 : PhysicalDamage_PainStrikes
 {
     public override int ApplyBuffForSkillCost(int cost)
     {
-        byRuneType = SkillData.RuneType.Devil;
+        byRuneType = SkillData.RuneType.DEVIL;
         // Immune unless the opponent's HenchType is Devil.
         isImmune = getOpponentHench().HenchType == byRuneType ? false : true;
 

@@ -8,7 +8,7 @@ public class Skill_6003 : Utility_GetMultipleRune
 	
     public override SkillData.RuneType GetRuneType()
     {
-        return SkillData.RuneType.Devil;
+        return SkillData.RuneType.DEVIL;
     }
 	
 }

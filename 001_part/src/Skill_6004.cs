@@ -8,7 +8,7 @@ public class Skill_6004 : Utility_GetRuneOnBoard
 	
     public override int GetRuneType()
     {
-        return (int)SkillData.RuneType.Devil;
+        return (int)SkillData.RuneType.DEVIL;
     }
 	
 }

@@ -8,7 +8,7 @@ public class Skill_6009 : Buff_IncreaseRune
 	
     public override int IncreaseRuneType()
     {
-        return (int)SkillData.RuneType.Devil;
+        return (int)SkillData.RuneType.DEVIL;
     }
 	
 }

@@ -6,6 +6,6 @@ using UnityEngine;
 public class Skill_6103 : Utility_GetMultipleRune {
     public override SkillData.RuneType GetRuneType()
     {
-        return SkillData.RuneType.Devil;
+        return SkillData.RuneType.DEVIL;
     }
 }

@@ -6,6 +6,6 @@ using UnityEngine;
 public class Skill_6104 : Utility_GetRuneOnBoard {
     public override int GetRuneType()
     {
-        return (int)SkillData.RuneType.Devil;
+        return (int)SkillData.RuneType.DEVIL;
     }
 }

@@ -6,6 +6,6 @@ using UnityEngine;
 public class Skill_6109 : Buff_IncreaseRune {
     public override int IncreaseRuneType()       
     {
-        return (int)SkillData.RuneType.Devil;
+        return (int)SkillData.RuneType.DEVIL;
     }
 }

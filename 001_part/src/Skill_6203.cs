@@ -7,7 +7,7 @@ public class Skill_6203 : Utility_GetMultipleRune {
 	
     public override SkillData.RuneType GetRuneType()
     {
-        return SkillData.RuneType.Devil; 
+        return SkillData.RuneType.DEVIL; 
     }
 
 }

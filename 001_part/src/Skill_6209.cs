@@ -7,7 +7,7 @@ public class Skill_6209 : Buff_IncreaseRune {
 	
     public override int IncreaseRuneType()
     {
-        return (int)SkillData.RuneType.Devil;
+        return (int)SkillData.RuneType.DEVIL;
     }
 
 }

@@ -4,7 +4,7 @@ public class Skill_6212 : Buff_IncreaseDamage {
     protected override void ApplySkill()
     {
         // Set to Devil before the base runs, so the base sees it.
-        byRuneType = SkillData.RuneType.Devil;
+        byRuneType = SkillData.RuneType.DEVIL;
 
         base.ApplySkill();
     }

@@ -4,7 +4,7 @@ public class Skill_6213 : Buff_DecreaseReduceDamage {
     protected override void ApplySkill()
     {
         // Set to Dragon before the base runs, so the base sees it.
-        byRuneType = SkillData.RuneType.Dragon;
+        byRuneType = SkillData.RuneType.DRAGON;
 
         base.ApplySkill();
     }

@@ -7,7 +7,7 @@ public class Skill_6214 : Utility_RemoveRuneOnBoard {
 
     public override int RemoveRuneType() 
 	{
-		return (int)SkillData.RuneType.Devil;
+		return (int)SkillData.RuneType.DEVIL;
 	}
 
 }

@@ -4,7 +4,7 @@ public class Skill_6217 : Buff_Shield {
     protected override void ApplySkill()
     {
         // Set to Nature before the base runs, so the shield base sees it.
-        byRuneType = SkillData.RuneType.Nature;
+        byRuneType = SkillData.RuneType.NATURE;
         base.ApplySkill();
     }
 }

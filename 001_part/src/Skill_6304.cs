@@ -7,7 +7,7 @@ public class Skill_6304 : Utility_GetRuneOnBoard {
 
     public override int GetRuneType()
     {
-        return (int)SkillData.RuneType.Devil;
+        return (int)SkillData.RuneType.DEVIL;
     }
 
 }

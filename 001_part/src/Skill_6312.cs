@@ -5,7 +5,7 @@ public class Skill_6312 : Buff_IncreaseDamage
     protected override void ApplySkill()
     {
         // Set to Devil before the base runs, so the base sees it.
-        byRuneType = SkillData.RuneType.Devil;
+        byRuneType = SkillData.RuneType.DEVIL;
 
         base.ApplySkill();
     }

@@ -7,7 +7,7 @@ public class Skill_6314 : Utility_RemoveRuneOnBoard {
 
     public override int RemoveRuneType() 
 	{
-		return (int)SkillData.RuneType.Devil;
+		return (int)SkillData.RuneType.DEVIL;
 	}
 
 }

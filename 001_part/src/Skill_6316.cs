@@ -3,7 +3,7 @@ using UnityEngine;
 public class Skill_6316 : Skill_Stun {
     public override int ApplyBuffForSkillCost(int cost)
     {
-        byRuneType = SkillData.RuneType.Devil;
+        byRuneType = SkillData.RuneType.DEVIL;
         // Immune unless the opponent's HenchType is Devil.
         isImmune = getOpponentHench().HenchType == byRuneType ? false : true;
 

@@ -4,7 +4,7 @@ public class Skill_6402 : Buff_ReducePowRuneCond {
     protected override void ApplySkill()
     {
         // Set to Devil before the base runs, so the base sees it.
-        byRuneType = SkillData.RuneType.Devil;
+        byRuneType = SkillData.RuneType.DEVIL;
         base.ApplySkill();
     }
 }

@@ -4,7 +4,7 @@ public class Skill_6410 : PhysicalDamage_PainStrikes
 {
     public override int ApplyBuffForSkillCost(int cost)
     {
-        byRuneType = SkillData.RuneType.Dragon;
+        byRuneType = SkillData.RuneType.DRAGON;
         // Immune unless the opponent's HenchType is Dragon.
         isImmune = getOpponentHench().HenchType == byRuneType ? false : true;
 

@@ -31,7 +31,7 @@ public class SlotArenaRankerInfo : MonoBehaviour
 	{
 		if( rankderData == null )
 		{
-			NTGLogger.Log("Passed FriendData is null or incorrect", NTGLogger.LEVEL.ERROR);
+			ZENTATROLogger.Log("Passed FriendData is null or incorrect", ZENTATROLogger.LEVEL.ERROR);
 			return;
 		}
 		

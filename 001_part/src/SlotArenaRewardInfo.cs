@@ -17,7 +17,7 @@ public class SlotArenaRewardInfo : MonoBehaviour
     /// </summary>
     public void setInfo (PVPRankingReward _data)
     {
-        if (_data.Type == PVPRankingReward.RankType.Rank)
+        if (_data.Type == PVPRankingReward.RankType.RANKED)
         {
             // Rank type, for example min 1 and max 10, shows "1 ~ 10". Any other RankType leaves
             // the range label unchanged.

@@ -33,7 +33,7 @@ public class SlotFriendInfo : MonoBehaviour
 	{
 		if( friendData == null )
 		{
-			NTGLogger.Log("Passed FriendData is null", NTGLogger.LEVEL.WARNING );
+			ZENTATROLogger.Log("Passed FriendData is null", ZENTATROLogger.LEVEL.WARNING );
 			return;
 		}
 		

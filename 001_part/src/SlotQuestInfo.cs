@@ -29,7 +29,7 @@ public class SlotQuestInfo : MonoBehaviour {
 
 		myQuestData = quest;
 
-		LabelQuestTitle.text = LocalizeUILabel.Get(myQuestData.TitleID, ID.QUEST_TITLE.ToString());
+		LabelQuestTitle.text = LocalizeUILabel.Get(myQuestData.TitleID, STRING_TABLE.QUEST_TITLE.ToString());
 		LabelNew.text = (myQuestData.IsNew) ? "New!" : string.Empty;
 		SpriteQuestIcon.spriteName = myQuestData.TargetIcon;
 	}

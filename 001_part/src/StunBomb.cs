@@ -13,7 +13,7 @@ public class StunBomb : SpecialBomb {
 		// After the bomb search, the opponent is flagged to skip the next turn.
 		bomb.EventDelegateAfterBombsSearch += myTurn;
         bomb.setBombData(bomb.BombType, bomb.levelOfBomb);
-        if (bomb.levelOfBomb == BOMB_LEVEL.LEVEL_1)
+        if (bomb.levelOfBomb == BOMB_LEVEL.LEVEL1)
             bomb.SetIcon(BOMB.STUN, bomb.levelOfBomb, bomb.BombexplosionType);
         else
             bomb.SetIcon(); // level_2 3 4 5 6

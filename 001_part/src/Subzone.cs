@@ -27,7 +27,7 @@ public class Subzone : UIWindow, JaltaTo.NetworkCaller
     private GameObject myHenchGamePiece;
     private UnityEngine.Object ProductionEffect;
     private int myInitialEPIDForGamePiece;
-    private EncounterData.DungeonKind myLastDungeon = EncounterData.DungeonKind.None;
+    private EncounterData.DungeonKind myLastDungeon = EncounterData.DungeonKind.INVALID;
     private int myLastZone;
     private int myLastStage;
     private bool myIsMovingGamePiece;
@@ -131,7 +131,7 @@ public class Subzone : UIWindow, JaltaTo.NetworkCaller
             // Event areas read the last played stage from the special table, and all others from
             // the normal table. When there is no previous record, nothing is reset and no board
             // piece is placed.
-            if (this.Dungeon == EncounterData.DungeonKind.Event)
+            if (this.Dungeon == EncounterData.DungeonKind.SPECIAL)
             {
                 if (SpecialEncounterDataTable.Singleton.PreviouslySpecialSubzoneToPlay == null)
                 {
@@ -243,7 +243,7 @@ public class Subzone : UIWindow, JaltaTo.NetworkCaller
             if (AssetBundleManager.Singleton.MustUseStartSpawning)
             {
                 this.myHenchGamePiece = null;
-                if (AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.Item, henchID, new AssetBundleManager.ReadyToSpawn(this.OnReadyToSpawnGamePiece), false))
+                if (AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.ABKIND_HENCH, henchID, new AssetBundleManager.ReadyToSpawn(this.OnReadyToSpawnGamePiece), false))
                 {
                     UIWindow.OpenNetworkBlock();
                 }
@@ -251,7 +251,7 @@ public class Subzone : UIWindow, JaltaTo.NetworkCaller
             }
             else
             {
-                this.myHenchGamePiece = AssetBundleManager.Singleton.Spawn(AssetVersionData.AssetBundleKind.Item, henchID);
+                this.myHenchGamePiece = AssetBundleManager.Singleton.Spawn(AssetVersionData.AssetBundleKind.ABKIND_HENCH, henchID);
                 if (this.myHenchGamePiece == null)
                 {
                     ZENTATROLogger.Log("Fail to spawn hench with ID: " + henchID, ZENTATROLogger.LEVEL.ERROR);
@@ -370,7 +370,7 @@ public class Subzone : UIWindow, JaltaTo.NetworkCaller
         if (AssetBundleManager.Singleton.MustUseStartSpawning)
         {
             this.myHenchGamePiece = null;
-            if (AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.Item, henchID, new AssetBundleManager.ReadyToSpawn(this.OnReadyToSpawnGamePiece), false))
+            if (AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.ABKIND_HENCH, henchID, new AssetBundleManager.ReadyToSpawn(this.OnReadyToSpawnGamePiece), false))
             {
                 UIWindow.OpenNetworkBlock();
             }
@@ -380,7 +380,7 @@ public class Subzone : UIWindow, JaltaTo.NetworkCaller
         }
         else
         {
-            this.myHenchGamePiece = AssetBundleManager.Singleton.Spawn(AssetVersionData.AssetBundleKind.Item, henchID);
+            this.myHenchGamePiece = AssetBundleManager.Singleton.Spawn(AssetVersionData.AssetBundleKind.ABKIND_HENCH, henchID);
             // Unlike DropHenchFromSky, a null spawn result is not checked here.
             NGUITools.SetLayer(this.myHenchGamePiece, base.gameObject.layer);
             this.myHenchGamePiece.transform.parent = this.myWindow.GetUIButton(string.Format(Subzone.EPNAME_FORMAT, this.myLastStage), null).transform.parent.transform;
@@ -416,7 +416,7 @@ public class Subzone : UIWindow, JaltaTo.NetworkCaller
             this.ZoneID,
             this.mySelectedEP.Stage
         });
-        if (this.Dungeon == EncounterData.DungeonKind.Event)
+        if (this.Dungeon == EncounterData.DungeonKind.SPECIAL)
         {
             specialEncounterData = (((DataTable<string, SpecialEncounterData>)SpecialEncounterDataTable.Singleton).Find(text) as SpecialEncounterData);
             num = specialEncounterData.CostStamina;
@@ -448,7 +448,7 @@ public class Subzone : UIWindow, JaltaTo.NetworkCaller
             }
             return;
         }
-        if (this.Dungeon == EncounterData.DungeonKind.Event)
+        if (this.Dungeon == EncounterData.DungeonKind.SPECIAL)
         {
             TurnManager.SetForSpecialPVE(specialEncounterData);
         }
@@ -462,7 +462,7 @@ public class Subzone : UIWindow, JaltaTo.NetworkCaller
 
         // A quest that handles this encounter takes over the flow, and the friend picker is
         // skipped. Event dungeons never go through quests.
-        if (this.Dungeon != EncounterData.DungeonKind.Event && QuestManager.ProcessEncounterQuest(text, true))
+        if (this.Dungeon != EncounterData.DungeonKind.SPECIAL && QuestManager.ProcessEncounterQuest(text, true))
         {
             return;
         }
@@ -496,7 +496,7 @@ public class Subzone : UIWindow, JaltaTo.NetworkCaller
         {
             return;
         }
-        AssetBundleManager.Singleton.Despawn(AssetVersionData.AssetBundleKind.Item, this.myHenchGamePiece);
+        AssetBundleManager.Singleton.Despawn(AssetVersionData.AssetBundleKind.ABKIND_HENCH, this.myHenchGamePiece);
         this.myHenchGamePiece = null;
     }
     /// <summary>
@@ -520,7 +520,7 @@ public class Subzone : UIWindow, JaltaTo.NetworkCaller
         }
         else
         {
-            AdManager.Singleton.PlayAdcolony(AdManager.ADCOLONYKIND.PLAY_AND_GET_STAMINA, false, false);
+            AdManager.Singleton.PlayAdcolony(AdManager.ADCOLONYKIND.ENERGY, false, false);
             return;
         }
     }
@@ -546,13 +546,13 @@ public class Subzone : UIWindow, JaltaTo.NetworkCaller
         this.mySelectedEP = button.GetComponent<Grid2D>();
         if (this.mySelectedEP == null)
         {
-            ZENTATROLogger.Log("The object you selected doesn't contain Grid2D script!", ZENTATROLogger.LEVEL.WARN);
+            ZENTATROLogger.Log("The object you selected doesn't contain Grid2D script!", ZENTATROLogger.LEVEL.WARNING);
             return;
         }
         // Hidden and locked stages cannot be selected.
-        if (this.mySelectedEP.GridState == Grid2D.State.Hide || this.mySelectedEP.GridState == Grid2D.State.Locked)
+        if (this.mySelectedEP.GridState == Grid2D.State.Invalid || this.mySelectedEP.GridState == Grid2D.State.Locked)
         {
-            ZENTATROLogger.Log("The grid is " + this.mySelectedEP.GridState.ToString(), ZENTATROLogger.LEVEL.WARN);
+            ZENTATROLogger.Log("The grid is " + this.mySelectedEP.GridState.ToString(), ZENTATROLogger.LEVEL.WARNING);
             return;
         }
         // The piece is dropped in when it is absent or was last in another area. Tapping its own
@@ -662,7 +662,7 @@ public class Subzone : UIWindow, JaltaTo.NetworkCaller
     }
     public void OnSuccessfulCall(JaltaTo.FUNC_ID funcID, object param = null)
     {
-        if (funcID == JaltaTo.FUNC_ID.FUNC_PURCHASE_STAMINA)
+        if (funcID == JaltaTo.FUNC_ID.FN_ID_PURCHASE_STAMINA)
         {
             this.myIsWaitingNetwork = false;
             // After a purchase only the dungeon and zone are recorded. The last stage was already
@@ -674,20 +674,20 @@ public class Subzone : UIWindow, JaltaTo.NetworkCaller
             AnalyticsManager.Singleton.TrackEventForReliance("Home", new string[]
 			{
 				"Game_Stamina"
-			}, AnalyticsManager.RGACURRENCY.GEM, costGem.ToString(), UserDataTable.Singleton.Player.Gems.ToString());
+			}, AnalyticsManager.RGACURRENCY.DIAMOND, costGem.ToString(), UserDataTable.Singleton.Player.Gems.ToString());
         }
     }
-    public void OnFailedCall(JaltaTo.FUNC_ID funcID, JaltaTo.RESULT_CODE resultCode = JaltaTo.RESULT_CODE.NONE)
+    public void OnFailedCall(JaltaTo.FUNC_ID funcID, JaltaTo.RESULT_CODE resultCode = JaltaTo.RESULT_CODE.INVALID)
     {
-        if (funcID == JaltaTo.FUNC_ID.FUNC_PURCHASE_STAMINA)
+        if (funcID == JaltaTo.FUNC_ID.FN_ID_PURCHASE_STAMINA)
         {
             this.myIsWaitingNetwork = false;
-            if (resultCode == JaltaTo.RESULT_CODE.ERR_NOT_ENOUGH_GEM)
+            if (resultCode == JaltaTo.RESULT_CODE.FAIL_NOTENOUGH_GEM)
             {
                 UIWindow.ShowMessagebox(LocalizeUILabel.Get("16_DESCRIPTION", "MESSAGEBOX"), new UIMessagebox.OnMessageboxButtonClicked(this.OnNotEnoughGem), LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("16_YES", "MESSAGEBOX"), LocalizeUILabel.Get("16_NO", "MESSAGEBOX"), true);
                 return;
             }
-            if (resultCode == JaltaTo.RESULT_CODE.ERR_FULL_INVENTORY)
+            if (resultCode == JaltaTo.RESULT_CODE.FAIL_ALREADY_MAX)
             {
                 UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("81_DESCRIPTION", "MESSAGEBOX"), null, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
                 return;

@@ -1,4 +1,3 @@
-using RALRALOR;
 using UnityEngine;
 
 // ReSharper disable CheckNamespace

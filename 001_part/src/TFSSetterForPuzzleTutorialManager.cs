@@ -1,5 +1,4 @@
 using UnityEngine;
-using RALRALOR;
 
 
 #pragma warning disable 219

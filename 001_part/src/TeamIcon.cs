@@ -27,7 +27,7 @@ public class TeamIcon : MonoBehaviour
 
 //	장렬한 기합소리와 함께 일기토 상성 계산.
 	//가위바위보식 개선.
-	public void RockPaperScissor(CurTurn pilot = CurTurn.PLAYER)
+	public void RockPaperScissor(CurTurn pilot = CurTurn.Player)
 	{
 		// Read from the player icon whichever icon runs this; once set, later calls change
 		// nothing.
@@ -38,7 +38,7 @@ public class TeamIcon : MonoBehaviour
 			return;
 
 		SkillData.RuneType playerRT,enemyRT;
-		if(pilot == CurTurn.PLAYER)
+		if(pilot == CurTurn.Player)
 		{
 			playerRT = TurnManager.Singleton.PlayerHenchTeam.GetMember(0).RaceToRuneType;
 			enemyRT =  TurnManager.Singleton.EnemyHenchTeam.GetMember(0).RaceToRuneType;
@@ -63,7 +63,7 @@ public class TeamIcon : MonoBehaviour
 		
 		if(winKind == (int)enemy)
 		{
-			if(pilot == CurTurn.PLAYER)
+			if(pilot == CurTurn.Player)
 			{
 				TurnManager.Singleton.Hench_player.RPCBonus = 2f;
 							

@@ -14,10 +14,10 @@ public class TimerbombRune : BaseObstacleRune
 		}
 
 		Sprt_name = "rune_boss_timerrune";
-		obstacleRuneType = SkillData.RuneType.HIDDEN;
+		obstacleRuneType = SkillData.RuneType.RUNETYPE_TIMERBOMB;
 
 		rune.kindType = Rune.KINDTYPE.OBSTACLERUNE;
-		rune.mRuneType = SkillData.RuneType.HIDDEN;
+		rune.mRuneType = SkillData.RuneType.RUNETYPE_TIMERBOMB;
 
 		rune.Sprt_boss.spriteName =  Sprt_name;
 		rune.Sprt_boss.enabled = true;

@@ -359,20 +359,20 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
             // is touched.
             if (FriendDataTable.Singleton.PVPOpponent.HenchTeam.GetMember(0) == null)
             {
-                NTGLogger.Log("Current PVP Opponent doesn't have proper HenchTeamData", NTGLogger.LEVEL.ERROR);
+                ZENTATROLogger.Log("Current PVP Opponent doesn't have proper HenchTeamData", ZENTATROLogger.LEVEL.ERROR);
                 return;
             }
-            NTGLogger.Log("Starting PVP Battle");
+            ZENTATROLogger.Log("Starting PVP Battle");
             EncounterDataTable.Singleton.CurWave = 1;
         }
         else if (CurPlayMode == PlayMode.WORLDBOSS)
         {
             if (WorldBossDataTable.Singleton.WorldBossToPlay == null)
             {
-                NTGLogger.Log("Current WorldBoss doesn't have proper HenchTeamData", NTGLogger.LEVEL.ERROR);
+                ZENTATROLogger.Log("Current WorldBoss doesn't have proper HenchTeamData", ZENTATROLogger.LEVEL.ERROR);
                 return;
             }
-            NTGLogger.Log("Starting WorldBoss Battle");
+            ZENTATROLogger.Log("Starting WorldBoss Battle");
             EncounterDataTable.Singleton.CurWave = 1;
         }
         #endregion //Algorithm for BattleMode and Encounter Description, RewardFormula
@@ -476,17 +476,17 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 
 		// SubzoneToPlay was cleared just above, so this check is false at this point.
 		if (EncounterDataTable.Singleton.SubzoneToPlay != null)
-			NTGLogger.Log("Entering WorldBossBattle, right after EncounterPoint");
+			ZENTATROLogger.Log("Entering WorldBossBattle, right after EncounterPoint");
 
 		#region Algorithm for BattleMode and Encounter Description, RewardFormula
 		if (CurPlayMode == PlayMode.WORLDBOSS)
         {
             if (WorldBossDataTable.Singleton.WorldBossToPlay == null)
             {
-                NTGLogger.Log("Current WorldBoss doesn't have proper HenchTeamData", NTGLogger.LEVEL.ERROR);
+                ZENTATROLogger.Log("Current WorldBoss doesn't have proper HenchTeamData", ZENTATROLogger.LEVEL.ERROR);
                 return;
             }
-            NTGLogger.Log("Starting WorldBoss Battle");
+            ZENTATROLogger.Log("Starting WorldBoss Battle");
             EncounterDataTable.Singleton.CurWave = 1;
         }
         #endregion //Algorithm for BattleMode and Encounter Description, RewardFormula
@@ -504,7 +504,7 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
         }
         else
         {
-            NTGLogger.Log("Invalid GameMode. Currently, both subZoneToPlay and PVPOpponent have been set", NTGLogger.LEVEL.ERROR);
+            ZENTATROLogger.Log("Invalid GameMode. Currently, both subZoneToPlay and PVPOpponent have been set", ZENTATROLogger.LEVEL.ERROR);
             return;
         }
 
@@ -639,7 +639,7 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 		if(curTeam.GetMember(0) != null)
 		{
 			PlayerHenchComplete[0] = false;
-			AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.CHARACTER, curTeam.GetMember(0).HenchID, PlayerHench1Spawn);
+			AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.ABKIND_HENCH, curTeam.GetMember(0).HenchID, PlayerHench1Spawn);
 		} else
 		{
 			PlayerHenchComplete[0] = true;
@@ -648,7 +648,7 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 		if(curTeam.GetMember(1) != null)
 		{
 			PlayerHenchComplete[1] = false;
-			AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.CHARACTER, curTeam.GetMember(1).HenchID, PlayerHench2Spawn);
+			AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.ABKIND_HENCH, curTeam.GetMember(1).HenchID, PlayerHench2Spawn);
 		} else
 		{
 			PlayerHenchComplete[1] = true;
@@ -657,7 +657,7 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 		if(curTeam.GetMember(2) != null)
 		{
 			PlayerHenchComplete[2] = false;
-			AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.CHARACTER, curTeam.GetMember(2).HenchID, PlayerHench3Spawn);
+			AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.ABKIND_HENCH, curTeam.GetMember(2).HenchID, PlayerHench3Spawn);
 		} else
 		{
 			PlayerHenchComplete[2] = true;
@@ -772,28 +772,28 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 		{
 			if(EncounterDataTable.Singleton.SubzoneToPlay == null)
 			{
-				NTGLogger.Log("Subzone hasn't been set!", NTGLogger.LEVEL.ERROR);
+				ZENTATROLogger.Log("Subzone hasn't been set!", ZENTATROLogger.LEVEL.ERROR);
 				yield break;
 			}
 		} else if(CurPlayMode == PlayMode.PVP)
 		{
 			if(FriendDataTable.Singleton == null)
 			{
-				NTGLogger.Log("pvp hasn't been set!", NTGLogger.LEVEL.ERROR);
+				ZENTATROLogger.Log("pvp hasn't been set!", ZENTATROLogger.LEVEL.ERROR);
 				yield break;
 			}
 		} else if(CurPlayMode == PlayMode.WORLDBOSS)
         {
             if (WorldBossDataTable.Singleton == null)
             {
-                NTGLogger.Log("WorldBoss hasn't been set!", NTGLogger.LEVEL.ERROR);
+                ZENTATROLogger.Log("WorldBoss hasn't been set!", ZENTATROLogger.LEVEL.ERROR);
                 yield break;
             }
         } else if(CurPlayMode == PlayMode.SPECIAL)
         {
 			if(SpecialEncounterDataTable.Singleton.SpecialSubzoneToPlay == null)
 			{
-				NTGLogger.Log("special hasn't been set!", NTGLogger.LEVEL.ERROR);
+				ZENTATROLogger.Log("special hasn't been set!", ZENTATROLogger.LEVEL.ERROR);
 				yield break;
 			}
 		}
@@ -831,7 +831,7 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 		{
 			if(Create_henches_enemyTeam[i] != null)
 			{
-				AssetBundleManager.Singleton.Despawn(AssetVersionData.AssetBundleKind.CHARACTER, Create_henches_enemyTeam[i]);
+				AssetBundleManager.Singleton.Despawn(AssetVersionData.AssetBundleKind.ABKIND_HENCH, Create_henches_enemyTeam[i]);
 				Create_henches_enemyTeam[i] = null;
 			}
 		}
@@ -839,7 +839,7 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 		if(enemyTeam.GetMember(0) != null)
 		{
 			EnemyHenchComplete[0] = false;
-			AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.CHARACTER, enemyTeam.GetMember(0).HenchID, EnemyHench1Spawn);
+			AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.ABKIND_HENCH, enemyTeam.GetMember(0).HenchID, EnemyHench1Spawn);
 		} else
 		{
 			EnemyHenchComplete[0] = true;
@@ -848,7 +848,7 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 		if(enemyTeam.GetMember(1) != null)
 		{
 			EnemyHenchComplete[1] = false;
-			AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.CHARACTER, enemyTeam.GetMember(1).HenchID, EnemyHench2Spawn);
+			AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.ABKIND_HENCH, enemyTeam.GetMember(1).HenchID, EnemyHench2Spawn);
 		} else
 		{
 			EnemyHenchComplete[1] = true;
@@ -857,7 +857,7 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 		if(enemyTeam.GetMember(2) != null)
 		{
 			EnemyHenchComplete[2] = false;
-			AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.CHARACTER, enemyTeam.GetMember(2).HenchID, EnemyHench3Spawn);
+			AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.ABKIND_HENCH, enemyTeam.GetMember(2).HenchID, EnemyHench3Spawn);
 		} else
 		{
 			EnemyHenchComplete[2] = true;
@@ -938,7 +938,7 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 				enemyAI = Create_henches_enemyTeam[0].AddComponent<PVEAI>();
 				if(enemyAI == null)
 				{
-					NTGLogger.Log("Don't Add component", NTGLogger.LEVEL.ERROR);
+					ZENTATROLogger.Log("Don't Add component", ZENTATROLogger.LEVEL.ERROR);
 				}
 			} else if(curEnemyKind == EncounterData.BossKind.BOSS1
 				|| curEnemyKind == EncounterData.BossKind.BOSS2)
@@ -948,7 +948,7 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 				string scriptName = encounterData.GetBossScriptName(EncounterDataTable.Singleton.CurWave, enemyTeam.GetMember(0).HenchID);
 				enemyAI = Create_henches_enemyTeam[0].AddComponent(scriptName);
 				if(enemyAI == null) {
-					NTGLogger.Log("Don't Add component", NTGLogger.LEVEL.ERROR);
+					ZENTATROLogger.Log("Don't Add component", ZENTATROLogger.LEVEL.ERROR);
 				}
 
 				// Boss scale factors multiply the current scale and move the leader to a fixed
@@ -969,7 +969,7 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 			enemyAI = Create_henches_enemyTeam[0].AddComponent(scriptName);
             if (enemyAI == null)
             {
-				NTGLogger.Log("Don't add WorldBossAI component", NTGLogger.LEVEL.ERROR);
+				ZENTATROLogger.Log("Don't add WorldBossAI component", ZENTATROLogger.LEVEL.ERROR);
 			}
             setObjectScale(Create_henches_enemyTeam[0], 1.5f);
 		}
@@ -982,7 +982,7 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 				enemyAI = Create_henches_enemyTeam[0].AddComponent<PVEAI>();
 				if(enemyAI == null)
 				{
-					NTGLogger.Log("Don't Add component", NTGLogger.LEVEL.ERROR);
+					ZENTATROLogger.Log("Don't Add component", ZENTATROLogger.LEVEL.ERROR);
 				}
 			} else if(curEnemyKind == EncounterData.BossKind.BOSS1
 			          || curEnemyKind == EncounterData.BossKind.BOSS2)
@@ -990,7 +990,7 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 				string scriptName = SpecialEncounterDataTable.Singleton.SpecialSubzoneToPlay.GetBossScriptName(SpecialEncounterDataTable.Singleton.CurWave, enemyTeam.GetMember(0).HenchID);
 				enemyAI = Create_henches_enemyTeam[0].AddComponent(scriptName);
 				if(enemyAI == null) {
-					NTGLogger.Log("Don't Add component", NTGLogger.LEVEL.ERROR);
+					ZENTATROLogger.Log("Don't Add component", ZENTATROLogger.LEVEL.ERROR);
 				}
 				
 				if(curEnemyKind == EncounterData.BossKind.BOSS1)
@@ -1257,17 +1257,17 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 		MeshRenderer quadInHench = henchs.GetComponentInChildren<HenchScale>().quadShadow.GetComponent<MeshRenderer>();
 		
 		int runeTypeFlag = 0;
-		if (runeType == SkillData.RuneType.FIRE) {
+		if (runeType == SkillData.RuneType.DRAGON) {
 			runeTypeFlag = 0;
-		} else if (runeType == SkillData.RuneType.WIND) {
+		} else if (runeType == SkillData.RuneType.ELEMENTAL) {
 			runeTypeFlag = 1;
 		} else if (runeType == SkillData.RuneType.AQUA) {
 			runeTypeFlag = 2;
-		} else if (runeType == SkillData.RuneType.UNDEAD) {
+		} else if (runeType == SkillData.RuneType.DEVIL) {
 			runeTypeFlag = 3;
-		} else if (runeType == SkillData.RuneType.EARTH) {
+		} else if (runeType == SkillData.RuneType.MACHINE) {
 			runeTypeFlag = 4;
-		} else if (runeType == SkillData.RuneType.LIFE) {
+		} else if (runeType == SkillData.RuneType.NATURE) {
 			runeTypeFlag = 5;
 		}
 		
@@ -1339,7 +1339,7 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 				if(Create_henches_playerTeam[i] != null)
 				{
 					clearHenchShadow(Create_henches_playerTeam[i]);
-					AssetBundleManager.Singleton.Despawn(AssetVersionData.AssetBundleKind.CHARACTER, Create_henches_playerTeam[i]);
+					AssetBundleManager.Singleton.Despawn(AssetVersionData.AssetBundleKind.ABKIND_HENCH, Create_henches_playerTeam[i]);
 					Create_henches_playerTeam[i] = null;
 				}
 			}
@@ -1385,7 +1385,7 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 				}
 
 				clearHenchShadow(Create_henches_enemyTeam[i]);
-				AssetBundleManager.Singleton.Despawn(AssetVersionData.AssetBundleKind.CHARACTER, Create_henches_enemyTeam[i]);
+				AssetBundleManager.Singleton.Despawn(AssetVersionData.AssetBundleKind.ABKIND_HENCH, Create_henches_enemyTeam[i]);
 				Create_henches_enemyTeam[i] = null;
 			}
 		}
@@ -1461,7 +1461,7 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 				}
 			}
 
-			RetryData gemRetry = RetryDataTable.Singleton.Find(RetryData.RetryKind.GEM.ToString());
+			RetryData gemRetry = RetryDataTable.Singleton.Find(RetryData.RetryKind.RETRY_BATTLE.ToString());
 
 			if(isWin == false)
 			{
@@ -1570,7 +1570,7 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 				{
 					GameServiceManager.Singleton.GameServiceReportAchievement(GameServiceManager.Singleton.Achievements[AchievementsList.ClearEncounterDictionary[Convert.ToInt32(EncounterDataTable.Singleton.SubzoneToPlay.ID)]-1]);
 					// 페이스북
-					M3FacebookComm.Singleton.CallFacebookAchievement(FacebookComm.ACHIEVEMENTKIND.RECIPE, AchievementsList.ClearEncounterDictionary[Convert.ToInt32(EncounterDataTable.Singleton.SubzoneToPlay.ID)].ToString(),Language.LanguageNameToCode(Application.systemLanguage),CallbackFacebookAchievement);
+					M3FacebookComm.Singleton.CallFacebookAchievement(FacebookComm.ACHIEVEMENTKIND.STAGE, AchievementsList.ClearEncounterDictionary[Convert.ToInt32(EncounterDataTable.Singleton.SubzoneToPlay.ID)].ToString(),Language.LanguageNameToCode(Application.systemLanguage),CallbackFacebookAchievement);
 				}
 
 
@@ -1656,7 +1656,7 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 				}
 				else
 				{
-					NTGLogger.Log("Invalid CurPlayMode : " + CurPlayMode.ToString(), NTGLogger.LEVEL.ERROR);
+					ZENTATROLogger.Log("Invalid CurPlayMode : " + CurPlayMode.ToString(), ZENTATROLogger.LEVEL.ERROR);
 				}
 			}
 			yield return new WaitForEndOfFrame();
@@ -1669,11 +1669,11 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 		{
 			this.PuzzleManager.lastbombstate = PuzzleManager.LASTBOMBSTATE.END;
 		}
-		// Polled once per frame: START, then LASTBOMB, then SKILLBOMB, then END. START with
+		// Polled once per frame: SHOWLASTPANG, then LASTBOMB, then SKILLBOMB, then END. SHOWLASTPANG with
 		// nothing to detonate goes straight to END.
 		while(this.PuzzleManager.lastbombstate != PuzzleManager.LASTBOMBSTATE.END) 
 		{
-			if(this.PuzzleManager.lastbombstate == PuzzleManager.LASTBOMBSTATE.START)
+			if(this.PuzzleManager.lastbombstate == PuzzleManager.LASTBOMBSTATE.SHOWLASTPANG)
 			{
 				if(this.PuzzleManager.LastSerchBomb(true) > 0 ||
 				   this.PuzzleManager.LastSkillBombCounting() > 0)
@@ -1711,7 +1711,7 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 		if(this.PuzzleManager.lastbombstate == PuzzleManager.LASTBOMBSTATE.END)
 		{
 
-			AdManager.Singleton.ShowContentForPlayHaven(AdManager.AD_POPUP_KIND.AD_PLAYHAVEN);
+			AdManager.Singleton.ShowContentForPlayHaven(AdManager.AD_POPUP_KIND.LEVEL_COMPLETE);
 			MasterAudio.PlaySound("You_win_1");
 			if(this.PuzzleManager.PuzzleEncount != null)
 			{
@@ -1740,7 +1740,7 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 		{
 			if(CurPlayMode == PlayMode.PVE)
 			{
-				RetryData gemRetry = RetryDataTable.Singleton.Find(RetryData.RetryKind.GEM.ToString());
+				RetryData gemRetry = RetryDataTable.Singleton.Find(RetryData.RetryKind.RETRY_BATTLE.ToString());
 				string curTeamString = null;
 				if(HenchTeamDataTable.Singleton != null)
 				{
@@ -1759,14 +1759,14 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 				
 				if(CurPlayMode == PlayMode.PVE)
 				{
-					AnalyticsManager.Singleton.TrackEventForReliance("Stage_Fail_Retry", new string[]{EncounterDataTable.Singleton.SubzoneToPlay.ID, UIOptions.AVATAR_SPRITENAME, curTeamString, "Yes"}, AnalyticsManager.RGACURRENCY.GEM, gemRetry.CostGem.ToString(), userGems.ToString());
+					AnalyticsManager.Singleton.TrackEventForReliance("Stage_Fail_Retry", new string[]{EncounterDataTable.Singleton.SubzoneToPlay.ID, UIOptions.AVATAR_SPRITENAME, curTeamString, "Yes"}, AnalyticsManager.RGACURRENCY.DIAMOND, gemRetry.CostGem.ToString(), userGems.ToString());
 				}
 				
 				UIWindow.OpenNetworkBlock();
 				ClientNetwork.RETRY_BATTLE(this);
 			}else if(CurPlayMode == PlayMode.WORLDBOSS)
 			{
-				RetryData gemRetry = RetryDataTable.Singleton.Find(RetryData.RetryKind.GEM.ToString());
+				RetryData gemRetry = RetryDataTable.Singleton.Find(RetryData.RetryKind.RETRY_BATTLE.ToString());
 				string curTeamString = null;
 				if(HenchTeamDataTable.Singleton != null)
 				{
@@ -1782,7 +1782,7 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 				int userGems = UserDataTable.Singleton.Player.Gems - gemRetry.CostGem;
 				if(CurPlayMode == PlayMode.WORLDBOSS)
 				{
-					AnalyticsManager.Singleton.TrackEventForReliance("Boss_Fight_Fail_Retry", new string[]{UIOptions.AVATAR_SPRITENAME, curTeamString, WorldBossDataTable.Singleton.WorldBossToPlay.CostStamina.ToString(),  "Yes"}, AnalyticsManager.RGACURRENCY.STAMINA, WorldBossDataTable.Singleton.WorldBossToPlay.CostStamina.ToString(), UserDataTable.Singleton.Player.Stamina.ToString());
+					AnalyticsManager.Singleton.TrackEventForReliance("Boss_Fight_Fail_Retry", new string[]{UIOptions.AVATAR_SPRITENAME, curTeamString, WorldBossDataTable.Singleton.WorldBossToPlay.CostStamina.ToString(),  "Yes"}, AnalyticsManager.RGACURRENCY.GAMESTAMINA, WorldBossDataTable.Singleton.WorldBossToPlay.CostStamina.ToString(), UserDataTable.Singleton.Player.Stamina.ToString());
 				}
 				
 				UIWindow.OpenNetworkBlock();
@@ -2567,26 +2567,26 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 	/// </summary>
 	public void OnSuccessfulCall(JaltaTo.FUNC_ID funcID, object param = null)
 	{
-		if(funcID == FUNC_ID.COOP_BATTLE)
+		if(funcID == FUNC_ID.FN_ID_RETRY_BATTLE)
 		{
 			UIWindow.CloseNetworkBlock();
 			ReStartWave();
-		}else if(funcID == FUNC_ID.WORLDBOSS_COOP_RETRY)
+		}else if(funcID == FUNC_ID.FN_ID_RETRY_WORLDBOSS_BATTLE)
 		{
 			UIWindow.CloseNetworkBlock();
 			ReStartWave();
 			// Runs after the restart has been started. The restart coroutine does not read this
 			// total.
 			PlayTotlaDamageForWorldBoss = 0;
-		}else if(funcID == FUNC_ID.EVERY_STAMINA_BUYING)
+		}else if(funcID == FUNC_ID.FN_ID_PURCHASE_STAMINA)
         {
 			StoreData[] storeData = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.STAMINA);
 			int usedGem = storeData[0].CostGem;
-			AnalyticsManager.Singleton.TrackEventForReliance("Home", new string[]{"Game_Stamina"}, AnalyticsManager.RGACURRENCY.GEM, usedGem.ToString(), (UserDataTable.Singleton.Player.Gems).ToString());//스테미나 구입
+			AnalyticsManager.Singleton.TrackEventForReliance("Home", new string[]{"Game_Stamina"}, AnalyticsManager.RGACURRENCY.DIAMOND, usedGem.ToString(), (UserDataTable.Singleton.Player.Gems).ToString());//스테미나 구입
 
 			ClientNetwork.RETRY_WORLDBOSS_BATTLE(this, WorldBossDataTable.Singleton.WorldBossToPlay.ID, PlayTotlaDamageForWorldBoss, isWin);
 
-		}else if(funcID == FUNC_ID.PURCHASED_STORE_ITEM)
+		}else if(funcID == FUNC_ID.FN_ID_PURCHASE_ITEM_RELIANCE)
         {
 			NetworkComm.PurchasedStoreItem purchaseItem = param as NetworkComm.PurchasedStoreItem;
 			StoreData storeItem = StoreDataTable.Singleton.Find(purchaseItem.ID);
@@ -2597,7 +2597,7 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 
 				ManagerResult.windowGemStore.Close();
 				
-				RetryData gemRetry = RetryDataTable.Singleton.Find(RetryData.RetryKind.GEM.ToString());
+				RetryData gemRetry = RetryDataTable.Singleton.Find(RetryData.RetryKind.RETRY_BATTLE.ToString());
 				UIWindow.ShowMessagebox(	LocalizeUILabel.Get("34_DESCRIPTION", "MESSAGEBOX"),
 	                   						"icon_gemBig",
 	                   						CallbackPuzzleRetry,
@@ -2612,7 +2612,7 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 				}
 				
 				int l_rewardGem = purchaseItem.RewardGem;
-				AnalyticsManager.Singleton.TrackEventForReliance("Store", new string[]{storeItem.IAP_ID}, AnalyticsManager.RGACURRENCY.GEM, l_rewardGem.ToString(), userGems.ToString());
+				AnalyticsManager.Singleton.TrackEventForReliance("Store", new string[]{storeItem.IAP_ID}, AnalyticsManager.RGACURRENCY.DIAMOND, l_rewardGem.ToString(), userGems.ToString());
 				// Keeps only digits and dots for the price report. For example, "$4.99" becomes
 				// "4.99".
 				string priceString = Regex.Replace(storeItem.localizationPrice , "[^.0-9]", "");
@@ -2630,13 +2630,13 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 	/// </summary>
 	public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.SUCCESS)
 	{
-		if(funcID == FUNC_ID.COOP_BATTLE)
+		if(funcID == FUNC_ID.FN_ID_RETRY_BATTLE)
 		{
-			if(resultCode == RESULT_CODE.RETRY_BATTLE_CAST_GEM_NOT_ENOUGH)
+			if(resultCode == RESULT_CODE.FAIL_NOTENOUGH_COIN)
 			{
 				UIWindow.ShowMessagebox(LocalizeUILabel.Get("28_DESCRIPTION", "MESSAGEBOX"), OnCantRetry, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"), "No", true);
 				return;
-			}else if(resultCode == RESULT_CODE.RETRY_BATTLE_CAST_STAMINA_NOT_ENOUGH)
+			}else if(resultCode == RESULT_CODE.FAIL_NOTENOUGH_GEM)
 			{
 				UIWindow.ShowMessagebox(LocalizeUILabel.Get("29_DESCRIPTION", "MESSAGEBOX"), OnCantRetry, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"), "No", true);
 				return;
@@ -2645,17 +2645,17 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 				NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString());
 				return;
 			}
-		}else if(funcID == FUNC_ID.WORLDBOSS_COOP_RETRY)
+		}else if(funcID == FUNC_ID.FN_ID_RETRY_WORLDBOSS_BATTLE)
 		{
-			if(resultCode == RESULT_CODE.RETRY_BATTLE_CAST_GEM_NOT_ENOUGH)
+			if(resultCode == RESULT_CODE.FAIL_NOTENOUGH_COIN)
 			{
 				UIWindow.ShowMessagebox(LocalizeUILabel.Get("28_DESCRIPTION", "MESSAGEBOX"), OnCantRetryWorldboss, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"), "No", true);
 				return;
-			}else if(resultCode == RESULT_CODE.RETRY_BATTLE_CAST_STAMINA_NOT_ENOUGH)
+			}else if(resultCode == RESULT_CODE.FAIL_NOTENOUGH_GEM)
 			{
 				UIWindow.ShowMessagebox(LocalizeUILabel.Get("29_DESCRIPTION", "MESSAGEBOX"), OnCantRetryWorldboss, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"), "No", true);
 				return;
-			}else if(resultCode == RESULT_CODE.RETRY_BATTLE_CAST_GEM_REPEAT_OVER)
+			}else if(resultCode == RESULT_CODE.FAIL_NOTENOUGH_STAMINA)
 			{
 				int usedGem = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.STAMINA)[0].CostGem;
 				
@@ -2672,24 +2672,24 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 				NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString());
 				return;
 			}
-		}else if(funcID == FUNC_ID.EVERY_STAMINA_BUYING)
+		}else if(funcID == FUNC_ID.FN_ID_PURCHASE_STAMINA)
         {
 			UIWindow.ShowMessagebox(LocalizeUILabel.Get("88_DESCRIPTION", "MESSAGEBOX"), OnCantRetryWorldboss, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"), "No", true);
-		}else if(funcID == FUNC_ID.PURCHASED_STORE_ITEM)
+		}else if(funcID == FUNC_ID.FN_ID_PURCHASE_ITEM_RELIANCE)
         {
-			if(resultCode == RESULT_CODE.RETRY_BATTLE_CAST_GEM_NOT_ENOUGH)
+			if(resultCode == RESULT_CODE.FAIL_NOTENOUGH_COIN)
 			{
 				UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("59_DESCRIPTION", "MESSAGEBOX"), CallbackPurchaseGemFail, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
 				
-			}else if(resultCode == RESULT_CODE.RETRY_BATTLE_CAST_STAMINA_NOT_ENOUGH)
+			}else if(resultCode == RESULT_CODE.FAIL_NOTENOUGH_GEM)
 			{
 				UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("58_DESCRIPTION", "MESSAGEBOX"), CallbackPurchaseGemFail, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
 				
-			}else if(resultCode == RESULT_CODE.PURCHASE_PRODUCT_ALREADY_RESISTED)
+			}else if(resultCode == RESULT_CODE.FAIL_ALREADY_HANDLED)
 			{
 				UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("78_DESCRIPTION", "MESSAGEBOX"), CallbackPurchaseGemFail, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
 				
-			}else if(resultCode == RESULT_CODE.PURCHASE_PRODUCT_INVALID_RECEIPT)
+			}else if(resultCode == RESULT_CODE.FAIL_INVALID_RECEIPT)
 			{
 				string desString = string.Format(LocalizeUILabel.Get("79_DESCRIPTION", "MESSAGEBOX"));
 				UIWindow.ShowConfirmMessagebox(desString, CallbackPurchaseGemFail, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
@@ -2791,11 +2791,11 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 	{
 		if(!String.IsNullOrEmpty(result.Error))
 		{
-			NTGLogger.Log("Error Facebook Achievement : " + result.Error, NTGLogger.LEVEL.WARNING);
+			ZENTATROLogger.Log("Error Facebook Achievement : " + result.Error, ZENTATROLogger.LEVEL.WARNING);
 			return;
 		}
 		
-		NTGLogger.Log("Success Facebook Achievement");
+		ZENTATROLogger.Log("Success Facebook Achievement");
 	}
     #endregion //Variables for Damage
 }

@@ -24,7 +24,7 @@ public class Tutorial_1006
 			{
 				// Fewer than 10 rentable users triggers a request for 15 more, so the search list
 				// has heroes to rent later in this quest.
-				List<UserData> tempData = FriendDataTable.Singleton.GetRentableRandomUserList();
+				List<FriendData> tempData = FriendDataTable.Singleton.GetRentableRandomUserList();
 				if (tempData.Count < 10)
 				{
 					ClientNetwork.GET_RANDOMUSER(UINavigation.Singleton, 15);
@@ -35,9 +35,9 @@ public class Tutorial_1006
 			else
 			{
 				myIsUnlocked = false;
-				// Outside town, the main dungeon point is unlocked first; focus waits for
+				// Outside town, the DRAGON dungeon point is unlocked first; focus waits for
 				// OnFinishUnlock plus one second.
-				ScreenManager.Singleton.UnlockEncounterPoint(EncounterData.DungeonKind.MAIN, 1, 1, OnFinishUnlock);
+				ScreenManager.Singleton.UnlockEncounterPoint(EncounterData.DungeonKind.DRAGON, 1, 1, OnFinishUnlock);
 				UIWindow.OpenEventBlock();
 			}
 		}
@@ -269,7 +269,7 @@ public class Tutorial_1006
 			MainTutorialManager.NetworkParam aParam = (MainTutorialManager.NetworkParam)param;
 			// Only a successful rent request finishes this step; failures leave the focus on the
 			// invite button.
-			if(aParam.IsSuccess && aParam.FuncID == FriendServerAPI.FRIEND_RENT_REQUEST)
+			if(aParam.IsSuccess && aParam.FuncID == FUNC_ID.FN_ID_INVITE_FRIEND)
 			{
 				UITutorialArrow.CloseArrow();
 				UITutorialFocus.CloseFocus();
@@ -462,9 +462,9 @@ public class Tutorial_1008
 				else
 				{
 					myIsUnlocked = false;
-					// Outside town, the cash dungeon point is unlocked first; focus waits for
+					// Outside town, the DRAGON dungeon point is unlocked first; focus waits for
 					// OnFinishUnlock plus one second.
-					ScreenManager.Singleton.UnlockEncounterPoint(EncounterData.DungeonKind.CASH, 1, 1, OnFinishUnlock);
+					ScreenManager.Singleton.UnlockEncounterPoint(EncounterData.DungeonKind.DRAGON, 1, 1, OnFinishUnlock);
 					// Input stays blocked until ExecuteState shows the focus, so the player cannot
 					// leave during the unlock.
 					UIWindow.OpenEventBlock();
@@ -595,8 +595,8 @@ public class Tutorial_1008
 			myStore = UIStore.GetUIStore();
 
 			// Takes the first diamond bundle in table order; an empty result throws here, so the
-			// store table must hold at least one DIAMOND_BUNDLE entry.
-			myTargetData = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.DIAMOND_BUNDLE)[0];
+			// store table must hold at least one GEM entry.
+			myTargetData = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.GEM)[0];
 			myTutorial.PassedTime = 0f;
 			myFocused = false;
 			// myHasShownDialog starts true, so the target button is clickable even before the
@@ -720,7 +720,7 @@ public class Tutorial_1008
 			StoreData[] someData = ((StoreData[])param);
 			// Index 0 is read before the length check, so an empty array would throw here; only a
 			// single-item diamond bundle purchase completes the quest.
-			if (someData[0].Type == StoreData.ProductType.DIAMOND_BUNDLE && someData.Length == 1)
+			if (someData[0].Type == StoreData.ProductType.GEM && someData.Length == 1)
 			{
 				// The quest check is sent before moving on, so Tutorial_1008_04 always runs with
 				// the server already asked to mark 1008 cleared.

@@ -316,7 +316,7 @@ public class Tutorial_1001
             MainTutorialManager.NetworkParam myNetworkParam = (MainTutorialManager.NetworkParam)param;
             // Failed responses and responses to other functions are ignored, so the player stays
             // blocked until a team change succeeds.
-            if (myNetworkParam.IsSuccess == true && myNetworkParam.FuncID == Function.CHANGE_TEAM)
+            if (myNetworkParam.IsSuccess == true && myNetworkParam.FuncID == FUNC_ID.FN_ID_EDIT_TEAM)
             {
                 AnalyticsManager.Singleton.TrackEventForReliance("FTUE", new string[] { "Team_Created" },
                                         default(AnalyticsManager.RGACURRENCY), null, null);

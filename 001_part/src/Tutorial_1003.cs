@@ -30,7 +30,7 @@ public class Tutorial_1003
 			else
 			{
 				// The event block keeps input off until the unlock callback closes it.
-				ScreenManager.Singleton.UnlockEncounterPoint(EncounterData.DungeonKind.SUBZONE, 1, 2, OnFinishUnlock);
+				ScreenManager.Singleton.UnlockEncounterPoint(EncounterData.DungeonKind.DRAGON, 1, 2, OnFinishUnlock);
 				UIWindow.OpenEventBlock();
 			}
 		}
@@ -189,7 +189,7 @@ public class Tutorial_1003
 
 				if (myTargetButton == null)
 				{
-					NTGLogger.Log("Can't find help button", NTGLogger.LEVEL.WARNING);
+					ZENTATROLogger.Log("Can't find help button", ZENTATROLogger.LEVEL.WARNING);
 					myTargetButton = null;
 					return;
 				}
@@ -269,7 +269,7 @@ public class Tutorial_1003
 			{
 				// The encounter point is unlocked again before focusing on it so the highlighted
 				// button can be pressed.
-				ScreenManager.Singleton.UnlockEncounterPoint(EncounterData.DungeonKind.SUBZONE, 1, 2);
+				ScreenManager.Singleton.UnlockEncounterPoint(EncounterData.DungeonKind.DRAGON, 1, 2);
 
 				mySubzone = (Subzone)window;
 
@@ -306,7 +306,7 @@ public class Tutorial_1003
 
 				if (mySubzone != null)
 				{
-					ScreenManager.Singleton.UnlockEncounterPoint(EncounterData.DungeonKind.SUBZONE, 1, 2);
+					ScreenManager.Singleton.UnlockEncounterPoint(EncounterData.DungeonKind.DRAGON, 1, 2);
 
 					UITutorialFocus.ShowFocus(mySubzone.name, "button_2");
 					UITutorialArrow.ShowArrow(mySubzone.name, "button_2");
@@ -459,7 +459,7 @@ public class Tutorial_1003
 				{
 					AnalyticsManager.Singleton.TrackEventForReliance("FTUE", new string[] { "Mission_2_Completed" });
 
-					ClientNetwork.CHECK_QUEST(MainTutorialManager.Singleton, MainTutorialManager.Singleton.CurrentTutorialQuest);
+					ClientNetwork.CHECK_QUEST(MainTutorialManager.Singleton, MainTutorialManager.Singleton.CurrentTutorialQuest, string.Empty, 0, true);
 
 					// Clearing to the empty state ends this tutorial once progress has been
 					// reported.

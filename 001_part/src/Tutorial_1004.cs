@@ -48,7 +48,7 @@ public class Tutorial_1004
             myIsUnlocked = false;
             // The unlock plays out over time; input stays blocked and the focus waits until
             // OnFinishUnlock sets myIsUnlocked.
-            ScreenManager.Singleton.UnlockEncounterPoint(EncounterData.DungeonKind.MAIN, 1, 3, OnFinishUnlock);
+            ScreenManager.Singleton.UnlockEncounterPoint(EncounterData.DungeonKind.DRAGON, 1, 3, OnFinishUnlock);
             UIWindow.OpenEventBlock();
         }
 
@@ -60,8 +60,8 @@ public class Tutorial_1004
 
             if(myTutorial.PassedTime > DELAY_TO_SHOW_DIALOG) {
 
-                UITutorialFocus.ShowFocus(typeof(UIMainHUD).Name, "button_townMap");
-                UITutorialArrow.ShowArrow(typeof(UIMainHUD).Name, "button_townMap");
+                UITutorialFocus.ShowFocus("UIMainHUD", "button_townMap");
+                UITutorialArrow.ShowArrow("UIMainHUD", "button_townMap");
 
                 UIWindow.CloseEventBlock();
 
@@ -488,9 +488,9 @@ public class Tutorial_1004
             myTutorial = (MainTutorialManager)client;
             myFuseSelector = (UIMultipleHenchSelector)UIWindow.GetUIWindowWithName("UIFuseHenchSelector");
 
-            // The fusion material is the first witch not on any team, so a team member is never
+            // The fusion material is the first hench not on any team, so a team member is never
             // offered for fusing; with none found the step logs and stays idle.
-            HenchUserData[] tempHenches = HenchUserDataTable.Singleton.GetAllHenchWithRace(HenchData.HenchRace.WITCH, false).ToArray();
+            HenchUserData[] tempHenches = HenchUserDataTable.Singleton.GetAllHenchWithRace(HenchData.HenchRace.ALL, false).ToArray();
 
             for(int i = 0; i < tempHenches.Length; i++)
             {
@@ -532,7 +532,7 @@ public class Tutorial_1004
                 }
 
                 // Retries every 0.5 seconds until the selector grid holds the row for the chosen
-                // witch.
+                // hench.
                 if (myTargetCheckbox == null)
                 {
                     myTutorial.PassedTime = 0.0f;
@@ -700,7 +700,7 @@ public class Tutorial_1004
             {
 
                 // The quest is checked with the server before moving on to the reward path.
-                ClientNetwork.CHECK_QUEST(MainTutorialManager.Singleton, MainTutorialManager.Singleton.CurrentTutorialQuest);
+                ClientNetwork.CHECK_QUEST(MainTutorialManager.Singleton, MainTutorialManager.Singleton.CurrentTutorialQuest, string.Empty, 0, true);
                 FSMManager.Singleton.SetState(myTutorial, typeof(Tutorial_1004_09).Name);
             }
 

@@ -22,7 +22,7 @@ public class Tutorial_1005
             // at once and the tutorial ends.
             if(EncounterDataTable.Singleton.Find("10105").IsCleared && EncounterQuestDataTable.Singleton.Find("10105") == null)
             {
-                ClientNetwork.CHECK_QUEST(MainTutorialManager.Singleton, MainTutorialManager.Singleton.CurrentTutorialQuest);
+                ClientNetwork.CHECK_QUEST(MainTutorialManager.Singleton, MainTutorialManager.Singleton.CurrentTutorialQuest, string.Empty, 0, true);
                 FSMManager.Singleton.SetState(MainTutorialManager.Singleton, EmptyState.EMPTY_STATE_TYPENAME);
                 return;
             }
@@ -117,7 +117,7 @@ public class Tutorial_1005
                 // nothing.
                 if (tempResult.ID.Equals("10105") && tempResult.IsForWin)
                 {
-                    ClientNetwork.CHECK_QUEST(MainTutorialManager.Singleton, MainTutorialManager.Singleton.CurrentTutorialQuest);
+                    ClientNetwork.CHECK_QUEST(MainTutorialManager.Singleton, MainTutorialManager.Singleton.CurrentTutorialQuest, string.Empty, 0, true);
                     FSMManager.Singleton.SetState(MainTutorialManager.Singleton, EmptyState.EMPTY_STATE_TYPENAME);
                 }
 

@@ -9,7 +9,7 @@ public class Tutorial_1009
 	{
 		get
 		{
-			if( UserDataTable.Singleton.Player.AidData.ContainsKey( AidData.AidFor.RandomMix ) )
+			if( UserDataTable.Singleton.Player.AidData.ContainsKey( AidData.AidFor.AID_FOR_RANDMIX ) )
 				return true;
 			return false;
 		}
@@ -48,12 +48,12 @@ public class Tutorial_1009
 			else
 			{
 				// This comparison depends on the declared order of ScreenManager.Screen. Every
-				// screen from HenchView to LevelInfo is left through the town-map button. If the
+				// screen from Stable to Evolve is left through the town-map button. If the
 				// store is closed and the screen is outside that range, the target name stays
 				// empty.
 				if( UIStore.GetUIStore().IsOpened )
 					myTargetButtonName = "button_back";
-				else if( ScreenManager.Singleton.currentScreen >= ScreenManager.Screen.HenchView && ScreenManager.Singleton.currentScreen <= ScreenManager.Screen.LevelInfo )
+				else if( ScreenManager.Singleton.currentScreen >= ScreenManager.Screen.Stable && ScreenManager.Singleton.currentScreen <= ScreenManager.Screen.Evolve )
 					myTargetButtonName = "button_townMap";
 				
 				UINavigation.Singleton.UpdateNavigationButtons();
@@ -250,12 +250,12 @@ public class Tutorial_1009
             myTutorial = (MainTutorialManager)client;
 			myTutorial.PassedTime = 0;
 			
-			// The first material is the first Goblin of at most Rare rarity that is not in a team.
-			// Its ID is kept in StringParam so the next state can pick a different Goblin.
-			HenchUserData[] hench = HenchUserDataTable.Singleton.GetAllHenchWithRace( HenchData.HenchRace.Goblin, false ).ToArray();
+			// The first material is the first hench of at most Rare rarity that is not in a team.
+			// Its ID is kept in StringParam so the next state can pick a different hench.
+			HenchUserData[] hench = HenchUserDataTable.Singleton.GetAllHenchWithRace( HenchData.HenchRace.ALL, false ).ToArray();
 			for( int i = 0; i < hench.Length; i++ )
 			{
-				if( hench[i].Rarity > HenchData.HenchRarity.Rare ||
+				if( hench[i].Rarity > HenchData.HenchRarity.RARE ||
 					HenchTeamDataTable.Singleton.IsMemberOfTeam( hench[i] ) )
 					continue;
 				myTargetHench = hench[i];
@@ -264,7 +264,7 @@ public class Tutorial_1009
 			}
 			myStable = UIStable.Singleton;
 			
-			// With no suitable Goblin, myFocused stays true and no dialog opens. ExecuteState then
+			// With no suitable hench, myFocused stays true and no dialog opens. ExecuteState then
 			// never searches, and the state waits without a target.
 			if( myTargetHench == null )
 			{
@@ -375,12 +375,12 @@ public class Tutorial_1009
             myTutorial = (MainTutorialManager)client;
 			myTutorial.PassedTime = 0;
 			
-			HenchUserData[] hench = HenchUserDataTable.Singleton.GetAllHenchWithRace( HenchData.HenchRace.Goblin, false ).ToArray();
+			HenchUserData[] hench = HenchUserDataTable.Singleton.GetAllHenchWithRace( HenchData.HenchRace.ALL, false ).ToArray();
 			for( int i = 0; i < hench.Length; i++ )
 			{
 				// The same rules as the first pick apply, and the hench chosen in the previous
 				// state is skipped. Picking the same one twice is therefore impossible.
-				if( hench[i].Rarity > HenchData.HenchRarity.Rare ||
+				if( hench[i].Rarity > HenchData.HenchRarity.RARE ||
 					HenchTeamDataTable.Singleton.IsMemberOfTeam( hench[i] ) ||
 					myTutorial.StringParam.Equals( hench[i].ID ) )
 					continue;
@@ -604,8 +604,8 @@ public class Tutorial_1009
 			
 			// A coin price is used whenever one is set. Otherwise the gem price is shown. For
 			// example, coin 0 and gem 5 shows the gem icon and 5.
-			bool isCoinPrice = AidDataTable.GetAidCoinPrice( AidData.AidFor.RandomMix ) > 0 ? true : false;
-			int price = isCoinPrice ? AidDataTable.GetAidCoinPrice( AidData.AidFor.RandomMix ) : AidDataTable.GetAidGemPrice( AidData.AidFor.RandomMix );
+			bool isCoinPrice = AidDataTable.GetAidCoinPrice( AidData.AidFor.AID_FOR_RANDMIX ) > 0 ? true : false;
+			int price = isCoinPrice ? AidDataTable.GetAidCoinPrice( AidData.AidFor.AID_FOR_RANDMIX ) : AidDataTable.GetAidGemPrice( AidData.AidFor.AID_FOR_RANDMIX );
 			
 			((UIMessagebox)UIWindow.GetUIWindowWithName("UIMessagebox")).CloseByChoosingNo = false;
 			UIWindow.ShowMessagebox(LocalizeUILabel.Get("42_DESCRIPTION", "MESSAGEBOX"), 
@@ -653,9 +653,9 @@ public class Tutorial_1009
 			
 			MainTutorialManager.NetworkParam param1 = (MainTutorialManager.NetworkParam)param;
 			
-			// Only a successful BUYITEM_AID1 reply advances. A failed purchase leaves the tutorial
+			// Only a successful FN_ID_PURCHASE_AID reply advances. A failed purchase leaves the tutorial
 			// in this state.
-			if( param1.FuncID == FUNC.BUYITEM_AID1 && param1.IsSuccess )
+			if( param1.FuncID == FUNC_ID.FN_ID_PURCHASE_AID && param1.IsSuccess )
 			{
 				FiniteStateMachine.FSMManager.Singleton.SetState(myTutorial, "Tutorial_1009_08");
 				return true;

@@ -101,7 +101,7 @@ public class Tutorial_10101
 					TurnManager.Singleton.tutorialUtility.NextClickState = PuzzleTutorialUtility.ClickState.CLICK;
 					// The tooltip is shown at board cell 3,3 for a normal yellow line bomb; the
 					// same cell is passed to InitClickAnimation when the first dialog closes.
-					TurnManager.Singleton.tutorialUtility.BombMakeTooltip(3, 3, 6, SkillData.RuneType.NONE, new BombData((BOMB)((int)BOMB.LINEBOMB), (BOMB_LEVEL)((int)BOMB_LEVEL.NOMAL), (int)RuneTypeDefine.eRuneType.COLOR_YELLO_RUNE));
+					TurnManager.Singleton.tutorialUtility.BombMakeTooltip(3, 3, 6, SkillData.RuneType.INVALID, new BombData((BOMB)((int)BOMB.NORMAL), (BOMB_LEVEL)((int)BOMB_LEVEL.LEVEL1), (int)SkillData.RuneType.ELEMENTAL));
 					TooltipActiveTime = myTutorial.PassedTime;
 					IsShowTooptip = true;
 					return true;
@@ -135,8 +135,8 @@ public class Tutorial_10101
 			TurnManager.Singleton.tutorialUtility.InitDragAnimation();
 			// The bomb data is set after the dialog is read, together with the drag path, so the
 			// drag below makes the yellow line bomb shown in the tooltip.
-			TurnManager.Singleton.tutorialUtility.setBombData((int)RuneTypeDefine.eRuneType.COLOR_YELLO_RUNE, SkillData.RuneType.NONE
-			                                                  ,new BombData((BOMB)((int)BOMB.LINEBOMB), (BOMB_LEVEL)((int)BOMB_LEVEL.NOMAL), (int)RuneTypeDefine.eRuneType.COLOR_YELLO_RUNE));
+			TurnManager.Singleton.tutorialUtility.setBombData((int)SkillData.RuneType.ELEMENTAL, SkillData.RuneType.INVALID
+			                                                  ,new BombData((BOMB)((int)BOMB.NORMAL), (BOMB_LEVEL)((int)BOMB_LEVEL.LEVEL1), (int)SkillData.RuneType.ELEMENTAL));
 		}
 		
 		public override void StartState(object client)

@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using FiniteStateMachine;
-using Puzzle;
 
 /// <summary>
 /// Container for the states of tutorial 10102; each nested class is one step of the tutorial state
@@ -82,7 +81,7 @@ public class Tutorial_10102
 		{						
 			// Checked on release only: the dragged runes must equal the scripted path exactly, in
 			// the same order, by RuneInfoComparer.
-			if(param == EventType.mouseUp)
+			if(param == EventType.MouseUp)
 			{
 				if(IsDragClick)
 				{
@@ -199,7 +198,7 @@ public class Tutorial_10102
 		}
 		public override bool OnMouseEvent (object client, EventType param)
 		{						
-			if(param == EventType.mouseUp)
+			if(param == EventType.MouseUp)
 			{
 				return true;
 			}

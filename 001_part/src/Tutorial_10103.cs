@@ -1,6 +1,5 @@
 using UnityEngine;
 using FiniteStateMachine;
-using Puzzle;
 
 /// <summary>
 /// Container for the states of tutorial 10103: intro dialog, pause button focus, resume prompt and

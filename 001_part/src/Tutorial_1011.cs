@@ -36,7 +36,7 @@ public class Tutorial_1011
 
             // Reset before the unlock call so ExecuteState waits until OnFinishUnlock runs.
             myIsUnlocked = false;
-            ScreenManager.Singleton.UnlockEncounterPoint(EncounterData.DungeonKind.MAIN,
+            ScreenManager.Singleton.UnlockEncounterPoint(EncounterData.DungeonKind.DRAGON,
                                                          1,
                                                          2,
                                                          OnFinishUnlock);
@@ -358,9 +358,9 @@ public class Tutorial_1011
             myTutorial = (MainTutorialManager)client;
             myTutorial.PassedTime = 0f;
 
-            // Pick the first PvP-race hench that is not already on team 5, the PvP team, as the
+            // Pick the first hench that is not already on team 5, the PvP team, as the
             // leader to guide the player to.
-            HenchUserData[] allHenches = HenchUserDataTable.Singleton.GetAllHenchWithRace(HenchData.HenchRace.PVP, false).ToArray<HenchUserData>();
+            HenchUserData[] allHenches = HenchUserDataTable.Singleton.GetAllHenchWithRace(HenchData.HenchRace.ALL, false).ToArray<HenchUserData>();
             HenchTeamData memberedTeamHench = null;
             for (int i = 0; i < allHenches.Length; i++)
             {
@@ -549,7 +549,7 @@ public class Tutorial_1011
             myTutorial = (MainTutorialManager)client;
             myTutorial.PassedTime = 0f;
 
-            HenchUserData[] allHenches = HenchUserDataTable.Singleton.GetAllHenchWithRace(HenchData.HenchRace.PVP, false).ToArray<HenchUserData>();
+            HenchUserData[] allHenches = HenchUserDataTable.Singleton.GetAllHenchWithRace(HenchData.HenchRace.ALL, false).ToArray<HenchUserData>();
             HenchTeamData memberedTeamHench = null;
             for (int i = 0; i < allHenches.Length; i++)
             {
@@ -642,7 +642,7 @@ public class Tutorial_1011
             myTutorial = (MainTutorialManager)client;
             myTutorial.PassedTime = 0f;
 
-            HenchUserData[] allHenches = HenchUserDataTable.Singleton.GetAllHenchWithRace(HenchData.HenchRace.PVP, false).ToArray<HenchUserData>();
+            HenchUserData[] allHenches = HenchUserDataTable.Singleton.GetAllHenchWithRace(HenchData.HenchRace.ALL, false).ToArray<HenchUserData>();
             HenchTeamData memberedTeamHench = null;
             for (int i = 0; i < allHenches.Length; i++)
             {

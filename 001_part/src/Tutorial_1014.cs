@@ -40,7 +40,7 @@ public class Tutorial_1014
         // holds back both ExecuteState and the button click until the callback runs. The event
         // block stays up until the focus is shown.
         myIsUnlocked = false;
-        ScreenManager.Singleton.UnlockEncounterPoint (EncounterData.DungeonKind.MainCampus, 
+        ScreenManager.Singleton.UnlockEncounterPoint (EncounterData.DungeonKind.DRAGON, 
                                                       1, 1, 
                                                       OnFinishUnlock);
         UIWindow.OpenEventBlock ();
@@ -462,8 +462,8 @@ public class Tutorial_1014
       }
 
       // Ask player to buy the Formula Aid.
-      bool isCoin = AidDataTable.GetAidCoinPrice(AidData.AidFor.FormulaMix) > 0 ? true : false;
-      int price = isCoin ? AidDataTable.GetAidCoinPrice(AidData.AidFor.FormulaMix) : AidDataTable.GetAidGemPrice(AidData.AidFor.FormulaMix);
+      bool isCoin = AidDataTable.GetAidCoinPrice(AidData.AidFor.AID_FOR_FORMMIX) > 0 ? true : false;
+      int price = isCoin ? AidDataTable.GetAidCoinPrice(AidData.AidFor.AID_FOR_FORMMIX) : AidDataTable.GetAidGemPrice(AidData.AidFor.AID_FOR_FORMMIX);
 
       UIMessagebox aMessagebox = (UIMessagebox)UIWindow.GetUIWindowWithName ("UIMessagebox");
       // The message box is told not to close when No is chosen. Declining only shows a toast, and
@@ -516,7 +516,7 @@ public class Tutorial_1014
 
       MainTutorialManager.NetworkParam networkParam = (MainTutorialManager.NetworkParam)param;
 
-      if (networkParam.FuncID == NetworkManager.FuncID.UPDATE_USER_SAVE_AID 
+      if (networkParam.FuncID == FUNC_ID.FN_ID_PURCHASE_AID 
           && networkParam.IsSuccess)
       {
         FiniteStateMachine.FSMManager.Singleton.SetState (myTutorial, "Tutorial_1014_06");
@@ -846,7 +846,7 @@ public class Tutorial_1014
   {
     get
     {
-      if (UserDataTable.Singleton.Player.AidData.ContainsKey (AidData.AidFor.FormulaMix)) 
+      if (UserDataTable.Singleton.Player.AidData.ContainsKey (AidData.AidFor.AID_FOR_FORMMIX)) 
       {
         return true;
       }

@@ -178,7 +178,7 @@ public class Tutorial_1501 {
             if (Param == myFriendUI.GetUIButton("button_searchUserInvite1")) {
                 // Returns false so the invite button's normal handling also runs; the tutorial
                 // advances on the network reply, not on the click.
-                myFriendUI.OnSuccessfulCall(FUNC_ID.FUNC_1006101, myFriendUI.GetSearchedFriendFromButtonName("button_searchUserInvite1"));
+                myFriendUI.OnSuccessfulCall(FUNC_ID.FN_ID_INVITE_FRIEND, myFriendUI.GetSearchedFriendFromButtonName("button_searchUserInvite1"));
             }
 
             return false;
@@ -193,7 +193,7 @@ public class Tutorial_1501 {
 
             // A successful invite opens the closing dialog and sends CHECK_TUTORIAL at the same
             // time; both flags are cleared first so neither completion can move on alone.
-            if (Param.IsSuccess && Param.FuncID == FUNC_ID.FUNC_1006101) {
+            if (Param.IsSuccess && Param.FuncID == FUNC_ID.FN_ID_INVITE_FRIEND) {
                 UITutorialArrow.CloseArrow();
                 UITutorialFocus.CloseFocus();
 
@@ -208,7 +208,7 @@ public class Tutorial_1501 {
 
             // Reply to CHECK_TUTORIAL; moves on only if the dialog has already been closed,
             // otherwise EndOfDialog does it.
-            if (Param.IsSuccess && Param.FuncID == FUNC_ID.FUNC_1004409) {
+            if (Param.IsSuccess && Param.FuncID == FUNC_ID.FN_ID_CHECK_TUTORIAL) {
                 IsCheckTutorialFinished = true;
                 if (IsDialogFinished) {
                     FSMManager.Singleton.SetState(myTutorial, "Tutorial_1501_End");
@@ -268,7 +268,7 @@ public class Tutorial_1501 {
             // A quest whose reward was already taken cannot reach this point; it is only logged,
             // and the state machine is left in this state.
             if (ReadyToRewardQuestData.GetReward) {
-                NTGLogger.Log("Can't reach to the current state after received reward", NTGLogger.LEVEL.ERROR);
+                ZENTATROLogger.Log("Can't reach to the current state after received reward", ZENTATROLogger.LEVEL.ERROR);
             }
             else {
                 QuestManager.Singleton.UpdateQuestListForRewardForAfterAddingTutorialReadyToReward(ReadyToRewardQuestData);

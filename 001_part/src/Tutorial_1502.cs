@@ -20,10 +20,10 @@ public class Tutorial_1502 {
 
             StoreData SelectedGoldData = null;
 
-            // Picks the first GOODS item whose icon name contains "GOLD" (case-insensitive); the
+            // Picks the first HENCHBOX item whose icon name contains "GOLD" (case-insensitive); the
             // same search is repeated in later states and must match. With no match
             // SelectedGoldData stays null and the next line throws.
-            StoreData[] dataList = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.GOODS);
+            StoreData[] dataList = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.HENCHBOX);
             string ImageName = string.Empty;
             for( int i=0; i<dataList.Length; ++i ) {
                 ImageName = dataList[i].IconName ;
@@ -71,7 +71,7 @@ public class Tutorial_1502 {
             myTutorial = (MainTutorialManager)client;
             myStore = UIStore.GetUIStore();
 
-            StoreData[] dataList = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.GOODS);
+            StoreData[] dataList = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.HENCHBOX);
             string ImageName = string.Empty;
             for( int i=0; i<dataList.Length; ++i ) {
                 ImageName = dataList[i].IconName ;
@@ -210,8 +210,8 @@ public class Tutorial_1502 {
         }
         
         public override bool OnEvent(object client, object param, object sender) {
-            // Returning true for unrelated events and single-GOODS purchases returning false
-            // follows the caller's convention; only a single GOODS purchase triggers
+            // Returning true for unrelated events and single-HENCHBOX purchases returning false
+            // follows the caller's convention; only a single HENCHBOX purchase triggers
             // CHECK_TUTORIAL.
             if(param.GetType() != typeof(StoreData[])) {
                 return true;
@@ -219,7 +219,7 @@ public class Tutorial_1502 {
 
             StoreData[] BuyingItems = (StoreData[])param;
             // BuyingItems[0] is read before the length check, so an empty array throws here.
-            if (BuyingItems[0].Type == StoreData.ProductType.GOODS && BuyingItems.Length == 1) {                
+            if (BuyingItems[0].Type == StoreData.ProductType.HENCHBOX && BuyingItems.Length == 1) {                
                 ClientNetwork.CHECK_TUTORIAL(MainTutorialManager.Singleton, MainTutorialManager.Singleton.CurrentTutorialQuest, 0);
                 return false;
             }
@@ -235,10 +235,10 @@ public class Tutorial_1502 {
             MainTutorialManager.NetworkParam Param = (MainTutorialManager.NetworkParam)param;
             // The server reply carries the granted hench in Param.Param; it is packed into a
             // purchase result built on the client for the next state to process.
-            if (Param.IsSuccess && Param.FuncID == FUNC_ID.FUNC_1004409) {
+            if (Param.IsSuccess && Param.FuncID == FUNC_ID.FN_ID_CHECK_TUTORIAL) {
                 StoreData SelectedGoldData = null;
                 
-                StoreData[] dataList = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.GOODS);
+                StoreData[] dataList = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.HENCHBOX);
                 string ImageName = string.Empty;
                 for( int i=0; i<dataList.Length; ++i ) {
                     ImageName = dataList[i].IconName ;
@@ -278,16 +278,16 @@ public class Tutorial_1502 {
             HenchUserData[] RewardHenches = ((NetworkComm.PurchasedStoreItem)MainTutorialManager.Singleton.ObjectParam).RewardHenchs;
             QuestManager.CheckQuests(QuestData.DestCondKind.NONE,
                         string.Empty,
-                        QuestData.CountCondKind.HENCH,
+                        QuestData.CountCondKind.GATHER_HENCH,
                         QuestData.BoolCondKind.NONE,
                         string.Empty,
                         RewardHenches);
             
-            DailyMissionManager.CheckDailyMissions(DailyMissionData.CountCondKind.HENCH, RewardHenches);
+            DailyMissionManager.CheckDailyMissions(DailyMissionData.CountCondKind.GATHER_HENCH, RewardHenches);
             
             // Feeds the built result through the store's normal purchase-success path, as
             // FUNC_1005110, so the usual reward display runs.
-            UIStore.GetUIStore().OnSuccessfulCall(FUNC_ID.FUNC_1005110, MainTutorialManager.Singleton.ObjectParam);
+            UIStore.GetUIStore().OnSuccessfulCall(FUNC_ID.FN_ID_PURCHASE_ITEM_RELIANCE, MainTutorialManager.Singleton.ObjectParam);
             MainTutorialManager.Singleton.ObjectParam = null;
         }
         
@@ -304,7 +304,7 @@ public class Tutorial_1502 {
                 FSMManager.Singleton.SetState(MainTutorialManager.Singleton, "Tutorial_1502_End");
             }
             else {
-                NTGLogger.Log("CurrentTutorialQuest with ID: " + MainTutorialManager.Singleton.CurrentTutorialQuestID + " has been set to be received reward", NTGLogger.LEVEL.ERROR);
+                ZENTATROLogger.Log("CurrentTutorialQuest with ID: " + MainTutorialManager.Singleton.CurrentTutorialQuestID + " has been set to be received reward", ZENTATROLogger.LEVEL.ERROR);
                 return false;
             }
             return true;
@@ -319,7 +319,7 @@ public class Tutorial_1502 {
             // As in Tutorial_1501_End: an already claimed reward is only logged and the state is
             // not changed.
             if (ReadyToRewardQuestData.GetReward) {
-                NTGLogger.Log("Can't reach to the current state after received reward", NTGLogger.LEVEL.ERROR);
+                ZENTATROLogger.Log("Can't reach to the current state after received reward", ZENTATROLogger.LEVEL.ERROR);
             }
             else {
                 QuestManager.Singleton.UpdateQuestListForRewardForAfterAddingTutorialReadyToReward(ReadyToRewardQuestData);

@@ -32,16 +32,16 @@ public class Tutorial_1503
             // by the table's Add.
             data1.ID = "2";
             data1.HenchID = "1001";
-            data1.Race = HenchData.HenchRace.Space;
-            data1.Rarity = HenchData.HenchRarity.C;
+            data1.Race = HenchData.HenchRace.INVALID;
+            data1.Rarity = HenchData.HenchRarity.UNCOMMON;
             HenchUserDataTable.Singleton.Add(data1.ID, data1);
 
             // With only one existing creature, both temporary creatures are cloned from it.
             HenchUserData data2 = ((datas.Length > 1) ? datas[1] : datas[0]).Clone();
             data2.ID = "3";
             data2.HenchID = "1001";
-            data2.Race = HenchData.HenchRace.Space;
-            data2.Rarity = HenchData.HenchRarity.C;
+            data2.Race = HenchData.HenchRace.INVALID;
+            data2.Rarity = HenchData.HenchRarity.UNCOMMON;
             HenchUserDataTable.Singleton.Add(data2.ID, data2);
             HenchUserDataTable.Singleton.SortKeyList();
 
@@ -80,13 +80,13 @@ public class Tutorial_1503
             myTutorial = (MainTutorialManager)client;
             myTutorial.PassedTime = 0f;
 
-            var allHench = HenchUserDataTable.Singleton.GetAllHenchWithRace(HenchData.HenchRace.All, false).ToArray();
+            var allHench = HenchUserDataTable.Singleton.GetAllHenchWithRace(HenchData.HenchRace.ALL, false).ToArray();
 
             for (int i = 0; i < allHench.Length; ++i)
             {
-                // Picks the first creature that is rarity B or lower and not on a team. Its ID is
+                // Picks the first creature that is rarity RARE or lower and not on a team. Its ID is
                 // kept in StringParam so the second step can skip it.
-                if (allHench[i].Rarity > HenchData.HenchRarity.B || true == HenchTeamDataTable.Singleton.IsMemberOfTeam(allHench[i]))
+                if (allHench[i].Rarity > HenchData.HenchRarity.RARE || true == HenchTeamDataTable.Singleton.IsMemberOfTeam(allHench[i]))
                 {
                     continue;
                 }
@@ -101,7 +101,7 @@ public class Tutorial_1503
             // one, and the tutorial stays in this step.
             if (null == myTargetHench)
             {
-                NTGLogger.Log("Can't find hench that can be the first material for random mix", NTGLogger.LEVEL.ERROR);
+                ZENTATROLogger.Log("Can't find hench that can be the first material for random mix", ZENTATROLogger.LEVEL.ERROR);
                 myFocused = true;
                 return;
             }
@@ -206,11 +206,11 @@ public class Tutorial_1503
             myTutorial = (MainTutorialManager)client;
             myTutorial.PassedTime = 0f;
 
-            var allHench = HenchUserDataTable.Singleton.GetAllHenchWithRace(HenchData.HenchRace.All, false).ToArray();
+            var allHench = HenchUserDataTable.Singleton.GetAllHenchWithRace(HenchData.HenchRace.ALL, false).ToArray();
 
             for (int i = 0; i < allHench.Length; ++i)
             {
-                if (allHench[i].Rarity > HenchData.HenchRarity.B ||
+                if (allHench[i].Rarity > HenchData.HenchRarity.RARE ||
                     true == HenchTeamDataTable.Singleton.IsMemberOfTeam(allHench[i]) ||
                     true == myTutorial.StringParam.Equals(allHench[i].ID))
                 {
@@ -224,7 +224,7 @@ public class Tutorial_1503
 
             if (null == myTargetHench)
             {
-                NTGLogger.Log("CanCan't find hench that can be the second material for random mix", NTGLogger.LEVEL.ERROR);
+                ZENTATROLogger.Log("CanCan't find hench that can be the second material for random mix", ZENTATROLogger.LEVEL.ERROR);
                 myFocused = true;
                 return;
             }
@@ -448,8 +448,8 @@ public class Tutorial_1503
             {
                 // A coin price above zero means the aid is bought with coins; otherwise the gem
                 // price and gem icon are shown.
-                var isCoin = AidDataTable.GetAidCoinPrice(AidData.AidFor.Hench_Random_Mix) > 0;
-                var price = isCoin ? AidDataTable.GetAidCoinPrice(AidData.AidFor.Hench_Random_Mix) : AidDataTable.GetAidGemPrice(AidData.AidFor.Hench_Random_Mix);
+                var isCoin = AidDataTable.GetAidCoinPrice(AidData.AidFor.AID_FOR_RANDMIX) > 0;
+                var price = isCoin ? AidDataTable.GetAidCoinPrice(AidData.AidFor.AID_FOR_RANDMIX) : AidDataTable.GetAidGemPrice(AidData.AidFor.AID_FOR_RANDMIX);
 
                 // 팝업 창 열기
                 (UIWindow.GetUIWindowWithName("UIMessagebox") as UIMessagebox).CloseByChoosingNo = false;
@@ -495,7 +495,7 @@ public class Tutorial_1503
 
             // Only a successful purchase-aid reply advances the tutorial; a failed reply leaves
             // the popup step in place.
-            if (FUNC_ID.RANDOM_MIXING_PURCHASE_AID == networkParam.FuncID && true == networkParam.IsSuccess)
+            if (FUNC_ID.FN_ID_PURCHASE_AID == networkParam.FuncID && true == networkParam.IsSuccess)
             {
                 FSMManager.Singleton.SetState(myTutorial, "Tutorial_1503_06");
                 return true;
@@ -509,16 +509,16 @@ public class Tutorial_1503
             if (isYes)
             {
                 // 튜토리얼 진행을 위해서 로컬 datatable 데이터 수정 - 폭탄을 5발 준다
-                AidData.AidFor aidFor = AidData.AidFor.Hench_Random_Mix;
+                AidData.AidFor aidFor = AidData.AidFor.AID_FOR_RANDMIX;
                 UserData player = UserDataTable.Singleton.Player;
                 // The purchase is faked in local data only: five level-1 bombs are stored as the
                 // random-mix aid, and the mixing screen is told the purchase succeeded as if the
                 // server had answered.
-                BombData bombData = new BombData(BOMB.BOMB_TERRAIN_CHANGE, BOMB_LEVEL.BombLevel_1, 5);
+                BombData bombData = new BombData(BOMB.WARP, BOMB_LEVEL.LEVEL1, 5);
 
                 player.AidData[aidFor] = bombData;
-                NTGLogger.Log("Success to purchase aid" + aidFor);
-                myRandomMix.OnSuccessfulCall(FUNC_ID.RANDOM_MIXING_PURCHASE_AID, player.AidData[aidFor]);
+                ZENTATROLogger.Log("Success to purchase aid" + aidFor);
+                myRandomMix.OnSuccessfulCall(FUNC_ID.FN_ID_PURCHASE_AID, player.AidData[aidFor]);
             }
             else
             {
@@ -576,7 +576,7 @@ public class Tutorial_1503
 
                 // The mix is started locally with the two temporary creatures rather than through
                 // a server request, so the mini-game runs on the tutorial's data.
-                myRandomMix.OnSuccessfulCall(FUNC_ID.RANDOM_MIXING_START, new HenchUserData[2] { HenchUserDataTable.Singleton.Find("2"), HenchUserDataTable.Singleton.Find("3") });
+                myRandomMix.OnSuccessfulCall(FUNC_ID.FN_ID_START_RANDOMMIX, new HenchUserData[2] { HenchUserDataTable.Singleton.Find("2"), HenchUserDataTable.Singleton.Find("3") });
                 // The network block opened above stays up until step 07 finds the mini-game
                 // instantiated and closes it there.
                 FSMManager.Singleton.SetState(myTutorial, "Tutorial_1503_07");
@@ -704,7 +704,7 @@ public class Tutorial_1503
 
             if (null == myRandomMixingGame)
             {
-                NTGLogger.Log("Random Mixing Game isn't ready", NTGLogger.LEVEL.ERROR);
+                ZENTATROLogger.Log("Random Mixing Game isn't ready", ZENTATROLogger.LEVEL.ERROR);
                 return;
             }
         }
@@ -766,7 +766,7 @@ public class Tutorial_1503
 
             MainTutorialManager.NetworkParam networkparam = (MainTutorialManager.NetworkParam)param;
 
-            if (true == networkparam.IsSuccess && FUNC_ID.RANDOM_MIXING_COMPLETE == networkparam.FuncID)
+            if (true == networkparam.IsSuccess && FUNC_ID.FN_ID_CHECK_TUTORIAL == networkparam.FuncID)
             {
                 HenchMixingRateData mixingRateData = HenchMixingRateDataTable.Singleton.GetMixingRateData(HenchUserDataTable.Singleton.Find("2"), HenchUserDataTable.Singleton.Find("3"));
                 // Takes back exactly the coins granted when the tutorial started, recomputed from
@@ -807,12 +807,12 @@ public class Tutorial_1503
         public override void StartState(object client)
         {
             // 퀘스트, 데일리, 업적
-            QuestManager.CheckQuests(QuestData.DestCondKind.BLANK, string.Empty, QuestData.CountCondKind.RANDOM_MIXING, QuestData.BoolCondKind.BLANK, string.Empty, new HenchUserData[] { (HenchUserData)MainTutorialManager.Singleton.ObjectParam });
-            DailyMissionManager.CheckDailyMissions(DailyMissionData.CountCondKind.RANDOM_MIXING, new HenchUserData[] { (HenchUserData)MainTutorialManager.Singleton.ObjectParam });
+            QuestManager.CheckQuests(QuestData.DestCondKind.NONE, string.Empty, QuestData.CountCondKind.FN_ID_REQUEST_RANDOMMIXRESULT, QuestData.BoolCondKind.NONE, string.Empty, new HenchUserData[] { (HenchUserData)MainTutorialManager.Singleton.ObjectParam });
+            DailyMissionManager.CheckDailyMissions(DailyMissionData.CountCondKind.RANDMIX_DONE, new HenchUserData[] { (HenchUserData)MainTutorialManager.Singleton.ObjectParam });
             
            
             // UI처리를 위한 함수 호출
-            UIRandomMix.GetUI_RandomMix().OnSuccessfulCall(FUNC_ID.RANDOM_MIXING_SEE_RESULT_SCREEN, MainTutorialManager.Singleton.ObjectParam);
+            UIRandomMix.GetUI_RandomMix().OnSuccessfulCall(FUNC_ID.FN_ID_REQUEST_RANDOMMIXRESULT, MainTutorialManager.Singleton.ObjectParam);
             // Cleared after use; a later cast of ObjectParam in this state would fail.
             MainTutorialManager.Singleton.ObjectParam = null;
 
@@ -833,7 +833,7 @@ public class Tutorial_1503
             }
             else
             {
-                NTGLogger.Log("CurrentTutorialQuest with ID: " + MainTutorialManager.Singleton.CurrentTutorialQuestID + " has been set to be received reward", NTGLogger.LEVEL.ERROR);
+                ZENTATROLogger.Log("CurrentTutorialQuest with ID: " + MainTutorialManager.Singleton.CurrentTutorialQuestID + " has been set to be received reward", ZENTATROLogger.LEVEL.ERROR);
                 return false;
             }
 
@@ -848,7 +848,7 @@ public class Tutorial_1503
     {
         get
         {
-            return (UserDataTable.Singleton.Player.AidData.ContainsKey(AidData.AidFor.Hench_Random_Mix));
+            return (UserDataTable.Singleton.Player.AidData.ContainsKey(AidData.AidFor.AID_FOR_RANDMIX));
         }
     }
     /// <summary>
@@ -863,7 +863,7 @@ public class Tutorial_1503
             // Guards against granting the reward twice if this state is entered again.
             if (true == questdata.GetReward)
             {
-                NTGLogger.Log("Can't reach to the current state after received reward", NTGLogger.LEVEL.ERROR);
+                ZENTATROLogger.Log("Can't reach to the current state after received reward", ZENTATROLogger.LEVEL.ERROR);
                 return;
             }
 

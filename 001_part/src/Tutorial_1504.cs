@@ -34,7 +34,7 @@ public class Tutorial_1504
 				myFocused = true;
 				// The GET_HENCH_TEAM success that follows this call is what moves the tutorial to
 				// Tutorial_1504_End in OnNetworkEvent.
-				ClientNetwork.CHECK_TUTORIAL(MainTutorialManager.Singleton, MainTutorialManager.Singleton.CurrentTutorialQuest);
+				ClientNetwork.CHECK_TUTORIAL(MainTutorialManager.Singleton, MainTutorialManager.Singleton.CurrentTutorialQuest, 0);
 				return;
 			}
 
@@ -103,7 +103,7 @@ public class Tutorial_1504
 		{
 			if (param.GetType() != typeof(MainTutorialManager.NetworkParam)) return false;
 			MainTutorialManager.NetworkParam networkParam = (MainTutorialManager.NetworkParam)param;
-			if (networkParam.IsSuccess && networkParam.FuncID == NetFuncCode.GET_HENCH_TEAM)
+			if (networkParam.IsSuccess && networkParam.FuncID == FUNC_ID.FN_ID_CHECK_TUTORIAL)
 			{
 				FSMManager.Singleton.SetState(myTutorial, "Tutorial_1504_End");
 				return true;
@@ -244,9 +244,9 @@ public class Tutorial_1504
 			myTutorial = (MainTutorialManager)client;
 			myTutorial.PassedTime = 0.0f;
 
-			// The first PIG hench that is not a member of team "5" is picked. If every such hench
+			// The first hench that is not a member of team "5" is picked. If every such hench
 			// is in that team, none is picked and the state stays inert.
-			HenchUserData[] HenchUserDatas = HenchUserDataTable.Singleton.GetAllHenchWithRace(HenchData.HenchRace.PIG, false).ToArray();
+			HenchUserData[] HenchUserDatas = HenchUserDataTable.Singleton.GetAllHenchWithRace(HenchData.HenchRace.ALL, false).ToArray();
 			HenchTeamData currentHenchTeamData = null;
 			for (int i = 0; i < HenchUserDatas.Length; ++i)
 			{
@@ -387,7 +387,7 @@ public class Tutorial_1504
 		{
 			if (param.GetType() != typeof(MainTutorialManager.NetworkParam)) return false;
 			MainTutorialManager.NetworkParam networkParam = (MainTutorialManager.NetworkParam)param;
-			if (networkParam.IsSuccess && networkParam.FuncID == NetFuncCode.SET_HENCH_TEAM)
+			if (networkParam.IsSuccess && networkParam.FuncID == FUNC_ID.FN_ID_EDIT_TEAM)
 			{
 				myIsUITeamOpened = false;
 				return true;
@@ -408,7 +408,7 @@ public class Tutorial_1504
 			myTutorial = (MainTutorialManager)client;
 			myTutorial.PassedTime = 0.0f;
 
-			HenchUserData[] HenchUserDatas = HenchUserDataTable.Singleton.GetAllHenchWithRace(HenchData.HenchRace.PIG, false).ToArray();
+			HenchUserData[] HenchUserDatas = HenchUserDataTable.Singleton.GetAllHenchWithRace(HenchData.HenchRace.ALL, false).ToArray();
 			HenchTeamData currentHenchTeamData = null;
 			for (int i = 0; i < HenchUserDatas.Length; ++i)
 			{
@@ -428,12 +428,12 @@ public class Tutorial_1504
 				}
 			}
 			
-			// If there is no other PIG hench to use as support, the server check is sent, and the
+			// If there is no other hench to use as support, the server check is sent, and the
 			// GET_HENCH_TEAM reply leads to Tutorial_1504_End.
 			if (myTargetHench == null)
 			{
 				myFocused = true;
-				ClientNetwork.CHECK_TUTORIAL(MainTutorialManager.Singleton, MainTutorialManager.Singleton.CurrentTutorialQuest);
+				ClientNetwork.CHECK_TUTORIAL(MainTutorialManager.Singleton, MainTutorialManager.Singleton.CurrentTutorialQuest, 0);
 				return;
 			}
 
@@ -486,7 +486,7 @@ public class Tutorial_1504
 		{
 			if (param.GetType() != typeof(MainTutorialManager.NetworkParam)) return false;
 			MainTutorialManager.NetworkParam networkParam = (MainTutorialManager.NetworkParam)param;
-			if (networkParam.IsSuccess && networkParam.FuncID == NetFuncCode.GET_HENCH_TEAM)
+			if (networkParam.IsSuccess && networkParam.FuncID == FUNC_ID.FN_ID_CHECK_TUTORIAL)
 			{
 				FSMManager.Singleton.SetState(myTutorial, "Tutorial_1504_End");
 				return true;
@@ -508,7 +508,7 @@ public class Tutorial_1504
 			myTutorial = (MainTutorialManager)client;
 			myTutorial.PassedTime = 0.0f;
 
-			HenchUserData[] HenchUserDatas = HenchUserDataTable.Singleton.GetAllHenchWithRace(HenchData.HenchRace.PIG, false).ToArray();
+			HenchUserData[] HenchUserDatas = HenchUserDataTable.Singleton.GetAllHenchWithRace(HenchData.HenchRace.ALL, false).ToArray();
 			HenchTeamData currentHenchTeamData = null;
 			for (int i = 0; i < HenchUserDatas.Length; ++i)
 			{
@@ -625,15 +625,15 @@ public class Tutorial_1504
 		{
 			if (param.GetType() != typeof(MainTutorialManager.NetworkParam)) return false;
 			MainTutorialManager.NetworkParam networkParam = (MainTutorialManager.NetworkParam)param;
-			if (networkParam.IsSuccess && networkParam.FuncID == NetFuncCode.SET_HENCH_TEAM)
+			if (networkParam.IsSuccess && networkParam.FuncID == FUNC_ID.FN_ID_EDIT_TEAM)
 			{
 				// The server check is sent once the support swap is saved. The GET_HENCH_TEAM
 				// reply below then finishes the tutorial.
-				ClientNetwork.CHECK_TUTORIAL(MainTutorialManager.Singleton, MainTutorialManager.Singleton.CurrentTutorialQuest);
+				ClientNetwork.CHECK_TUTORIAL(MainTutorialManager.Singleton, MainTutorialManager.Singleton.CurrentTutorialQuest, 0);
 				myIsUITeamOpened = false;
 				return true;
 			}
-			if (networkParam.IsSuccess && networkParam.FuncID == NetFuncCode.GET_HENCH_TEAM)
+			if (networkParam.IsSuccess && networkParam.FuncID == FUNC_ID.FN_ID_CHECK_TUTORIAL)
 			{
 				FSMManager.Singleton.SetState(myTutorial, "Tutorial_1504_End");
 				return true;

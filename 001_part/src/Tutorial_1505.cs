@@ -393,14 +393,14 @@ public class Tutorial_1505
 				return false;
 			}
 			MainTutorialManager.NetworkParam networkParam = (MainTutorialManager.NetworkParam)param;
-			if (networkParam.IsSuccess && networkParam.FuncID == JaltaTo.ClientNetwork.FunctionIDs.CHECK_TUTORIAL)
+			if (networkParam.IsSuccess && networkParam.FuncID == JaltaTo.FUNC_ID.FN_ID_CHECK_TUTORIAL)
 			{
 				QuestData questData = QuestDataTable.Singleton.Find("1505");
 				// A successful CHECK_TUTORIAL reply is logged as an error if the quest's reward
 				// was already taken, and is then not consumed.
 				if (questData.GetReward)
 				{
-					NTGLogger.Log("Can't reach to the current state after received reward", NTGLogger.LEVEL.ERROR);
+					ZENTATROLogger.Log("Can't reach to the current state after received reward", ZENTATROLogger.LEVEL.ERROR);
 					return false;
 				}
 				return true;

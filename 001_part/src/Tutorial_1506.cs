@@ -7,10 +7,10 @@ using UnityEngine;
 public class Tutorial_1506
 {
 	/// <summary>
-	/// True once any aid is stored under FORMULA_MAX_LEVEL, whatever its contents; Tutorial_1506_03
+	/// True once any aid is stored under AID_FOR_FORMMIX, whatever its contents; Tutorial_1506_03
 	/// uses it to skip the purchase prompt.
 	/// </summary>
-	public static bool PurchasedFormulaAid { get { return UserDataTable.Singleton.Player.AidData.ContainsKey(AidData.AidFor.FORMULA_MAX_LEVEL) ? true : false; } }
+	public static bool PurchasedFormulaAid { get { return UserDataTable.Singleton.Player.AidData.ContainsKey(AidData.AidFor.AID_FOR_FORMMIX) ? true : false; } }
 
 	private const float DELAY_TO_SHOW_DIALOG = 1f;
 	/// <summary>
@@ -303,8 +303,8 @@ public class Tutorial_1506
 			}
 
 			// Shows the coin price when one is set above zero, otherwise the gem price.
-			bool isCoinUse = AidDataTable.GetAidCoinPrice(AidData.AidFor.FORMULA_MAX_LEVEL) > 0 ? true : false;
-			int priceToPurchase = isCoinUse ? AidDataTable.GetAidCoinPrice(AidData.AidFor.FORMULA_MAX_LEVEL) : AidDataTable.GetAidGemPrice(AidData.AidFor.FORMULA_MAX_LEVEL);
+			bool isCoinUse = AidDataTable.GetAidCoinPrice(AidData.AidFor.AID_FOR_FORMMIX) > 0 ? true : false;
+			int priceToPurchase = isCoinUse ? AidDataTable.GetAidCoinPrice(AidData.AidFor.AID_FOR_FORMMIX) : AidDataTable.GetAidGemPrice(AidData.AidFor.AID_FOR_FORMMIX);
 			(UIWindow.GetUIWindowWithName("UIMessagebox") as UIMessagebox).CloseByChoosingNo = false;
 			UIWindow.ShowMessagebox(LocalizeUILabel.Get("42_DESCRIPTION", "MESSAGEBOX"),
 			                        isCoinUse ? "icon_coinBig" : "icon_gemBig",
@@ -346,7 +346,7 @@ public class Tutorial_1506
 				return false;
 
 			MainTutorialManager.NetworkParam net = param as MainTutorialManager.NetworkParam;
-			if ( net.FuncID == JaltaTo.FUNC_ID.FUNC_BUY_AID && net.IsSuccess )
+			if ( net.FuncID == JaltaTo.FUNC_ID.FN_ID_PURCHASE_AID && net.IsSuccess )
 			{
 				FiniteStateMachine.FSMManager.Singleton.SetState(myTutorial, "Tutorial_1506_04");
 				return true;
@@ -361,18 +361,18 @@ public class Tutorial_1506
 		{
 			if ( isYes )
 			{
-				AidData.AidFor aidFor = AidData.AidFor.FORMULA_MAX_LEVEL;
+				AidData.AidFor aidFor = AidData.AidFor.AID_FOR_FORMMIX;
 				UserData userData = UserDataTable.Singleton.Player;
-				// Fixed tutorial values for the aid: BOMB.B at level L3, with 5 as the third
+				// Fixed tutorial values for the aid: BOMB.NORMAL at level LEVEL3, with 5 as the third
 				// argument.
-				BombData aidDataInfo = new BombData(BOMB.B, BOMB_LEVEL.L3, 5);
+				BombData aidDataInfo = new BombData(BOMB.NORMAL, BOMB_LEVEL.LEVEL3, 5);
 				userData.AidData[aidFor] = aidDataInfo;
 
 				ZENTATROLogger.Log("Success to purchase aid" + aidFor,
 				              null,
 				              ZENTATROLogger.LEVEL.INFO,
 				              1);
-				myFormulaMix.OnSuccessfulCall(JaltaTo.FUNC_ID.FUNC_BUY_AID, userData.AidData[aidFor]);
+				myFormulaMix.OnSuccessfulCall(JaltaTo.FUNC_ID.FN_ID_PURCHASE_AID, userData.AidData[aidFor]);
 			}
 			else
 				UIWindow.ShowToast(LocalizeUILabel.Get("LABEL_POPUP_BACKKEY", "UI_LABEL"));
@@ -431,7 +431,7 @@ public class Tutorial_1506
 
 				// Simulates the server reply using the two seeded copies, keys "2" and "3", as the
 				// base and material.
-				myFormulaMix.OnSuccessfulCall(JaltaTo.FUNC_ID.FUNC_UPDATE_TO_MIX_AND_EMPTY_SLOT, new HenchUserData[]
+				myFormulaMix.OnSuccessfulCall(JaltaTo.FUNC_ID.FN_ID_START_FORMULAMIX, new HenchUserData[]
 				                                                                                		 { 
 																											HenchUserDataTable.Singleton.Find(2.ToString()),
 																											HenchUserDataTable.Singleton.Find(3.ToString())
@@ -639,7 +639,7 @@ public class Tutorial_1506
 				return false;
 
 			MainTutorialManager.NetworkParam net = param as MainTutorialManager.NetworkParam;
-			if ( net.IsSuccess && net.FuncID == JaltaTo.FUNC_ID.FUNC_CHECK_TUTORIAL )
+			if ( net.IsSuccess && net.FuncID == JaltaTo.FUNC_ID.FN_ID_CHECK_TUTORIAL )
 			{
 				// Removes the two seeded copies only once the server has confirmed.
 				HenchUserDataTable.Singleton.Remove(2.ToString());
@@ -669,21 +669,21 @@ public class Tutorial_1506
 	{
 		public override void StartState(object client)
 		{
-			QuestManager.CheckQuests(QuestData.DestCondKind.ForMixGame,
+			QuestManager.CheckQuests(QuestData.DestCondKind.NONE,
 			                         string.Empty,
-			                         QuestData.CountCondKind.ActionRewrite,
+			                         QuestData.CountCondKind.FN_ID_REQUEST_FORMULAMIXRESULT,
 			                         QuestData.BoolCondKind.NONE,
 			                         string.Empty,
 			                         new HenchUserData[]
 			                         {
 			                         	MainTutorialManager.Singleton.ObjectParam as HenchUserData,
 			                         });
-			DailyMissionManager.CheckDailyMissions(DailyMissionData.CountCondKind.MIXING,
+			DailyMissionManager.CheckDailyMissions(DailyMissionData.CountCondKind.FORMMIX_DONE,
 			                                       new HenchUserData[]
 			                                       {
 			                                       		MainTutorialManager.Singleton.ObjectParam as HenchUserData
 			                                       });			
-			UIFormulaMix.GetUI_FormulaMix().OnSuccessfulCall(JaltaTo.FUNC_ID.FUNC_ADD_OR_UPDATE_HENCH_USER_DATA,
+			UIFormulaMix.GetUI_FormulaMix().OnSuccessfulCall(JaltaTo.FUNC_ID.FN_ID_REQUEST_FORMULAMIXRESULT,
 			                                                 MainTutorialManager.Singleton.ObjectParam);
 			// Cleared so the result is not used again.
 			MainTutorialManager.Singleton.ObjectParam = null;

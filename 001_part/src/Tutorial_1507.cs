@@ -106,7 +106,7 @@ public class Tutorial_1507
 				return false;
 
 			MainTutorialManager.NetworkParam net = param as MainTutorialManager.NetworkParam;
-			if ( net.IsSuccess && net.FuncID == JaltaTo.FUNC_ID.FUNC_CHECK_TUTORIAL )
+			if ( net.IsSuccess && net.FuncID == JaltaTo.FUNC_ID.FN_ID_CHECK_TUTORIAL )
 			{
 				FiniteStateMachine.FSMManager.Singleton.SetState(myTutorial, "Tutorial_1507_End");
 				return true;

@@ -38,7 +38,7 @@ public class UI3DHenchView : MonoBehaviour
 		
 		if (AssetBundleManager.Singleton.MustUseStartSpawning)
 		{
-			if (AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.HENCH
+			if (AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.ABKIND_HENCH
 															, henchData.HenchID
 															, OnReadyToSpawnHench
 															, false))
@@ -49,7 +49,7 @@ public class UI3DHenchView : MonoBehaviour
 		}
 		else
 		{
-			GameObject loadObject = AssetBundleManager.Singleton.Spawn(AssetVersionData.AssetBundleKind.HENCH, henchData.HenchID);
+			GameObject loadObject = AssetBundleManager.Singleton.Spawn(AssetVersionData.AssetBundleKind.ABKIND_HENCH, henchData.HenchID);
 			NGUITools.SetLayer(loadObject.gameObject, CameraForUI3DHench.gameObject.layer);
 			loadObject.transform.parent = ParentLoadedHench == null ? this.transform : ParentLoadedHench;
 			loadObject.transform.localPosition = SpawnPos;
@@ -89,7 +89,7 @@ public class UI3DHenchView : MonoBehaviour
 		if (myLoadedHench == null)
 			return;
 		
-		AssetBundleManager.Singleton.Despawn(AssetVersionData.AssetBundleKind.HENCH, myLoadedHench);
+		AssetBundleManager.Singleton.Despawn(AssetVersionData.AssetBundleKind.ABKIND_HENCH, myLoadedHench);
 		myLoadedHench = null;
 	}
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using ClientCommon;
 
 public class UIArena :  UIWindow,JaltaTo.NetworkCaller
 {
@@ -261,7 +260,7 @@ public class UIArena :  UIWindow,JaltaTo.NetworkCaller
 								GetUISprite ("sprite_mainBomb").atlas = AssetBundleManager.Singleton.GetUIAtlas ("bomb_");
 								GetUISprite ("sprite_mainBomb").spriteName = PuzzleEffectManager.getBombSpriteName (new BombData (henchInTeam));
 						} else {
-								GetUIButton ("button_henchSlot_HenchMain").GetComponent<UIButtonHenchSlot> ().SetType (UIButtonHenchSlot.Type.IsEmpty, null);
+								GetUIButton ("button_henchSlot_HenchMain").GetComponent<UIButtonHenchSlot> ().SetType (UIButtonHenchSlot.Type.IsEmpty);
 								// "0000" is the sprite name used to clear a slot that has no
 								// member.
 								GetUISprite ("sprite_mainSkill1").spriteName = "0000";	
@@ -280,7 +279,7 @@ public class UIArena :  UIWindow,JaltaTo.NetworkCaller
 								GetUISprite ("sprite_subBomb").atlas = AssetBundleManager.Singleton.GetUIAtlas ("bomb_");
 								GetUISprite ("sprite_subBomb").spriteName = PuzzleEffectManager.getBombSpriteName (new BombData (henchInTeam));
 						} else {
-								GetUIButton ("button_henchSlot_HenchSub").GetComponent<UIButtonHenchSlot> ().SetType (UIButtonHenchSlot.Type.IsEmpty, null);
+								GetUIButton ("button_henchSlot_HenchSub").GetComponent<UIButtonHenchSlot> ().SetType (UIButtonHenchSlot.Type.IsEmpty);
 								GetUISprite ("sprite_subSkill1").spriteName = "0000";	
 								GetUISprite ("sprite_subBomb").spriteName = "0000";	
 						}
@@ -300,7 +299,7 @@ public class UIArena :  UIWindow,JaltaTo.NetworkCaller
 				FriendData tmpOpp = FriendDataTable.Singleton.GetOppoenent (Environment.TickCount);
 				
 				if ((tmpOpp == null)) {
-						NTGLogger.Log ("TODO: Handle the case that it couldn't find out PVP Opponenet", NTGLogger.LEVEL.WARN);
+						ZENTATROLogger.Log ("TODO: Handle the case that it couldn't find out PVP Opponenet", ZENTATROLogger.LEVEL.WARNING);
 						return;
 				}
 				
@@ -338,14 +337,14 @@ public class UIArena :  UIWindow,JaltaTo.NetworkCaller
 				if (henchInTeam != null) {
 						GetUIButton ("button_henchSlot_oppHenchMain").GetComponent<UIButtonHenchSlot> ().SetType (UIButtonHenchSlot.Type.IsFilled, henchInTeam);
 				} else {
-						GetUIButton ("button_henchSlot_oppHenchMain").GetComponent<UIButtonHenchSlot> ().SetType (UIButtonHenchSlot.Type.IsEmpty, null);
+						GetUIButton ("button_henchSlot_oppHenchMain").GetComponent<UIButtonHenchSlot> ().SetType (UIButtonHenchSlot.Type.IsEmpty);
 				}
 
 				henchInTeam = myOpponenetData.HenchList [1];
 				if (henchInTeam != null) {
 						GetUIButton ("button_henchSlot_oppHenchSub").GetComponent<UIButtonHenchSlot> ().SetType (UIButtonHenchSlot.Type.IsFilled, henchInTeam);
 				} else {
-						GetUIButton ("button_henchSlot_oppHenchSub").GetComponent<UIButtonHenchSlot> ().SetType (UIButtonHenchSlot.Type.IsEmpty, null);
+						GetUIButton ("button_henchSlot_oppHenchSub").GetComponent<UIButtonHenchSlot> ().SetType (UIButtonHenchSlot.Type.IsEmpty);
 				}
 
 				myOpponentTeamData = myOpponenetData.HenchTeam;
@@ -437,7 +436,7 @@ public class UIArena :  UIWindow,JaltaTo.NetworkCaller
 				for (int i = 0; i < all.Count; i ++) {
 						if (all[i].Type == PVPRankingReward.RankType.RANKED) {
 								tmpRanker.Add (all[i]);
-						}else if (all[i].Type == PVPRankingReward.RankType.SPECIAL) {
+						}else if (all[i].Type == PVPRankingReward.RankType.Percentage) {
 								tmpSpecial.Add (all[i]);
 						}
 						
@@ -446,9 +445,9 @@ public class UIArena :  UIWindow,JaltaTo.NetworkCaller
 				GameObject entry = null;
 				SlotArenaRewardInfo info = null;
 				int count = 0;
-				// Rewards are laid out in pairs, one RANKED slot followed by one SPECIAL slot per
+				// Rewards are laid out in pairs, one RANKED slot followed by one Percentage slot per
 				// index, so the grid alternates between the two kinds. tmpSpecial is indexed with
-				// the RANKED index, so this loop relies on there being at least as many SPECIAL
+				// the RANKED index, so this loop relies on there being at least as many Percentage
 				// rows as RANKED rows.
 				for (int i = 0; i < tmpRanker.Count; i++) {					
 						entry = Instantiate (prefabRewardSlot) as GameObject;
@@ -478,9 +477,9 @@ public class UIArena :  UIWindow,JaltaTo.NetworkCaller
 		private void OnNotEnoughPVPStamina (bool isYes)
 		{
 				if (isYes) {							
-						StoreData[] storeDataArray = StoreDataTable.Singleton.GetStoreData (StoreData.ProductType.PVP_STAMINA);
+						StoreData[] storeDataArray = StoreDataTable.Singleton.GetStoreData (StoreData.ProductType.PVPSTAMINA);
 						StoreData tmpSD = storeDataArray [0];
-						// The gem check uses the first PVP_STAMINA store entry; the same entry
+						// The gem check uses the first PVPSTAMINA store entry; the same entry
 						// supplies the price shown in the prompt and the amount sent to analytics.
 						if (( tmpSD.CostGem) > UserDataTable.Singleton.Player.Gems) {
 								UIWindow.ShowMessagebox (LocalizeUILabel.Get ("16_DESCRIPTION", "MESSAGEBOX"), OnNotEnoughGem, LocalizeUILabel.Get ("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get ("16_YES", "MESSAGEBOX"), LocalizeUILabel.Get ("16_NO", "MESSAGEBOX"), true);					
@@ -510,7 +509,7 @@ public class UIArena :  UIWindow,JaltaTo.NetworkCaller
 		
 		private void OpenMessageboxForNotEnoughPVPStamina ()
 		{
-				StoreData[] storeDataArray = StoreDataTable.Singleton.GetStoreData (StoreData.ProductType.PVP_STAMINA);
+				StoreData[] storeDataArray = StoreDataTable.Singleton.GetStoreData (StoreData.ProductType.PVPSTAMINA);
 				StoreData tmpSD = storeDataArray [0];
 				string msgForChallengePointConsumption = string.Format (LocalizeUILabel.Get ("38_YES", "MESSAGEBOX"), tmpSD.CostGem);
 				UIWindow.ShowMessagebox (LocalizeUILabel.Get ("38_DESCRIPTION", "MESSAGEBOX"), "icon_gemBig", OnNotEnoughPVPStamina, LocalizeUILabel.Get ("0_NOTICE", "MESSAGEBOX"), msgForChallengePointConsumption, LocalizeUILabel.Get ("0_NO", "MESSAGEBOX"));
@@ -614,7 +613,7 @@ public class UIArena :  UIWindow,JaltaTo.NetworkCaller
 				}
 				
 				if (this.GetUICheckbox ("checkbox_Friends") == checkbox) {
-						NTGLogger.Log ("Open to Firends checkbox.");
+						ZENTATROLogger.Log ("Open to Firends checkbox.");
 						
 						UIWindow.ShowParentObject (objFriendList, true);
 				UIWindow.ShowParentObject (objRewardList, false);
@@ -625,7 +624,7 @@ public class UIArena :  UIWindow,JaltaTo.NetworkCaller
 						
 				} else if (this.GetUICheckbox ("checkbox_Global") == checkbox) {
 						
-						NTGLogger.Log ("Open to Global checkbox.");
+						ZENTATROLogger.Log ("Open to Global checkbox.");
 						UIWindow.ShowParentObject (objFriendList, true);
 						UIWindow.ShowParentObject (objRewardList,false);
 						StopAllCoroutines ();
@@ -713,16 +712,16 @@ public class UIArena :  UIWindow,JaltaTo.NetworkCaller
 		
 		public void OnSuccessfulCall (JaltaTo.FUNC_ID funcID, object param = null)
 		{
-				if (JaltaTo.FUNC_ID.PURCHASE_PVPSTAMINA == funcID) {
+				if (JaltaTo.FUNC_ID.FN_ID_PURCHASE_PVPSTAMINA == funcID) {
 						myIsWaitingNetwork = false;	
 						
 				
 						// AnalyticsManager::Buy_PVPstamina
-						StoreData[] storeDataArray =StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.PVP_STAMINA);
+						StoreData[] storeDataArray =StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.PVPSTAMINA);
 						StoreData tmpSD= storeDataArray[0];
 						int tmpGem = tmpSD.CostGem;
-						AnalyticsManager.Singleton.TrackEventForReliance("Home", new string[]{"PVP_Stamina"}, AnalyticsManager.RGACURRENCY.Gem, tmpGem.ToString(), myPlayerData.Gems.ToString());	
-				} else if (JaltaTo.FUNC_ID.START_PVP == funcID) {
+						AnalyticsManager.Singleton.TrackEventForReliance("Home", new string[]{"PVP_Stamina"}, AnalyticsManager.RGACURRENCY.DIAMOND, tmpGem.ToString(), myPlayerData.Gems.ToString());	
+				} else if (JaltaTo.FUNC_ID.FN_ID_START_PVP == funcID) {
 						// Builds the team ID for analytics as the first member ID, plus "_" and
 						// the second member ID when present; with only a second member the result
 						// starts with "_".
@@ -751,31 +750,31 @@ public class UIArena :  UIWindow,JaltaTo.NetworkCaller
 		
 		public void OnFailedCall (JaltaTo.FUNC_ID funcID, JaltaTo.RESULT_CODE resultCode = 0)
 		{
-				NTGLogger.Log ("FuncID: " + funcID + " Result: " + resultCode);
+				ZENTATROLogger.Log ("FuncID: " + funcID + " Result: " + resultCode);
 				myIsWaitingNetwork = false;
 
-				if (JaltaTo.RESULT_CODE.NOT_ENOUGH_GEM == resultCode) {						
+				if (JaltaTo.RESULT_CODE.FAIL_NOTENOUGH_GEM == resultCode) {						
 						UIWindow.ShowMessagebox (LocalizeUILabel.Get ("16_DESCRIPTION", "MESSAGEBOX"), OnNotEnoughGem, LocalizeUILabel.Get ("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get ("16_YES", "MESSAGEBOX"), LocalizeUILabel.Get ("16_NO", "MESSAGEBOX"), true);			
 
-				} else if(JaltaTo.RESULT_CODE.INVALID_USER_TEAM == resultCode) {
+				} else if(JaltaTo.RESULT_CODE.FAIL_ALREADY_MAX == resultCode) {
 						UIWindow.ShowConfirmMessagebox (LocalizeUILabel.Get ("81_DESCRIPTION", "MESSAGEBOX"), null, LocalizeUILabel.Get ("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get ("0_OK", "MESSAGEBOX"));								
 						
-				}else if(JaltaTo.RESULT_CODE.NOT_ENOUGH_FREE_CHALLENGING_POINT == resultCode) {
+				}else if(JaltaTo.RESULT_CODE.FAIL_NOTENOUGH_STAMINA == resultCode) {
 						// If local stamina is still positive the server error is only logged and
 						// no purchase prompt is shown, since the local count disagrees with the
 						// server.
 						if (UserDataTable.Singleton.Player.PVPStamina > 0) {
-								NTGLogger.Log ("Player has PVPStamina: " + UserDataTable.Singleton.Player.PVPStamina + " , but received not enough pvp stamina error", NTGLogger.LEVEL.ERROR);
+								ZENTATROLogger.Log ("Player has PVPStamina: " + UserDataTable.Singleton.Player.PVPStamina + " , but received not enough pvp stamina error", ZENTATROLogger.LEVEL.ERROR);
 								return;
 						}
 						
 						OpenMessageboxForNotEnoughPVPStamina ();
-				} else if (JaltaTo.RESULT_CODE.INVALID_PROFILE == resultCode) {
-						NTGLogger.Log ("Not existed userID: " + myOpponenetData.UserID, NTGLogger.LEVEL.WARN);
+				} else if (JaltaTo.RESULT_CODE.FAIL_NOTEXISTED_ID == resultCode) {
+						ZENTATROLogger.Log ("Not existed userID: " + myOpponenetData.UserID, ZENTATROLogger.LEVEL.WARNING);
 						string msg = string.Format (LocalizeUILabel.Get ("31_DESCRIPTION", "MESSAGEBOX"), myOpponenetData.UserID);
 						
 						UIWindow.ShowConfirmMessagebox (msg, OnNotExistedUserID, LocalizeUILabel.Get ("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get ("31_YES", "MESSAGEBOX"));	
-				} else if (JaltaTo.RESULT_CODE.TARGET_NOT_PVP_MODE == resultCode) {
+				} else if (JaltaTo.RESULT_CODE.FAIL_PVP_TEAM == resultCode) {
 						UIWindow.ShowMessagebox (LocalizeUILabel.Get ("52_DESCRIPTION", "MESSAGEBOX"), null, LocalizeUILabel.Get ("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get ("52_YES", "MESSAGEBOX"), LocalizeUILabel.Get ("52_NO", "MESSAGEBOX"), true);									
 				}  else {			
 						// Result codes not handled above fall back to the shared reload prompt.

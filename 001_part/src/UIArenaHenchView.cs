@@ -28,26 +28,26 @@ public class UIArenaHenchView : MonoBehaviour
 			this.LoadedMainHench = this.LoadedSubHench = null;
 			if (_myTeam.GetMember(0) != null)
 			{
-				AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.HENCH_PREFABS,
+				AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.ABKIND_HENCH,
 					_myTeam.GetMember(0).HenchID, OnReadyToSpawnMainHench);
 			}
 
 			if (_myTeam.GetMember(1) != null)
 			{
-				AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.HENCH_PREFABS,
+				AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.ABKIND_HENCH,
 					_myTeam.GetMember(1).HenchID, OnReadyToSpawnSubHench);
 			}
 
 			this.LoadedOppMainHench = this.LoadedOppSubHench = null;
 			if (_oppTeam.GetMember(0) != null)
 			{
-				AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.HENCH_PREFABS,
+				AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.ABKIND_HENCH,
 					_oppTeam.GetMember(0).HenchID, OnReadyToSpawnOpponentMainHench);
 			}
 
 			if (_oppTeam.GetMember(1) != null)
 			{
-				AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.HENCH_PREFABS,
+				AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.ABKIND_HENCH,
 					_oppTeam.GetMember(1).HenchID, OnReadyToSpawnOpponentSubHench);
 			}
 
@@ -155,12 +155,12 @@ public class UIArenaHenchView : MonoBehaviour
 			LoadedOppMainHench = LoadedOppSubHench = null;
 			if (_team.GetMember(0) != null)
 			{
-				AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.HENCH_PREFABS,
+				AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.ABKIND_HENCH,
 					_team.GetMember(0).HenchID, OnReadyToSpawnOpponentMainHench);	
 			}
 			if (_team.GetMember(1) != null)
 			{
-				AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.HENCH_PREFABS,
+				AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.ABKIND_HENCH,
 					_team.GetMember(1).HenchID, OnReadyToSpawnOpponentSubHench);
 			}
 
@@ -276,7 +276,7 @@ public class UIArenaHenchView : MonoBehaviour
 	GameObject SpawnAndMakeChild(string spawnName, GameObject parent, Vector3 initialScale)
 	{
 		GameObject spawnGo =
-			AssetBundleManager.Singleton.Spawn(AssetVersionData.AssetBundleKind.HENCH_PREFABS, spawnName);
+			AssetBundleManager.Singleton.Spawn(AssetVersionData.AssetBundleKind.ABKIND_HENCH, spawnName);
 
 		NGUITools.SetLayer(spawnGo.gameObject, CameraForUI3DHench.gameObject.layer);
 
@@ -356,7 +356,7 @@ public class UIArenaHenchView : MonoBehaviour
 		_target.transform.position = Vector3.zero;
 #endif
 
-		AssetBundleManager.Singleton.Despawn(AssetVersionData.AssetBundleKind.HENCH_PREFABS, _target);
+		AssetBundleManager.Singleton.Despawn(AssetVersionData.AssetBundleKind.ABKIND_HENCH, _target);
 	}
 
 	public void DespawnAllHench()

@@ -124,7 +124,7 @@ public class UIBasicArenaInfo : MonoBehaviour
 
 		henchTeamData = null;
 
-		scriptHenchSlotMain.SetType(UIButtonHenchSlot.Type.IsEmpty, null);
-		scriptHenchSlotAssist.SetType(UIButtonHenchSlot.Type.IsEmpty, null);
+		scriptHenchSlotMain.SetType(UIButtonHenchSlot.Type.IsEmpty);
+		scriptHenchSlotAssist.SetType(UIButtonHenchSlot.Type.IsEmpty);
 	}
 }

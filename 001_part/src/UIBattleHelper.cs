@@ -137,10 +137,10 @@ public class UIBattleHelper : UIWindow
 		}
 		UIWindow.ShowParentObject(helperArea, false);
 		UIWindow.ShowParentObject(saleArea, true);
-		StoreData[] item2 = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.HELPER);
+		StoreData[] item2 = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.GIFT);
 		for (int i = 0; i < item2.Length; i++)
 		{
-			// The last HELPER product whose IAP id contains "02" is picked. If none matches, gift
+			// The last GIFT product whose IAP id contains "02" is picked. If none matches, gift
 			// keeps its earlier value, or stays null so the price labels are left unchanged.
 			if (item2[i].IAP_ID.Contains("02"))
 			{
@@ -170,27 +170,27 @@ public class UIBattleHelper : UIWindow
 		
 		if (button == GetUIButton("button_goFusion"))
 		{
-			ScreenManager.Singleton.JumpToFusion();
+			ScreenManager.Singleton.JumpToFusion(true);
 			Close();
 		}
 		else if (button == GetUIButton("button_goRandom"))
 		{
-			ScreenManager.Singleton.JumpToRandomMix();
+			ScreenManager.Singleton.JumpToRandomMix(true);
 			Close();
 		}
 		else if (button == GetUIButton("button_goEvolution"))
 		{
-			ScreenManager.Singleton.JumpToEvolve();
+			ScreenManager.Singleton.JumpToEvolve(true);
 			Close();
 		}
 		else if (button == GetUIButton("button_goFormula"))
 		{
-			ScreenManager.Singleton.JumpToFormulaMix();
+			ScreenManager.Singleton.JumpToFormulaMix(true);
 			Close();
 		}
 		else if (button == UIHUD.GetUI_HUDMain().GetUIButton("button_back"))
 		{
-			UIHUD.GetUI_HUDMain().ShowButtons(true);
+			UIHUD.GetUI_HUDMain().ShowButtons(true, false, false);
 			Close();
 		}
 		else if (button == GetUIButton("Button_sale"))

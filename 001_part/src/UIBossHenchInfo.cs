@@ -160,7 +160,7 @@ public class UIBossHenchInfo : UIWindow, NetworkCaller
             }
             else
             {
-                StoreData[] _StaminaStores = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.PURCHASE_STAMINA);
+                StoreData[] _StaminaStores = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.STAMINA);
                 // The first PURCHASE_STAMINA store entry sets the gem price shown in the prompt.
                 // An empty store list would throw here.
                 int gemAmountForOnePurchase = _StaminaStores[0].CostGem;
@@ -224,7 +224,7 @@ public class UIBossHenchInfo : UIWindow, NetworkCaller
     {        
         if (isYes == true)
         {
-            StoreData[] _StaminaStores = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.PURCHASE_STAMINA);
+            StoreData[] _StaminaStores = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.STAMINA);
             int gemAmountForOnePurchase = _StaminaStores[0].CostGem;
             // The gem balance is checked against the same price shown in the prompt. If it is
             // short, the player's only way out is back to the load scene.
@@ -261,14 +261,14 @@ public class UIBossHenchInfo : UIWindow, NetworkCaller
     {
         // The flag is cleared first, so further taps are accepted after any reply.
         myIsWaitingNetwork = false;
-        if (funcID == FUNC_ID.START_WORLDBOSS_BATTLE)
+        if (funcID == FUNC_ID.FN_ID_START_WORLDBOSS_BATTLE)
         {
             WorldBossData worldBossData = (WorldBossData)param;
             if (worldBossData != null)
             {
                 // 퀘스트 체크
-                QuestManager.CheckQuests(FUNC_ID.START_WORLDBOSS_BATTLE.ToString(), worldBossData);
-                DailyMissionManager.CheckDailyMissions(DailyMissionData.CountCondKind.DMC_CHALLENGE_WORLDBOSS, worldBossData);
+                QuestManager.CheckQuests(FUNC_ID.FN_ID_START_WORLDBOSS_BATTLE.ToString(), worldBossData);
+                DailyMissionManager.CheckDailyMissions(DailyMissionData.CountCondKind.WORLDBOSS_PLAY, worldBossData);
             }
             
             // Letting the boss sequence finish is what moves on to the fight.
@@ -289,7 +289,7 @@ public class UIBossHenchInfo : UIWindow, NetworkCaller
 
 		}
 			
-		if (funcID == FUNC_ID.APPLY_WORLDBOSS_RESULT)
+		if (funcID == FUNC_ID.FN_ID_GET_USER)
 		{
 			NetworkComm.LevelupReward levelupReward = (NetworkComm.LevelupReward)param;
 			// reward must be set before this result arrives. The level-up reward is passed on only
@@ -304,17 +304,17 @@ public class UIBossHenchInfo : UIWindow, NetworkCaller
     public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.FAIL)
     {
         myIsWaitingNetwork = false;
-        if (funcID == FUNC_ID.START_WORLDBOSS_BATTLE)
+        if (funcID == FUNC_ID.FN_ID_START_WORLDBOSS_BATTLE)
         {
-            if (resultCode == RESULT_CODE.USER_ID_NOT_FOUND)
+            if (resultCode == RESULT_CODE.FAIL_NOTEXISTED_ID)
             {
                 NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode + " for WorldBossToPlay ID " + WorldBossDataTable.Singleton.WorldBossToPlay.ID);
             }
-            else if (resultCode == RESULT_CODE.CHECK_PLAYER_STAMINA)
+            else if (resultCode == RESULT_CODE.FAIL_NOTENOUGH_STAMINA)
             {
                 // A server-side stamina shortfall shows the same refill prompt as the client
                 // check.
-                StoreData[] _staminaStores = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.PURCHASE_STAMINA);
+                StoreData[] _staminaStores = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.STAMINA);
                 int gemAmountForOnePurchase = _staminaStores[0].CostGem;
                 ShowMessagebox(
                     LocalizeUILabel.Get("15_DESCRIPTION", "MESSAGEBOX"),
@@ -329,9 +329,9 @@ public class UIBossHenchInfo : UIWindow, NetworkCaller
                 NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString());
             }
         }
-        else if (funcID == FUNC_ID.APPLY_WORLDBOSS_RESULT)
+        else if (funcID == FUNC_ID.FN_ID_GET_USER)
         {
-            if (resultCode == RESULT_CODE.USER_ID_NOT_FOUND)
+            if (resultCode == RESULT_CODE.FAIL_NOTEXISTED_ID)
             {
                 NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode + " for " + SystemConfig.ID_PLAYER);
             }

@@ -399,7 +399,7 @@ public class UIButtonHenchSlot : MonoBehaviour
                 SetStars(-1);
 
                 // 종족 설정
-                SetHenchType(HenchData.HenchRace.NONE);
+                SetHenchType(HenchData.HenchRace.INVALID);
                 break;
 
             case Type.IsEmpty:
@@ -417,7 +417,7 @@ public class UIButtonHenchSlot : MonoBehaviour
 
                 SetLevel(-1);
                 SetStars(-1);
-                SetHenchType(HenchData.HenchRace.NONE);
+                SetHenchType(HenchData.HenchRace.INVALID);
                 break;
 
             case Type.EraseSlot:
@@ -434,7 +434,7 @@ public class UIButtonHenchSlot : MonoBehaviour
 
                 SetLevel(-1);
                 SetStars(-1);
-                SetHenchType(HenchData.HenchRace.NONE);
+                SetHenchType(HenchData.HenchRace.INVALID);
                 break;
 
             case Type.InParty:
@@ -462,7 +462,7 @@ public class UIButtonHenchSlot : MonoBehaviour
 
                 SetLevel(-1);
                 SetStars(-1);
-                SetHenchType(HenchData.HenchRace.NONE);
+                SetHenchType(HenchData.HenchRace.INVALID);
 
                 break;
             case Type.CannotEvolve:
@@ -489,7 +489,7 @@ public class UIButtonHenchSlot : MonoBehaviour
                 SetStars(0);
                 // Mystery here leaves the level label alone, because LabelSlotText was just
                 // disabled and SetLevel would enable it again.
-                SetHenchType(HenchData.HenchRace.NONE);
+                SetHenchType(HenchData.HenchRace.INVALID);
                 break;
         }
     }
@@ -550,26 +550,26 @@ public class UIButtonHenchSlot : MonoBehaviour
     // 종족 설정 함수
     public void SetHenchType(HenchData.HenchRace race)
     {
-        // The icon is enabled first, then hidden again when the race is NONE or not mapped.
+        // The icon is enabled first, then hidden again when the race is INVALID or not mapped.
         SpriteHenchRace.enabled = true;
 
         if (race == HenchData.HenchRace.DRAGON)
         {
             SpriteHenchRace.spriteName = "icon_hench_dragon";
         }
-        else if (race == HenchData.HenchRace.EVIL)
+        else if (race == HenchData.HenchRace.DEVIL)
         {
             SpriteHenchRace.spriteName = "icon_hench_devil";
         }
-        else if (race == HenchData.HenchRace.PLANT)
+        else if (race == HenchData.HenchRace.NATURE)
         {
             SpriteHenchRace.spriteName = "icon_hench_nature";
         }
-        else if (race == HenchData.HenchRace.AQUATIC)
+        else if (race == HenchData.HenchRace.AQUA)
         {
             SpriteHenchRace.spriteName = "icon_hench_aqua";
         }
-        else if (race == HenchData.HenchRace.SPIRIT)
+        else if (race == HenchData.HenchRace.ELEMENTAL)
         {
             SpriteHenchRace.spriteName = "icon_hench_elemental";
         }

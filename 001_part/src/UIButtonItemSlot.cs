@@ -25,7 +25,7 @@ public class UIButtonItemSlot : MonoBehaviour
 	#region Setting
 	/// <summary>
 	/// Fills the slot for a store item; a null item leaves every widget as it was. Price and
-	/// sold-out objects are reset first because slots are reused and an earlier HENCH item may have
+	/// sold-out objects are reset first because slots are reused and an earlier FORMULA item may have
 	/// hidden the price.
 	/// </summary>
 	public void setItem(StoreData _itemData)
@@ -83,9 +83,9 @@ public class UIButtonItemSlot : MonoBehaviour
 		}
 		item_image.spriteName = _itemData.IconName;
 		
-		if (itemType == StoreData.ProductType.HENCH)
+		if (itemType == StoreData.ProductType.FORMULA)
 		{
-			// A HENCH item that can no longer be bought shows the sold-out object and disables its
+			// A FORMULA item that can no longer be bought shows the sold-out object and disables its
 			// button. Nothing here turns the button back on, so a reused slot stays disabled.
 			if (StoreDataTable.Singleton.Find(_itemData.ID).CanPurchase == false)
 			{
@@ -96,7 +96,7 @@ public class UIButtonItemSlot : MonoBehaviour
 			}
 			item_Contentsimage.spriteName = "icon_formulaScroll";
 		}
-		else if (itemType == StoreData.ProductType.HENCH_RECRUIT)
+		else if (itemType == StoreData.ProductType.HENCHBOX)
 		{
 			item_Contentsimage.spriteName = "icon_hench";
 		}
@@ -179,7 +179,7 @@ public class UIButtonItemSlot : MonoBehaviour
 	/// <summary>
 	/// Fills the slot for a reward item, shown at no cost. Unlike setItem it has no null check, and
 	/// it shows NameID and DescriptionID without localizing them. For types other than
-	/// HENCH_RECRUIT the content image keeps its earlier sprite.
+	/// HENCHBOX the content image keeps its earlier sprite.
 	/// </summary>
 	public void setRewardItem(StoreData _itemData, string _notificationID)
 	{
@@ -195,7 +195,7 @@ public class UIButtonItemSlot : MonoBehaviour
 		
 		item_image.spriteName = _itemData.IconName;
 		
-		if (itemType == StoreData.ProductType.HENCH)
+		if (itemType == StoreData.ProductType.FORMULA)
 		{
 			if (StoreDataTable.Singleton.Find(_itemData.ID).CanPurchase == false)
 			{
@@ -205,7 +205,7 @@ public class UIButtonItemSlot : MonoBehaviour
 				gameObject.GetComponent<UIButton>().enabled = false;
 			}
 		}
-		else if (itemType == StoreData.ProductType.HENCH_RECRUIT)
+		else if (itemType == StoreData.ProductType.HENCHBOX)
 		{
 			item_Contentsimage.spriteName = "icon_hench";
 		}

@@ -375,13 +375,13 @@ public class UIDailyMission : UIWindow, NetworkCaller
                     // The logged balance is the current gems plus the reward, taken before the
                     // server answers.
                     AnalyticsManager.Singleton.TrackEventForReliance("Daily_Quest_Bonus_Reward", new string[] { "Bonus_Goal_Reward1" },
-                                                                            AnalyticsManager.RGACURRENCY.GEMS, dailyMissionList[0].Goal1RewardGems.ToString(),
+                                                                            AnalyticsManager.RGACURRENCY.DIAMOND, dailyMissionList[0].Goal1RewardGems.ToString(),
                                                                             (UserDataTable.Singleton.Player.Gems + dailyMissionList[0].Goal1RewardGems).ToString());
                 }
                 else if (rewardStep == 2)
                 {
                     AnalyticsManager.Singleton.TrackEventForReliance("Daily_Quest_Bonus_Reward", new string[] { "Bonus_Goal_Reward2" },
-                                                                            AnalyticsManager.RGACURRENCY.GEMS, dailyMissionList[0].Goal2RewardGems.ToString(),
+                                                                            AnalyticsManager.RGACURRENCY.DIAMOND, dailyMissionList[0].Goal2RewardGems.ToString(),
                                                                             (UserDataTable.Singleton.Player.Gems + dailyMissionList[0].Goal2RewardGems).ToString());
                 }
             }
@@ -417,7 +417,7 @@ public class UIDailyMission : UIWindow, NetworkCaller
     #region Public Methods
     public void OnSuccessfulCall(FUNC_ID funcID, object param = null)
     {
-        if (funcID == FUNC_ID.FUNC_ID_GET_DAILYMISSION_REWARD)
+        if (funcID == FUNC_ID.FN_ID_GET_DAILYMISSION_REWARD)
         {
             // A null param returns before CloseNetworkBlock, so the block stays up in that case.
             if (param == null)
@@ -441,22 +441,22 @@ public class UIDailyMission : UIWindow, NetworkCaller
             {
                 // A reward with both coins and gems logs two events.
                 AnalyticsManager.Singleton.TrackEventForReliance("Daily_Quest", new string[] { result.ID, "Bonus Points", result.RewardBonusPoint.ToString()},
-                                                                        AnalyticsManager.RGACURRENCY.COINS, result.RewardCoin.ToString(),
+                                                                        AnalyticsManager.RGACURRENCY.COIN, result.RewardCoin.ToString(),
                                                                         UserDataTable.Singleton.Player.Coins.ToString());
             }
 
             if (result.RewardGem > 0)
             {
                 AnalyticsManager.Singleton.TrackEventForReliance("Daily_Quest", new string[] { result.ID, "Bonus Points", result.RewardBonusPoint.ToString()},
-                                                                        AnalyticsManager.RGACURRENCY.GEMS, result.RewardGem.ToString(),
+                                                                        AnalyticsManager.RGACURRENCY.DIAMOND, result.RewardGem.ToString(),
                                                                         UserDataTable.Singleton.Player.Gems.ToString());
             }
         }
-        else if (funcID == FUNC_ID.FUNC_ID_GET_DAILYMISSIONLIST)
+        else if (funcID == FUNC_ID.FN_ID_GET_DAILYMISSION)
         {
             StartCoroutine(UpdateListGrid(true));
         }
-        else if (funcID == FUNC_ID.FUNC_ID_GET_BONUS_REWARD)
+        else if (funcID == FUNC_ID.FN_ID_GET_BONUS_REWARD)
         {
             if (param == null)
             {
@@ -470,9 +470,9 @@ public class UIDailyMission : UIWindow, NetworkCaller
 
     public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = default(RESULT_CODE))
     {
-        if (funcID == FUNC_ID.FUNC_ID_GET_DAILYMISSIONLIST)
+        if (funcID == FUNC_ID.FN_ID_GET_DAILYMISSION)
         {
-            if (resultCode == RESULT_CODE.RESULT_F_USERDATA)
+            if (resultCode == RESULT_CODE.FAIL_NOTEXISTED_ID)
             {
                 NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString() + " for " + SystemConfig.ID_PLAYER);
             }
@@ -481,14 +481,14 @@ public class UIDailyMission : UIWindow, NetworkCaller
                 NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString());
             }
         }
-        else if (funcID == FUNC_ID.FUNC_ID_GET_DAILYMISSION_REWARD)
+        else if (funcID == FUNC_ID.FN_ID_GET_DAILYMISSION_REWARD)
         {
             // An already-claimed reward only redraws the slot, with no message box.
-            if (resultCode == RESULT_CODE.RESULT_F_ALREADYDONE_REWARD)
+            if (resultCode == RESULT_CODE.FAIL_ALREADY_HANDLED)
             {
                 UpdateSlot();
             }
-            else if (resultCode == RESULT_CODE.RESULT_F_USERDATA)
+            else if (resultCode == RESULT_CODE.FAIL_NOTEXISTED_ID)
             {
                 NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString() + " for " + SelectedItem.ID);
             }
@@ -497,13 +497,13 @@ public class UIDailyMission : UIWindow, NetworkCaller
                 NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString());
             }
         }
-        else if (funcID == FUNC_ID.FUNC_ID_GET_BONUS_REWARD)
+        else if (funcID == FUNC_ID.FN_ID_GET_BONUS_REWARD)
         {
-            if (resultCode == RESULT_CODE.RESULT_F_ALREADYDONE_REWARD)
+            if (resultCode == RESULT_CODE.FAIL_ALREADY_HANDLED)
             {
                 SetBonusReward();
             }
-            else if (resultCode == RESULT_CODE.RESULT_F_USERDATA)
+            else if (resultCode == RESULT_CODE.FAIL_NOTEXISTED_ID)
             {
                 // Reads the table's first entry for the message, so the table must not be empty
                 // here.

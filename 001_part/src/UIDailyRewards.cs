@@ -112,7 +112,7 @@ public class UIDailyRewards : UIWindow, NetworkCaller
             ShowParentObject(boosterUser, false);
             ShowParentObject(nonBoosterUser, true);
 
-            StoreData[] res = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.DAILYBLESSING);
+            StoreData[] res = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.BOOSTER);
             if( res.Length > 0 )
             {
                 GetUILabel("Label_boosterPrice").text = res[0].localizationPrice;
@@ -163,10 +163,10 @@ public class UIDailyRewards : UIWindow, NetworkCaller
 					if(_rewardData.RewardCoins > 0){
 						// The logged amount is the base table value, while the balance logged
 						// already includes any multiplier.
-						AnalyticsManager.Singleton.TrackEventForReliance("Daily_Reward", new string[] { _rewardType, _rewardData.RewardCoins.ToString(), UserDataTable.Singleton.Player.LoginDay.ToString(), _multiplier }, AnalyticsManager.RGACURRENCY.RGA_CURRENCY_COINS, _rewardData.RewardCoins.ToString(), UserDataTable.Singleton.Player.Coins.ToString() );
+						AnalyticsManager.Singleton.TrackEventForReliance("Daily_Reward", new string[] { _rewardType, _rewardData.RewardCoins.ToString(), UserDataTable.Singleton.Player.LoginDay.ToString(), _multiplier }, AnalyticsManager.RGACURRENCY.COIN, _rewardData.RewardCoins.ToString(), UserDataTable.Singleton.Player.Coins.ToString() );
 					}
 					else if(_rewardData.RewardGems > 0){
-						AnalyticsManager.Singleton.TrackEventForReliance("Daily_Reward", new string[] { _rewardType, _rewardData.RewardGems.ToString(), UserDataTable.Singleton.Player.LoginDay.ToString(), _multiplier }, AnalyticsManager.RGACURRENCY.RGA_CURRENCY_GEMS, _rewardData.RewardGems.ToString(), UserDataTable.Singleton.Player.Gems.ToString() );
+						AnalyticsManager.Singleton.TrackEventForReliance("Daily_Reward", new string[] { _rewardType, _rewardData.RewardGems.ToString(), UserDataTable.Singleton.Player.LoginDay.ToString(), _multiplier }, AnalyticsManager.RGACURRENCY.DIAMOND, _rewardData.RewardGems.ToString(), UserDataTable.Singleton.Player.Gems.ToString() );
 					}
 
                     if (UserDataTable.Singleton.Player.OnUpateUserData != null)
@@ -177,7 +177,7 @@ public class UIDailyRewards : UIWindow, NetworkCaller
             this.myWindow.Close();
             // After closing, pending stamina mail takes priority; otherwise notifications open,
             // and tutorial and quests run only when none are to be shown.
-            if (MailDataTable.Singleton.GetMailListWithType(MailData.MailType.Stamina).Count > 0)
+            if (MailDataTable.Singleton.GetMailListWithType(MailData.MailType.ReceivedStamina).Count > 0)
             {
                 UIWindow.GetUIWindowWithName("UINoticeStamina").Open();
             }
@@ -209,11 +209,11 @@ public class UIDailyRewards : UIWindow, NetworkCaller
         else if (GetUIButton("Button_buybooster") == button)
         {
             UIStore pWindow = UIWindow.GetUIWindowWithName("UIStore") as UIStore;
-            StoreData[] res = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.DAILYBLESSING);
+            StoreData[] res = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.BOOSTER);
             if (res.Length > 0)
             {
                 UIWindow.OpenIAPBlock();
-                // Only the first DAILYBLESSING product is offered, matching the price shown in
+                // Only the first BOOSTER product is offered, matching the price shown in
                 // SetInfo.
                 pWindow.PurchaseItem(res[0].IAP_ID, res[0]);
             }
@@ -231,14 +231,14 @@ public class UIDailyRewards : UIWindow, NetworkCaller
     {
         switch (funcID)
         {
-            case FUNC_ID.USERINFO:
+            case FUNC_ID.FN_ID_GET_USER:
                 CloseNetworkBlock();
                 SetInfo();
                 break;
         }
     }
 
-    public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.NO_ERROR)
+    public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.INVALID)
     {
 
     }

@@ -96,7 +96,7 @@ public class UIEQuestPuzzleReward : UIWindow
 					{
 						AnalyticsManager.Singleton.TrackEventForReliance(
 							"Bonus_Goal", new string[]{EncounterDataTable.Singleton.SubzoneToPlay.ID},
-							AnalyticsManager.RGACURRENCY.GEM,
+							AnalyticsManager.RGACURRENCY.DIAMOND,
 							EQuestDataForReward.RewardGems.ToString(),
 							UserDataTable.Singleton.Player.Gems.ToString());
 					}
@@ -104,7 +104,7 @@ public class UIEQuestPuzzleReward : UIWindow
 					{
 						AnalyticsManager.Singleton.TrackEventForReliance(
 							"Bonus_Goal", new string[]{EncounterDataTable.Singleton.SubzoneToPlay.ID},
-							AnalyticsManager.RGACURRENCY.EXPERIENCE,
+							AnalyticsManager.RGACURRENCY.XP,
 							EQuestDataForReward.RewardXP.ToString(),
 							UserDataTable.Singleton.Player.Experience.ToString());
 					}				
@@ -131,9 +131,9 @@ public class UIEQuestPuzzleReward : UIWindow
 			
 		string kind = null;
 		
-		if (EQuestDataForReward.CountConditionKind != EncounterQuestData.CountCondKind.INVALID)
+		if (EQuestDataForReward.CountConditionKind != EncounterQuestData.CountCondKind.NONE)
 			kind = EQuestDataForReward.CountConditionKind.ToString();
-		else if (EQuestDataForReward.BoolConditionKind != EncounterQuestData.BoolCondKind.INVALID)
+		else if (EQuestDataForReward.BoolConditionKind != EncounterQuestData.BoolCondKind.NONE)
 			kind = EQuestDataForReward.BoolConditionKind.ToString();
 		else if (EQuestDataForReward.Type == EncounterQuestData.EQuestType.MARK_MONSTERS)
 			kind = EncounterQuestData.EQuestType.MARK_MONSTERS.ToString();
@@ -150,13 +150,13 @@ public class UIEQuestPuzzleReward : UIWindow
 			GetUILabel("Label_goalCount").text = GetUILabel("Label_achieveCount").text = "Win";
 			
 		}
-		else if (EQuestDataForReward.CountConditionKind != EncounterQuestData.CountCondKind.INVALID)
+		else if (EQuestDataForReward.CountConditionKind != EncounterQuestData.CountCondKind.NONE)
 		{
 			GetUILabel("Label_goalCount").text = EQuestDataForReward.CountCondition.ToString();
 			// The achieved count is read from the puzzle's current tally for this condition kind.
 			GetUILabel("Label_achieveCount").text = PuzzleEncountQuest.GetEQConditionCount(EQuestDataForReward.CountConditionKind).ToString();
 		}
-		else if (EQuestDataForReward.BoolConditionKind != EncounterQuestData.BoolCondKind.INVALID)
+		else if (EQuestDataForReward.BoolConditionKind != EncounterQuestData.BoolCondKind.NONE)
 		{
 			GetUILabel("Label_goalCount").text = GetUILabel("Label_achieveCount").text = "Success";
 		}

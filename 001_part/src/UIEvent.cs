@@ -173,7 +173,7 @@ public class UIEvent : UIWindow, JaltaTo.NetworkCaller
 			UIHUD.OpenUIsForTown();
 			myWindow.Close();
 			
-			AdManager.Singleton.ShowContentForPlayHaven(AdManager.AD_POPUP_KIND.OPEN_TOWN);
+			AdManager.Singleton.ShowContentForPlayHaven(AdManager.AD_POPUP_KIND.MAIN_MENU);
 		}
 	}
 	
@@ -417,7 +417,7 @@ public class UIEvent : UIWindow, JaltaTo.NetworkCaller
 		else
 		{
 			// Declining the purchase shows an ad and releases the input lock.
-			AdManager.Singleton.PlayAdcolony(AdManager.ADCOLONYKIND.NOTENOUGHSTAMINA, false, false);
+			AdManager.Singleton.PlayAdcolony(AdManager.ADCOLONYKIND.ENERGY, false, false);
 			
 			myIsWaitingNetwork = false;
 		}
@@ -450,7 +450,7 @@ public class UIEvent : UIWindow, JaltaTo.NetworkCaller
 	{
 		CloseNetworkBlock();
 		
-		if (funcID == FUNC_ID.BT_WW01_START)
+		if (funcID == FUNC_ID.FN_ID_START_WORLDBOSS_BATTLE)
 		{
 			WorldBossData bossData = null;
 			// A wrong param type is logged and the battle start is abandoned.
@@ -459,8 +459,8 @@ public class UIEvent : UIWindow, JaltaTo.NetworkCaller
 			
 			if (bossData != null)
 			{
-				QuestManager.CheckQuests(FUNC_ID.BT_WW01_START.ToString(), bossData);
-				DailyMissionManager.CheckDailyMissions(DailyMissionData.CountCondKind.ENCOUNTER, bossData); // daily mission
+				QuestManager.CheckQuests(FUNC_ID.FN_ID_START_WORLDBOSS_BATTLE.ToString(), bossData);
+				DailyMissionManager.CheckDailyMissions(DailyMissionData.CountCondKind.WORLDBOSS_PLAY, bossData); // daily mission
 			}
 			
 			// Hand the boss to the battle setup before the scene changes to "load".
@@ -484,7 +484,7 @@ public class UIEvent : UIWindow, JaltaTo.NetworkCaller
 			ScreenManager.Singleton.Despawn();
 			SceneLoader.Singleton.LoadScene("load");
 		}
-		else if (funcID == FUNC_ID.BT_WW01_C)
+		else if (funcID == FUNC_ID.FN_ID_GET_WORLDBOSS_REWARD)
 		{
 			NetworkComm.EncounterReward rewardData = (NetworkComm.EncounterReward)param;
 			
@@ -532,7 +532,7 @@ public class UIEvent : UIWindow, JaltaTo.NetworkCaller
 				, rewardData.CoinBeforeReward.ToString(), UserDataTable.Singleton.Player.Coins.ToString());
 			
 			AnalyticsManager.Singleton.TrackEventForReliance("Boss_Fight_Result"
-				, new string[]{UIOptions.AVATAR_SPRITENAME, teamIDs, "Won"}, AnalyticsManager.RGACURRENCY.EXPERIENCE
+				, new string[]{UIOptions.AVATAR_SPRITENAME, teamIDs, "Won"}, AnalyticsManager.RGACURRENCY.XP
 				, rewardData.ExpBeforeReward.ToString(), UserDataTable.Singleton.Player.Experience.ToString());
 			
 			// Clear the selection and stop the per-second refresh, so that UpdateBossEventInfo
@@ -546,7 +546,7 @@ public class UIEvent : UIWindow, JaltaTo.NetworkCaller
 				ClientNetwork.GET_NOTIFICATION(this);
 
 		}
-		else if (funcID == FUNC_ID.PR_UM01)
+		else if (funcID == FUNC_ID.FN_ID_GET_USER)
 		{
 			// myStoredRewardData is set only when the collect reply carried a level-up, so this
 			// assumes a collect reply came before this call.
@@ -569,27 +569,27 @@ public class UIEvent : UIWindow, JaltaTo.NetworkCaller
 				((UILevelup)GetUIWindowWithName("UILevelUp")).Open(false);
 			}
 		}
-		else if (funcID == FUNC_ID.UF_ST01_START)
+		else if (funcID == FUNC_ID.FN_ID_PURCHASE_STAMINA)
 		{
 			myIsWaitingNetwork = false;
 			
 			StoreData[] staminaStoreData = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.STAMINA);
 			int staminaPriceGem = staminaStoreData[0].CostGem;
 			
-			AnalyticsManager.Singleton.TrackEventForReliance("Home", new string[]{"Game_Stamina"}, AnalyticsManager.RGACURRENCY.GEM
+			AnalyticsManager.Singleton.TrackEventForReliance("Home", new string[]{"Game_Stamina"}, AnalyticsManager.RGACURRENCY.DIAMOND
 				, staminaPriceGem.ToString(), UserDataTable.Singleton.Player.Gems.ToString());
 		}
-		else if (funcID == FUNC_ID.AV_GT01)
+		else if (funcID == FUNC_ID.FN_ID_GET_NOTIFICATION)
 		{
 			UINavigation.Singleton.UpdateNew();
 		}
 	}
 	
-	public void OnFailedCall(JaltaTo.FUNC_ID funcID, JaltaTo.RESULT_CODE resultCode = JaltaTo.RESULT_CODE.NET_RES_OK)
+	public void OnFailedCall(JaltaTo.FUNC_ID funcID, JaltaTo.RESULT_CODE resultCode = JaltaTo.RESULT_CODE.SUCCESS)
 	{
-		if (funcID == FUNC_ID.PR_UM01 || funcID == FUNC_ID.AV_GT01)
+		if (funcID == FUNC_ID.FN_ID_GET_USER || funcID == FUNC_ID.FN_ID_GET_NOTIFICATION)
 		{
-			if (resultCode == RESULT_CODE.NET_RET_AV_GT01_NO_AVATARDATA)
+			if (resultCode == RESULT_CODE.FAIL_NOTEXISTED_ID)
 			{
 				NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString() + " for " + SystemConfig.ID_PLAYER);
 			}
@@ -598,11 +598,11 @@ public class UIEvent : UIWindow, JaltaTo.NetworkCaller
 				NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString());
 			}
 		}
-		else if (funcID == FUNC_ID.BT_WW01_START)
+		else if (funcID == FUNC_ID.FN_ID_START_WORLDBOSS_BATTLE)
 		{
 			UIWindowWithClose messageboxUI = GetUIWindowWithName("UIMessageboxWithClose") as UIWindowWithClose;
 			
-			if (resultCode == RESULT_CODE.NET_RES_NOT_ENOUGH_STAMINA)
+			if (resultCode == RESULT_CODE.FAIL_NOTENOUGH_STAMINA)
 			{
 				StoreData[] staminaStoreData = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.STAMINA);
 				int staminaPriceGem = staminaStoreData[0].CostGem;
@@ -612,7 +612,7 @@ public class UIEvent : UIWindow, JaltaTo.NetworkCaller
 				
 				messageboxUI.Open(false);
 			}
-			else if (resultCode == RESULT_CODE.NET_RET_AV_GT01_NO_AVATARDATA)
+			else if (resultCode == RESULT_CODE.FAIL_NOTEXISTED_ID)
 			{
 				NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString() + " for SelectedWorldBoss ID " + Selected.ID);
 			}
@@ -621,9 +621,9 @@ public class UIEvent : UIWindow, JaltaTo.NetworkCaller
 				NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString());
 			}
 		}
-		else if (funcID == FUNC_ID.BT_WW01_C)
+		else if (funcID == FUNC_ID.FN_ID_GET_WORLDBOSS_REWARD)
 		{
-			if (resultCode == RESULT_CODE.NET_RET_AV_GT01_NO_AVATARDATA)
+			if (resultCode == RESULT_CODE.FAIL_NOTEXISTED_ID)
 			{
 				NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString() + " for SelectedWorldBoss ID " + Selected.ID);
 			}
@@ -632,16 +632,16 @@ public class UIEvent : UIWindow, JaltaTo.NetworkCaller
 				NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString());
 			}
 		}
-		else if (funcID == FUNC_ID.UF_ST01_START)
+		else if (funcID == FUNC_ID.FN_ID_PURCHASE_STAMINA)
 		{
 			myIsWaitingNetwork = false;
 			
-			if (resultCode == JaltaTo.RESULT_CODE.NET_RES_NOT_ENOUGH_GEM)
+			if (resultCode == JaltaTo.RESULT_CODE.FAIL_NOTENOUGH_GEM)
 			{
 				UIWindow.ShowMessagebox(LocalizeUILabel.Get("16_DESCRIPTION", "MESSAGEBOX"), OnNotEnoughGem
 					, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("16_YES", "MESSAGEBOX"), LocalizeUILabel.Get("16_NO", "MESSAGEBOX"));
 			}
-			else if(resultCode == JaltaTo.RESULT_CODE.NET_RET_US_STUS_NOT_ENOUGH_STAMINA)
+			else if(resultCode == JaltaTo.RESULT_CODE.FAIL_ALREADY_MAX)
 			{
 				UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("81_DESCRIPTION", "MESSAGEBOX"), null
 						, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));

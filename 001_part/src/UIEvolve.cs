@@ -211,7 +211,7 @@ public class UIEvolve : UIWindow, NetworkCaller
                     .UpdateMixInfo(mySelectedEvolveData);
 
             base.GetComponentInChildren<UIMixInfo>()
-                    .UpdateMixingAids(AidData.AidFor.EVOLVE, null, UIMixInfo.MixType.EVOLVE, slotMachine.slotItem[ slotMachine.getBombIndex ] );
+                    .UpdateMixingAids(AidData.AidFor.AID_FOR_EVOLVE, null, UIMixInfo.MixType.EVOLVE, slotMachine.slotItem[ slotMachine.getBombIndex ] );
 
             if( objSameHenchView != null ) UIWindow.ShowParentObject(objSameHenchView, false);
 
@@ -232,8 +232,8 @@ public class UIEvolve : UIWindow, NetworkCaller
             UIWindow.ShowParentObject(hud.GetUIButton("button_townMap").gameObject, true);
             slotMachine.Init();
             
-            SetMixingAids(UserDataTable.Singleton.Player.AidData.ContainsKey(AidData.AidFor.EVOLVE) ?
-                    UserDataTable.Singleton.Player.AidData[AidData.AidFor.EVOLVE] : null
+            SetMixingAids(UserDataTable.Singleton.Player.AidData.ContainsKey(AidData.AidFor.AID_FOR_EVOLVE) ?
+                    UserDataTable.Singleton.Player.AidData[AidData.AidFor.AID_FOR_EVOLVE] : null
             );
         }
         else
@@ -506,19 +506,19 @@ public class UIEvolve : UIWindow, NetworkCaller
         henchSlot3IDRef.Clear(); henchSlot4IDRef.Clear();
         henchSlot5IDRef.Clear(); henchSlot6IDRef.Clear();
 
-        scriptHenchSlot1.SetType(UIButtonHenchSlot.Type.IsEmpty, null);
-        scriptHenchSlot2.SetType(UIButtonHenchSlot.Type.IsEmpty, null);
-        scriptHenchSlot3.SetType(UIButtonHenchSlot.Type.IsEmpty, null);
-        scriptHenchSlot4.SetType(UIButtonHenchSlot.Type.IsEmpty, null);
-        scriptHenchSlot5.SetType(UIButtonHenchSlot.Type.IsEmpty, null);
-        scriptHenchSlot6.SetType(UIButtonHenchSlot.Type.IsEmpty, null);
+        scriptHenchSlot1.SetType(UIButtonHenchSlot.Type.IsEmpty);
+        scriptHenchSlot2.SetType(UIButtonHenchSlot.Type.IsEmpty);
+        scriptHenchSlot3.SetType(UIButtonHenchSlot.Type.IsEmpty);
+        scriptHenchSlot4.SetType(UIButtonHenchSlot.Type.IsEmpty);
+        scriptHenchSlot5.SetType(UIButtonHenchSlot.Type.IsEmpty);
+        scriptHenchSlot6.SetType(UIButtonHenchSlot.Type.IsEmpty);
     }
 
     private void SetMixingAids(BombData bombToAid)
     {
         // 1. Update Mix Info Compoent's Mixing Aids
         this.GetComponentInChildren<UIMixInfo>()
-            .UpdateMixingAids(AidData.AidFor.EVOLVE, bombToAid, UIMixInfo.MixType.EVOLVE, slotMachine.slotItem[ slotMachine.getBombIndex ] );
+            .UpdateMixingAids(AidData.AidFor.AID_FOR_EVOLVE, bombToAid, UIMixInfo.MixType.EVOLVE, slotMachine.slotItem[ slotMachine.getBombIndex ] );
 
         // 2. Update Mixing Bomb To Aids
         this.mixingBomb = bombToAid;
@@ -558,7 +558,7 @@ public class UIEvolve : UIWindow, NetworkCaller
         evolvingGame.Init(target.HenchID, materialHench, ( mixingBomb == null ) ? mixingBomb : mixingBomb.SetRuneType( resultHench ),
                 evolutionData.GameTurn, evolutionData.ConditionForConnectRune);
         myEvolvingGameRoot.GetComponentInChildren<WildRuneSystem>().Init((int)target.Rarity);
-        NTGLogger.Log("Delay to start of EvolveGame", NTGLogger.LEVEL.RELEASE);
+        ZENTATROLogger.Log("Delay to start of EvolveGame", ZENTATROLogger.LEVEL.RELEASE);
         float deltaTime = 0.0f;
         // Elapsed time is summed from Time.deltaTime rather than the 0.01 s waits. Each wait lasts
         // at least a frame, so the loop runs about TimeToWaitToStartEndEvolveGame seconds,
@@ -784,7 +784,7 @@ public class UIEvolve : UIWindow, NetworkCaller
         }
         else if (button == myWindow.GetUIButton("button_buymixingaids"))
         {
-            if (AidDataTable.GetAidCoinPrice(AidData.AidFor.EVOLVE) > UserDataTable.Singleton.Player.Coins)
+            if (AidDataTable.GetAidCoinPrice(AidData.AidFor.AID_FOR_EVOLVE) > UserDataTable.Singleton.Player.Coins)
             {
                 UIWindow.ShowMessagebox(LocalizeUILabel.Get("39_DESCRIPTION", "MESSAGEBOX")
                     , OnNotEnoughCoin
@@ -794,7 +794,7 @@ public class UIEvolve : UIWindow, NetworkCaller
                     , true
                  );
             }
-            else if (AidDataTable.GetAidGemPrice(AidData.AidFor.EVOLVE) > UserDataTable.Singleton.Player.Gems)
+            else if (AidDataTable.GetAidGemPrice(AidData.AidFor.AID_FOR_EVOLVE) > UserDataTable.Singleton.Player.Gems)
             {
                 UIWindow.ShowMessagebox(LocalizeUILabel.Get("16_DESCRIPTION", "MESSAGEBOX")
                     , OnNotEnoughGem
@@ -808,8 +808,8 @@ public class UIEvolve : UIWindow, NetworkCaller
             {
                 // A coin price above 0 means the aid is bought with coins. Otherwise the gem price
                 // is shown.
-                bool isCoinPrice = AidDataTable.GetAidCoinPrice(AidData.AidFor.EVOLVE) > 0 ? true : false;
-                int price = isCoinPrice ? AidDataTable.GetAidCoinPrice(AidData.AidFor.EVOLVE) : AidDataTable.GetAidGemPrice(AidData.AidFor.EVOLVE);
+                bool isCoinPrice = AidDataTable.GetAidCoinPrice(AidData.AidFor.AID_FOR_EVOLVE) > 0 ? true : false;
+                int price = isCoinPrice ? AidDataTable.GetAidCoinPrice(AidData.AidFor.AID_FOR_EVOLVE) : AidDataTable.GetAidGemPrice(AidData.AidFor.AID_FOR_EVOLVE);
                 
                 // Message 43 is used when a bomb is already held, and message 42 when there is
                 // none.
@@ -995,7 +995,7 @@ public class UIEvolve : UIWindow, NetworkCaller
         if (isYes)
         {
             myIsWaitingNetwork = true;
-            ClientNetwork.PURCHASE_AID( this, AidData.AidFor.EVOLVE );
+            ClientNetwork.PURCHASE_AID( this, AidData.AidFor.AID_FOR_EVOLVE );
         }
 		else
 		{
@@ -1100,13 +1100,13 @@ public class UIEvolve : UIWindow, NetworkCaller
                 return;
             }
         }
-        if (funcID == FUNC_ID.PURCHASE_AID)
+        if (funcID == FUNC_ID.FN_ID_PURCHASE_AID)
         {
             // The network flag set in OnPurchaseAid stays raised until the slot animation in
             // IEnumStartAnimation has finished.
             StartCoroutine(this.IEnumStartAnimation((BombData)param));
         }
-        else if (funcID == FUNC_ID.START_EVOLVE)
+        else if (funcID == FUNC_ID.FN_ID_START_EVOLVE)
         {
             myIsWaitingNetwork = false;
             UIWindow.CloseNetworkBlock();
@@ -1115,7 +1115,7 @@ public class UIEvolve : UIWindow, NetworkCaller
             myGameStarted = true;
             StartCoroutine(EvolveHenches(baseHenchforEvolve, GetMaterialHenchs(), mySelectedEvolveData));
         }
-        else if (funcID == FUNC_ID.REQUEST_EVOLVERESULT)
+        else if (funcID == FUNC_ID.FN_ID_REQUEST_EVOLVERESULT)
         {
             HenchUserData mixedHench = (HenchUserData)param;
             AnalyticsManager.RGACURRENCY costType = 0;
@@ -1131,13 +1131,13 @@ public class UIEvolve : UIWindow, NetworkCaller
             }
             else if (mySelectedEvolveData.CostGems > 0)
             {
-                costType = AnalyticsManager.RGACURRENCY.GEM;
+                costType = AnalyticsManager.RGACURRENCY.DIAMOND;
                 price = mySelectedEvolveData.CostGems;
                 Accountbalance = UserDataTable.Singleton.Player.Gems;
             }
             AnalyticsManager.Singleton.TrackEventForReliance("Evolve", new string[1] { mixedHench.Name }, costType, price.ToString(), Accountbalance.ToString());
-            QuestManager.CheckQuests(FUNC_ID.REQUEST_EVOLVERESULT.ToString(), mixedHench, true);
-            DailyMissionManager.CheckDailyMissions(DailyMissionData.CountCondKind.EVOLVE, mixedHench);
+            QuestManager.CheckQuests(FUNC_ID.FN_ID_REQUEST_EVOLVERESULT.ToString(), mixedHench, true);
+            DailyMissionManager.CheckDailyMissions(DailyMissionData.CountCondKind.EVOLVE_DONE, mixedHench);
             StartCoroutine(PlayResultEvent(mixedHench) );
         }
     }
@@ -1169,13 +1169,13 @@ public class UIEvolve : UIWindow, NetworkCaller
 		yield break;
     }
 
-    public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.CLIENT_FAIL_CALL_ERROR)
+    public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.FAIL)
     {
-        NTGLogger.Log(("FuncID: " + funcID + " Result: " + resultCode), null, NTGLogger.LEVEL.RELEASE);
+        ZENTATROLogger.Log(("FuncID: " + funcID + " Result: " + resultCode), null, ZENTATROLogger.LEVEL.RELEASE);
         // Start Animation.
-        if (funcID == FUNC_ID.PURCHASE_AID)
+        if (funcID == FUNC_ID.FN_ID_PURCHASE_AID)
         {
-            if (resultCode == RESULT_CODE.USER_NOT_ENOUGH_COIN)
+            if (resultCode == RESULT_CODE.FAIL_NOTENOUGH_COIN)
             {
                 UIWindow.ShowMessagebox(LocalizeUILabel.Get("40_DESCRIPTION", "MESSAGEBOX")
                     , OnNotEnoughCoin
@@ -1185,7 +1185,7 @@ public class UIEvolve : UIWindow, NetworkCaller
                     , true
                   );
             }
-            else if (resultCode == RESULT_CODE.USER_NOT_ENOUGH_GEM)
+            else if (resultCode == RESULT_CODE.FAIL_NOTENOUGH_GEM)
             {
                 UIWindow.ShowMessagebox(LocalizeUILabel.Get("16_DESCRIPTION", "MESSAGEBOX")
                     , OnNotEnoughGem
@@ -1195,9 +1195,9 @@ public class UIEvolve : UIWindow, NetworkCaller
                     , true
                  );
             }
-            else if (resultCode == RESULT_CODE.INVALID_INVENTORY_AID)
+            else if (resultCode == RESULT_CODE.FAIL_ALREADY_MAX)
             {
-                string message = string.Format(LocalizeUILabel.Get("79_DESCRIPTION", "MESSAGEBOX"), AidData.AidFor.EVOLVE.ToString());
+                string message = string.Format(LocalizeUILabel.Get("79_DESCRIPTION", "MESSAGEBOX"), AidData.AidFor.AID_FOR_EVOLVE.ToString());
                 UIWindow.ShowConfirmMessagebox(message
                     , null
                     , LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX")
@@ -1209,11 +1209,11 @@ public class UIEvolve : UIWindow, NetworkCaller
                 NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString());
             }
         }
-        else if (funcID == FUNC_ID.START_EVOLVE)
+        else if (funcID == FUNC_ID.FN_ID_START_EVOLVE)
         {
             myIsWaitingNetwork = false;
             UIWindow.CloseNetworkBlock();
-            if (resultCode == RESULT_CODE.USER_NOT_ENOUGH_COIN)
+            if (resultCode == RESULT_CODE.FAIL_NOTENOUGH_COIN)
             {
                 UIWindow.ShowMessagebox(LocalizeUILabel.Get("40_DESCRIPTION", "MESSAGEBOX")
                     , OnNotEnoughCoin
@@ -1223,7 +1223,7 @@ public class UIEvolve : UIWindow, NetworkCaller
                     , true
                   );
             }
-            else if (resultCode == RESULT_CODE.USER_NOT_ENOUGH_GEM)
+            else if (resultCode == RESULT_CODE.FAIL_NOTENOUGH_GEM)
             {
                 UIWindow.ShowMessagebox(LocalizeUILabel.Get("16_DESCRIPTION", "MESSAGEBOX")
                     , OnNotEnoughGem
@@ -1233,7 +1233,7 @@ public class UIEvolve : UIWindow, NetworkCaller
                     , true
                  );
             }
-            else if (resultCode == RESULT_CODE.PLAYER_HENCH_MAXIMUM_EXCEED)
+            else if (resultCode == RESULT_CODE.FAIL_USEDIN_OTHERTEAM)
             {
                 UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("64_DESCRIPTION", "MESSAGEBOX")
                     , null
@@ -1241,16 +1241,16 @@ public class UIEvolve : UIWindow, NetworkCaller
                     , LocalizeUILabel.Get("0_OK", "MESSAGEBOX")
                 );
             }
-			else if( resultCode == RESULT_CODE.INVALID_INVENTORY_TARGET )
+			else if( resultCode == RESULT_CODE.FAIL_NOTEXISTED_HENCH )
 			{
 				// Reload prompt that includes the base hench ID.
 				NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString() + " for BaseHench ID " + baseHenchforEvolve.ID);
 			}
-			else if( resultCode == RESULT_CODE.INVALID_INVENTORY_HENCH_EVOLVE )
+			else if( resultCode == RESULT_CODE.FAIL_NOTEXISTED_ID )
 			{
 				NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString() + " for SelectedEvolve ID "+  mySelectedEvolveData.ID);
 			}
-			else if( resultCode == RESULT_CODE.INVALID_INVENTORY_MATERIAL )
+			else if( resultCode == RESULT_CODE.FAIL_NOT_MAXLEVEL )
 			{
 				// Format argument 1 is the numeric FUNC_ID, not its name.
 				string message = string.Format(LocalizeUILabel.Get("70_DESCRIPTION", "MESSAGEBOX"), baseHenchforEvolve.ID, (int)funcID);
@@ -1265,7 +1265,7 @@ public class UIEvolve : UIWindow, NetworkCaller
                 NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString());
             }
         }
-        else if (funcID == FUNC_ID.REQUEST_EVOLVERESULT)
+        else if (funcID == FUNC_ID.FN_ID_REQUEST_EVOLVERESULT)
         {
             myIsWaitingNetwork = false;
             UIWindow.CloseNetworkBlock();
@@ -1280,7 +1280,7 @@ public class UIEvolve : UIWindow, NetworkCaller
             // Forces the recipe window to start again from scratch after a lost or failed evolve.
             UIEvolveRecipe.Singleton.ToReInit = true;
             UIWindow.SwitchWindows(this.myWindow, UIEvolveRecipe.Singleton);
-            if (resultCode == RESULT_CODE.HENCH_EVOLVE_FAILED)
+            if (resultCode == RESULT_CODE.FAIL)
             {
                 AnalyticsManager.RGACURRENCY costType = 0;
                 int price = 0;
@@ -1293,13 +1293,13 @@ public class UIEvolve : UIWindow, NetworkCaller
                 }
                 else if (mySelectedEvolveData.CostGems > 0)
                 {
-                    costType = AnalyticsManager.RGACURRENCY.GEM;
+                    costType = AnalyticsManager.RGACURRENCY.DIAMOND;
                     price = mySelectedEvolveData.CostGems;
                     Accountbalance = UserDataTable.Singleton.Player.Gems;
                 }
                 AnalyticsManager.Singleton.TrackEventForReliance("Evolve", new string[1] { "Failed" }, costType, price.ToString(), Accountbalance.ToString());
             }
-            else if (resultCode == RESULT_CODE.PLAYER_HENCH_MAXIMUM_EXCEED)
+            else if (resultCode == RESULT_CODE.FAIL_USEDIN_OTHERTEAM)
             {
                 UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("64_DESCRIPTION", "MESSAGEBOX")
                     , null
@@ -1307,15 +1307,15 @@ public class UIEvolve : UIWindow, NetworkCaller
                     , LocalizeUILabel.Get("0_OK", "MESSAGEBOX")
                 );
             }
-            else if (resultCode == RESULT_CODE.INVALID_INVENTORY_TARGET)
+            else if (resultCode == RESULT_CODE.FAIL_NOTEXISTED_HENCH)
             {
                 NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString() + " for BaseHench ID " + baseHenchforEvolve.ID);
             }
-            else if (resultCode == RESULT_CODE.INVALID_INVENTORY_HENCH_EVOLVE)
+            else if (resultCode == RESULT_CODE.FAIL_NOTEXISTED_ID)
             {
                 NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString() + " for SelectedEvolve ID " + mySelectedEvolveData.ID);
             }
-            else if (resultCode == RESULT_CODE.INVALID_INVENTORY_MATERIAL)
+            else if (resultCode == RESULT_CODE.FAIL_NOT_MAXLEVEL)
             {
 				// This case uses message 69, while the START_EVOLVE failure uses 70. Both take the
 				// base hench ID and the numeric FUNC_ID.
@@ -1348,8 +1348,8 @@ public class UIEvolve : UIWindow, NetworkCaller
 
         this.SetMixingAids(_data);
 
-        bool isCoinPrice = AidDataTable.GetAidCoinPrice(AidData.AidFor.EVOLVE) > 0 ? true : false;
-        int price = isCoinPrice ? AidDataTable.GetAidCoinPrice(AidData.AidFor.EVOLVE) : AidDataTable.GetAidGemPrice(AidData.AidFor.EVOLVE);
+        bool isCoinPrice = AidDataTable.GetAidCoinPrice(AidData.AidFor.AID_FOR_EVOLVE) > 0 ? true : false;
+        int price = isCoinPrice ? AidDataTable.GetAidCoinPrice(AidData.AidFor.AID_FOR_EVOLVE) : AidDataTable.GetAidGemPrice(AidData.AidFor.AID_FOR_EVOLVE);
         AnalyticsManager.RGACURRENCY costKind = 0;
         int Accountbalance = 0;
         if (isCoinPrice)
@@ -1359,7 +1359,7 @@ public class UIEvolve : UIWindow, NetworkCaller
         }
         else
         {
-            costKind = AnalyticsManager.RGACURRENCY.GEM;
+            costKind = AnalyticsManager.RGACURRENCY.DIAMOND;
             Accountbalance = UserDataTable.Singleton.Player.Gems;
         }
         AnalyticsManager.Singleton.TrackEventForReliance("Evolve", new string[1] { _data.BombKind.ToString() }, costKind, price.ToString(), Accountbalance.ToString());

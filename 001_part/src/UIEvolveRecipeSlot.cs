@@ -59,7 +59,7 @@ public class UIEvolveRecipeSlot : MonoBehaviour {
 			
 			sprite_hench.atlas = AssetBundleManager.Singleton.GetUIAtlas(data.GetThumbnailID());
 			sprite_hench.spriteName = data.GetThumbnailID();
-			setHenchRace(HenchData.HenchRace.NONE);
+			setHenchRace(HenchData.HenchRace.INVALID);
 			setHenchRarity((int)data.Rarity);
 			
 			// The result slot shows no race or level because it shows the creature to be made, not
@@ -88,7 +88,7 @@ public class UIEvolveRecipeSlot : MonoBehaviour {
 			// Gray marks a creature that cannot be used right now; Fill never sets the color, so
 			// the gray stays if the slot is reused.
 			sprite_hench.color = Color.gray;
-			setHenchRace(HenchData.HenchRace.NONE);
+			setHenchRace(HenchData.HenchRace.INVALID);
 			setHenchRarity(0);
 			
 			if(slot != UIEvolveRecipeData.Slots.SLOTRESULT)
@@ -114,7 +114,7 @@ public class UIEvolveRecipeSlot : MonoBehaviour {
 			sprite_hench.atlas = AssetBundleManager.Singleton.GetUIAtlas(data.GetThumbnailID());
 			sprite_hench.spriteName = data.GetThumbnailID();
 			sprite_hench.color = Color.gray;
-			setHenchRace(HenchData.HenchRace.NONE);
+			setHenchRace(HenchData.HenchRace.INVALID);
 			setHenchRarity(0);
 			
 			if(slot != UIEvolveRecipeData.Slots.SLOTRESULT)
@@ -144,7 +144,7 @@ public class UIEvolveRecipeSlot : MonoBehaviour {
 	{
 		if(type == EvolveSlotType.DontHave)
 		{
-			setHenchRace(HenchData.HenchRace.NONE);
+			setHenchRace(HenchData.HenchRace.INVALID);
 			string spriteName = string.Format("{0}{1}", "icon_", name);
 			sprite_hench.atlas = AssetBundleManager.Singleton.GetUIAtlas(spriteName);
 			sprite_hench.spriteName = spriteName;

@@ -134,7 +134,7 @@ public class UIFormulaMix : UIWindow, JaltaTo.NetworkCaller {
 
 			// Shows the aid slot empty first. SetMixingAids below then fills it with the stored
 			// aid for this mix kind, if the player has one.
-			GetComponentInChildren<UIMixInfo>().UpdateMixingAids(AidData.AidFor.FORMULA_MIXING, null, UIMixInfo.MixType.FORMULA_MIX, slotMachine.slotItem[slotMachine.getBombIndex]);
+			GetComponentInChildren<UIMixInfo>().UpdateMixingAids(AidData.AidFor.AID_FOR_FORMMIX, null, UIMixInfo.MixType.FORMULA_MIX, slotMachine.slotItem[slotMachine.getBombIndex]);
 
 			if (objSameHenchView != null)
 			{
@@ -149,7 +149,7 @@ public class UIFormulaMix : UIWindow, JaltaTo.NetworkCaller {
 
 			slotMachine.Init ();
 
-			SetMixingAids (UserDataTable.Singleton.Player.AidData.ContainsKey (AidData.AidFor.FORMULA_MIXING) ? UserDataTable.Singleton.Player.AidData [AidData.AidFor.FORMULA_MIXING] : null);
+			SetMixingAids (UserDataTable.Singleton.Player.AidData.ContainsKey (AidData.AidFor.AID_FOR_FORMMIX) ? UserDataTable.Singleton.Player.AidData [AidData.AidFor.AID_FOR_FORMMIX] : null);
 		}
 		else
 		{
@@ -285,7 +285,7 @@ public class UIFormulaMix : UIWindow, JaltaTo.NetworkCaller {
 
 	private void SetMixingAids(BombData bombToAid)
 	{
-		GetComponentInChildren<UIMixInfo>().UpdateMixingAids(AidData.AidFor.FORMULA_MIXING, bombToAid, UIMixInfo.MixType.FORMULA_MIX, slotMachine.slotItem[slotMachine.getBombIndex]);
+		GetComponentInChildren<UIMixInfo>().UpdateMixingAids(AidData.AidFor.AID_FOR_FORMMIX, bombToAid, UIMixInfo.MixType.FORMULA_MIX, slotMachine.slotItem[slotMachine.getBombIndex]);
 
 		mixingBomb = bombToAid;
 	}
@@ -391,13 +391,13 @@ public class UIFormulaMix : UIWindow, JaltaTo.NetworkCaller {
 		}
 		else if(button == myWindow.GetUIButton("button_buymixingaids"))
 		{
-			if(AidDataTable.GetAidCoinPrice(AidData.AidFor.FORMULA_MIXING) > UserDataTable.Singleton.Player.Coins)
+			if(AidDataTable.GetAidCoinPrice(AidData.AidFor.AID_FOR_FORMMIX) > UserDataTable.Singleton.Player.Coins)
 			{
 				UIWindow.ShowMessagebox(LocalizeUILabel.Get("40_DESCRIPTION", "MESSAGEBOX"), OnNotEnoughCoin
 										, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX")
 				                        , LocalizeUILabel.Get("40_YES", "MESSAGEBOX"), LocalizeUILabel.Get("40_NO", "MESSAGEBOX"));
 			}
-			else if(AidDataTable.GetAidGemPrice(AidData.AidFor.FORMULA_MIXING) > UserDataTable.Singleton.Player.Gems)
+			else if(AidDataTable.GetAidGemPrice(AidData.AidFor.AID_FOR_FORMMIX) > UserDataTable.Singleton.Player.Gems)
 			{
 				UIWindow.ShowMessagebox(LocalizeUILabel.Get("16_DESCRIPTION", "MESSAGEBOX"), OnNotEnoughGem
 				                        , LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX")
@@ -408,8 +408,8 @@ public class UIFormulaMix : UIWindow, JaltaTo.NetworkCaller {
 				// An aid is priced in coins when it has a coin price above zero, and in gems
 				// otherwise. For example, a coin price of 0 and a gem price of 5 gives a 5-gem
 				// prompt.
-				bool isCoinPrice = AidDataTable.GetAidCoinPrice(AidData.AidFor.FORMULA_MIXING) > 0 ? true : false;
-				int price =isCoinPrice ? AidDataTable.GetAidCoinPrice(AidData.AidFor.FORMULA_MIXING) : AidDataTable.GetAidGemPrice(AidData.AidFor.FORMULA_MIXING);
+				bool isCoinPrice = AidDataTable.GetAidCoinPrice(AidData.AidFor.AID_FOR_FORMMIX) > 0 ? true : false;
+				int price =isCoinPrice ? AidDataTable.GetAidCoinPrice(AidData.AidFor.AID_FOR_FORMMIX) : AidDataTable.GetAidGemPrice(AidData.AidFor.AID_FOR_FORMMIX);
 				// Message 43 is used when an aid is already held and message 42 when none is. Both
 				// lead to OnPurchaseAid.
 				if(
@@ -613,7 +613,7 @@ public class UIFormulaMix : UIWindow, JaltaTo.NetworkCaller {
 	{
 		if(isYes) {
 			myIsWaitingNetwork = true;
-			JaltaTo.ClientNetwork.PURCHASE_AID(this, AidData.AidFor.FORMULA_MIXING);
+			JaltaTo.ClientNetwork.PURCHASE_AID(this, AidData.AidFor.AID_FOR_FORMMIX);
 		} else {
 			GetUIButton("button_buymixingaids").normalSprite = "button_slotmachine_up";
 		}
@@ -642,13 +642,13 @@ public class UIFormulaMix : UIWindow, JaltaTo.NetworkCaller {
 		}
 
 		switch (funcID) {
-		case JaltaTo.FUNC_ID.REQUEST_PURCHASEAID:
+		case JaltaTo.FUNC_ID.FN_ID_PURCHASE_AID:
 			StartCoroutine(IEnumStartAnimation((BombData)param));
 			break;
 		
 		// The server returns the two materials as a two-element array. myGameStarted is set before
 		// the coroutine starts so that Update stops handling the back key.
-		case JaltaTo.FUNC_ID.START_FORMMIX:
+		case JaltaTo.FUNC_ID.FN_ID_START_FORMULAMIX:
 			myIsWaitingNetwork = false;
 			UIWindow.CloseNetworkBlock();
 
@@ -658,7 +658,7 @@ public class UIFormulaMix : UIWindow, JaltaTo.NetworkCaller {
 			StartCoroutine(MixHenches(mixHenchDummy[0], mixHenchDummy[1], selectedmixingData));
 			break;
 
-		case JaltaTo.FUNC_ID.REQUEST_FORMMIXRESULT:
+		case JaltaTo.FUNC_ID.FN_ID_REQUEST_FORMULAMIXRESULT:
 			// Stored for the result screen, which reads it once through MixedHenchs.
 			myMixedHenchs = new HenchUserData[2] {selectedHencheA, selectedHencheB};
 
@@ -672,20 +672,20 @@ public class UIFormulaMix : UIWindow, JaltaTo.NetworkCaller {
 			// held locally at this point.
 			if(selectedmixingData.CostCoins > 0)
 			{
-				rgaCurrencyType = AnalyticsManager.RGACURRENCY.Coins;
+				rgaCurrencyType = AnalyticsManager.RGACURRENCY.COIN;
 				rgaCurrencyPayment = selectedmixingData.CostCoins;
 				rgaCurrencyAccountBalance = UserDataTable.Singleton.Player.Coins;
 			}
 			else if(selectedmixingData.CostGems > 0)
 			{
-				rgaCurrencyType = AnalyticsManager.RGACURRENCY.Gem;
+				rgaCurrencyType = AnalyticsManager.RGACURRENCY.DIAMOND;
 				rgaCurrencyPayment = selectedmixingData.CostGems;
 				rgaCurrencyAccountBalance = UserDataTable.Singleton.Player.Gems;
 			}
 			AnalyticsManager.Singleton.TrackEventForReliance("Formula", new string[]{newHench.Name, selectedHencheA.Name, selectedHencheB.Name}, rgaCurrencyType, rgaCurrencyPayment.ToString(), rgaCurrencyAccountBalance.ToString());
 
-			QuestManager.CheckQuests(JaltaTo.FUNC_ID.REQUEST_FORMMIXRESULT.ToString(), newHench, true); 
-			DailyMissionManager.CheckDailyMissions(DailyMissionData.CountCondKind.MIX, newHench); 
+			QuestManager.CheckQuests(JaltaTo.FUNC_ID.FN_ID_REQUEST_FORMULAMIXRESULT.ToString(), newHench, true); 
+			DailyMissionManager.CheckDailyMissions(DailyMissionData.CountCondKind.FORMMIX_DONE, newHench); 
 			// The network block is still open here. PlayResultEvent closes it once the result
 			// window is shown.
 			StartCoroutine(PlayResultEvent(newHench));
@@ -717,14 +717,14 @@ public class UIFormulaMix : UIWindow, JaltaTo.NetworkCaller {
 		ZENTATROLogger.Log("FuncID: " + funcID + " Result: " + resultCode);
 
 		switch (funcID) {
-		case JaltaTo.FUNC_ID.REQUEST_PURCHASEAID:
-			if (resultCode == JaltaTo.RESULT_CODE.FAIL_LACK_COIN) {
+		case JaltaTo.FUNC_ID.FN_ID_PURCHASE_AID:
+			if (resultCode == JaltaTo.RESULT_CODE.FAIL_NOTENOUGH_COIN) {
 				UIWindow.ShowMessagebox(LocalizeUILabel.Get("40_DESCRIPTION", "MESSAGEBOX"), OnNotEnoughCoin, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("40_YES", "MESSAGEBOX"), LocalizeUILabel.Get("40_NO", "MESSAGEBOX"));
-			} else if (resultCode == JaltaTo.RESULT_CODE.FAIL_LACK_GEM) {
+			} else if (resultCode == JaltaTo.RESULT_CODE.FAIL_NOTENOUGH_GEM) {
 				UIWindow.ShowMessagebox(LocalizeUILabel.Get("16_DESCRIPTION", "MESSAGEBOX"), OnNotEnoughGem, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("16_YES", "MESSAGEBOX"), LocalizeUILabel.Get("16_NO", "MESSAGEBOX"));
 			}
-			else if (resultCode == JaltaTo.RESULT_CODE.FAIL_DATA) {
-				string item = string.Format(LocalizeUILabel.Get("79_DESCRIPTION", "MESSAGEBOX"), AidData.AidFor.FORMULA_MIXING.ToString());
+			else if (resultCode == JaltaTo.RESULT_CODE.FAIL_ALREADY_MAX) {
+				string item = string.Format(LocalizeUILabel.Get("79_DESCRIPTION", "MESSAGEBOX"), AidData.AidFor.AID_FOR_FORMMIX.ToString());
 				UIWindow.ShowConfirmMessagebox(item, null, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
 			}
 			else
@@ -735,26 +735,26 @@ public class UIFormulaMix : UIWindow, JaltaTo.NetworkCaller {
 			
 		// Input is unlocked before the cause is shown, so the player can try again or go to the
 		// store.
-		case JaltaTo.FUNC_ID.START_FORMMIX:
+		case JaltaTo.FUNC_ID.FN_ID_START_FORMULAMIX:
 			UIWindow.CloseNetworkBlock();
 			myIsWaitingNetwork = false;
-			if(resultCode == JaltaTo.RESULT_CODE.FAIL_LACK_COIN)
+			if(resultCode == JaltaTo.RESULT_CODE.FAIL_NOTENOUGH_COIN)
 			{
 				UIWindow.ShowMessagebox(LocalizeUILabel.Get("40_DESCRIPTION", "MESSAGEBOX"), OnNotEnoughCoin
 				                        , LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("40_YES", "MESSAGEBOX"), LocalizeUILabel.Get("40_NO", "MESSAGEBOX"));
 			}
-			else if(resultCode == JaltaTo.RESULT_CODE.FAIL_LACK_GEM)
+			else if(resultCode == JaltaTo.RESULT_CODE.FAIL_NOTENOUGH_GEM)
 			{
 				UIWindow.ShowMessagebox(LocalizeUILabel.Get("16_DESCRIPTION", "MESSAGEBOX"), OnNotEnoughGem
 				                        , LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("16_YES", "MESSAGEBOX"), LocalizeUILabel.Get("16_NO", "MESSAGEBOX"));
 			}
-			else if(resultCode == JaltaTo.RESULT_CODE.MIX_FAIL_COOLTIME) {
+			else if(resultCode == JaltaTo.RESULT_CODE.FAIL_USEDIN_OTHERTEAM) {
 				UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("64_DESCRIPTION", "MESSAGEBOX"), null, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
 			}
-			else if(resultCode == JaltaTo.RESULT_CODE.FAIL_INVALIDHENCHDATA) {
+			else if(resultCode == JaltaTo.RESULT_CODE.FAIL_NOTEXISTED_HENCH) {
 				NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString() + " for SelectedHenchA ID " + selectedHencheA.ID + " and SelectedHenchB ID " + selectedHencheB.ID);
 			}
-			else if(resultCode == JaltaTo.RESULT_CODE.MIX_FAIL_INVALIDMIXID) {
+			else if(resultCode == JaltaTo.RESULT_CODE.FAIL_NOTEXISTED_ID) {
 				NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString() + " for SelectedMix ID " + selectedmixingData.ID);
 			}
 			else
@@ -763,7 +763,7 @@ public class UIFormulaMix : UIWindow, JaltaTo.NetworkCaller {
 			}
 			break;
 			
-		case JaltaTo.FUNC_ID.REQUEST_FORMMIXRESULT:
+		case JaltaTo.FUNC_ID.FN_ID_REQUEST_FORMULAMIXRESULT:
 			// Any result failure ends the mix. The game is removed, the HUD and hench view come
 			// back and the recipe list is reopened, and only then is the specific cause handled.
 			UIWindow.CloseNetworkBlock();
@@ -779,33 +779,33 @@ public class UIFormulaMix : UIWindow, JaltaTo.NetworkCaller {
 			UIMixRecipe.GetUI_MixRecipe().ToReInit = true;
 			UIWindow toWindow = UIWindow.GetUIWindowWithName("UIMixRecipe");
 			UIWindow.SwitchWindows(myWindow, toWindow);
-			if(resultCode == JaltaTo.RESULT_CODE.MIX_FAIL) {
+			if(resultCode == JaltaTo.RESULT_CODE.FAIL) {
 
 				AnalyticsManager.RGACURRENCY rgaCurrencyType = AnalyticsManager.RGACURRENCY.NONE;
 				int rgaCurrencyPayment = 0;
 				int rgaCurrencyAccountBalance = 0;
 				if(selectedmixingData.CostCoins > 0)
 				{
-					rgaCurrencyType = AnalyticsManager.RGACURRENCY.Coins;
+					rgaCurrencyType = AnalyticsManager.RGACURRENCY.COIN;
 					rgaCurrencyPayment = selectedmixingData.CostCoins;
 					rgaCurrencyAccountBalance = UserDataTable.Singleton.Player.Coins;
 				}
 				else if(selectedmixingData.CostGems > 0)
 				{
-					rgaCurrencyType = AnalyticsManager.RGACURRENCY.Gem;
+					rgaCurrencyType = AnalyticsManager.RGACURRENCY.DIAMOND;
 					rgaCurrencyPayment = selectedmixingData.CostGems;
 					rgaCurrencyAccountBalance = UserDataTable.Singleton.Player.Gems;
 				}
 
 				AnalyticsManager.Singleton.TrackEventForReliance("Formula", new string[]{"Failed", selectedHencheA.Name, selectedHencheB.Name}, rgaCurrencyType, rgaCurrencyPayment.ToString(), rgaCurrencyAccountBalance.ToString());
 			}
-			else if(resultCode == JaltaTo.RESULT_CODE.MIX_FAIL_COOLTIME) {
+			else if(resultCode == JaltaTo.RESULT_CODE.FAIL_USEDIN_OTHERTEAM) {
 				UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("64_DESCRIPTION", "MESSAGEBOX"), null, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
 			}
-			else if(resultCode == JaltaTo.RESULT_CODE.FAIL_INVALIDHENCHDATA) {
+			else if(resultCode == JaltaTo.RESULT_CODE.FAIL_NOTEXISTED_HENCH) {
 				NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString() + " for SelectedHenchA ID " + selectedHencheA.ID + " and SelectedHenchB ID " + selectedHencheB.ID);
 			}
-			else if(resultCode == JaltaTo.RESULT_CODE.MIX_FAIL_INVALIDMIXID) {
+			else if(resultCode == JaltaTo.RESULT_CODE.FAIL_NOTEXISTED_ID) {
 				NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString() + " for SelectedMixing ID " + selectedmixingData.ID);
 			}
 			break;
@@ -836,18 +836,18 @@ public class UIFormulaMix : UIWindow, JaltaTo.NetworkCaller {
 
 		// Uses the same price rule as the purchase prompt: coins when the coin price is above
 		// zero, otherwise gems.
-		bool isCoinPrice = AidDataTable.GetAidCoinPrice(AidData.AidFor.FORMULA_MIXING) > 0 ? true : false;
-		int price =isCoinPrice ? AidDataTable.GetAidCoinPrice(AidData.AidFor.FORMULA_MIXING) : AidDataTable.GetAidGemPrice(AidData.AidFor.FORMULA_MIXING);
+		bool isCoinPrice = AidDataTable.GetAidCoinPrice(AidData.AidFor.AID_FOR_FORMMIX) > 0 ? true : false;
+		int price =isCoinPrice ? AidDataTable.GetAidCoinPrice(AidData.AidFor.AID_FOR_FORMMIX) : AidDataTable.GetAidGemPrice(AidData.AidFor.AID_FOR_FORMMIX);
 		AnalyticsManager.RGACURRENCY costKind = AnalyticsManager.RGACURRENCY.NONE;
 		int Accountbalance = 0;
 		if(isCoinPrice)
 		{
-			costKind = AnalyticsManager.RGACURRENCY.Coins;
+			costKind = AnalyticsManager.RGACURRENCY.COIN;
 			Accountbalance = UserDataTable.Singleton.Player.Coins;
 		}
 		else
 		{
-			costKind = AnalyticsManager.RGACURRENCY.Gem;
+			costKind = AnalyticsManager.RGACURRENCY.DIAMOND;
 			Accountbalance = UserDataTable.Singleton.Player.Gems;
 		}
 		AnalyticsManager.Singleton.TrackEventForReliance("Formula", new string[]{_data.BombKind.ToString()}, costKind, price.ToString(), Accountbalance.ToString());

@@ -292,7 +292,7 @@ public class UIFriendHench : UIWindow, NetworkCaller
 		}
 		else
 		{
-			AdManager.Singleton.PlayAdcolony(AdManager.ADCOLONYKIND.FREESTAMINA, false, false);
+			AdManager.Singleton.PlayAdcolony(AdManager.ADCOLONYKIND.ENERGY, false, false);
 		}
 	}
 	private void OnNotEnoughGem(bool isYes)
@@ -405,11 +405,11 @@ public class UIFriendHench : UIWindow, NetworkCaller
 	// NetworkCaller's functions
 	public void OnSuccessfulCall(FUNC_ID funcID, object param = null)
 	{
-		if (funcID == FUNC_ID.START_BATTLE)
+		if (funcID == FUNC_ID.FN_ID_START_BATTLE)
 		{
 			var curData = (EncounterData)param;
 			if (curData != null)
-				DailyMissionManager.CheckDailyMissions((DailyMissionData.CountCondKind)(DailyMissionData.CountCondKind._COUNT_BEGIN + (int)curData.Dungeon - 1), curData.Dungeon);
+				DailyMissionManager.CheckDailyMissions((DailyMissionData.CountCondKind)(DailyMissionData.CountCondKind.PLAY_DRAGONZONE + (int)curData.Dungeon - 1), curData.Dungeon);
 			
 			ZENTATROLogger.Log("Changing to puzzle! for SubZoneID: " + curData.ID);
 			
@@ -430,7 +430,7 @@ public class UIFriendHench : UIWindow, NetworkCaller
 				// starts each ID at most once, so the download count is not inflated.
 				if (loadedDic.ContainsKey(myHenchToLoadBeforePVE[f].HenchID)) continue;
 				
-				if (AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.HENCH, myHenchToLoadBeforePVE[f].HenchID, OnFinishToDownload, true))
+				if (AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.ABKIND_HENCH, myHenchToLoadBeforePVE[f].HenchID, OnFinishToDownload, true))
 					loadedDic[myHenchToLoadBeforePVE[f].HenchID] = true;
 			}
 			
@@ -452,11 +452,11 @@ public class UIFriendHench : UIWindow, NetworkCaller
 				UIWindow.CloseNetworkBlock();
 			}
 		}
-		else if (funcID == FUNC_ID.START_SPECIALBATTLE)
+		else if (funcID == FUNC_ID.FN_ID_START_SPECIALBATTLE)
 		{
 			var curData = (SpecialEncounterData)param;
 			if (curData != null)
-				DailyMissionManager.CheckDailyMissions(DailyMissionData.CountCondKind._COUNT_ZONECOMPLETE, curData.Dungeon);
+				DailyMissionManager.CheckDailyMissions(DailyMissionData.CountCondKind.PLAY_SPECIALZONE, curData.Dungeon);
 			
 			ZENTATROLogger.Log("Changing to puzzle! for SpecialSubZoneID: " + curData.ID);
 			
@@ -473,7 +473,7 @@ public class UIFriendHench : UIWindow, NetworkCaller
 			{
 				if (loadedDic.ContainsKey(myHenchToLoadBeforePVE[f].HenchID)) continue;
 				
-				if (AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.HENCH, myHenchToLoadBeforePVE[f].HenchID, OnFinishToDownload, true))
+				if (AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.ABKIND_HENCH, myHenchToLoadBeforePVE[f].HenchID, OnFinishToDownload, true))
 					loadedDic[myHenchToLoadBeforePVE[f].HenchID] = true;
 			}
 			
@@ -491,7 +491,7 @@ public class UIFriendHench : UIWindow, NetworkCaller
 				UIWindow.CloseNetworkBlock();
 			}
 		}
-		else if (funcID == FUNC_ID.CALC_JEWEL_SOLUTION)
+		else if (funcID == FUNC_ID.FN_ID_PURCHASE_STAMINA)
 		{
 			UIWindow.CloseNetworkBlock();
 		}
@@ -603,33 +603,33 @@ public class UIFriendHench : UIWindow, NetworkCaller
 		--myDownloadCount;
 	}
 					
-	public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.NONE)
+	public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.INVALID)
 	{
-		if (funcID == FUNC_ID.START_BATTLE || funcID == FUNC_ID.START_SPECIALBATTLE)
+		if (funcID == FUNC_ID.FN_ID_START_BATTLE || funcID == FUNC_ID.FN_ID_START_SPECIALBATTLE)
 		{	
 			// For an expired special battle, the waiting flag and the network block are kept, so
 			// no other button works until OnExpiredSpecialDungeon closes the window and goes to
 			// the world map.
-			if (funcID != FUNC_ID.START_SPECIALBATTLE || resultCode != RESULT_CODE.ERROR_INVALID_TIME )
+			if (funcID != FUNC_ID.FN_ID_START_SPECIALBATTLE || resultCode != RESULT_CODE.FAIL_EXPIRED )
 			{
 				myIsWaitingNetwork = false;
 				UIWindow.CloseNetworkBlock();
 			}
 			
-			if (resultCode == RESULT_CODE.ERROR_NOT_ENOUGH_STAMINA )
+			if (resultCode == RESULT_CODE.FAIL_NOTENOUGH_STAMINA )
 			{
 				int costGem = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.STAMINA)[0].CostGem;
 				UIWindowWithClose curWindow = UIWindow.GetUIWindowWithName("UIMessageboxWithClose") as UIWindowWithClose;
 				curWindow.SetMessage(LocalizeUILabel.Get("15_DESCRIPTION", "MESSAGEBOX"), "icon_gemBig", OnNotEnoughStamina, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), string.Format(LocalizeUILabel.Get("15_YES", "MESSAGEBOX"), costGem), LocalizeUILabel.Get("15_NO", "MESSAGEBOX"));
 				curWindow.Open(false);
 			}
-			else if (resultCode == RESULT_CODE.ERROR_HENCH_OVERFLOW )
+			else if (resultCode == RESULT_CODE.FAIL_OVER_CAPACITY )
 			{
 				UIWindow.ShowMessagebox(LocalizeUILabel.Get("12_DESCRIPTION", "MESSAGEBOX"), OnOverflowHench, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("12_YES", "MESSAGEBOX"), LocalizeUILabel.Get("12_NO", "MESSAGEBOX"));
 			}
-			else if (resultCode == RESULT_CODE.ERROR_INVALID_TIME)
+			else if (resultCode == RESULT_CODE.FAIL_EXPIRED)
 			{
-				if (funcID == FUNC_ID.START_SPECIALBATTLE)
+				if (funcID == FUNC_ID.FN_ID_START_SPECIALBATTLE)
 				{
 					// Refreshes the special encounter list from the server before the expiry
 					// notice is shown.
@@ -640,11 +640,11 @@ public class UIFriendHench : UIWindow, NetworkCaller
 				else if (EncounterDataTable.Singleton.SubzoneToPlay != null)
 					NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString() + " for SubzoneToPlay ID " + EncounterDataTable.Singleton.SubzoneToPlay.ID);
 			}
-			else if (resultCode == RESULT_CODE.ERROR_UPDATE_FRIENDSLOT_ERROR )
+			else if (resultCode == RESULT_CODE.FAIL_CANNOT_RENT )
 			{
 				NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString() + " for CurrentTeam ID " + UserDataTable.Singleton.Player.TeamID);
 			}
-			else if (resultCode == RESULT_CODE.ERROR_NO_USERHENCHTEAM )
+			else if (resultCode == RESULT_CODE.FAIL_EMPTY_TEAM )
 			{
 				NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString() + " for UserID " + mySelectedFriend.UserID + " and HenchTeam ID " + mySelectedFriend.HenchTeam.ID);
 			}

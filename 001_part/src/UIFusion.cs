@@ -63,12 +63,12 @@ public class UIFusion : UIWindow, JaltaTo.NetworkCaller
     #region JaltaTo
     public void OnSuccessfulCall (JaltaTo.FUNC_ID funcID, System.Object param = null)
     {
-        if (funcID == JaltaTo.FUNC_ID.FUSION_FUSERESULT)
+        if (funcID == JaltaTo.FUNC_ID.FN_ID_REQUEST_FUSERESULT)
         {
             HenchUserData basicHench = (HenchUserData)param;
 
-            QuestManager.CheckQuests(JaltaTo.FUNC_ID.FUSION_FUSERESULT.ToString(), basicHench);
-			DailyMissionManager.CheckDailyMissions (DailyMissionData.CountCondKind.FUSION, basicHench);
+            QuestManager.CheckQuests(JaltaTo.FUNC_ID.FN_ID_REQUEST_FUSERESULT.ToString(), basicHench);
+			DailyMissionManager.CheckDailyMissions (DailyMissionData.CountCondKind.FUSE_DONE, basicHench);
 
             // Material names are joined with ';' in slot order. When slot 1 is empty the result
             // starts with a ';', for example ";B;C".
@@ -126,9 +126,9 @@ public class UIFusion : UIWindow, JaltaTo.NetworkCaller
         }
     }
 
-    public void OnFailedCall(JaltaTo.FUNC_ID funcID, JaltaTo.RESULT_CODE resultCode = JaltaTo.RESULT_CODE.NONE)
+    public void OnFailedCall(JaltaTo.FUNC_ID funcID, JaltaTo.RESULT_CODE resultCode = JaltaTo.RESULT_CODE.INVALID)
     {
-        if (funcID == JaltaTo.FUNC_ID.FUSION_FUSERESULT)
+        if (funcID == JaltaTo.FUNC_ID.FN_ID_REQUEST_FUSERESULT)
         {
             // Clear the waiting flag before showing any message box, so that the buttons and the
             // back key work again once it closes.
@@ -136,21 +136,21 @@ public class UIFusion : UIWindow, JaltaTo.NetworkCaller
 
             UIWindow.CloseNetworkBlock();
 
-            if (resultCode == JaltaTo.RESULT_CODE.SERVER_MYSQL_FUSIONRESULT_ERROR_NOT_ENOUGH_COIN)
+            if (resultCode == JaltaTo.RESULT_CODE.FAIL_NOTENOUGH_COIN)
             {
                 UIWindow.ShowMessagebox(LocalizeUILabel.Get("40_DESCRIPTION", "MESSAGEBOX"), OnNotEnoughCoin, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("40_YES", "MESSAGEBOX"), LocalizeUILabel.Get("40_NO", "MESSAGEBOX"));
             }
-            else if (resultCode == JaltaTo.RESULT_CODE.SERVER_MYSQL_FUSIONRESULT_ERROR_HUIRED_FUSIONMATERIAL)
+            else if (resultCode == JaltaTo.RESULT_CODE.FAIL_USEDIN_OTHERTEAM)
             {
                 UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("64_DESCRIPTION", "MESSAGEBOX"), null, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
             }
-            else if (resultCode == JaltaTo.RESULT_CODE.SERVER_MYSQL_FUSIONRESULT_ERROR_SELL_FUSIONMATERIAL)
+            else if (resultCode == JaltaTo.RESULT_CODE.FAIL_TRYSELL_TEAMMEMBER)
             {
                 // This message includes the base hench ID to help trace which fusion failed on
                 // reload.
                 NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString() + " for FusionBaseHench ID " + henchFusionBase.ID);
             }
-            else if (resultCode == JaltaTo.RESULT_CODE.SERVER_MYSQL_FUSIONRESULT_ERROR_USE_FUSIONMATERIAL)
+            else if (resultCode == JaltaTo.RESULT_CODE.FAIL_NOTEXISTED_HENCH)
             {
                 // The localized text is expected to take two format arguments: the base hench ID
                 // and the numeric function id.
@@ -394,9 +394,9 @@ public class UIFusion : UIWindow, JaltaTo.NetworkCaller
 
             if (HasSelectedFuseMaterial())
             {
-                // Any material of RARITY_3 or higher needs confirmation first. The coin check and
+                // Any material of RARE or higher needs confirmation first. The coin check and
                 // the request then move to OnMessageboxRareHenchButtonClicked.
-                if (ContainsMaterialHenchAboveRarity(HenchData.HenchRarity.RARITY_3) == true)
+                if (ContainsMaterialHenchAboveRarity(HenchData.HenchRarity.RARE) == true)
                 {
                     UIWindow.ShowMessagebox(LocalizeUILabel.Get("46_DESCRIPTION", "MESSAGEBOX"), this.OnMessageboxRareHenchButtonClicked, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"), LocalizeUILabel.Get("0_NO", "MESSAGEBOX"), true);
                 }
@@ -512,7 +512,7 @@ public class UIFusion : UIWindow, JaltaTo.NetworkCaller
                 }
                 else
                 {
-                    scriptHenchSlot1.SetType(UIButtonHenchSlot.Type.IsEmpty, null);
+                    scriptHenchSlot1.SetType(UIButtonHenchSlot.Type.IsEmpty);
                 }
 
                 break;
@@ -525,7 +525,7 @@ public class UIFusion : UIWindow, JaltaTo.NetworkCaller
                 }
                 else
                 {
-                    scriptHenchSlot2.SetType(UIButtonHenchSlot.Type.IsEmpty, null);
+                    scriptHenchSlot2.SetType(UIButtonHenchSlot.Type.IsEmpty);
                 }
                 
                 break;
@@ -538,7 +538,7 @@ public class UIFusion : UIWindow, JaltaTo.NetworkCaller
                 }
                 else
                 {
-                    scriptHenchSlot3.SetType(UIButtonHenchSlot.Type.IsEmpty, null);
+                    scriptHenchSlot3.SetType(UIButtonHenchSlot.Type.IsEmpty);
                 }
 
                 break;
@@ -551,7 +551,7 @@ public class UIFusion : UIWindow, JaltaTo.NetworkCaller
                 }
                 else
                 {
-                    scriptHenchSlot4.SetType(UIButtonHenchSlot.Type.IsEmpty, null);
+                    scriptHenchSlot4.SetType(UIButtonHenchSlot.Type.IsEmpty);
                 }
 
                 break;
@@ -564,7 +564,7 @@ public class UIFusion : UIWindow, JaltaTo.NetworkCaller
                 }
                 else
                 {
-                    scriptHenchSlot5.SetType(UIButtonHenchSlot.Type.IsEmpty, null);
+                    scriptHenchSlot5.SetType(UIButtonHenchSlot.Type.IsEmpty);
                 }
 
                 break;
@@ -577,7 +577,7 @@ public class UIFusion : UIWindow, JaltaTo.NetworkCaller
                 }
                 else
                 {
-                    scriptHenchSlot6.SetType(UIButtonHenchSlot.Type.IsEmpty, null);
+                    scriptHenchSlot6.SetType(UIButtonHenchSlot.Type.IsEmpty);
                 }
 
                 break;
@@ -692,12 +692,12 @@ public class UIFusion : UIWindow, JaltaTo.NetworkCaller
 
     public void ResetAllMaterials()
     {
-        scriptHenchSlot1.SetType(UIButtonHenchSlot.Type.IsEmpty, null);
-        scriptHenchSlot2.SetType(UIButtonHenchSlot.Type.IsEmpty, null);
-        scriptHenchSlot3.SetType(UIButtonHenchSlot.Type.IsEmpty, null);
-        scriptHenchSlot4.SetType(UIButtonHenchSlot.Type.IsEmpty, null);
-        scriptHenchSlot5.SetType(UIButtonHenchSlot.Type.IsEmpty, null);
-        scriptHenchSlot6.SetType(UIButtonHenchSlot.Type.IsEmpty, null);
+        scriptHenchSlot1.SetType(UIButtonHenchSlot.Type.IsEmpty);
+        scriptHenchSlot2.SetType(UIButtonHenchSlot.Type.IsEmpty);
+        scriptHenchSlot3.SetType(UIButtonHenchSlot.Type.IsEmpty);
+        scriptHenchSlot4.SetType(UIButtonHenchSlot.Type.IsEmpty);
+        scriptHenchSlot5.SetType(UIButtonHenchSlot.Type.IsEmpty);
+        scriptHenchSlot6.SetType(UIButtonHenchSlot.Type.IsEmpty);
     }
 
     /// <summary>

@@ -161,7 +161,7 @@ public class UIGemStore : UIWindow, NetworkCaller
 	#region Callback
 	public void OnSuccessfulCall(JaltaTo.FUNC_ID funcID, object param = null)
 	{
-		if (funcID == JaltaTo.FUNC_ID.PURCHASE_ITEM)
+		if (funcID == JaltaTo.FUNC_ID.FN_ID_PURCHASE_ITEM_RELIANCE)
 		{
 			myIsWaitingNetwork = false;
 			
@@ -179,25 +179,25 @@ public class UIGemStore : UIWindow, NetworkCaller
 	
 	public void OnFailedCall(JaltaTo.FUNC_ID funcID, JaltaTo.RESULT_CODE resultCode = JaltaTo.RESULT_CODE.SUCCESS)
 	{
-		if (funcID == JaltaTo.FUNC_ID.PURCHASE_ITEM)
+		if (funcID == JaltaTo.FUNC_ID.FN_ID_PURCHASE_ITEM_RELIANCE)
 		{
 			myIsWaitingNetwork = false;
 			
 			switch (resultCode)
 			{
-			case JaltaTo.RESULT_CODE.SHOP_PURCHASE_NOT_ENOUGH_COST:
+			case JaltaTo.RESULT_CODE.FAIL_NOTENOUGH_COIN:
 				UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("59_DESCRIPTION", "MESSAGEBOX"), CallbackConfirmMessageBox, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
 				break;
 				
-			case JaltaTo.RESULT_CODE.SHOP_PURCHASE_NOT_ENOUGH_LEVEL:
+			case JaltaTo.RESULT_CODE.FAIL_NOTENOUGH_GEM:
 				UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("58_DESCRIPTION", "MESSAGEBOX"), CallbackConfirmMessageBox, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
 				break;
 				
-			case JaltaTo.RESULT_CODE.SHOP_PURCHASE_LIMIT_PLAYER_HAS_THIS:
+			case JaltaTo.RESULT_CODE.FAIL_ALREADY_MAX:
 				UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("78_DESCRIPTION", "MESSAGEBOX"), CallbackConfirmMessageBox, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
 				break;
 				
-			case JaltaTo.RESULT_CODE.SHOP_PURCHASE_LIMIT_REQUIRE_ITEM:
+			case JaltaTo.RESULT_CODE.FAIL_SOLDOUT_ITEM:
 				// The product ID of the selected pack is placed in the localized text.
 				string msg = string.Format(LocalizeUILabel.Get("79_DESCRIPTION", "MESSAGEBOX"), mySelectedItem.ID);
 				UIWindow.ShowConfirmMessagebox(msg, CallbackConfirmMessageBox, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));

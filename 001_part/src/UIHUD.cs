@@ -274,7 +274,7 @@ public class UIHUD : UIWindow, JaltaTo.NetworkCaller
 		}
 		else
 		{
-			ZENTATROLogger.Log("Try to init again", ZENTATROLogger.LEVEL.WARN);
+			ZENTATROLogger.Log("Try to init again", ZENTATROLogger.LEVEL.WARNING);
 			return;
 		}
 
@@ -615,7 +615,7 @@ public class UIHUD : UIWindow, JaltaTo.NetworkCaller
 				
 				// World map goes back to town; zone screens go back to the world map; a sub zone
 				// returns to whatever screen came before it. This relies on the Screen enum order,
-				// with Keul through Abadan being contiguous.
+				// with DragonZone through SpecialZone being contiguous.
 				if (ScreenManager.Singleton.currentScreen == ScreenManager.Screen.WorldMap)
 				{
 					if (UINavigation.Singleton.IsOpened) return;
@@ -624,7 +624,7 @@ public class UIHUD : UIWindow, JaltaTo.NetworkCaller
 					
 					OpenUIsForTown();
 				}
-				else if (ScreenManager.Singleton.currentScreen >= ScreenManager.Screen.Keul && ScreenManager.Singleton.currentScreen <= ScreenManager.Screen.Abadan)
+				else if (ScreenManager.Singleton.currentScreen >= ScreenManager.Screen.DragonZone && ScreenManager.Singleton.currentScreen <= ScreenManager.Screen.SpecialZone)
 				{
 					ScreenManager.Singleton.changeScreen(ScreenManager.Screen.WorldMap, null, true);
 				}
@@ -760,7 +760,7 @@ public class UIHUD : UIWindow, JaltaTo.NetworkCaller
 		if (UIWindow.GetUIWindowWithName("UISidebar") != null)
 			UIWindow.GetUIWindowWithName("UISidebar").Open(false);
 		else
-			ZENTATROLogger.Log("UISidebar hasn't been singletonized", ZENTATROLogger.LEVEL.WARN);
+			ZENTATROLogger.Log("UISidebar hasn't been singletonized", ZENTATROLogger.LEVEL.WARNING);
 
 		if (UINavigation.Singleton != null)
 		{
@@ -775,7 +775,7 @@ public class UIHUD : UIWindow, JaltaTo.NetworkCaller
 				UINavigation.Singleton.OpenForTown();
 		}
 		else
-			ZENTATROLogger.Log("UINavigation hasn't been singletonized", ZENTATROLogger.LEVEL.WARN);
+			ZENTATROLogger.Log("UINavigation hasn't been singletonized", ZENTATROLogger.LEVEL.WARNING);
 
 		if (UIHenchView.Singleton != null)
 		{
@@ -784,7 +784,7 @@ public class UIHUD : UIWindow, JaltaTo.NetworkCaller
 			UIHenchView.Singleton.Open(false); 
 		}
 		else
-			ZENTATROLogger.Log("UIHenchView hasn't been singletonized", ZENTATROLogger.LEVEL.WARN);
+			ZENTATROLogger.Log("UIHenchView hasn't been singletonized", ZENTATROLogger.LEVEL.WARNING);
 	}
 
 	public static void OpenUIsForCampus()
@@ -792,12 +792,12 @@ public class UIHUD : UIWindow, JaltaTo.NetworkCaller
 		if (UIWindow.GetUIWindowWithName("UISidebar") != null)
 			UIWindow.GetUIWindowWithName("UISidebar").Open(false);
 		else
-			ZENTATROLogger.Log("UISidebar hasn't been singletonized", ZENTATROLogger.LEVEL.WARN);
+			ZENTATROLogger.Log("UISidebar hasn't been singletonized", ZENTATROLogger.LEVEL.WARNING);
 		
 		if (UINavigation.Singleton != null) 
 			UINavigation.Singleton.OpenForCampus();
 		else
-			ZENTATROLogger.Log("UINavigation hasn't been singletonized", ZENTATROLogger.LEVEL.WARN);
+			ZENTATROLogger.Log("UINavigation hasn't been singletonized", ZENTATROLogger.LEVEL.WARNING);
 		
 		if (UIHenchView.Singleton != null) 
 		{
@@ -806,7 +806,7 @@ public class UIHUD : UIWindow, JaltaTo.NetworkCaller
 			UIHenchView.Singleton.Open(false); 
 		}
 		else
-			ZENTATROLogger.Log("UIHenchView hasn't been singletonized", ZENTATROLogger.LEVEL.WARN);
+			ZENTATROLogger.Log("UIHenchView hasn't been singletonized", ZENTATROLogger.LEVEL.WARNING);
 	}
 
 	public static void CloseUIsForWorldMap()
@@ -814,12 +814,12 @@ public class UIHUD : UIWindow, JaltaTo.NetworkCaller
 		if (UINavigation.Singleton != null) 
 			UINavigation.Singleton.Close();
 		else
-			ZENTATROLogger.Log("UINavigation hasn't been singletonized", ZENTATROLogger.LEVEL.WARN);
+			ZENTATROLogger.Log("UINavigation hasn't been singletonized", ZENTATROLogger.LEVEL.WARNING);
 		
 		if (UIHenchView.Singleton != null) 
 			UIHenchView.Singleton.Close();
 		else
-			ZENTATROLogger.Log("UIHenchView hasn't been singletonized", ZENTATROLogger.LEVEL.WARN);
+			ZENTATROLogger.Log("UIHenchView hasn't been singletonized", ZENTATROLogger.LEVEL.WARNING);
 	}
 
 #endregion
@@ -914,35 +914,35 @@ public class UIHUD : UIWindow, JaltaTo.NetworkCaller
 		// package price and the gem balance as they are at this moment.
 		myIsWaitingNetwork = false;
 
-		if (funcID == JaltaTo.FUNC_ID.PURCHASE_STAMINA)
+		if (funcID == JaltaTo.FUNC_ID.FN_ID_PURCHASE_STAMINA)
 		{
 			StoreData[] staminaPackages = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.STAMINA);
 			int price = staminaPackages[0].CostGem;
 
-			AnalyticsManager.Singleton.TrackEventForReliance("Home", new string[] { "Game_Stamina" }, AnalyticsManager.RGACURRENCY.Premium, price.ToString(), myPlayerData.Gems.ToString());
+			AnalyticsManager.Singleton.TrackEventForReliance("Home", new string[] { "Game_Stamina" }, AnalyticsManager.RGACURRENCY.DIAMOND, price.ToString(), myPlayerData.Gems.ToString());
 		}
-		else if (funcID == JaltaTo.FUNC_ID.PURCHASE_PVPSTAMINA)
+		else if (funcID == JaltaTo.FUNC_ID.FN_ID_PURCHASE_PVPSTAMINA)
 		{
 			StoreData[] staminaPackages = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.PVPSTAMINA);
 			int price = staminaPackages[0].CostGem;
 			
-			AnalyticsManager.Singleton.TrackEventForReliance("Home", new string[] { "PVP_Stamina" }, AnalyticsManager.RGACURRENCY.Premium, price.ToString(), myPlayerData.Gems.ToString());
+			AnalyticsManager.Singleton.TrackEventForReliance("Home", new string[] { "PVP_Stamina" }, AnalyticsManager.RGACURRENCY.DIAMOND, price.ToString(), myPlayerData.Gems.ToString());
 		}
 	}
 	
-	public void OnFailedCall(JaltaTo.FUNC_ID funcID, JaltaTo.RESULT_CODE resultCode = JaltaTo.RESULT_CODE.Success)
+	public void OnFailedCall(JaltaTo.FUNC_ID funcID, JaltaTo.RESULT_CODE resultCode = JaltaTo.RESULT_CODE.SUCCESS)
 	{
-		if (funcID == JaltaTo.FUNC_ID.PURCHASE_STAMINA || funcID == JaltaTo.FUNC_ID.PURCHASE_PVPSTAMINA)
+		if (funcID == JaltaTo.FUNC_ID.FN_ID_PURCHASE_STAMINA || funcID == JaltaTo.FUNC_ID.FN_ID_PURCHASE_PVPSTAMINA)
 		{
 			// Only the two stamina purchases are handled here. A shortage of gems offers the
 			// store, a trade limit shows a notice, and anything else offers a reload.
 			myIsWaitingNetwork = false;
 			
-			if (resultCode == JaltaTo.RESULT_CODE.InvalidUserGemAmount)
+			if (resultCode == JaltaTo.RESULT_CODE.FAIL_NOTENOUGH_GEM)
 			{
 				UIWindow.ShowMessagebox(LocalizeUILabel.Get("16_DESCRIPTION", "MESSAGEBOX"), new UIMessagebox.OnMessageboxButtonClicked(OnNotEnoughGem), LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("16_YES", "MESSAGEBOX"), LocalizeUILabel.Get("16_NO", "MESSAGEBOX"), true);
 			}
-			else if (resultCode == JaltaTo.RESULT_CODE.OutOfTradeAmount)
+			else if (resultCode == JaltaTo.RESULT_CODE.FAIL_ALREADY_MAX)
 			{
 				UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("81_DESCRIPTION", "MESSAGEBOX"), null, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
 			}

@@ -145,7 +145,7 @@ public class UIHenchInfo : UIWindow, JaltaTo.NetworkCaller
 
 			// The special power labels are updated only when there is a bomb. Otherwise they keep
 			// whatever they showed for the previous hench.
-			if (data.BombKind != BOMB.BOMB_NONE)
+			if (data.BombKind != BOMB.INVALID)
 			{
 				if (GetUILabel("label_specialRune_name") != null)
 					GetUILabel("label_specialRune_name").text = LocalizeUILabel.Get(data.BombNameID, "POW_NAME");
@@ -340,7 +340,7 @@ public class UIHenchInfo : UIWindow, JaltaTo.NetworkCaller
 
 				M3FacebookComm.Singleton.CallFacebookPost
 				(
-					FacebookComm.POSTKIND.GET_HENCH,
+					FacebookComm.POSTKIND.HENCH,
 					data.Name,
 					CallBackPost
 				);
@@ -415,7 +415,7 @@ public class UIHenchInfo : UIWindow, JaltaTo.NetworkCaller
 			}
 			else if (WindowFor == UIHenchInfoFor.FOR_STORE)
 			{
-				UIStore.GetUIStore().PlayResultEvent(StoreData.ProductType.PRODUCT_HENCH);
+				UIStore.GetUIStore().PlayResultEvent(StoreData.ProductType.HENCHBOX);
 			}
 
 			// The tutorial can veto the close. When it does, the window stays open.
@@ -507,7 +507,7 @@ public class UIHenchInfo : UIWindow, JaltaTo.NetworkCaller
 			{
 				Close();
 
-				GetUIWindowWithName("UIStable").GetComponent<UIStable>().UpdateValues();
+				GetUIWindowWithName("UIStable").GetComponent<UIStable>().UpdateValues(true);
 			}
 		}
 	}
@@ -537,7 +537,7 @@ public class UIHenchInfo : UIWindow, JaltaTo.NetworkCaller
 			UserDataTable.Singleton.Player.OkToSocialReward = false;
 
 			ShowParentObject(GetUILabel("Label_socialReward").transform.parent.gameObject, false);
-			ClientNetwork.GET_SOCIAL_REWARD((NetworkCaller)this, SocialRewardKind.FirstFB);
+			ClientNetwork.GET_SOCIAL_REWARD((NetworkCaller)this, SocialRewardKind.RewardCoin_Facebook_Post);
 		}
 		else if (result.Text.Contains("cancelled"))
 		{
@@ -549,7 +549,7 @@ public class UIHenchInfo : UIWindow, JaltaTo.NetworkCaller
 	{
 		NetworkComm.SocialRewardData socialRewardData = param as NetworkComm.SocialRewardData;
 
-		if (funcID == FUNC_ID.HENCH_SOCIALREWARD)
+		if (funcID == FUNC_ID.FN_ID_GET_SOCIAL_REWARD)
 		{
 			// If the server grants nothing, a different notice is shown and nothing is tracked.
 			if (socialRewardData.RewardCoin > 0 || socialRewardData.RewardGem > 0 || socialRewardData.RewardSocialPoint > 0)
@@ -572,13 +572,13 @@ public class UIHenchInfo : UIWindow, JaltaTo.NetworkCaller
 				{
 					curAmount = socialRewardData.RewardGem;
 					curUserTotalAmount = UserDataTable.Singleton.Player.Gems;
-					rgaCurrency = AnalyticsManager.RGACURRENCY.GEM;
+					rgaCurrency = AnalyticsManager.RGACURRENCY.DIAMOND;
 				}
 				else if (socialRewardData.RewardSocialPoint > 0)
 				{
 					curAmount = socialRewardData.RewardSocialPoint;
 					curUserTotalAmount = UserDataTable.Singleton.Player.SocialPoints;
-					rgaCurrency = AnalyticsManager.RGACURRENCY.SOCIALPOINT;
+					rgaCurrency = AnalyticsManager.RGACURRENCY.SOCIALPOINTS;
 				}
 
 				if (WindowFor == UIHenchInfoFor.FOR_REWARD)
@@ -651,7 +651,7 @@ public class UIHenchInfo : UIWindow, JaltaTo.NetworkCaller
 
 	public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.SUCCESS)
 	{
-        if (resultCode == RESULT_CODE.SOCIAL_PURCHASE_COUNT_EXCESS)
+        if (resultCode == RESULT_CODE.FAIL_ALREADY_MAX)
         {
             ShowConfirmMessagebox(LocalizeUILabel.Get("97_DESCRIPTION", "MESSAGEBOX"),
 						null,

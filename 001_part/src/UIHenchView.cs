@@ -511,7 +511,7 @@ public class UIHenchView : UIWindow
 	/// them up; they go on the UI 3D camera's layer so only that camera draws them.
 	/// </summary>
 	private GameObject SpawnAndMakeChild( string spawnName, GameObject parent, Vector3 initialScale ) {
-		GameObject newCharacter	= AssetBundleManager.Singleton.Spawn( AssetVersionData.AssetBundleKind.HENCH_MODEL_MEDIUM, spawnName );
+		GameObject newCharacter	= AssetBundleManager.Singleton.Spawn( AssetVersionData.AssetBundleKind.ABKIND_HENCH, spawnName );
 		NGUITools.SetLayer( newCharacter.gameObject, CameraForUI3DHench.gameObject.layer );
 		newCharacter.transform.parent		= parent.transform;
 		newCharacter.transform.localPosition	= Vector3.zero;
@@ -548,7 +548,7 @@ public class UIHenchView : UIWindow
 		target.transform.parent.Rotate( Vector3.zero );
 		target.transform.localScale	= Vector3.one;
 		target.transform.position = Vector3.zero;
-		AssetBundleManager.Singleton.Despawn( AssetVersionData.AssetBundleKind.HENCH_MODEL_MEDIUM, target );
+		AssetBundleManager.Singleton.Despawn( AssetVersionData.AssetBundleKind.ABKIND_HENCH, target );
 	}
 
 	private void ShowTeam( HenchTeamData team ) {
@@ -577,10 +577,10 @@ public class UIHenchView : UIWindow
 			// models.
 			LoadedMainHench	= LoadedSubHench	= null;
 			if( team.GetMember( 0 ) != null ) {
-				firstReadyToOpenNetworkBlock	= AssetBundleManager.Singleton.StartSpawning( AssetVersionData.AssetBundleKind.HENCH_MODEL_MEDIUM, team.GetMember( 0 ).HenchID, OnReadyToSpawnMainHench, false );
+				firstReadyToOpenNetworkBlock	= AssetBundleManager.Singleton.StartSpawning( AssetVersionData.AssetBundleKind.ABKIND_HENCH, team.GetMember( 0 ).HenchID, OnReadyToSpawnMainHench, false );
 			}
 			if( team.GetMember( 1 ) != null ) {
-				secondReadyToOpenNetworkBlock	= AssetBundleManager.Singleton.StartSpawning( AssetVersionData.AssetBundleKind.HENCH_MODEL_MEDIUM, team.GetMember( 1 ).HenchID, OnReadyToSpawnSubHench, false );
+				secondReadyToOpenNetworkBlock	= AssetBundleManager.Singleton.StartSpawning( AssetVersionData.AssetBundleKind.ABKIND_HENCH, team.GetMember( 1 ).HenchID, OnReadyToSpawnSubHench, false );
 			}
 
 			if( firstReadyToOpenNetworkBlock || secondReadyToOpenNetworkBlock ) {
@@ -701,10 +701,10 @@ public class UIHenchView : UIWindow
 			if( LoadedMainHench == null ) {
 				// Member 0 is not null-checked here, so the new team is expected to always have a
 				// lead member.
-				firstReadyToOpenNetworkBlock	= AssetBundleManager.Singleton.StartSpawning( AssetVersionData.AssetBundleKind.HENCH_MODEL_MEDIUM, newTeam.GetMember( 0 ).HenchID, OnReadyToSpawnMainHench, false );
+				firstReadyToOpenNetworkBlock	= AssetBundleManager.Singleton.StartSpawning( AssetVersionData.AssetBundleKind.ABKIND_HENCH, newTeam.GetMember( 0 ).HenchID, OnReadyToSpawnMainHench, false );
 			}
 			if( LoadedSubHench == null && newTeam.GetMember( 1 ) != null ) {
-				secondReadyToOpenNetworkBlock	= AssetBundleManager.Singleton.StartSpawning( AssetVersionData.AssetBundleKind.HENCH_MODEL_MEDIUM, newTeam.GetMember( 1 ).HenchID, OnReadyToSpawnSubHench, false );
+				secondReadyToOpenNetworkBlock	= AssetBundleManager.Singleton.StartSpawning( AssetVersionData.AssetBundleKind.ABKIND_HENCH, newTeam.GetMember( 1 ).HenchID, OnReadyToSpawnSubHench, false );
 			}
 
 			if( firstReadyToOpenNetworkBlock || secondReadyToOpenNetworkBlock ) {
@@ -802,7 +802,7 @@ public class UIHenchView : UIWindow
 	private void ShowLeadHench( HenchUserData henchData ) {
 		if( AssetBundleManager.Singleton.MustUseStartSpawning ) {
 			LoadedMainHench	= null;
-			if( AssetBundleManager.Singleton.StartSpawning( AssetVersionData.AssetBundleKind.HENCH_MODEL_MEDIUM, henchData.HenchID, OnReadyToSpawnMainHench, false ) ) {
+			if( AssetBundleManager.Singleton.StartSpawning( AssetVersionData.AssetBundleKind.ABKIND_HENCH, henchData.HenchID, OnReadyToSpawnMainHench, false ) ) {
 				OpenNetworkBlock();
 			}
 			StartCoroutine( ShowingLeadHench( henchData ) );
@@ -824,7 +824,7 @@ public class UIHenchView : UIWindow
 	private void ShowSubHench( HenchUserData henchData ) {
 		if( AssetBundleManager.Singleton.MustUseStartSpawning ) {
 			LoadedSubHench	= null;
-			if( AssetBundleManager.Singleton.StartSpawning( AssetVersionData.AssetBundleKind.HENCH_MODEL_MEDIUM, henchData.HenchID, OnReadyToSpawnSubHench, false ) ) {
+			if( AssetBundleManager.Singleton.StartSpawning( AssetVersionData.AssetBundleKind.ABKIND_HENCH, henchData.HenchID, OnReadyToSpawnSubHench, false ) ) {
 				OpenNetworkBlock();
 			}
 			StartCoroutine( ShowingSubHench( henchData ) );

@@ -77,7 +77,7 @@ public class UILevelup : UIWindow, JaltaTo.NetworkCaller
 		// stays shut and the PlayHaven content is not requested.
 		if( myLevelupToBeShown <= 0 ) return;
 
-		AdManager.Singleton.ShowContentForPlayHaven(AdManager.AD_POPUP_KIND.LEVELUP);
+		AdManager.Singleton.ShowContentForPlayHaven(AdManager.AD_POPUP_KIND.LEVEL_UP);
 
 		base.Open( waitForSetting );
 		return;
@@ -109,11 +109,11 @@ public class UILevelup : UIWindow, JaltaTo.NetworkCaller
 		if( byOpen == FOROPEN.PVP )
 		{
 			GetUILabel("Label_title").text = UIArena.getPVPTitleColor( UserDataTable.Singleton.Player.PVPTitle );
-			AnalyticsManager.Singleton.TrackEventForReliance("LevelUp", new string[]{level.ToString(), "Arena"}, AnalyticsManager.RGACURRENCY.GOLD);
+			AnalyticsManager.Singleton.TrackEventForReliance("LevelUp", new string[]{level.ToString(), "Arena"}, AnalyticsManager.RGACURRENCY.COIN);
 		}
         else if( byOpen == FOROPEN.PVE )
         {
-			AnalyticsManager.Singleton.TrackEventForReliance("LevelUp", new string[]{level.ToString()}, AnalyticsManager.RGACURRENCY.GOLD);
+			AnalyticsManager.Singleton.TrackEventForReliance("LevelUp", new string[]{level.ToString()}, AnalyticsManager.RGACURRENCY.COIN);
         }
 
 		// The grid is reset and refilled only when a reward is passed, so a null reward leaves the
@@ -133,7 +133,7 @@ public class UILevelup : UIWindow, JaltaTo.NetworkCaller
                 int index = AchievementsList.UserLevelDictionary[level] - 1;
                 GameServiceManager.Singleton.GameServiceReportAchievement( GameServiceManager.Singleton.Achievements[index] );
                 int achievementLevel = AchievementsList.UserLevelDictionary[level];
-                M3FacebookComm.Singleton.CallFacebookAchievement (FacebookComm.ACHIEVEMENTKIND.ISLAND, achievementLevel.ToString(), Language.LanguageNameToCode( UnityEngine.Application.systemLanguage ), this.CallbackFacebookAchievement);
+                M3FacebookComm.Singleton.CallFacebookAchievement (FacebookComm.ACHIEVEMENTKIND.LEVEL, achievementLevel.ToString(), Language.LanguageNameToCode( UnityEngine.Application.systemLanguage ), this.CallbackFacebookAchievement);
             }
         }
 
@@ -232,7 +232,7 @@ public class UILevelup : UIWindow, JaltaTo.NetworkCaller
 		{
 			UserDataTable.Singleton.Player.OkToSocialReward = false;
 			UIWindow.ShowParentObject( GetUILabel("Label_socialReward").transform.parent.gameObject, false );
-			ClientNetwork.GET_SOCIAL_REWARD( this, SocialRewardKind.FACEBOOK );
+			ClientNetwork.GET_SOCIAL_REWARD( this, SocialRewardKind.RewardCoin_Facebook_Post );
 		}
         else if (result.Text.Contains("cancelled"))
 		{
@@ -244,17 +244,17 @@ public class UILevelup : UIWindow, JaltaTo.NetworkCaller
     {
         if(string.IsNullOrEmpty(result.Error) == false)
         {
-            NTGLogger.Log("Error FacebookAchievement : " + result.Error, NTGLogger.LEVEL.WARN);
+            ZENTATROLogger.Log("Error FacebookAchievement : " + result.Error, ZENTATROLogger.LEVEL.WARNING);
         }
         else
         {
-            NTGLogger.Log("Success Facebook Achievement");
+            ZENTATROLogger.Log("Success Facebook Achievement");
         }
     }
 
     public void OnSuccessfulCall(FUNC_ID funcID, object param = null)
     {
-		if( funcID == FUNC_ID.GET_SOCIAL_REWARD )
+		if( funcID == FUNC_ID.FN_ID_GET_SOCIAL_REWARD )
 		{
 			NetworkComm.SocialRewardData socialReward = param as NetworkComm.SocialRewardData;
 			// A reward that is zero in every currency gets its own message rather than the success
@@ -270,10 +270,10 @@ public class UILevelup : UIWindow, JaltaTo.NetworkCaller
 		}
     }
     
-    public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.NONE)
+    public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.INVALID)
     {
 		// A lost server connection gets a fixed message; all other failures show the function id.
-		if( resultCode == RESULT_CODE.E_SERVER_CONNECT ) //server disconnected
+		if( resultCode == RESULT_CODE.FAIL_CANT_REACH_SERVER ) //server disconnected
 		{
 			ShowConfirmMessagebox( LocalizeUILabel.Get("97_DESCRIPTION", "MESSAGEBOX"), null
 			                      ,LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX") );

@@ -388,7 +388,7 @@ public class UIMail : UIWindow, NetworkCaller
 				RemoveNotification(mySelectNotificationData);
 				//UI 전환 ... Yes
 				window.IsOpenedByOtherUI = true;
-				if(mySelectNotificationData.ProductType == StoreData.ProductType.HENCH)
+				if(mySelectNotificationData.ProductType == StoreData.ProductType.HENCHBOX)
 					UIStore.GetUIStore().OpenToBuyHenchs();
 				else if(mySelectNotificationData.ProductType == StoreData.ProductType.FORMULA)
 					UIStore.GetUIStore().OpenToBuyFormulas();
@@ -423,7 +423,7 @@ public class UIMail : UIWindow, NetworkCaller
 						AnalyticsManager.Singleton.TrackEventForReliance("Mail",
 					    new string[] { "Notifications", 
 							mySelectNotificationData.RewardKind }, 
-							AnalyticsManager.RGACURRENCY.COINS, 
+							AnalyticsManager.RGACURRENCY.COIN, 
 							mySelectNotificationData.RewardCoin.ToString(), 
 							UserDataTable.Singleton.Player.Coins.ToString());
 					}
@@ -432,7 +432,7 @@ public class UIMail : UIWindow, NetworkCaller
 						AnalyticsManager.Singleton.TrackEventForReliance("Mail",
 					    new string[] { "Notifications", 
 							mySelectNotificationData.RewardKind }, 
-							AnalyticsManager.RGACURRENCY.GEMS, 
+							AnalyticsManager.RGACURRENCY.DIAMOND, 
 							mySelectNotificationData.RewardGem.ToString(), 
 							UserDataTable.Singleton.Player.Gems.ToString());
 					}
@@ -460,7 +460,7 @@ public class UIMail : UIWindow, NetworkCaller
 			// Closing runs UpdateValues(false), which restores the HUD buttons and the navigation
 			// badges.
 			myWindow.Close();
-			AdManager.Singleton.ShowContentForPlayHaven(AdManager.AD_POPUP_KIND.LEVELUP);
+			AdManager.Singleton.ShowContentForPlayHaven(AdManager.AD_POPUP_KIND.LEVEL_UP);
 			
 		}
 		else
@@ -524,11 +524,11 @@ public class UIMail : UIWindow, NetworkCaller
 		
 		labelMessageUserLevel.text = mySelectRequestData.FriendLevel.ToString();
 		
-		if(mySelectRequestData.Type == MailData.MailType.FRIEND)
+		if(mySelectRequestData.Type == MailData.MailType.REQUEST_FRIEND)
 		{
 			labelMessageUserName.text = "User-ID : "+ mySelectRequestData.FriendName;
 		}
-		else if(mySelectRequestData.Type == MailData.MailType.GUILD)
+		else if(mySelectRequestData.Type == MailData.MailType.REQUEST_GUILD)
 		{
 			labelMessageUserName.text = "GUILD : "+ mySelectRequestData.InvitedGuild;
 		}
@@ -768,12 +768,12 @@ public class UIMail : UIWindow, NetworkCaller
 			//모든 네트워크 블록 해제
 			CloseNetworkBlock();
 			
-			if(funcID == FUNC_ID.CONFIRM_MAIL)
+			if(funcID == FUNC_ID.FN_ID_CONFIRM_MAIL)
 			{
 				//성공적으로 메일 확인.. 항목 삭제..
 				RemoveMail(mySelectRequestData);
 			}
-			else if(funcID == FUNC_ID.CONFIRM_NOTIFICATION)
+			else if(funcID == FUNC_ID.FN_ID_CONFIRM_NOTIFICATION)
 			{
 				RemoveNotification(mySelectNotificationData);
 				// The notice is shown only for notifications. Accepting or rejecting a request
@@ -783,22 +783,22 @@ public class UIMail : UIWindow, NetworkCaller
 			}
 	}
 	
-	public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.ERROR_NULL)
+	public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.INVALID)
 	{
 			myIsWaitingNetwork = false;
 			//모든 네트워크 블록 해제
 			CloseNetworkBlock();
 			
-			if(funcID == FUNC_ID.CONFIRM_MAIL)
+			if(funcID == FUNC_ID.FN_ID_CONFIRM_MAIL)
 			{
 				// ERROR_INVALID_DATE_REFERENCE gets a plain notice instead of the reload dialog.
 				// Every other result code offers a reload.
-				if(resultCode == RESULT_CODE.ERROR_INVALID_DATE_REFERENCE)
+				if(resultCode == RESULT_CODE.FAIL_EXPIRED)
 				{
 					ShowConfirmMessagebox(LocalizeUILabel.Get("87_DESCRIPTION", "MESSAGEBOX"), null,
 						LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
 				}
-				else if(resultCode == RESULT_CODE.ERROR_INVALID_PARAMETER)
+				else if(resultCode == RESULT_CODE.FAIL_NOTEXISTED_ID)
 				{
 					NetworkComm.Singleton.ShowReloadMessagebox(funcID,
 				    	resultCode.ToString() + " for SelectedMailData ID " + mySelectRequestData.ID);
@@ -809,9 +809,9 @@ public class UIMail : UIWindow, NetworkCaller
 					NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString());
 				}
 			}
-			else if(funcID == FUNC_ID.CONFIRM_NOTIFICATION)
+			else if(funcID == FUNC_ID.FN_ID_CONFIRM_NOTIFICATION)
 			{
-				if(resultCode == RESULT_CODE.ERROR_INVALID_PARAMETER)
+				if(resultCode == RESULT_CODE.FAIL_NOTEXISTED_ID)
 				{
 					NetworkComm.Singleton.ShowReloadMessagebox(funcID,
 				    	resultCode.ToString() + " for SelectedNotifData ID " + mySelectNotificationData.ID);
@@ -822,9 +822,9 @@ public class UIMail : UIWindow, NetworkCaller
 				}
 			
 			}
-			else if(funcID == FUNC_ID.UPDATE_FRIENDSDATA)
+			else if(funcID == FUNC_ID.FN_ID_GET_FRIEND)
 			{	
-				if(resultCode == RESULT_CODE.ERROR_INVALID_PARAMETER)
+				if(resultCode == RESULT_CODE.FAIL_NOTEXISTED_ID)
 				{
 					NetworkComm.Singleton.ShowReloadMessagebox(funcID,
 				    	resultCode.ToString() + " for " + SystemConfig.ID_PLAYER);

@@ -146,8 +146,8 @@ public class UIMixInfo : MonoBehaviour
 	/// </summary>
 	public void UpdateMixingAids(AidData.AidFor aidFor, BombData bomb, MixType _mixType, UISprite _sprite)
 	{
-		// Only BUYCOIN is priced in coins; every other aid is priced in gems.
-		label_aidsCost.text = aidFor == AidData.AidFor.BUYCOIN ? 
+		// An aid with a coin price shows it; every other aid shows its gem price.
+		label_aidsCost.text = AidDataTable.GetAidCoinPrice(aidFor) > 0 ? 
 			AidDataTable.GetAidCoinPrice(aidFor).ToString() : AidDataTable.GetAidGemPrice(aidFor).ToString();
 
 		// The atlas is swapped only when it differs, so repeated calls do not reload it.

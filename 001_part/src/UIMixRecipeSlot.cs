@@ -45,7 +45,7 @@ public class UIMixRecipeSlot : MonoBehaviour
 			sprite_hench.spriteName = string.Format(data.GetThumbnailID());
 			
 			// Race is hidden first; the result slot keeps it hidden and shows no level.
-			setHenchRace(HenchData.HenchRace.UNKNOWN);
+			setHenchRace(HenchData.HenchRace.INVALID);
 			setHenchRarity((int)data.Rarity);
 			if(slot != UIMixRecipeData.Slots.SLOTC)
 			{
@@ -70,7 +70,7 @@ public class UIMixRecipeSlot : MonoBehaviour
 			sprite_hench.spriteName = string.Format(data.GetThumbnailID());
 			// Grey tint marks a creature that is on a team; InUse hides the stars.
 			sprite_hench.color = Color.gray;
-			setHenchRace(HenchData.HenchRace.UNKNOWN);
+			setHenchRace(HenchData.HenchRace.INVALID);
 			setHenchRarity(0);
 			if(slot != UIMixRecipeData.Slots.SLOTC)
 			{
@@ -99,7 +99,7 @@ public class UIMixRecipeSlot : MonoBehaviour
 	{
 		if(type == MixSlotType.DontHave)
 		{
-			setHenchRace(HenchData.HenchRace.UNKNOWN);
+			setHenchRace(HenchData.HenchRace.INVALID);
 			string thumbnailID = string.Format("{0}{1}","icon_", name);
 			sprite_hench.atlas = AssetBundleManager.Singleton.GetUIAtlas(thumbnailID);
 			sprite_hench.spriteName = string.Format(thumbnailID);

@@ -133,10 +133,10 @@ public class UIMultipleHenchSelector : UIWindow
 		/// <value>The of race to be shown.</value>
 		public HenchData.HenchRace RaceToBeShown {
 				get {
-						// Checked in a fixed order; the first ticked category wins, and NONE is
+						// Checked in a fixed order; the first ticked category wins, and INVALID is
 						// returned when none is ticked.
 						if (this.GetUICheckbox ("checkbox_category_dragon").value == true) {
-								return HenchData.HenchRace.DRAGONKIN;
+								return HenchData.HenchRace.DRAGON;
 						} else if (this.GetUICheckbox ("checkbox_category_devil").value == true) {
 								return HenchData.HenchRace.DEVIL;
 						} else if (this.GetUICheckbox ("checkbox_category_nature").value == true) {
@@ -148,9 +148,9 @@ public class UIMultipleHenchSelector : UIWindow
 						} else if (this.GetUICheckbox ("checkbox_category_machine").value == true) {
 								return HenchData.HenchRace.MACHINE;
 						} else if (this.GetUICheckbox ("checkbox_category_all").value == true) {
-								return HenchData.HenchRace.ANY;
+								return HenchData.HenchRace.ALL;
 						} else
-								return HenchData.HenchRace.NONE;
+								return HenchData.HenchRace.INVALID;
 				}
 		}
 
@@ -169,7 +169,7 @@ public class UIMultipleHenchSelector : UIWindow
 						this.SelectHenchRace = this.RaceToBeShown;
 						this.WindowFor = UISelectorFor.FUSE;
 						this.StartCoroutine (UpdateingHenchUserList ());
-						UIHUD.GetUI_HUDMain ().ShowButtons (true, true);
+						UIHUD.GetUI_HUDMain ().ShowButtons (true, true, false);
 				} else {
 						// Closing stops the building coroutine and destroys the rows; the base
 						// creature is forgotten until SetInfo is called again.
@@ -212,7 +212,7 @@ public class UIMultipleHenchSelector : UIWindow
 		{
 				// Each sort pair shares one query; the bool passed is true only for the ascending
 				// kind.
-				if (UIStable.SortKind.NOT_SORTED == this.mySortFor) {
+				if (UIStable.SortKind.NONE == this.mySortFor) {
 						henchList = HenchUserDataTable.Singleton.GetAllHenchWithRace (this.SelectHenchRace);
 				} else if (UIStable.SortKind.SORT_BY_LEVEL_IN_ASCENDING == this.mySortFor || UIStable.SortKind.SORT_BY_LEVEL_IN_DESCENDING == this.mySortFor) {
 						henchList = HenchUserDataTable.Singleton.GetAllHenchWithRaceSortByLevel (this.SelectHenchRace, UIStable.SortKind.SORT_BY_LEVEL_IN_ASCENDING == this.mySortFor);
@@ -373,13 +373,13 @@ public class UIMultipleHenchSelector : UIWindow
 				}
 
 				if (this.GetUICheckbox ("checkbox_category_all") == checkbox) {
-						this.SelectHenchRace = HenchData.HenchRace.ANY;
+						this.SelectHenchRace = HenchData.HenchRace.ALL;
 				} else if (this.GetUICheckbox ("checkbox_category_aqua") == checkbox) {
 						this.SelectHenchRace = HenchData.HenchRace.AQUA;
 				} else if (this.GetUICheckbox ("checkbox_category_devil") == checkbox) {
 						this.SelectHenchRace = HenchData.HenchRace.DEVIL;
 				} else if (this.GetUICheckbox ("checkbox_category_dragon") == checkbox) {
-						this.SelectHenchRace = HenchData.HenchRace.DRAGONKIN;
+						this.SelectHenchRace = HenchData.HenchRace.DRAGON;
 				} else if (this.GetUICheckbox ("checkbox_category_elemental") == checkbox) {
 						this.SelectHenchRace = HenchData.HenchRace.ELEMENTAL;
 				} else if (this.GetUICheckbox ("checkbox_category_machine") == checkbox) {
@@ -400,8 +400,8 @@ public class UIMultipleHenchSelector : UIWindow
 
 				}
 
-				// A NONE race skips the refresh, leaving the current list in place.
-				if (this.SelectHenchRace != HenchData.HenchRace.NONE) {
+				// An INVALID race skips the refresh, leaving the current list in place.
+				if (this.SelectHenchRace != HenchData.HenchRace.INVALID) {
 						// Stops any build in progress before restarting, so two coroutines never
 						// fill the same grid.
 						this.StopAllCoroutines ();
@@ -453,11 +453,11 @@ public class UIMultipleHenchSelector : UIWindow
 						// Slots at or past the list count show empty; e.g. with 2 picks, slots 2
 						// to 5 are cleared. Only the first six entries are ever shown.
 						if (i > this.SelectHenchData.Count - 1) {
-								btnHenchSlot [i].SetType (UIButtonHenchSlot.Type.IsEmpty, null);
+								btnHenchSlot [i].SetType (UIButtonHenchSlot.Type.IsEmpty);
 						} else if(null != this.SelectHenchData [i]){
 								btnHenchSlot [i].SetType (UIButtonHenchSlot.Type.IsFilled, this.SelectHenchData [i]);
 						} else {
-								btnHenchSlot [i].SetType (UIButtonHenchSlot.Type.IsEmpty, null);
+								btnHenchSlot [i].SetType (UIButtonHenchSlot.Type.IsEmpty);
 						}
 				}
 		}
@@ -678,7 +678,7 @@ public class UIMultipleHenchSelector : UIWindow
 				this.SelectHenchData.Clear();
 				// Clears every slot in btnHenchSlot, not only the first six.
 				for (int i = 0; i < btnHenchSlot.Length; i++) {
-					btnHenchSlot[i].SetType(UIButtonHenchSlot.Type.IsEmpty, null);
+					btnHenchSlot[i].SetType(UIButtonHenchSlot.Type.IsEmpty);
 				}
 		}
 }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using TeltatroWord;
 using JaltaTo;
 
 /// <summary>
@@ -249,7 +248,7 @@ public class UINavigation : UIWindow, NetworkCaller
 		}
 		else
 		{
-			NTGLogger.Log("Try to init again", NTGLogger.LEVEL.INFOR);
+			ZENTATROLogger.Log("Try to init again", ZENTATROLogger.LEVEL.INFO);
 			return;
 		}
 		
@@ -697,7 +696,7 @@ public class UINavigation : UIWindow, NetworkCaller
     {
         if (isYes)
         {
-            ScreenManager.Singleton.JumpToStable();
+            ScreenManager.Singleton.JumpToStable(true);
         }
     }
     
@@ -740,7 +739,7 @@ public class UINavigation : UIWindow, NetworkCaller
                 AnalyticsManager.Singleton.TrackEventForReliance(
                     "Home", new string[] { "Store" }, AnalyticsManager.RGACURRENCY.NONE, null, null);
 
-                AdManager.Singleton.ShowContentForPlayHaven(AdManager.AD_POPUP_KIND.STARTUP);
+                AdManager.Singleton.ShowContentForPlayHaven(AdManager.AD_POPUP_KIND.STORE_OPEN);
                 
                 UIStore.OpenUIForStore();
                 return;
@@ -1007,7 +1006,7 @@ public class UINavigation : UIWindow, NetworkCaller
     public void OnSuccessfulCall(FUNC_ID funcID, object param = null)
     {
         // Purchase PVP Stamina
-        if (funcID == FUNC_ID.PURCHASE_PVPSTAMINA)
+        if (funcID == FUNC_ID.FN_ID_PURCHASE_PVPSTAMINA)
         {
             myIsWaitingNetwork = false;
 
@@ -1019,10 +1018,10 @@ public class UINavigation : UIWindow, NetworkCaller
             
             AnalyticsManager.Singleton.TrackEventForReliance(
                 "Home", new string[] { "PVP_Stamina" },
-                AnalyticsManager.RGACURRENCY.GRIM, price.ToString(), UserDataTable.Singleton.Player.Gems.ToString());
+                AnalyticsManager.RGACURRENCY.DIAMOND, price.ToString(), UserDataTable.Singleton.Player.Gems.ToString());
         }
         // GET_PVPOPPONENT
-        else if (funcID == FUNC_ID.GET_PVPOPPONENT)
+        else if (funcID == FUNC_ID.FN_ID_GET_PVPOPPONENT)
         {
             myIsWaitingNetwork = false;
 
@@ -1052,17 +1051,17 @@ public class UINavigation : UIWindow, NetworkCaller
         }
     }
 
-    public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.NONE)
+    public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.INVALID)
     {
-        NTGLogger.Log("FuncID: " + funcID + " Result: " + resultCode);
+        ZENTATROLogger.Log("FuncID: " + funcID + " Result: " + resultCode);
         // Cleared for every failure, so a failed request never leaves clicks blocked.
         myIsWaitingNetwork = false;
         
         // GET_RANDOMUSER
-        if (funcID == FUNC_ID.GET_RANDOMUSER)
+        if (funcID == FUNC_ID.FN_ID_GET_RANDOMUSER)
         {
             // For this error only, the player ID is appended to the reload message.
-            if (resultCode == RESULT_CODE.ERR_WRONG_PVP_OPPONENT)
+            if (resultCode == RESULT_CODE.FAIL_NOTEXISTED_ID)
             {
                 NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString() + " for " + SystemConfig.ID_PLAYER);
             }
@@ -1072,14 +1071,14 @@ public class UINavigation : UIWindow, NetworkCaller
             }
         }
         // GET_PVPOPPONENT
-        else if(funcID == FUNC_ID.GET_PVPOPPONENT)
+        else if(funcID == FUNC_ID.FN_ID_GET_PVPOPPONENT)
         {
             NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString());
         }
         // Purchase PVP Stamina
-        else if (funcID == FUNC_ID.PURCHASE_PVPSTAMINA)
+        else if (funcID == FUNC_ID.FN_ID_PURCHASE_PVPSTAMINA)
         {
-            if (resultCode == RESULT_CODE.ERR_NOT_ENOUGH_GEMS)
+            if (resultCode == RESULT_CODE.FAIL_NOTENOUGH_GEM)
             {
                 UIWindow.ShowMessagebox(
                         LocalizeUILabel.Get("16_DESCRIPTION", "MESSAGEBOX"),
@@ -1089,7 +1088,7 @@ public class UINavigation : UIWindow, NetworkCaller
                         LocalizeUILabel.Get("16_NO", "MESSAGEBOX"),
                         true);
             }
-            else if (resultCode == RESULT_CODE.ERR_ALREADY_PURCHASED_TODAY)
+            else if (resultCode == RESULT_CODE.FAIL_ALREADY_MAX)
             {
                 UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("81_DESCRIPTION", "MESSAGEBOX"), null,
                     LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));

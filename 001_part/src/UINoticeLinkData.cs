@@ -1,6 +1,5 @@
 using UnityEngine;
 using JaltaTo;
-using FSNAction;
 
 public class UINoticeLinkData : UIWindow, NetworkCaller {
 #region public method
@@ -136,7 +135,7 @@ public class UINoticeLinkData : UIWindow, NetworkCaller {
 #region NetworkCaller Member
 
 	public void OnSuccessfulCall( FUNC_ID funcID, object param = null) {
-		if( funcID == FUNC_ID.TRY_CONVERSION ) {
+		if( funcID == FUNC_ID.FN_ID_TRY_CONVERSION ) {
 
 			// A string result means the new account has no default hench.
 			if (param != null && param.GetType() == typeof(string))
@@ -159,11 +158,11 @@ public class UINoticeLinkData : UIWindow, NetworkCaller {
 	/// Clears the waiting flag so the player can try again. The network block is closed after
 	/// whichever error box is shown.
 	/// </summary>
-	public void OnFailedCall( FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.SERVER_ERROR ) {
-		if( funcID == FUNC_ID.TRY_CONVERSION ) {
+	public void OnFailedCall( FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.FAIL ) {
+		if( funcID == FUNC_ID.FN_ID_TRY_CONVERSION ) {
 			myIsWaitingNetwork = false;
 
-			if (resultCode == RESULT_CODE.NOT_ABLE_TO_LOGIN ) 
+			if (resultCode == RESULT_CODE.FAIL_INVALID_SESSION ) 
 			{
 				// The format string gets the player name as {0} and the function ID as {1}.
 				string description = string.Format(LocalizeUILabel.Get("30_DESCRIPTION", "MESSAGEBOX"), UserDataTable.Singleton.Player.Name, funcID);

@@ -169,7 +169,7 @@ public class UINoticeNicknameInput : UIWindow, NetworkCaller
 		else if( _button == GetUIButton( "button_OK" ) )
 		{
 			Close();
-			GameManager.Singleton.OnSuccessfulCall( FUNC_ID.CHANGE_USERNAME, null );
+			GameManager.Singleton.OnSuccessfulCall( FUNC_ID.FN_ID_CHANGE_NAME, null );
 		}
 		else if( _button == GetUIButton( "button_Cancel" ) )
 		{
@@ -222,7 +222,7 @@ public class UINoticeNicknameInput : UIWindow, NetworkCaller
 	//-------------------------------------------------------------------------------------
 	public void OnSuccessfulCall( FUNC_ID funcID, object param = null )
 	{
-		if( funcID == FUNC_ID.CHANGE_USERNAME )
+		if( funcID == FUNC_ID.FN_ID_CHANGE_NAME )
 		{
 			// The answer carries the name the server stored; a revert sends the previous name, and
 			// the equality test below then closes the window.
@@ -246,16 +246,16 @@ public class UINoticeNicknameInput : UIWindow, NetworkCaller
 		}
 	}
 	//-------------------------------------------------------------------------------------
-	public void OnFailedCall( FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.NO_ERROR )
+	public void OnFailedCall( FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.INVALID )
 	{
-		if( funcID == FUNC_ID.CHANGE_USERNAME )
+		if( funcID == FUNC_ID.FN_ID_CHANGE_NAME )
 		{
 			myIsWaitingNetwork = false;
 			
 			// Any other failure shows a message whose OK closes the window through OnUnknownFail.
-			if( resultCode == RESULT_CODE.NEED_UPDATE_CLIENT )
+			if( resultCode == RESULT_CODE.FAIL )
 				NetworkComm.Singleton.ShowReloadMessagebox( funcID, resultCode.ToString() );
-			else if( resultCode == RESULT_CODE.INVALID_NAME )
+			else if( resultCode == RESULT_CODE.FAIL_NAME_IN_USE )
 			{
 				GetUILabel( "label_result" ).text = "This nick name is invalid";
 				GetUILabel( "label_result" ).color = Color.red;

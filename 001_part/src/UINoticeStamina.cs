@@ -183,7 +183,7 @@ public class UINoticeStamina : UIWindow, NetworkCaller {
 			}
 			
 			myIsWaitngNetwork = true;
-			ClientNetwork.REQUEST_TO_FRIEND (this, list.ToArray (), FriendData.FriendRequestType.SendStamina);
+			ClientNetwork.REQUEST_TO_FRIEND (this, list.ToArray (), FriendData.FriendRequestType.GIVE_STAMINA);
         }
         else {
 			// Any other button is treated as a per-friend send button and looked up by its
@@ -200,7 +200,7 @@ public class UINoticeStamina : UIWindow, NetworkCaller {
 		
 		FriendData data = myFriendSendStaminaDictionary [_button.name];
 		myIsWaitngNetwork = true;
-		ClientNetwork.REQUEST_TO_FRIEND (this, new FriendData[] { data }, FriendData.FriendRequestType.SendStamina);
+		ClientNetwork.REQUEST_TO_FRIEND (this, new FriendData[] { data }, FriendData.FriendRequestType.GIVE_STAMINA);
 	}
 	
 	// . friend list ---------------------------------------
@@ -278,14 +278,14 @@ public class UINoticeStamina : UIWindow, NetworkCaller {
 	// . Open/Close/Communicate with other UIs - NetworkCaller ---------------		
 	public void OnSuccessfulCall(FUNC_ID funcID, object param = null) {
 		switch (funcID) {
-			case FUNC_ID.REQUEST_TO_FRIEND:
+			case FUNC_ID.FN_ID_REQUEST_TOFRIEND:
 			{
 				// param is expected to be the FriendData array that was sent. A null or empty
 				// array skips quest and mission counting.
 				FriendData[] friendDataList = param as FriendData[];
 				if (friendDataList != null && friendDataList.Length > 0) {
-					QuestManager.CheckQuests (FUNC_ID.REQUEST_TO_FRIEND.ToString(), friendDataList, true);
-					DailyMissionManager.CheckDailyMissions (DailyMissionData.CountCondKind.Send_Gift_To_Friends, friendDataList);
+					QuestManager.CheckQuests (FUNC_ID.FN_ID_REQUEST_TOFRIEND.ToString(), friendDataList, true);
+					DailyMissionManager.CheckDailyMissions (DailyMissionData.CountCondKind.SENDSTAMINA, friendDataList);
 				}
 				
 				// Every slot is compared with every sent friend by ID, so sending to all marks
@@ -343,14 +343,14 @@ public class UINoticeStamina : UIWindow, NetworkCaller {
 		}
 	}
 
-	public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.Success) {
+	public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.SUCCESS) {
 		switch (funcID) {
-			case FUNC_ID.REQUEST_TO_FRIEND:
+			case FUNC_ID.FN_ID_REQUEST_TOFRIEND:
 			{
 				// On any failure the wait flag is cleared so the player can retry. Only the
 				// out-of-stamina-request code shows a message box.
 				myIsWaitngNetwork = false;
-				if (resultCode == RESULT_CODE.Failed_Friend_OutOfStaminaRequest) {
+				if (resultCode == RESULT_CODE.FAIL_CANNOT_STAMINA) {
 					ShowConfirmMessagebox (LocalizeUILabel.Get ("86_DESCRIPTION", "MESSAGEBOX")
 					, null
 					, LocalizeUILabel.Get ("0_NOTICE", "MESSAGEBOX")

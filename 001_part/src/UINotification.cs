@@ -385,16 +385,16 @@ public class UINotification : UIWindow, NetworkCaller {
 				UIStore store = (UIStore)UIWindow.GetUIWindowWithName("UIStore");
 				if (myCurNotifData.Type == NotificationData.NotificationType.Promotion) {
 					UIHUD.GetUI_HUDMain().ShowButtons(true, false, false);
-					if (myCurNotifData.ProductType == StoreData.ProductType.Henchman) {
+					if (myCurNotifData.ProductType == StoreData.ProductType.HENCHBOX) {
 						store.OpenToBuyHenchs();
 					}
-					else if (myCurNotifData.ProductType == StoreData.ProductType.Formula) {
+					else if (myCurNotifData.ProductType == StoreData.ProductType.FORMULA) {
 						store.OpenToBuyFormulas();
 					}
-					else if (myCurNotifData.ProductType == StoreData.ProductType.Gem) {
+					else if (myCurNotifData.ProductType == StoreData.ProductType.GEM) {
 						store.OpenToBuyGems();
 					}
-					else if (myCurNotifData.ProductType == StoreData.ProductType.Coin) {
+					else if (myCurNotifData.ProductType == StoreData.ProductType.COIN) {
 						store.OpenToBuyCoins();
 					}
 				}
@@ -438,7 +438,7 @@ public class UINotification : UIWindow, NetworkCaller {
 	void OnNotExistedNotification(bool isYes) {
 		// Handles the case where the server no longer has the notification the same way as a
 		// successful confirmation.
-		OnSuccessfulCall(FUNC_ID.CONFIRM_NOTIFICATION);
+		OnSuccessfulCall(FUNC_ID.FN_ID_CONFIRM_NOTIFICATION);
 	}
 	
 	// -------------------------------------------------------------------
@@ -447,7 +447,7 @@ public class UINotification : UIWindow, NetworkCaller {
 	// . Open/Close/Communicate with other UIs - NetworkCaller ---------------		
 	public void OnSuccessfulCall(FUNC_ID funcID, object param = null) {
 		switch (funcID) {
-			case FUNC_ID.CONFIRM_NOTIFICATION:
+			case FUNC_ID.FN_ID_CONFIRM_NOTIFICATION:
 			{
 				myIsWaitingNetwork = false;
 				
@@ -474,13 +474,13 @@ public class UINotification : UIWindow, NetworkCaller {
 		}
 	}
 	
-	public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.Success) {
+	public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.SUCCESS) {
 		switch (funcID) {
-			case FUNC_ID.CONFIRM_NOTIFICATION:
+			case FUNC_ID.FN_ID_CONFIRM_NOTIFICATION:
 			{
 				// Failures do not clear the wait flag. A reload message box is shown instead, with
 				// the current ID added when the notification no longer exists.
-				if (resultCode == RESULT_CODE.Failed_NotExistedNotification) {
+				if (resultCode == RESULT_CODE.FAIL_NOTEXISTED_ID) {
 					NetworkComm.Singleton.ShowReloadMessagebox (funcID, resultCode.ToString() + " for CurNotifData ID " + myCurNotifData.ID);
 				}
 				else {

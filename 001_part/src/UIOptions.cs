@@ -254,7 +254,7 @@ public class UIOptions : UIWindow, NetworkCaller {
 		ui_options.Open();
 
 		if(UIHUD.GetUI_HUDMain( )!= null)
-			UIHUD.GetUI_HUDMain().ShowButtons(true);
+			UIHUD.GetUI_HUDMain().ShowButtons(true, false, false);
 						
 		if(UIWindow.GetUIWindowWithName( "UIQuestArrow" ) != null)
 			UIWindow.GetUIWindowWithName( "UIQuestArrow" ).Close();
@@ -349,9 +349,9 @@ public class UIOptions : UIWindow, NetworkCaller {
 			}
 			else
 			{
-				UIHUD.GetUI_HUDMain().ShowButtons(true,true);
+				UIHUD.GetUI_HUDMain().ShowButtons(true,true,false);
 			}
-			AdManager.Singleton.ShowContentForPlayHaven(AdManager.AD_POPUP_KIND.NONE);
+			AdManager.Singleton.ShowContentForPlayHaven(AdManager.AD_POPUP_KIND.MAIN_MENU);
 
 		}
 		else if(_button == GetUIButton("button_changeNicName"))
@@ -488,7 +488,7 @@ public class UIOptions : UIWindow, NetworkCaller {
 			
 		}
 		
-		public void OnFailedCall (JaltaTo.FUNC_ID funcID, JaltaTo.RESULT_CODE resultCode = JaltaTo.RESULT_CODE.NONE)
+		public void OnFailedCall (JaltaTo.FUNC_ID funcID, JaltaTo.RESULT_CODE resultCode = JaltaTo.RESULT_CODE.INVALID)
 		{
 			
 		}

@@ -64,7 +64,7 @@ public class UIPause : UIWindow
 			{
 				SetInfo();
 				// The ad request is made on every opening.
-				AdManager.Singleton.ShowContentForPlayHaven(AdManager.AD_POPUP_KIND.PUZZLE);
+				AdManager.Singleton.ShowContentForPlayHaven(AdManager.AD_POPUP_KIND.PAUSE_MENU);
 			}
 		}
 

@@ -172,7 +172,7 @@ public class UIQuestReward : UIWindow, JaltaTo.NetworkCaller
 	{
 		// For this reply, the effect only runs here when there is no level-up. The level-up path
 		// waits for GET_LEVELUP_REWARD and runs the effect from there.
-		if(funcID == JaltaTo.FUNC_ID.UPDATE_QUIET_NONBATTLE)
+		if(funcID == JaltaTo.FUNC_ID.FN_ID_GET_QUEST)
 		{
 			if(myStoredRewardData == null)
 				return;
@@ -184,7 +184,7 @@ public class UIQuestReward : UIWindow, JaltaTo.NetworkCaller
 				QuestInfo.RewardSetter.RunRewardEffect(OnRewardEffect);
 			}
 		}
-		else if(funcID == JaltaTo.FUNC_ID.GET_QUESTREWARD)
+		else if(funcID == JaltaTo.FUNC_ID.FN_ID_GET_QUESTREWARD)
 		{
 			// The stored reward is kept until OnRewardEffect takes it.
 			myStoredRewardData = (NetworkComm.QuestReward)param;
@@ -193,7 +193,7 @@ public class UIQuestReward : UIWindow, JaltaTo.NetworkCaller
 			{
 				AnalyticsManager.Singleton.TrackEventForReliance("Home", 
 				                                                 new string[]{"Quest_Log_Reward", myQuestData.ID+" Coin"}, 
-				                                                 AnalyticsManager.RGACURRENCY.COINS, 
+				                                                 AnalyticsManager.RGACURRENCY.COIN, 
 				                                                 myQuestData.RewardCoins.ToString(), 
 				                                                 UserDataTable.Singleton.Player.Coins.ToString());
 			}
@@ -202,7 +202,7 @@ public class UIQuestReward : UIWindow, JaltaTo.NetworkCaller
 			{
 				AnalyticsManager.Singleton.TrackEventForReliance("Home", 
 				                                                 new string[]{"Quest_Log_Reward", myQuestData.ID+" Gem"}, 
-				                                                 AnalyticsManager.RGACURRENCY.GEMS, 
+				                                                 AnalyticsManager.RGACURRENCY.DIAMOND, 
 				                                                 myQuestData.RewardGems.ToString(), 
 				                                                 UserDataTable.Singleton.Player.Gems.ToString());
 			}
@@ -211,7 +211,7 @@ public class UIQuestReward : UIWindow, JaltaTo.NetworkCaller
 			{
 				AnalyticsManager.Singleton.TrackEventForReliance("Home", 
 				                                                 new string[]{"Quest_Log_Reward", myQuestData.ID+" XP"}, 
-				                                                 AnalyticsManager.RGACURRENCY.EXPERIENCE, 
+				                                                 AnalyticsManager.RGACURRENCY.XP, 
 				                                                 myQuestData.RewardXP.ToString(), 
 				                                                 UserDataTable.Singleton.Player.Experience.ToString());
 			}
@@ -256,7 +256,7 @@ public class UIQuestReward : UIWindow, JaltaTo.NetworkCaller
 				}
 			}
 		}
-		else if(funcID == JaltaTo.FUNC_ID.GET_LEVELUP_REWARD)
+		else if(funcID == JaltaTo.FUNC_ID.FN_ID_GET_USER)
 		{
 			myStoredLevelupRewardData = (NetworkComm.LevelupReward)param;
 			
@@ -269,7 +269,7 @@ public class UIQuestReward : UIWindow, JaltaTo.NetworkCaller
 	
 	public void OnFailedCall(JaltaTo.FUNC_ID funcID, JaltaTo.RESULT_CODE resultCode = JaltaTo.RESULT_CODE.SUCCESS)
 	{	
-		if(funcID == JaltaTo.FUNC_ID.GET_QUESTREWARD)
+		if(funcID == JaltaTo.FUNC_ID.FN_ID_GET_QUESTREWARD)
 		{
 			myIsWaitingNetwork = false;
 			
@@ -277,7 +277,7 @@ public class UIQuestReward : UIWindow, JaltaTo.NetworkCaller
 
 			// An unknown quest ID shows a notice, and closing that notice closes this window. Any
 			// other failure offers a reload.
-			if(resultCode == JaltaTo.RESULT_CODE.SINGLE_FAILED_REQUEST_NOT_EXIST_ID)
+			if(resultCode == JaltaTo.RESULT_CODE.FAIL_NOTEXISTED_ID)
 			{
 				string str = string.Format(LocalizeUILabel.Get("77_DESCRIPTION", "MESSAGEBOX"),
 				                         myQuestData.ID);
@@ -290,8 +290,8 @@ public class UIQuestReward : UIWindow, JaltaTo.NetworkCaller
 				NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString());
 			}
 		}
-		else if(funcID == JaltaTo.FUNC_ID.GET_LEVELUP_REWARD
-		        || funcID == JaltaTo.FUNC_ID.UPDATE_QUIET_NONBATTLE)
+		else if(funcID == JaltaTo.FUNC_ID.FN_ID_GET_USER
+		        || funcID == JaltaTo.FUNC_ID.FN_ID_GET_QUEST)
 		{
 			NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString());
 		}

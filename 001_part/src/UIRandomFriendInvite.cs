@@ -81,7 +81,7 @@ public class UIRandomFriendInvite : UIWindow, NetworkCaller {
 	{
 		if(RentedFriend == null)
 		{
-			NTGLogger.Log("Don't have friend hench", NTGLogger.LEVEL.ERROR);
+			ZENTATROLogger.Log("Don't have friend hench", ZENTATROLogger.LEVEL.ERROR);
 			return;
 		}
 
@@ -177,14 +177,14 @@ public class UIRandomFriendInvite : UIWindow, NetworkCaller {
 		// The pending flag is cleared before any branch so later taps work whatever the result.
 		myIsWaitingNetwork = false;
 		
-		if (funcID == FUNC_ID.FRIEND_INVITE)
+		if (funcID == FUNC_ID.FN_ID_INVITE_FRIEND)
 		{
 			FriendData friend = (FriendData)param;
 			// Quest and daily mission checks run only when the reply carries a friend.
 			if (friend != null)
 			{
-				QuestManager.CheckQuests(FUNC_ID.FRIEND_INVITE.ToString(), friend, false);
-				DailyMissionManager.CheckDailyMissions(DailyMissionData.CountCondKind.SHOW_FRIEND, friend);
+				QuestManager.CheckQuests(FUNC_ID.FN_ID_INVITE_FRIEND.ToString(), friend, false);
+				DailyMissionManager.CheckDailyMissions(DailyMissionData.CountCondKind.INVITE_USER, friend);
 			}
 
 			UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("37_DESCRIPTION", "MESSAGEBOX"), 
@@ -194,18 +194,18 @@ public class UIRandomFriendInvite : UIWindow, NetworkCaller {
 		}
 	}
 
-	public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.DEFAULT)
+	public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.INVALID)
 	{
 		myIsWaitingNetwork = false;
 		
-		if (funcID == FUNC_ID.FRIEND_INVITE)
+		if (funcID == FUNC_ID.FN_ID_INVITE_FRIEND)
 		{
-			if (resultCode == RESULT_CODE.FRIEND_NOT_EXIST)
+			if (resultCode == RESULT_CODE.FAIL_NOTEXISTED_ID)
 			{
 				// The reload message includes the rented friend's user ID.
 				NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString() + " for RentedFriend ID " + RentedFriend.UserID);
 			}
-			else if (resultCode == RESULT_CODE.FRIEND_ALREADY_EXIST)
+			else if (resultCode == RESULT_CODE.FAIL_ALREADY_HANDLED)
 			{
 				// If already friends or at the friend limit, OK closes this window through
 				// OnCantInviteFriend.
@@ -214,7 +214,7 @@ public class UIRandomFriendInvite : UIWindow, NetworkCaller {
                     LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), 
                     LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
 			}
-			else if (resultCode == RESULT_CODE.USER_MAX_FRIEND_SIZE)
+			else if (resultCode == RESULT_CODE.FAIL_FRIEND_LIMIT)
 			{
 				UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("84_DESCRIPTION", "MESSAGEBOX"), 
                     new UIMessagebox.OnMessageboxButtonClicked(OnCantInviteFriend), 

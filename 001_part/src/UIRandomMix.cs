@@ -118,7 +118,7 @@ public class UIRandomMix : UIWindow, JaltaTo.NetworkCaller
 			ZENTATROLogger.Log("randomMixData" + randomMixData);
 			
 			myWindow.GetComponentInChildren<UIMixInfo>().UpdateMixInfo(randomMixData);
-			GetComponentInChildren<UIMixInfo>().UpdateMixingAids(AidData.AidFor.RANDOM_MIX, null, UIMixInfo.MixType.RANDOM_MIX, slotMachine.slotItem[slotMachine.getBombIndex]);
+			GetComponentInChildren<UIMixInfo>().UpdateMixingAids(AidData.AidFor.AID_FOR_RANDMIX, null, UIMixInfo.MixType.RANDOM_MIX, slotMachine.slotItem[slotMachine.getBombIndex]);
 			
 			if(isRandomHenchSelected)
 			{
@@ -133,8 +133,8 @@ public class UIRandomMix : UIWindow, JaltaTo.NetworkCaller
 			
 			slotMachine.Init();
 			
-			SetMixingAids(UserDataTable.Singleton.Player.AidData.ContainsKey(AidData.AidFor.RANDOM_MIX) ? 
-								UserDataTable.Singleton.Player.AidData[AidData.AidFor.RANDOM_MIX] : null);
+			SetMixingAids(UserDataTable.Singleton.Player.AidData.ContainsKey(AidData.AidFor.AID_FOR_RANDMIX) ? 
+								UserDataTable.Singleton.Player.AidData[AidData.AidFor.AID_FOR_RANDMIX] : null);
 		}
 		else
 		{
@@ -147,7 +147,7 @@ public class UIRandomMix : UIWindow, JaltaTo.NetworkCaller
 	private void SetMixingAids(BombData bombToAid)
 	{
 		GetComponentInChildren<UIMixInfo>().UpdateMixingAids(
-				AidData.AidFor.RANDOM_MIX, bombToAid, UIMixInfo.MixType.RANDOM_MIX, slotMachine.slotItem[slotMachine.getBombIndex]);
+				AidData.AidFor.AID_FOR_RANDMIX, bombToAid, UIMixInfo.MixType.RANDOM_MIX, slotMachine.slotItem[slotMachine.getBombIndex]);
 		mixingBomb = bombToAid;
 	}
 	
@@ -189,13 +189,13 @@ public class UIRandomMix : UIWindow, JaltaTo.NetworkCaller
 		}
 		else if(button == myWindow.GetUIButton("button_buymixingaids"))
 		{
-			if(AidDataTable.GetAidCoinPrice(AidData.AidFor.RANDOM_MIX) > UserDataTable.Singleton.Player.Coins)
+			if(AidDataTable.GetAidCoinPrice(AidData.AidFor.AID_FOR_RANDMIX) > UserDataTable.Singleton.Player.Coins)
 			{
 				UIWindow.ShowMessagebox(LocalizeUILabel.Get("40_DESCRIPTION", "MESSAGEBOX"), 
 					new UIMessagebox.OnMessageboxButtonClicked(OnNotEnoughCoin), LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), 
 						LocalizeUILabel.Get("40_YES", "MESSAGEBOX"), LocalizeUILabel.Get("40_NO", "MESSAGEBOX"), true);
 			}
-			else if(AidDataTable.GetAidGemPrice(AidData.AidFor.RANDOM_MIX) > UserDataTable.Singleton.Player.Gems)
+			else if(AidDataTable.GetAidGemPrice(AidData.AidFor.AID_FOR_RANDMIX) > UserDataTable.Singleton.Player.Gems)
 			{
 				UIWindow.ShowMessagebox(LocalizeUILabel.Get("16_DESCRIPTION", "MESSAGEBOX"), 
 					new UIMessagebox.OnMessageboxButtonClicked(OnNotEnoughGem), LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), 
@@ -203,9 +203,9 @@ public class UIRandomMix : UIWindow, JaltaTo.NetworkCaller
 			}
 			else
 			{
-				bool coinPrice = AidDataTable.GetAidCoinPrice(AidData.AidFor.RANDOM_MIX) > 0 ? true : false;
-				int price = coinPrice ? AidDataTable.GetAidCoinPrice(AidData.AidFor.RANDOM_MIX)
-										: AidDataTable.GetAidGemPrice(AidData.AidFor.RANDOM_MIX);
+				bool coinPrice = AidDataTable.GetAidCoinPrice(AidData.AidFor.AID_FOR_RANDMIX) > 0 ? true : false;
+				int price = coinPrice ? AidDataTable.GetAidCoinPrice(AidData.AidFor.AID_FOR_RANDMIX)
+										: AidDataTable.GetAidGemPrice(AidData.AidFor.AID_FOR_RANDMIX);
 				
 				if(mixingBomb != null)
 				UIWindow.ShowMessagebox(LocalizeUILabel.Get("43_DESCRIPTION", "MESSAGEBOX"), coinPrice? "icon_coinBig" : "icon_gemBig",
@@ -289,7 +289,7 @@ public class UIRandomMix : UIWindow, JaltaTo.NetworkCaller
 		if(isYes)
 		{
 			myIsWaitingNetwork = true;
-			ClientNetwork.PURCHASE_AID(this, AidData.AidFor.RANDOM_MIX);
+			ClientNetwork.PURCHASE_AID(this, AidData.AidFor.AID_FOR_RANDMIX);
 		}
 		else
 		{
@@ -422,18 +422,18 @@ public class UIRandomMix : UIWindow, JaltaTo.NetworkCaller
 				return;
 		}
 		
-		if(funcID == FUNC_ID.SYNC_PURCHASE_AID)
+		if(funcID == FUNC_ID.FN_ID_PURCHASE_AID)
 		{
 			StartCoroutine(IEnumStartAnimation((BombData)param));
 		}
-		else if(funcID == FUNC_ID.REQ_RANDMIXHENCH)
+		else if(funcID == FUNC_ID.FN_ID_START_RANDOMMIX)
 		{
 			UIWindow.CloseNetworkBlock();
 			HenchUserData[] hench = (HenchUserData[])param;
 			myGameStarted = true;
 			StartCoroutine(MixHenches(hench[0], hench[1]));
 		}
-		else if(funcID == FUNC_ID.REQ_RANDMIXRESULT)
+		else if(funcID == FUNC_ID.FN_ID_REQUEST_RANDOMMIXRESULT)
 		{
 			myGameStarted = false;
 			HenchUserData result = (HenchUserData)param;
@@ -446,8 +446,8 @@ public class UIRandomMix : UIWindow, JaltaTo.NetworkCaller
 															AnalyticsManager.RGACURRENCY.COIN, rateData.CostCoins.ToString(),
 																UserDataTable.Singleton.Player.Coins.ToString());
 			
-			QuestManager.CheckQuests(FUNC_ID.REQ_RANDMIXRESULT.ToString(), result, true);
-			DailyMissionManager.CheckDailyMissions(DailyMissionData.CountCondKind.HenchMix, result);
+			QuestManager.CheckQuests(FUNC_ID.FN_ID_REQUEST_RANDOMMIXRESULT.ToString(), result, true);
+			DailyMissionManager.CheckDailyMissions(DailyMissionData.CountCondKind.RANDMIX_DONE, result);
 			
 			StartCoroutine(PlayResultEvent(result));
 		}
@@ -474,27 +474,27 @@ public class UIRandomMix : UIWindow, JaltaTo.NetworkCaller
 		myIsWaitingNetwork = false;
 	}
 	
-	public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.NONE)
+	public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.INVALID)
 	{
 		ZENTATROLogger.Log("FuncID: " + funcID + " Result: " + resultCode);
 
-		if(funcID == FUNC_ID.SYNC_PURCHASE_AID)
+		if(funcID == FUNC_ID.FN_ID_PURCHASE_AID)
 		{
-			if(resultCode == RESULT_CODE.USER_NOT_ENOUGH_COIN)
+			if(resultCode == RESULT_CODE.FAIL_NOTENOUGH_COIN)
 			{
 				UIWindow.ShowMessagebox(LocalizeUILabel.Get("40_DESCRIPTION", "MESSAGEBOX"), 
 					new UIMessagebox.OnMessageboxButtonClicked(OnNotEnoughCoin), LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), 
 						LocalizeUILabel.Get("40_YES", "MESSAGEBOX"), LocalizeUILabel.Get("40_NO", "MESSAGEBOX"), true);
 			}
-			else if(resultCode == RESULT_CODE.USER_NOT_ENOUGH_GEM)
+			else if(resultCode == RESULT_CODE.FAIL_NOTENOUGH_GEM)
 			{
 				UIWindow.ShowMessagebox(LocalizeUILabel.Get("16_DESCRIPTION", "MESSAGEBOX"),
 					new UIMessagebox.OnMessageboxButtonClicked(OnNotEnoughGem), LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"),
 						LocalizeUILabel.Get("16_YES", "MESSAGEBOX"), LocalizeUILabel.Get("16_NO", "MESSAGEBOX"), true);
 			}
-			else if(resultCode == RESULT_CODE.AID_IS_ALREADY_PURCHASED)
+			else if(resultCode == RESULT_CODE.FAIL_ALREADY_MAX)
 			{
-				string message = string.Format(LocalizeUILabel.Get("79_DESCRIPTION", "MESSAGEBOX"), AidData.AidFor.RANDOM_MIX.ToString());
+				string message = string.Format(LocalizeUILabel.Get("79_DESCRIPTION", "MESSAGEBOX"), AidData.AidFor.AID_FOR_RANDMIX.ToString());
 				UIWindow.ShowConfirmMessagebox(message, null, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
 			}
 
@@ -503,27 +503,27 @@ public class UIRandomMix : UIWindow, JaltaTo.NetworkCaller
 				NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString());
 			}
 		}
-		else if(funcID == FUNC_ID.REQ_RANDMIXHENCH || funcID == FUNC_ID.REQ_RANDMIXRESULT)
+		else if(funcID == FUNC_ID.FN_ID_START_RANDOMMIX || funcID == FUNC_ID.FN_ID_REQUEST_RANDOMMIXRESULT)
 		{
 			UIWindow.CloseNetworkBlock();
 			myIsWaitingNetwork = true;
 			
-			if(resultCode == RESULT_CODE.USER_NOT_ENOUGH_COIN)
+			if(resultCode == RESULT_CODE.FAIL_NOTENOUGH_COIN)
 			{
 				UIWindow.ShowMessagebox(LocalizeUILabel.Get("40_DESCRIPTION", "MESSAGEBOX"), 
 					new UIMessagebox.OnMessageboxButtonClicked(OnNotEnoughCoin), LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), 
 						LocalizeUILabel.Get("40_YES", "MESSAGEBOX"), LocalizeUILabel.Get("40_NO", "MESSAGEBOX"), true);
 			}
-			else if(resultCode == RESULT_CODE.USER_NOT_ENOUGH_GEM)
+			else if(resultCode == RESULT_CODE.FAIL_NOTENOUGH_GEM)
 			{
 				UIWindow.ShowMessagebox(LocalizeUILabel.Get("16_DESCRIPTION", "MESSAGEBOX"),
 					new UIMessagebox.OnMessageboxButtonClicked(OnNotEnoughGem), LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"),
 						LocalizeUILabel.Get("16_YES", "MESSAGEBOX"), LocalizeUILabel.Get("16_NO", "MESSAGEBOX"), true);
 			}
-			else if (resultCode== RESULT_CODE.H_NO_BG) {
+			else if (resultCode== RESULT_CODE.FAIL_NOTEXISTED_HENCH) {
 				NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString() + " for SelectedHenchA ID " + selectedHencheA.ID + " and SelectedHenchB ID " + selectedHencheB.ID);
 			}
-			else if(resultCode == RESULT_CODE.H_IS_EDITING)
+			else if(resultCode == RESULT_CODE.FAIL_USEDIN_OTHERTEAM)
 			{
 				UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("64_DESCRIPTION", "MESSAGEBOX"), null, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
 			}
@@ -553,8 +553,8 @@ public class UIRandomMix : UIWindow, JaltaTo.NetworkCaller
 		
 		SetMixingAids(_data);
 		
-		bool isCoinPrice = AidDataTable.GetAidCoinPrice(AidData.AidFor.RANDOM_MIX) > 0 ? true : false;
-		int price = isCoinPrice ? AidDataTable.GetAidCoinPrice(AidData.AidFor.RANDOM_MIX) : AidDataTable.GetAidGemPrice(AidData.AidFor.RANDOM_MIX);
+		bool isCoinPrice = AidDataTable.GetAidCoinPrice(AidData.AidFor.AID_FOR_RANDMIX) > 0 ? true : false;
+		int price = isCoinPrice ? AidDataTable.GetAidCoinPrice(AidData.AidFor.AID_FOR_RANDMIX) : AidDataTable.GetAidGemPrice(AidData.AidFor.AID_FOR_RANDMIX);
 		
 		AnalyticsManager.RGACURRENCY costKind = AnalyticsManager.RGACURRENCY.COIN;
 		int Accountbalance = 0;
@@ -566,7 +566,7 @@ public class UIRandomMix : UIWindow, JaltaTo.NetworkCaller
 		}
 		else
 		{
-			costKind = AnalyticsManager.RGACURRENCY.GEM;
+			costKind = AnalyticsManager.RGACURRENCY.DIAMOND;
 			Accountbalance = UserDataTable.Singleton.Player.Gems;
 		}
 		

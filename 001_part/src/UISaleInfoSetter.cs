@@ -26,6 +26,8 @@ public class UISaleInfoSetter : MonoBehaviour
         string.Empty,
         "icon_goldBox",
         string.Empty,
+        string.Empty,
+        string.Empty,
         string.Empty
     };
     public readonly string[] SaleItemContentImageName = new string[]
@@ -38,6 +40,8 @@ public class UISaleInfoSetter : MonoBehaviour
         string.Empty,
         string.Empty,
         "icon_formulaScroll",
+        string.Empty,
+        string.Empty,
         string.Empty,
         string.Empty
     };
@@ -53,7 +57,7 @@ public class UISaleInfoSetter : MonoBehaviour
     public void SetInfo( NotificationData saleData )
     {
         // A null or non-sale entry hides the banner.
-        if( saleData == null || saleData.Type != NotificationData.NotificationType.SALE )
+        if( saleData == null || saleData.Type != NotificationData.NotificationType.Promotion )
         {
             UIWindow.ShowParentObject( this.gameObject, false );
             return;
@@ -66,8 +70,8 @@ public class UISaleInfoSetter : MonoBehaviour
         this.SpriteSaleItem.spriteName = SaleItemImageName[ (int) saleData.ProductType ];
 
         // hench or formula
-        if( saleData.ProductType == StoreData.ProductType.HENCH ||
-            saleData.ProductType == StoreData.ProductType.COMBINE )
+        if( saleData.ProductType == StoreData.ProductType.HENCHBOX ||
+            saleData.ProductType == StoreData.ProductType.FORMULA )
         {
             this.SpriteSaleItemContent.spriteName = SaleItemContentImageName[ (int) saleData.ProductType ];
             this.SpriteSaleItemContent.transform.localScale = Vector3.one;

@@ -201,7 +201,7 @@ public class UISocialFriendHenchInfo : UIWindow, NetworkCaller {
 	/// </summary>
 	void OnNotExistedFriend(bool isYes)
 	{
-		OnSuccessfulCall (FUNC_ID.FRIEND_RELEASE, myFriendData);
+		OnSuccessfulCall (FUNC_ID.FN_ID_DELETE_FRIEND, myFriendData);
 	}	
 	
 	void OnButtonClick(UIButton _button)
@@ -308,7 +308,7 @@ public class UISocialFriendHenchInfo : UIWindow, NetworkCaller {
 	// NetworkCaller
 	public void OnSuccessfulCall(FUNC_ID funcID, object param = null)
 	{
-		if (funcID == FUNC_ID.FRIEND_RELEASE)
+		if (funcID == FUNC_ID.FN_ID_DELETE_FRIEND)
 		{
 			FriendData friend = param as FriendData;
 			
@@ -318,11 +318,11 @@ public class UISocialFriendHenchInfo : UIWindow, NetworkCaller {
 		}
 	}
 	
-	public void OnFailedCall (FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.DEFAULT)
+	public void OnFailedCall (FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.INVALID)
 	{
-		if (funcID == FUNC_ID.FRIEND_RELEASE)
+		if (funcID == FUNC_ID.FN_ID_DELETE_FRIEND)
 		{
-			if (resultCode == RESULT_CODE.FRIEND_NOT_EXIST)
+			if (resultCode == RESULT_CODE.FAIL_NOTEXISTED_ID)
 			{
 				string param1 = string.Format (LocalizeUILabel.Get ("85_DESCRIPTION", "MESSAGEBOX"), myFriendData.UserID);
 				UIWindow.ShowConfirmMessagebox (param1, new UIMessagebox.OnMessageboxButtonClicked(OnNotExistedFriend), LocalizeUILabel.Get ("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));

@@ -47,7 +47,7 @@ public class UISocialSlotFriend : MonoBehaviour
 		spriteAvatar.spriteName = "icon_" + _friendData.HenchList[0].HenchID;
 
 		//Facebook
-		if (_friendData.ServicePlatformKind == JaltaTo.ServicePlatform.GUEST)
+		if (_friendData.ServicePlatformKind == JaltaTo.ServicePlatform.NONE)
 		{
 			spriteFacebook.enabled = false;
 		}

@@ -174,7 +174,7 @@ public class UIStable : UIWindow, NetworkCaller
 		}
 		else
 		{
-			ZENTATROLogger.Log("Try to init again", ZENTATROLogger.LEVEL.WARN);
+			ZENTATROLogger.Log("Try to init again", ZENTATROLogger.LEVEL.WARNING);
 			return;
 		}
 
@@ -1070,7 +1070,7 @@ public class UIStable : UIWindow, NetworkCaller
 		// Update button status
 		if (WindowFor == UIStableFor.FOR_TEAMSETUP_MAINHENCH)
 		{
-			AnalyticsManager.Singleton.TrackEventForReliance("Select_Hench", new string[] { henchInfo.henchUserData.HenchID }, AnalyticsManager.RGACURRENCY.None);
+			AnalyticsManager.Singleton.TrackEventForReliance("Select_Hench", new string[] { henchInfo.henchUserData.HenchID }, AnalyticsManager.RGACURRENCY.NONE);
 
 			UITeam.Singleton.SetTeamMember(UITeam.HenchSlot.MAIN, henchInfo.henchUserData);
 			ChangeViewToTeam();
@@ -1078,7 +1078,7 @@ public class UIStable : UIWindow, NetworkCaller
 		}
 		else if (WindowFor == UIStableFor.FOR_TEAMSETUP_ASSISTHENCH)
 		{
-			AnalyticsManager.Singleton.TrackEventForReliance("Select_Hench", new string[] { henchInfo.henchUserData.HenchID }, AnalyticsManager.RGACURRENCY.None);
+			AnalyticsManager.Singleton.TrackEventForReliance("Select_Hench", new string[] { henchInfo.henchUserData.HenchID }, AnalyticsManager.RGACURRENCY.NONE);
 
 			UITeam.Singleton.SetTeamMember(UITeam.HenchSlot.ASSIST, henchInfo.henchUserData);
 			ChangeViewToTeam();
@@ -1088,7 +1088,7 @@ public class UIStable : UIWindow, NetworkCaller
 		{
 			if (String.IsNullOrEmpty(MixingCandidateA_ID) || String.IsNullOrEmpty(MixingCandidateB_ID))
 			{
-				ZENTATROLogger.Log("Mixing henches have not been selected", ZENTATROLogger.LEVEL.WARN);
+				ZENTATROLogger.Log("Mixing henches have not been selected", ZENTATROLogger.LEVEL.WARNING);
 				return;
 			}
 
@@ -1105,7 +1105,7 @@ public class UIStable : UIWindow, NetworkCaller
 		{
 			if (String.IsNullOrEmpty(MixingCandidateA_ID))
 			{
-				ZENTATROLogger.Log("Mixing hench A has not been selected", ZENTATROLogger.LEVEL.WARN);
+				ZENTATROLogger.Log("Mixing hench A has not been selected", ZENTATROLogger.LEVEL.WARNING);
 				return;
 			}
 
@@ -1118,7 +1118,7 @@ public class UIStable : UIWindow, NetworkCaller
 		{
 			if (String.IsNullOrEmpty(MixingCandidateB_ID))
 			{
-				ZENTATROLogger.Log("Mixing hench B has not been selected", ZENTATROLogger.LEVEL.WARN);
+				ZENTATROLogger.Log("Mixing hench B has not been selected", ZENTATROLogger.LEVEL.WARNING);
 				return;
 			}
 
@@ -1131,7 +1131,7 @@ public class UIStable : UIWindow, NetworkCaller
 		{
 			if (String.IsNullOrEmpty(FuseCandidate_ID))
 			{
-				ZENTATROLogger.Log("Fusion base hench has not been selected", ZENTATROLogger.LEVEL.WARN);
+				ZENTATROLogger.Log("Fusion base hench has not been selected", ZENTATROLogger.LEVEL.WARNING);
 				return;
 			}
 
@@ -1204,7 +1204,7 @@ public class UIStable : UIWindow, NetworkCaller
 	{
 		if (WindowFor == UIStableFor.FOR_RANDMIX || WindowFor == UIStableFor.FOR_RANDMIX_START || WindowFor == UIStableFor.FOR_RANDMIX_HENCHA || WindowFor == UIStableFor.FOR_RANDMIX_HENCHB)
 		{
-			if (userHench.Rarity == HenchData.HenchRarity.LEGEND_STAR)
+			if (userHench.Rarity == HenchData.HenchRarity.LEGENDARY)
 			{
 				return false;
 			}
@@ -1220,7 +1220,7 @@ public class UIStable : UIWindow, NetworkCaller
 			}
 
 			if ((WindowFor == UIStableFor.FOR_RANDMIX || WindowFor == UIStableFor.FOR_RANDMIX_START || WindowFor == UIStableFor.FOR_RANDMIX_HENCHA || WindowFor == UIStableFor.FOR_RANDMIX_HENCHB)
-				&& (userHench.Rarity != HenchData.HenchRarity.HERO_STAR && userHench.Rarity != HenchData.HenchRarity.SPECIAL_STAR))
+				&& (userHench.Rarity != HenchData.HenchRarity.EPIC && userHench.Rarity != HenchData.HenchRarity.UNCOMMON))
 			{
 				return false;
 			}
@@ -1364,7 +1364,7 @@ public class UIStable : UIWindow, NetworkCaller
 		get
 		{
 			// The race filter toggles are tested in a fixed order, and the first ticked one wins.
-			// With none ticked, the result is NONE.
+			// With none ticked, the result is INVALID.
 			if (GetUICheckbox("checkbox_01dragon").value == true)
 			{
 				return HenchData.HenchRace.DRAGON;
@@ -1394,7 +1394,7 @@ public class UIStable : UIWindow, NetworkCaller
 				return HenchData.HenchRace.ALL;
 			}
 
-			return HenchData.HenchRace.NONE;
+			return HenchData.HenchRace.INVALID;
 		}
 	}
 #endregion PUBLIC METHODS //
@@ -1417,7 +1417,7 @@ public class UIStable : UIWindow, NetworkCaller
 	{
 		if (isYes)
 		{
-			StoreData[] storeData = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.HENCH_CAPACITY);
+			StoreData[] storeData = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.HENCHCAPACITY);
 			// Only the first store entry of the capacity product type is used. An empty result
 			// would throw here.
 			int costGem = storeData[0].CostGem;
@@ -1434,7 +1434,7 @@ public class UIStable : UIWindow, NetworkCaller
 		}
         else
         {
-            AnalyticsManager.Singleton.TrackEventForReliance("Henches", new string[] { "Stable", "0", "No" }, AnalyticsManager.RGACURRENCY.None);
+            AnalyticsManager.Singleton.TrackEventForReliance("Henches", new string[] { "Stable", "0", "No" }, AnalyticsManager.RGACURRENCY.NONE);
         }
 	}
 
@@ -1738,7 +1738,7 @@ public class UIStable : UIWindow, NetworkCaller
 		}
 		else if (button == myWindow.GetUIImageButton("imagebutton_purchaseSlot"))
 		{
-			StoreData[] storeData = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.HENCH_CAPACITY);
+			StoreData[] storeData = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.HENCHCAPACITY);
 			int costGem = storeData[0].CostGem;
 
 			MasterAudio.PlaySound("Menubutton");
@@ -1763,7 +1763,7 @@ public class UIStable : UIWindow, NetworkCaller
 			return;
 		}
 
-		HenchData.HenchRace race = HenchData.HenchRace.NONE;
+		HenchData.HenchRace race = HenchData.HenchRace.INVALID;
 
 		if (GetUICheckbox("checkbox_01dragon") == checkbox)
 		{
@@ -1820,7 +1820,7 @@ public class UIStable : UIWindow, NetworkCaller
 		}
 		else if (GetUICheckbox(checkbox.name) != null)
 		{
-			race = HenchData.HenchRace.NONE;
+			race = HenchData.HenchRace.INVALID;
 
 			if (! checkbox.enabled)
 			{
@@ -1843,7 +1843,7 @@ public class UIStable : UIWindow, NetworkCaller
 
 		// Only race filter toggles reach this point. The list is rebuilt after all running
 		// generation coroutines are stopped, so two lists are not filled into the grid at once.
-		if (race != HenchData.HenchRace.NONE)
+		if (race != HenchData.HenchRace.INVALID)
 		{
 			StopAllCoroutines();
 			StartCoroutine(UpdatingHenchUserList());
@@ -1854,7 +1854,7 @@ public class UIStable : UIWindow, NetworkCaller
 #region NETWORK MESSAGES
 	public void OnSuccessfulCall(FUNC_ID funcID, object param = null)
 	{
-		if (funcID == FUNC_ID.SELL_HENCH)
+		if (funcID == FUNC_ID.FN_ID_SELL_HENCH)
 		{
 			myIsWaitingNetwork = false;
 
@@ -1862,7 +1862,7 @@ public class UIStable : UIWindow, NetworkCaller
 			if (henchSold != null)
 			{
 				// Check Daily Mission
-				DailyMissionManager.CheckDailyMissions(DailyMissionData.CountCondKind.SELL_HENCH, henchSold);
+				DailyMissionManager.CheckDailyMissions(DailyMissionData.CountCondKind.SELL_MONSTER, henchSold);
 			}
 
 			// Reset info for safety
@@ -1886,7 +1886,7 @@ public class UIStable : UIWindow, NetworkCaller
 			// track coin gem spends
 			string gemSpent = HenchPriceDataTable.Singleton.GetHenchPrice(henchSold).ToString();
 
-            AnalyticsManager.Singleton.TrackEventForReliance("Sell_Hench", new string[] { henchSold.HenchID }, AnalyticsManager.RGACURRENCY.Earn, gemSpent, UserDataTable.Singleton.Player.Coins.ToString());
+            AnalyticsManager.Singleton.TrackEventForReliance("Sell_Hench", new string[] { henchSold.HenchID }, AnalyticsManager.RGACURRENCY.COIN, gemSpent, UserDataTable.Singleton.Player.Coins.ToString());
 
 			// Reposition all henches which is behind the removed one by drag
 			GridHenchList.Reposition();
@@ -1906,12 +1906,12 @@ public class UIStable : UIWindow, NetworkCaller
 			UIWindow.ShowParentObject(ParentHenchBasicInfo, false);
 			UIWindow.ShowParentObject(ParentNoHenchInfo, true);
 		}
-		else if (funcID == FUNC_ID.PURCHASE_HENCHSLOT)
+		else if (funcID == FUNC_ID.FN_ID_PURCHASE_HENCHSLOT)
 		{
-			StoreData[] storeData = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.HENCH_CAPACITY);
+			StoreData[] storeData = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.HENCHCAPACITY);
 			int costGem = storeData[0].CostGem;
 
-			AnalyticsManager.Singleton.TrackEventForReliance("Henches", new string[] { "Stable", "5", "Yes" }, AnalyticsManager.RGACURRENCY.Spend, costGem.ToString(), UserDataTable.Singleton.Player.Gems.ToString());
+			AnalyticsManager.Singleton.TrackEventForReliance("Henches", new string[] { "Stable", "5", "Yes" }, AnalyticsManager.RGACURRENCY.DIAMOND, costGem.ToString(), UserDataTable.Singleton.Player.Gems.ToString());
 
 			myIsWaitingNetwork = false;
 
@@ -1921,9 +1921,9 @@ public class UIStable : UIWindow, NetworkCaller
 
 	}
 
-	public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.UNDEFINED_ERROR)
+	public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.FAIL)
 	{
-		if (funcID == FUNC_ID.SELL_HENCH)
+		if (funcID == FUNC_ID.FN_ID_SELL_HENCH)
 		{
 			myIsWaitingNetwork = false;
 
@@ -1932,11 +1932,11 @@ public class UIStable : UIWindow, NetworkCaller
 		
 			// On INVALID_STATUS the log text reads the selected hench's ID, which needs
 			// henchUserData to still be set.
-			if (resultCode == RESULT_CODE.INVALID_STATUS) // failed, invalid status, reload is required
+			if (resultCode == RESULT_CODE.FAIL_NOTEXISTED_HENCH) // failed, invalid status, reload is required
 			{
 				NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString() + " for HenchToSell ID " + henchSold.ID);
 			}
-			else if (resultCode == RESULT_CODE.HENCH_IS_IN_TEAM)
+			else if (resultCode == RESULT_CODE.FAIL_TRYSELL_TEAMMEMBER)
 			{
 				UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("54_DESCRIPTION", "MESSAGEBOX"));
 			}
@@ -1945,19 +1945,19 @@ public class UIStable : UIWindow, NetworkCaller
 				NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString());
 			}
 		}
-		else if (funcID == FUNC_ID.PURCHASE_HENCHSLOT)
+		else if (funcID == FUNC_ID.FN_ID_PURCHASE_HENCHSLOT)
 		{
 			myIsWaitingNetwork = false;
 
-			if (resultCode == RESULT_CODE.NOT_ENOUGH_CURRENCY_COIN)
+			if (resultCode == RESULT_CODE.FAIL_NOTENOUGH_COIN)
 			{
 				UIWindow.ShowMessagebox(LocalizeUILabel.Get("40_DESCRIPTION", "MESSAGEBOX"), OnNotEnoughCoin, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("40_YES", "MESSAGEBOX"), LocalizeUILabel.Get("40_NO", "MESSAGEBOX"), true);
 			}
-			else if (resultCode == RESULT_CODE.NOT_ENOUGH_CURRENCY_GEM)
+			else if (resultCode == RESULT_CODE.FAIL_NOTENOUGH_GEM)
 			{
 				UIWindow.ShowMessagebox(LocalizeUILabel.Get("16_DESCRIPTION", "MESSAGEBOX"), OnNotEnoughGem, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("16_YES", "MESSAGEBOX"), LocalizeUILabel.Get("16_NO", "MESSAGEBOX"), true);
 			}
-			else if (resultCode == RESULT_CODE.CONFIG_ERROR_NO_NEED_PURCHASE)
+			else if (resultCode == RESULT_CODE.FAIL_ALREADY_MAX)
 			{
 				UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("81_DESCRIPTION", "MESSAGEBOX"));
 			}

@@ -47,7 +47,7 @@ public class UIStore : UIWindow, JaltaTo.NetworkCaller {
     private UIWindow myWindow;
     private UICompRegister myUIRegiter;
 
-    StoreData.ProductType myProductType = StoreData.ProductType.HENCHES;
+    StoreData.ProductType myProductType = StoreData.ProductType.HENCHBOX;
     private List<StoreData> myItemDataArray;
     private Dictionary<string, StoreData> myItemDictionary;
     private List<NotificationData> myNotificationDataList;
@@ -139,7 +139,7 @@ public class UIStore : UIWindow, JaltaTo.NetworkCaller {
             // minus one.
             saleInfo = new StoreSaleInfo[STOREITEMCOUNT];
         }
-        saleInfo[0] = new StoreSaleInfo(GetUILabel("Label_henchSale", null).transform.parent.gameObject, StoreDataTable.Singleton.ContainsSaleItems(StoreData.ProductType.HENCHES));
+        saleInfo[0] = new StoreSaleInfo(GetUILabel("Label_henchSale", null).transform.parent.gameObject, StoreDataTable.Singleton.ContainsSaleItems(StoreData.ProductType.HENCHBOX));
         saleInfo[1] = new StoreSaleInfo(GetUILabel("Label_formulaSale", null).transform.parent.gameObject, StoreDataTable.Singleton.ContainsSaleItems(StoreData.ProductType.FORMULA));
         saleInfo[2] = new StoreSaleInfo(GetUILabel("Label_coinSale", null).transform.parent.gameObject, StoreDataTable.Singleton.ContainsSaleItems(StoreData.ProductType.COIN));
         saleInfo[3] = new StoreSaleInfo(GetUILabel("Label_gemSale", null).transform.parent.gameObject, StoreDataTable.Singleton.ContainsSaleItems(StoreData.ProductType.GEM));
@@ -315,7 +315,7 @@ public class UIStore : UIWindow, JaltaTo.NetworkCaller {
         switch (_type)
         {
             case TransactionType.HENCHES:
-                myProductType = StoreData.ProductType.HENCHES;
+                myProductType = StoreData.ProductType.HENCHBOX;
                 break;
             case TransactionType.FORMULA:
                 myProductType = StoreData.ProductType.FORMULA;
@@ -340,17 +340,17 @@ public class UIStore : UIWindow, JaltaTo.NetworkCaller {
             StoreData tempData = new StoreData();
 
             tempData.DescriptionID = "AdItem";
-            tempData.Type = StoreData.ProductType.AD;
+            tempData.Type = StoreData.ProductType.FREE_GEM;
             tempData.DisplayOrder = 0;
             tempData.ID = "AdItem";
             tempData.IconName = "gem006";
             myItemDataArray.Add(tempData);
 
             // The gem tab always starts with a synthetic ad entry at DisplayOrder 0. The beginner
-            // pack follows only while it is unbought and the PACK table holds more than one entry.
+            // pack follows only while it is unbought and the BONUSPACK table holds more than one entry.
             if (!UserDataTable.Singleton.Player.isBoughtPack1)
             {
-                StoreData[] _PackDataArray = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.PACK);
+                StoreData[] _PackDataArray = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.BONUSPACK);
 
                 if(_PackDataArray.Length > 1)
                 {
@@ -463,7 +463,7 @@ public class UIStore : UIWindow, JaltaTo.NetworkCaller {
         
         for (int i = 0; i < myItemDataArray.Count; i++)
         {
-            if (myItemDataArray[i].Type == StoreData.ProductType.PACK)
+            if (myItemDataArray[i].Type == StoreData.ProductType.BONUSPACK)
             {
                 itemSlot = (GameObject)Instantiate(prefabStorePackItem);
                 // The slot name doubles as the key into myItemDictionary. SelectItemButton
@@ -500,7 +500,7 @@ public class UIStore : UIWindow, JaltaTo.NetworkCaller {
 
         // Pending reward notifications are appended as extra slots on the henches tab. They are
         // keyed by notification ID and map to their reward box.
-        if (myProductType == StoreData.ProductType.HENCHES)
+        if (myProductType == StoreData.ProductType.HENCHBOX)
         {
             for (int i = 0; i < myNotificationDataList.Count; i++)
             {
@@ -567,12 +567,12 @@ public class UIStore : UIWindow, JaltaTo.NetworkCaller {
         
 
 
-        if (myProductType == StoreData.ProductType.HENCHES)
+        if (myProductType == StoreData.ProductType.HENCHBOX)
         {
             IsbyReward = SelectedItem.IsForReward();
             OpenBuyWIndow(SelectedItem);
         }
-        else if (myProductType == StoreData.ProductType.GEM || myProductType == StoreData.ProductType.PACK)
+        else if (myProductType == StoreData.ProductType.GEM || myProductType == StoreData.ProductType.BONUSPACK)
         {
             if (null != UserDataTable.Singleton)
             {
@@ -580,7 +580,7 @@ public class UIStore : UIWindow, JaltaTo.NetworkCaller {
             }
 
             // AD Ads [playhaven vs adcolony] ItemPurchase
-            if (SelectedItem.Type == StoreData.ProductType.AD)
+            if (SelectedItem.Type == StoreData.ProductType.FREE_GEM)
             {
                 UIWindowWithClose tempWindow = UIWindow.GetUIWindowWithName("UIMessageboxWithClose") as UIWindowWithClose;
                 tempWindow.SetMessage(LocalizeUILabel.Get("117_DESCRIPTION", "MESSAGEBOX"), OnADMessageBox,
@@ -596,11 +596,11 @@ public class UIStore : UIWindow, JaltaTo.NetworkCaller {
             {
                 // Reached when IAP cannot purchase; errorCode picks the message. This assumes
                 // IAPManager.Singleton exists.
-                if (IAPManager.Singleton.errorCode == IAPManager.ERRORCODE.CANTPURCHASE)
+                if (IAPManager.Singleton.errorCode == IAPManager.ERRORCODE.LOGINFAILED)
                 {
                     UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("102_DESCRIPTION", "MESSAGEBOX"), null, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
                 }
-                else if (IAPManager.Singleton.errorCode == IAPManager.ERRORCODE.IAPPURCHASEIN)
+                else if (IAPManager.Singleton.errorCode == IAPManager.ERRORCODE.FATALERROR)
                 {
                     UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("104_DESCRIPTION", "MESSAGEBOX"), null, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
                 }
@@ -900,7 +900,7 @@ public class UIStore : UIWindow, JaltaTo.NetworkCaller {
                     else
                         UIHUD.GetUI_HUDMain().ShowButtons(true, false, true);
                 }
-                AdManager.Singleton.ShowContentForPlayHaven(AdManager.AD_POPUP_KIND.TOWN);
+                AdManager.Singleton.ShowContentForPlayHaven(AdManager.AD_POPUP_KIND.MAIN_MENU);
             }
             else if (ScreenManager.Singleton.currentScreen < ScreenManager.Screen.HenchCampus || 
                 ScreenManager.Singleton.currentScreen == ScreenManager.Screen.Stable || ScreenManager.Singleton.currentScreen == ScreenManager.Screen.Fusion
@@ -1159,13 +1159,13 @@ public class UIStore : UIWindow, JaltaTo.NetworkCaller {
         myIsWaitingNetwork = false;
         HenchBoxNameIndex = 0;
 
-        if (funcID == FUNC_ID.PURCHASE_ITEM)
+        if (funcID == FUNC_ID.FN_ID_PURCHASE_ITEM_RELIANCE)
         {
             NetworkComm.PurchasedStoreItem purchasedItem = (NetworkComm.PurchasedStoreItem)param;
             StoreData storeInfo = StoreDataTable.Singleton.Find(purchasedItem.ID);
             if(storeInfo.Type == StoreData.ProductType.FORMULA)
             {
-                if (purchasedItem.RewardFormulaKind == FormulaKind.NONE)
+                if (purchasedItem.RewardFormulaKind == FormulaKind.FORMULA_NONE)
                 {
                     ZENTATROLogger.Log("item RewardFormulaKind is NONE", ZENTATROLogger.LEVEL.ERROR);
                     return;
@@ -1181,7 +1181,7 @@ public class UIStore : UIWindow, JaltaTo.NetworkCaller {
                 myHenchBoxName[0] = storeInfo.IconName;
                 StartCoroutine(PlayResultEvent(storeInfo.Type, purchasedItem));
             }
-            else if (storeInfo.Type == StoreData.ProductType.HENCHES)
+            else if (storeInfo.Type == StoreData.ProductType.HENCHBOX)
             {
                 if (null != UIStable.Singleton && UIStable.Singleton.IsOpened)
                 {
@@ -1195,15 +1195,15 @@ public class UIStore : UIWindow, JaltaTo.NetworkCaller {
                 }
                 if (purchasedItem.RewardHenchs.Length > 0)
                 {
-                    QuestManager.CheckQuests(((FUNC_ID)1005101).ToString(), purchasedItem);
-                    DailyMissionData.CountCondKind dailyMissionType = DailyMissionData.CountCondKind.UNDEFINED;
+                    QuestManager.CheckQuests(FUNC_ID.FN_ID_PURCHASE_ITEM_RELIANCE.ToString(), purchasedItem);
+                    DailyMissionData.CountCondKind dailyMissionType = DailyMissionData.CountCondKind.NONE;
                     // count qualification
                     if (storeInfo.IconName.Contains("bronze"))
-                        dailyMissionType = DailyMissionData.CountCondKind.MAIN_STORE_ROLL_COMMON_BOX;
+                        dailyMissionType = DailyMissionData.CountCondKind.BUY_BRONZE;
                     else if (storeInfo.IconName.Contains("silver"))
-                        dailyMissionType = DailyMissionData.CountCondKind.MAIN_STORE_ROLL_RARE_BOX;
+                        dailyMissionType = DailyMissionData.CountCondKind.BUY_SILVER;
                     else if (storeInfo.IconName.Contains("gold"))
-                        dailyMissionType = DailyMissionData.CountCondKind.MAIN_STORE_ROLL_EPIC_BOX;
+                        dailyMissionType = DailyMissionData.CountCondKind.BUY_GOLD;
                     DailyMissionManager.CheckDailyMissions(dailyMissionType, purchasedItem);
                 }
                 if (null == myPurchasedHenchList)
@@ -1249,7 +1249,7 @@ public class UIStore : UIWindow, JaltaTo.NetworkCaller {
                 // started in SelectItemButton or CallBackVGPurchaseEvent. This assumes the balance
                 // was refreshed by the time this callback ran.
                 int changedGems = curUserGems - myCurUserGems;
-                AnalyticsManager.Singleton.TrackEventForReliance("Store", new string[1] { storeInfo.IAP_ID }, AnalyticsManager.RGACURRENCY.GEM, changedGems.ToString(), curUserGems.ToString());
+                AnalyticsManager.Singleton.TrackEventForReliance("Store", new string[1] { storeInfo.IAP_ID }, AnalyticsManager.RGACURRENCY.DIAMOND, changedGems.ToString(), curUserGems.ToString());
 
                 //AppsFlyereIAP
                 String afPrice = Regex.Replace(storeInfo.localizationPrice, @"[^.0-9]", string.Empty);
@@ -1289,14 +1289,14 @@ public class UIStore : UIWindow, JaltaTo.NetworkCaller {
                 }
                 int changedGems = curUserGems - myCurUserGems;
 
-                AnalyticsManager.Singleton.TrackEventForReliance("Store", new string[1] { storeInfo.IAP_ID }, AnalyticsManager.RGACURRENCY.GEM, changedGems.ToString(), curUserGems.ToString());
+                AnalyticsManager.Singleton.TrackEventForReliance("Store", new string[1] { storeInfo.IAP_ID }, AnalyticsManager.RGACURRENCY.DIAMOND, changedGems.ToString(), curUserGems.ToString());
 
                 //AppsFlyerIAP
                 String afPrice = Regex.Replace(storeInfo.localizationPrice, @"[^.0-9]", string.Empty);
 
                 AnalyticsManager.Singleton.TrackEventForAppsFlyer(storeInfo.IAP_ID, afPrice);
             }
-            else if (storeInfo.Type == StoreData.ProductType.PACK)
+            else if (storeInfo.Type == StoreData.ProductType.BONUSPACK)
             {
                 if (null != UIStable.Singleton && UIStable.Singleton.IsOpened)
                 {
@@ -1310,15 +1310,15 @@ public class UIStore : UIWindow, JaltaTo.NetworkCaller {
                 }
                 if (purchasedItem.RewardHenchs.Length > 0)
                 {
-                    QuestManager.CheckQuests(((FUNC_ID)1005101).ToString(), purchasedItem);
-                    DailyMissionData.CountCondKind dailyMissionType = DailyMissionData.CountCondKind.UNDEFINED;
+                    QuestManager.CheckQuests(FUNC_ID.FN_ID_PURCHASE_ITEM_RELIANCE.ToString(), purchasedItem);
+                    DailyMissionData.CountCondKind dailyMissionType = DailyMissionData.CountCondKind.NONE;
                     // count qualification
                     if (storeInfo.IconName.Contains("bronze"))
-                        dailyMissionType = DailyMissionData.CountCondKind.MAIN_STORE_ROLL_COMMON_BOX;
+                        dailyMissionType = DailyMissionData.CountCondKind.BUY_BRONZE;
                     else if (storeInfo.IconName.Contains("silver"))
-                        dailyMissionType = DailyMissionData.CountCondKind.MAIN_STORE_ROLL_RARE_BOX;
+                        dailyMissionType = DailyMissionData.CountCondKind.BUY_SILVER;
                     else if (storeInfo.IconName.Contains("gold"))
-                        dailyMissionType = DailyMissionData.CountCondKind.MAIN_STORE_ROLL_EPIC_BOX;
+                        dailyMissionType = DailyMissionData.CountCondKind.BUY_GOLD;
                     DailyMissionManager.CheckDailyMissions(dailyMissionType, purchasedItem);
                 }
 
@@ -1363,7 +1363,7 @@ public class UIStore : UIWindow, JaltaTo.NetworkCaller {
                         , purchasedItem.RewardHenchs[0].Name, purchasedItem.RewardHenchs[1].Name, purchasedItem.RewardHenchs[2].Name, purchasedItem.RewardHenchs[3].Name, purchasedItem.RewardHenchs[4].Name, purchasedItem.RewardHenchs[5].Name }
                         , AnalyticsManager.RGACURRENCY.NONE, null, null);
 
-                    AnalyticsManager.Singleton.TrackEventForReliance("Store", new string[1] { "Beginners_Pack" }, AnalyticsManager.RGACURRENCY.GEM, storeInfo.RewardGem.ToString(), UserDataTable.Singleton.Player.Gems.ToString());
+                    AnalyticsManager.Singleton.TrackEventForReliance("Store", new string[1] { "Beginners_Pack" }, AnalyticsManager.RGACURRENCY.DIAMOND, storeInfo.RewardGem.ToString(), UserDataTable.Singleton.Player.Gems.ToString());
                     AnalyticsManager.Singleton.TrackEventForReliance("Store", new string[1] { "Beginners_Pack" }, AnalyticsManager.RGACURRENCY.COIN, storeInfo.RewardCoin.ToString(), UserDataTable.Singleton.Player.Coins.ToString());
                 }
                 else if(storeInfo.IAP_ID.Contains("02"))
@@ -1380,7 +1380,7 @@ public class UIStore : UIWindow, JaltaTo.NetworkCaller {
 
                     AnalyticsManager.Singleton.TrackEventForReliance("Sale_Pack", new string[7] { id, purchasedItem.RewardHenchs[0].Name, purchasedItem.RewardHenchs[1].Name, purchasedItem.RewardHenchs[2].Name, purchasedItem.RewardHenchs[3].Name, purchasedItem.RewardHenchs[4].Name, purchasedItem.RewardHenchs[5].Name }
                         , AnalyticsManager.RGACURRENCY.NONE, null, null);
-                    AnalyticsManager.Singleton.TrackEventForReliance("Sale_Pack", new string[1] { id }, AnalyticsManager.RGACURRENCY.GEM, storeInfo.RewardGem.ToString(), UserDataTable.Singleton.Player.Gems.ToString());
+                    AnalyticsManager.Singleton.TrackEventForReliance("Sale_Pack", new string[1] { id }, AnalyticsManager.RGACURRENCY.DIAMOND, storeInfo.RewardGem.ToString(), UserDataTable.Singleton.Player.Gems.ToString());
                     AnalyticsManager.Singleton.TrackEventForReliance("Sale_Pack", new string[1] { id }, AnalyticsManager.RGACURRENCY.COIN, storeInfo.RewardCoin.ToString(), UserDataTable.Singleton.Player.Coins.ToString());
                 }
                 
@@ -1389,7 +1389,7 @@ public class UIStore : UIWindow, JaltaTo.NetworkCaller {
                 AnalyticsManager.Singleton.TrackEventForAppsFlyer(storeInfo.IAP_ID, storeInfo.localizationPrice);
             }
             //Daily_Reward_Multiplier
-            else if (storeInfo.Type == StoreData.ProductType.MULTIPLIER)
+            else if (storeInfo.Type == StoreData.ProductType.BOOSTER)
             {
                 UIDailyRewards dailyrewards = UIWindow.GetUIWindowWithName("UIDailyRewards") as UIDailyRewards;
 
@@ -1405,7 +1405,7 @@ public class UIStore : UIWindow, JaltaTo.NetworkCaller {
 
             }
         }
-        else if (funcID == FUNC_ID.CONFIRM_NOTIFICATION)
+        else if (funcID == FUNC_ID.FN_ID_CONFIRM_NOTIFICATION)
         {
             NetworkComm.NotificationReward notificationRewardResult = param as NetworkComm.NotificationReward;
 
@@ -1426,35 +1426,35 @@ public class UIStore : UIWindow, JaltaTo.NetworkCaller {
                 myHenchBoxName[i] = notificationRewardResult.Notification[i].RewardHenchBox.IconName;
             }
 
-            StartCoroutine(PlayResultEvent(StoreData.ProductType.HENCHES, null));
+            StartCoroutine(PlayResultEvent(StoreData.ProductType.HENCHBOX, null));
             // The confirmed notifications are removed from the list and the grid is rebuilt, so
             // collected rewards disappear from the henches tab.
             StartCoroutine(IEnumDeleteGridItemForNoti(notificationRewardResult));
         }
     }
 
-    public void OnFailedCall(FUNC_ID funcID, JaltaTo.RESULT_CODE resultCode = RESULT_CODE.ERROR_UNDEFINED)
+    public void OnFailedCall(FUNC_ID funcID, JaltaTo.RESULT_CODE resultCode = RESULT_CODE.FAIL)
     {
-        if (funcID == FUNC_ID.PURCHASE_ITEM)
+        if (funcID == FUNC_ID.FN_ID_PURCHASE_ITEM_RELIANCE)
         {
             myIsWaitingNetwork = false;
 
             // Not enough balance
-            if (resultCode == RESULT_CODE.PURCHASE_ITEM_NOT_ENOUGH_COIN)
+            if (resultCode == RESULT_CODE.FAIL_NOTENOUGH_COIN)
             {
                 UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("59_DESCRIPTION", "MESSAGEBOX"), null, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
         }
-            else if (resultCode == RESULT_CODE.PURCHASE_ITEM_NOT_ENOUGH_GEM)
+            else if (resultCode == RESULT_CODE.FAIL_NOTENOUGH_GEM)
         {
                 UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("58_DESCRIPTION", "MESSAGEBOX"), null, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
             }
             // max over
-            else if (resultCode == RESULT_CODE.PURCHASE_HENCH_FULL_SPACE)
+            else if (resultCode == RESULT_CODE.FAIL_OVER_CAPACITY)
             {
                 UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("78_DESCRIPTION", "MESSAGEBOX"), null, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
         }
             // invalid item id
-            else if (resultCode == RESULT_CODE.PURCHASE_ITEM_INVALID_ID)
+            else if (resultCode == RESULT_CODE.FAIL_NOTEXISTED_ITEM)
         {
                 string tempString = String.Format(LocalizeUILabel.Get("79_DESCRIPTION", "MESSAGEBOX"), SelectedItem.ID);
                 UIWindow.ShowConfirmMessagebox(tempString, null, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
@@ -1464,11 +1464,11 @@ public class UIStore : UIWindow, JaltaTo.NetworkCaller {
                 NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString());
             }
         }
-        else if (funcID == FUNC_ID.CONFIRM_NOTIFICATION)
+        else if (funcID == FUNC_ID.FN_ID_CONFIRM_NOTIFICATION)
         {
             // INVALID ID ERROR / ALREADY CONFIRMED OR NOT RECEIVED ERROR
             // REJECT
-            if (resultCode == RESULT_CODE.CONFIRM_NOTIFICATION_REJECT)
+            if (resultCode == RESULT_CODE.FAIL)
         {
                 NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString() + " for SentNotifIDs " + GetSentNotificationIDs());
             }
@@ -1502,7 +1502,7 @@ public class UIStore : UIWindow, JaltaTo.NetworkCaller {
         {        
             for (int i = 0; i < myPurchasedHenchListBackupForRateThis.Count; ++i)
             {
-                if (myPurchasedHenchListBackupForRateThis[i].Rarity >= HenchData.Rarity.RARE)
+                if (myPurchasedHenchListBackupForRateThis[i].Rarity >= HenchData.HenchRarity.RARE)
                 {
                     GameServiceManager.Singleton.GameServiceShowRatePopupUI();
                     break;
@@ -1513,14 +1513,14 @@ public class UIStore : UIWindow, JaltaTo.NetworkCaller {
         myPurchasedHenchListBackupForRateThis.Clear();
     }
     /// <summary>
-    /// Reveals one purchased hench per run. For HENCHES it takes the head of myPurchasedHenchList.
+    /// Reveals one purchased hench per run. For HENCHBOX it takes the head of myPurchasedHenchList.
     /// The shown code never restarts it, and when the list is empty it ends the result sequence
     /// through EndResultEvent.
     /// </summary>
     IEnumerator PlayResultEvent(StoreData.ProductType _type, NetworkComm.PurchasedStoreItem _item)
     {
         HenchUserData purchasedHench = null;
-        if (_type == StoreData.ProductType.HENCHES)
+        if (_type == StoreData.ProductType.HENCHBOX)
         {
             // An empty list means every hench has been revealed, or none was returned. The store
             // and HUD are restored and the coroutine stops before any windows are opened.
@@ -1566,9 +1566,9 @@ public class UIStore : UIWindow, JaltaTo.NetworkCaller {
         {
             curHenchBoxName = myHenchBoxName[HenchBoxNameIndex++];
 
-            if (_type == StoreData.ProductType.HENCHES)
+            if (_type == StoreData.ProductType.HENCHBOX)
             {
-                windowStoreResult.setItemInfo(curHenchBoxName, purchasedHench.Rarity >= HenchData.Rarity.RARE);
+                windowStoreResult.setItemInfo(curHenchBoxName, purchasedHench.Rarity >= HenchData.HenchRarity.RARE);
             }
             else if (_type == StoreData.ProductType.FORMULA)
             {
@@ -1588,7 +1588,7 @@ public class UIStore : UIWindow, JaltaTo.NetworkCaller {
 
         // end event
 
-        if (_type == StoreData.ProductType.HENCHES)
+        if (_type == StoreData.ProductType.HENCHBOX)
         {
             if(purchasedHench != null)
             {
@@ -1631,14 +1631,14 @@ public class UIStore : UIWindow, JaltaTo.NetworkCaller {
                         boxName = "Silver_Box";
                         price = SelectedItem.IsOnSale ? SelectedItem.SaleCostSocialPoint : SelectedItem.CostSocialPoint;
                         accountbalance = UserDataTable.Singleton.Player.SocialPoints + price * (myHenchBoxName.Length - HenchBoxNameIndex);
-                        costKind = AnalyticsManager.RGACURRENCY.SOCIALPOINT;
+                        costKind = AnalyticsManager.RGACURRENCY.SOCIALPOINTS;
                     }
                     else if (curHenchBoxName.Contains("gold"))
                     {
                         boxName = "Gold_Box";
                         price = SelectedItem.IsOnSale ? SelectedItem.SaleCostGem : SelectedItem.CostGem;
                         accountbalance = UserDataTable.Singleton.Player.Gems + price * (myHenchBoxName.Length - HenchBoxNameIndex);
-                        costKind = AnalyticsManager.RGACURRENCY.GEM;
+                        costKind = AnalyticsManager.RGACURRENCY.DIAMOND;
                     }
 
                     AnalyticsManager.Singleton.TrackEventForReliance("Store", new string[2] { boxName, purchasedHench.Name }, costKind, price.ToString(), accountbalance.ToString());
@@ -1678,14 +1678,14 @@ public class UIStore : UIWindow, JaltaTo.NetworkCaller {
                 {
                     formulaName = "Epic_Formula";
                     price = SelectedItem.IsOnSale ? SelectedItem.SaleCostGem : SelectedItem.CostGem;
-                    costKind = AnalyticsManager.RGACURRENCY.GEM;
+                    costKind = AnalyticsManager.RGACURRENCY.DIAMOND;
                     accountbalance = UserDataTable.Singleton.Player.Gems;
                 }
                 else if (curHenchBoxName.Contains("gold"))
                 {
                     formulaName = "Legendary_Formula";
                     price = SelectedItem.IsOnSale ? SelectedItem.SaleCostGem : SelectedItem.CostGem;
-                    costKind = AnalyticsManager.RGACURRENCY.GEM;
+                    costKind = AnalyticsManager.RGACURRENCY.DIAMOND;
                     accountbalance = UserDataTable.Singleton.Player.Gems;
                 }
 
@@ -1747,11 +1747,11 @@ public class UIStore : UIWindow, JaltaTo.NetworkCaller {
         }
         else
         {
-            if (IAPManager.Singleton.errorCode == IAPManager.ERRORCODE.CANTPURCHASE)
+            if (IAPManager.Singleton.errorCode == IAPManager.ERRORCODE.LOGINFAILED)
             {
                 UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("102_DESCRIPTION", "MESSAGEBOX"), null, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
             }
-            else if (IAPManager.Singleton.errorCode == IAPManager.ERRORCODE.IAPPURCHASEIN)
+            else if (IAPManager.Singleton.errorCode == IAPManager.ERRORCODE.FATALERROR)
             {
                 UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("104_DESCRIPTION", "MESSAGEBOX"), null, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
             }
@@ -1770,7 +1770,7 @@ public class UIStore : UIWindow, JaltaTo.NetworkCaller {
         }
         else
         {
-            AdManager.Singleton.PlayAdcolony(AdManager.ADCOLONYKIND.NONE, false, false);
+            AdManager.Singleton.PlayAdcolony(AdManager.ADCOLONYKIND.GEM, false, false);
         }
     }
     #endregion

@@ -1,6 +1,5 @@
 using UnityEngine; 
 
-using CustomLog;
 
 /// <summary>
 /// The Main UI for the team page, used for managing the team configurations.
@@ -207,7 +206,7 @@ public class UITeam : UIWindow, JaltaTo.NetworkCaller
 				GetCurrentTeamPreSet();
 				LoadCurrentTeam(currentTeamId);
 				UpdateTeamInfo(curTeamData);
-				GetComponentInChildren<UITeamInfoDifference>().SetDifference(null, null);
+				GetComponentInChildren<UITeamInfoDifference>().SetDifference((HenchTeamData)null, null);
 				
 			}
 		}
@@ -849,7 +848,7 @@ public class UITeam : UIWindow, JaltaTo.NetworkCaller
 					(oldHenchTeamData.GetMember(0) != null && newTeam.GetMember(0) == null) ||
 					(oldHenchTeamData.GetMember(0) != null && newTeam.GetMember(0) != null && oldHenchTeamData.GetMember(0).ID.Equals(newTeam.GetMember(0).ID) == false))
 				{
-					DailyMissionManager.CheckDailyMissions (DailyMissionData.CountCondKind.CONDKIND_CHANGE_LEAD_HENCH, newTeam);
+					DailyMissionManager.CheckDailyMissions (DailyMissionData.CountCondKind.TEAMLEADER_CHANGE, newTeam);
 				}
 			}
 			
@@ -883,36 +882,36 @@ public class UITeam : UIWindow, JaltaTo.NetworkCaller
 		}
 	}
 	
-	public void OnFailedCall(JaltaTo.FUNC_ID funcID, JaltaTo.RESULT_CODE resultCode = JaltaTo.RESULT_CODE.DEFAULT_CODE)
+	public void OnFailedCall(JaltaTo.FUNC_ID funcID, JaltaTo.RESULT_CODE resultCode = JaltaTo.RESULT_CODE.INVALID)
 	{
 		ZENTATROLogger.Log("FuncID: " + funcID +
 			" Result: " + resultCode);
 		
-		if (resultCode == JaltaTo.RESULT_CODE.HUNGER_EXCEPTION_MEMBER_INUSE)
+		if (resultCode == JaltaTo.RESULT_CODE.FAIL_USEDIN_OTHERTEAM)
 		{
 			ShowConfirmMessagebox(LocalizeUILabel.Get("63_DESCRIPTION", "MESSAGEBOX"), null,
 				LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
 		}
-		else if(resultCode == JaltaTo.RESULT_CODE.HUNGER_TEAM_INPVP)
+		else if(resultCode == JaltaTo.RESULT_CODE.FAIL_PVP_TEAM)
 		{
 			ShowConfirmMessagebox(LocalizeUILabel.Get("114_DESCRIPTION", "MESSAGEBOX"), null,
 				LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
 		}
-		else if (resultCode == JaltaTo.RESULT_CODE.HUNGER_EXCEPTION_INVALID_TEAMID)
+		else if (resultCode == JaltaTo.RESULT_CODE.FAIL_USED_TEAM)
 		{
 			ShowConfirmMessagebox(LocalizeUILabel.Get("64_DESCRIPTION", "MESSAGEBOX"), null,
 				LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
 		}
-		else if (resultCode == JaltaTo.RESULT_CODE.HUNGER_EXCEPTION_TEAM_HAS_SAME_MEMBERS)
+		else if (resultCode == JaltaTo.RESULT_CODE.FAIL_ALREADY_HANDLED)
 		{
 			ShowConfirmMessagebox(LocalizeUILabel.Get("65_DESCRIPTION", "MESSAGEBOX"), null,
 				LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
 		}
-		else if (resultCode == JaltaTo.RESULT_CODE.HUNGER_EXCEPTION_INVALID_FUNCTION)
+		else if (resultCode == JaltaTo.RESULT_CODE.FAIL)
 		{
 			NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode + " for NewHenchTeam ID " + this.newHenchTeamData.ID);
 		}
-		else if (resultCode == JaltaTo.RESULT_CODE.HUNGER_EXCEPTION_INVALID_STATE)
+		else if (resultCode == JaltaTo.RESULT_CODE.FAIL_EMPTY_LEADER)
 		{
 			// For EDIT_TEAM the failing ID is the edited team's; for SELECT_TEAM it is the ID
 			// stored by the last selection request, so myChosenTeamID must be set whenever

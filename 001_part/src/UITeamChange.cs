@@ -202,7 +202,7 @@ public class UITeamChange : UIWindow, NetworkCaller {
 
 
 	public void OnSuccessfulCall(FUNC_ID funcID, object param=null) {
-		if(funcID == FUNC_ID.CONTINUESPECIAL)
+		if(funcID == FUNC_ID.FN_ID_CONTINUE_SPECIALBATTLE)
 		{
 			// The selection is committed only on success. On failure curSelectHench is kept, so
 			// the player can press start again.
@@ -261,8 +261,8 @@ public class UITeamChange : UIWindow, NetworkCaller {
 
 	}
 	
-	public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.DEFAULT) {
-		if(funcID == FUNC_ID.CONTINUESPECIAL)
+	public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.INVALID) {
+		if(funcID == FUNC_ID.FN_ID_CONTINUE_SPECIALBATTLE)
 		{
 			myIsWaitingNetwork = false;
 		}

@@ -120,7 +120,7 @@ public class UITutorialArrow : UIWindow
 				targetPos = targetWindow.GetUIInput(targetUIName).transform.position;
 			}
 			break;
-			case UICompRegister.UI_COMP_KIND.IMAGE_BUTTON:
+			case UICompRegister.UI_COMP_KIND.IMAGEBUTTON:
 			{
 				targetPos = targetWindow.GetUIImageButton(targetUIName).transform.position;
 			}
@@ -132,7 +132,7 @@ public class UITutorialArrow : UIWindow
 			break;
 			default:
 			{
-				NTGLogger.Log("Can't find ui kind for " + targetUIName, NTGLogger.LEVEL.ERROR);
+				ZENTATROLogger.Log("Can't find ui kind for " + targetUIName, ZENTATROLogger.LEVEL.ERROR);
 				return false;
 			}
 		}

@@ -188,7 +188,7 @@ public class UITutorialDialog : UIWindow
 			// With no dialogs the window opens empty, and the first OK press closes it.
 			if (myDialogList.Count == 0)
 			{
-				NTGLogger.Log("Opened for no feeded dialogs", NTGLogger.LEVEL.ERROR);
+				ZENTATROLogger.Log("Opened for no feeded dialogs", ZENTATROLogger.LEVEL.ERROR);
 				return;
 			}
 

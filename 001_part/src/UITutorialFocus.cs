@@ -129,7 +129,7 @@ public class UITutorialFocus : UIWindow
 			break;
 		case UICompRegister.UI_COMP_KIND.CHECKBOX:
 		{
-			UICheckbox targetCheckbox = targetWindow.GetUICheckbox(targetUIName);
+			UIToggle targetCheckbox = targetWindow.GetUICheckbox(targetUIName);
 			targetPos = targetCheckbox.transform.position;
 
 			boxCollider = targetCheckbox.GetComponent<BoxCollider>();
@@ -147,7 +147,7 @@ public class UITutorialFocus : UIWindow
 			targetBoxColliderSize = targetBoxColliderSize * ScaleRateToBoxColliderSize;
 		}
 			break;
-		case UICompRegister.UI_COMP_KIND.IMAGE_BUTTON:
+		case UICompRegister.UI_COMP_KIND.IMAGEBUTTON:
 		{
 			UIImageButton targetImageButton = targetWindow.GetUIImageButton(targetUIName);
 			targetPos = targetImageButton.transform.position;
@@ -169,7 +169,7 @@ public class UITutorialFocus : UIWindow
 			break;
 		default:
 		{
-			NTGLogger.Log("Can't find ui kind for " + targetUIName, NTGLogger.LEVEL.ERROR);
+			ZENTATROLogger.Log("Can't find ui kind for " + targetUIName, ZENTATROLogger.LEVEL.ERROR);
 			return false;
 		}
 		}

@@ -8,11 +8,11 @@ public class Utility_DamageAbsorption : BaseSkill {
 	public override void RunSkillEffect() 
 	{
 		TurnManager.Singleton.ManagerEffect.SetEffectProgressDelegate(OnEffectProgress, Skill.ID);
-		// The effect is anchored at the EffectPoint two levels above the owner. The boss-hit flag
+		// The effect is anchored at the EffectPoint two levels above the owner. The buff-break flag
 		// follows the skill's effect type.
 		TurnManager.Singleton.ManagerEffect.Run(StartEffectName, TrailEffectName, EndEffectName, (int)OwnerHench.Rarity, 
 			1f/2f, getOwnerHench().transform.parent.parent.FindChild("EffectPoint").transform, EffectStartPos, false, 
-			mySkillData.Effect == SkillData.EffectType.span_explosion_hit_boss ? true : false, 
+			mySkillData.Effect == SkillData.EffectType.DEBUFF ? true : false, 
             7f, 1f/5f, false, Skill.ID);
 	}
 

@@ -11,7 +11,7 @@ public class Utility_GetMultipleRune : BaseSkill {
         // The effect is anchored at the EffectPoint two levels above the owner.
         TurnManager.Singleton.ManagerEffect.Run(StartEffectName, TrailEffectName, EndEffectName, (int)OwnerHench.Rarity,
             1f / 2f, getOwnerHench().transform.parent.parent.FindChild("EffectPoint").transform, EffectStartPos, false,
-            mySkillData.Effect == SkillData.EffectType.span_explosion_hit_boss ? true : false,
+            mySkillData.Effect == SkillData.EffectType.DEBUFF ? true : false,
             7f, 1f / 5f, false, Skill.ID);
 	}
 	

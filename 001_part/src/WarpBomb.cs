@@ -36,9 +36,9 @@ public class WarpBomb : SpecialBomb {
         // Set first so the bomb counts as mid-play while this coroutine runs.
         bomb.IsBeforePlay = true;
         SkillData.RuneType leaderType = SkillData.RuneType.INVALID;
-        if(puzzleManager.CurGameKind == PuzzleManager.GAMEKIND.KNIGHTGAME)
+        if(puzzleManager.CurGameKind == PuzzleManager.GAMEKIND.PUZZLEGAME)
         {
-            leaderType = TurnManager.Singleton.Turn == TurnManager.TURN.MINE ? TurnManager.Singleton.Hench_player.HenchType : TurnManager.Singleton.Hench_enemy.HenchType; //자기턴이면 나의 루펜스킬데이터, 아니면 적
+            leaderType = TurnManager.Singleton.Turn == CurTurn.Player ? TurnManager.Singleton.Hench_player.HenchType : TurnManager.Singleton.Hench_enemy.HenchType; //자기턴이면 나의 루펜스킬데이터, 아니면 적
         }
         else if(puzzleManager.CurGameKind == PuzzleManager.GAMEKIND.MIXGAME)
         {
@@ -52,11 +52,11 @@ public class WarpBomb : SpecialBomb {
         // manyRune stays null for any level other than 2 or 3, and the loops below that read its
         // Length need it set.
         SkillData.RuneType[] manyRune = null;
-        if(bomb.levelOfBomb == BOMB_LEVEL.LEVEL_2)
+        if(bomb.levelOfBomb == BOMB_LEVEL.LEVEL2)
         {
             manyRune = new SkillData.RuneType[1];
         }
-        else if(bomb.levelOfBomb == BOMB_LEVEL.LEVEL_3)
+        else if(bomb.levelOfBomb == BOMB_LEVEL.LEVEL3)
         {
             manyRune = new SkillData.RuneType[2];
         }
@@ -65,11 +65,11 @@ public class WarpBomb : SpecialBomb {
         // can count.
         Dictionary<SkillData.RuneType, int> runeCount = new Dictionary<SkillData.RuneType, int>() {
                 {SkillData.RuneType.INVALID + 1, 0},
-                {SkillData.RuneType.SPECIAL, 0},
-                {SkillData.RuneType.DEFENCE, 0},
-                {SkillData.RuneType.SWORD, 0},
-                {SkillData.RuneType.SHIELD, 0},
-                {SkillData.RuneType.HORSE, 0}
+                {SkillData.RuneType.AQUA, 0},
+                {SkillData.RuneType.DEVIL, 0},
+                {SkillData.RuneType.NATURE, 0},
+                {SkillData.RuneType.MACHINE, 0},
+                {SkillData.RuneType.ELEMENTAL, 0}
             };
         
         for(int j = 0; j < runeList.Length; j++)
@@ -81,7 +81,7 @@ public class WarpBomb : SpecialBomb {
                 for (SkillData.RuneType tp = SkillData.RuneType.INVALID + 1; tp < SkillData.RuneType.MAX; tp++)
                 {
                     if (runeList[j][i] == null) continue;
-                    if (runeList[j][i].RuneComp.mRuneType == SkillData.RuneType.ATTACK) continue;
+                    if (runeList[j][i].RuneComp.mRuneType == SkillData.RuneType.EVENT) continue;
                     if (runeList[j][i].RuneComp.kindType == Rune.KINDTYPE.BOMB) continue;
                     if (runeList[j][i].RuneComp.kindType != Rune.KINDTYPE.RUNE) continue;
                     if (runeList[j][i].RuneComp.Type != (int)tp) continue;
@@ -183,7 +183,7 @@ public class WarpBomb : SpecialBomb {
 				if(puzzleManager.GetRuneInfo(i, j) == null) continue;
 				if(puzzleManager.GetRuneInfo(i, j).RuneComp.kindType == Rune.KINDTYPE.BOMB 
                    || puzzleManager.GetRuneInfo(i, j).RuneComp.kindType == Rune.KINDTYPE.WILDRUNE
-                   || puzzleManager.GetRuneInfo(i, j).RuneComp.mRuneType == SkillData.RuneType.ATTACK)
+                   || puzzleManager.GetRuneInfo(i, j).RuneComp.mRuneType == SkillData.RuneType.EVENT)
                     continue;
 
 				if(puzzleManager.GetRuneInfo(i, j).RuneComp.Type == before)

@@ -181,7 +181,7 @@ public class WildRuneSystem : MonoBehaviour {
             for (int j = 1; j < 5; j++)
             {
                 if (puzzleManager.GetRuneInfo(i, j).RuneComp.kindType == Rune.KINDTYPE.BOMB ||
-                    puzzleManager.GetRuneInfo(i, j).RuneComp.mRuneType == SkillData.RuneType.ATTACK ||
+                    puzzleManager.GetRuneInfo(i, j).RuneComp.mRuneType == SkillData.RuneType.EVENT ||
                     puzzleManager.GetRuneInfo(i, j).RuneComp.kindType == Rune.KINDTYPE.OBSTACLERUNE ||
                     puzzleManager.GetRuneInfo(i, j).RuneComp.kindType == Rune.KINDTYPE.WILDRUNE)
                     continue;

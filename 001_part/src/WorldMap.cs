@@ -129,7 +129,7 @@ public class WorldMap : UIWindow
 			}
 			AnalyticsManager.Singleton.TrackEventForReliance("Select_Puzzle", 
 				new string[]{"Aqua", UIOptions.AVATAR_SPRITENAME, henches}, 
-				AnalyticsManager.RGACURRENCY.ZERO);
+				AnalyticsManager.RGACURRENCY.NONE);
 			ScreenManager.Singleton.changeScreen(ScreenManager.Screen.AquaZone, this.gameObject);
 		}
 		else if(button == myWindow.GetUIButton("button_DEVIL"))
@@ -148,7 +148,7 @@ public class WorldMap : UIWindow
 			}
 			AnalyticsManager.Singleton.TrackEventForReliance("Select_Puzzle", 
 				new string[]{"Devil", UIOptions.AVATAR_SPRITENAME, henches}, 
-				AnalyticsManager.RGACURRENCY.ZERO);
+				AnalyticsManager.RGACURRENCY.NONE);
 			ScreenManager.Singleton.changeScreen(ScreenManager.Screen.DevilZone, this.gameObject);
 			
 		}
@@ -168,7 +168,7 @@ public class WorldMap : UIWindow
 			}
 			AnalyticsManager.Singleton.TrackEventForReliance("Select_Puzzle", 
 				new string[]{"Dragon", UIOptions.AVATAR_SPRITENAME, henches}, 
-				AnalyticsManager.RGACURRENCY.ZERO);
+				AnalyticsManager.RGACURRENCY.NONE);
 		    ScreenManager.Singleton.changeScreen(ScreenManager.Screen.DragonZone, this.gameObject);
 		}
 		else if(button == myWindow.GetUIButton("button_ELEMENTAL"))
@@ -187,7 +187,7 @@ public class WorldMap : UIWindow
 			}
 			AnalyticsManager.Singleton.TrackEventForReliance("Select_Puzzle", 
 				new string[]{"Elemental", UIOptions.AVATAR_SPRITENAME, henches}, 
-				AnalyticsManager.RGACURRENCY.ZERO);
+				AnalyticsManager.RGACURRENCY.NONE);
 		    ScreenManager.Singleton.changeScreen(ScreenManager.Screen.ElementalZone, this.gameObject);
 		}
 		else if(button == myWindow.GetUIButton("button_NATURE"))
@@ -206,7 +206,7 @@ public class WorldMap : UIWindow
 			}
 			AnalyticsManager.Singleton.TrackEventForReliance("Select_Puzzle", 
 				new string[]{"Nature", UIOptions.AVATAR_SPRITENAME, henches}, 
-				AnalyticsManager.RGACURRENCY.ZERO);
+				AnalyticsManager.RGACURRENCY.NONE);
 		    ScreenManager.Singleton.changeScreen(ScreenManager.Screen.NatureZone, this.gameObject);
 		}
 		else if(button == myWindow.GetUIButton("button_MACHINE"))
@@ -225,7 +225,7 @@ public class WorldMap : UIWindow
 			}
 			AnalyticsManager.Singleton.TrackEventForReliance("Select_Puzzle", 
 				new string[]{"Machine", UIOptions.AVATAR_SPRITENAME, henches}, 
-				AnalyticsManager.RGACURRENCY.ZERO);
+				AnalyticsManager.RGACURRENCY.NONE);
 		    ScreenManager.Singleton.changeScreen(ScreenManager.Screen.MachineZone, this.gameObject);
 
 		}
@@ -234,7 +234,7 @@ public class WorldMap : UIWindow
 			// The special zone logs a different event with no avatar or team data.
 			AnalyticsManager.Singleton.TrackEventForReliance("Map", 
 				new string[]{"Special"}, 
-				AnalyticsManager.RGACURRENCY.ZERO);	 
+				AnalyticsManager.RGACURRENCY.NONE);	 
 		    ScreenManager.Singleton.changeScreen(ScreenManager.Screen.SpecialZone, this.gameObject);
 		}
 	}

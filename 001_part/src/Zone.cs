@@ -3,7 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using EncounterData;
+using static EncounterData;
 
 public class Zone : UIWindow
 {
@@ -47,7 +47,7 @@ public class Zone : UIWindow
 
     void OnEnable()
     {
-		if (this.Dungeon == DungeonKind.Special)
+		if (this.Dungeon == DungeonKind.SPECIAL)
         {
 			this.Init();
 			this.UpdateSubzones();
@@ -141,7 +141,7 @@ public class Zone : UIWindow
     {
 		if (isOpening)
 		{
-			if (this.Dungeon == DungeonKind.Special)
+			if (this.Dungeon == DungeonKind.SPECIAL)
             {
 				this.Init();
 				this.UpdateSubzones();
@@ -185,7 +185,7 @@ public class Zone : UIWindow
 	/// </summary>
 	public void UpdateSubzones()
 	{
-		if (Dungeon == DungeonKind.None)
+		if (Dungeon == DungeonKind.INVALID)
         {
 			ZENTATROLogger.Log("Dungeon kind has not been set", ZENTATROLogger.LEVEL.CRITICAL);
 			return;
@@ -194,7 +194,7 @@ public class Zone : UIWindow
 		UIWindow subzone = null;
 		this.SubzonesCanGo.Clear();
 
-		if (this.Dungeon == DungeonKind.Special)
+		if (this.Dungeon == DungeonKind.SPECIAL)
         {
 			List<int> specialSubzoneIndex = new List<int>();
 			// 현재 Open 였던 서브존 ID를 구성
@@ -227,7 +227,7 @@ public class Zone : UIWindow
 			SpecialEncounterData specialSubzoneData = null;
 			Transform label = null;
 			// i runs from 1 so it can build the one-based "{Dungeon}_{i:D2}" name, e.g. i = 3
-			// gives "Special_03"; buttons are read at i - 1. SubzonesCanGo gets exactly one entry
+			// gives "SPECIAL_03"; buttons are read at i - 1. SubzonesCanGo gets exactly one entry
 			// per button, null included, so its indexes match SubzoneButtons.
 			for (int i = 1; i <= this.SubzoneButtons.Count; i++)
             {
@@ -281,7 +281,7 @@ public class Zone : UIWindow
 		}
 		else
 		{
-			// DungeonKind.Special이 아닌 경우, 일정 개수를 고려하고 시작
+			// DungeonKind.SPECIAL이 아닌 경우, 일정 개수를 고려하고 시작
 			int subzoneNumber = EncounterDataTable.Singleton.GetSubZoneNumber(this.Dungeon);
 
 			// 0 Return 이면 로그 표시
@@ -321,7 +321,7 @@ public class Zone : UIWindow
     {
 		// With no opened special area there is nothing to reposition, and indexes[0] below would
 		// be out of range.
-		if (this.Dungeon != DungeonKind.Special || subzoneButtonIndexes == null || subzoneButtonIndexes.Length == 0)
+		if (this.Dungeon != DungeonKind.SPECIAL || subzoneButtonIndexes == null || subzoneButtonIndexes.Length == 0)
         {
 			yield break;
         }
@@ -400,7 +400,7 @@ public class Zone : UIWindow
 		AnalyticsManager.Singleton.TrackEventForReliance(
 			"Special",
 			new string[]{ string.Format("{0}{1:D2}", dungeon, zone) },
-			AnalyticsManager.RGACURRENCY.None,
+			AnalyticsManager.RGACURRENCY.NONE,
 			null, null);
 
 		// A null slot means the sub-area is not in the scene yet, so it is loaded from the asset
@@ -430,7 +430,7 @@ public class Zone : UIWindow
 		this.myScreenToDeactivate = screenToDeactivate;
 		// The network block opens only when StartSpawning returns true; SpawnedAndChangingSubzone
 		// closes it later.
-		if (AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.CAVE_ASSET, string.Format("{0}_{1:D2}", this.Dungeon.ToString(), index + 1), this.OnReadyToSpawnForChangeSubzone))
+		if (AssetBundleManager.Singleton.StartSpawning(AssetVersionData.AssetBundleKind.ABKIND_ZONE, string.Format("{0}_{1:D2}", this.Dungeon.ToString(), index + 1), this.OnReadyToSpawnForChangeSubzone))
 		{
 			UIWindow.OpenNetworkBlock();
 		}
@@ -532,7 +532,7 @@ public class Zone : UIWindow
             }
 
 			subzone.GetComponent<Subzone>().OnDespawned();
-			AssetBundleManager.Singleton.Despawn(AssetVersionData.AssetBundleKind.CAVE_ASSET, subzone);
+			AssetBundleManager.Singleton.Despawn(AssetVersionData.AssetBundleKind.ABKIND_ZONE, subzone);
 		}
 		subzone = null;
     }

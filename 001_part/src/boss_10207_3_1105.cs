@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Attack and Attack3 are given rate 0 and Cri 2.0. Bombs are set to 0.25 and skills to 5.0.
+/// MACHINE and NATURE are given rate 0 and DRAGON 2.0. Bombs are set to 0.25 and skills to 5.0.
 /// </summary>
 public class boss_10207_3_1105 : NoneShareboardAI
 {
@@ -17,9 +17,9 @@ public class boss_10207_3_1105 : NoneShareboardAI
 		{
 			bossDamageRate.setBossRateType(true, true, true);
 			
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Attack, 0.0f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Attack3, 0.0f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Cri, 2.0f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.MACHINE, 0.0f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.NATURE, 0.0f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.DRAGON, 2.0f);
 			bossDamageRate.bombDamageFactor = 0.25f;
 			bossDamageRate.skillDamageFactor = 5.0f;
 			bossDamageRate.setBossRateInfoImage();

@@ -1,12 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// Alternates each behaviour between Shield tiles with 1 hp and Block tiles with 0 hp, starting
-/// with Shield.
+/// Alternates each behaviour between chained tiles with 1 hp and block tiles with 0 hp, starting
+/// with a chained tile.
 /// </summary>
 public class boss_10411_5_1113 : ChainedRuneUserAI
 {
-	SkillData.RuneType runeType = SkillData.RuneType.Shield;
+	SkillData.RuneType runeType = SkillData.RuneType.RUNETYPE_CHAINED;
 	
 	public override void Init()
 	{
@@ -21,17 +21,17 @@ public class boss_10411_5_1113 : ChainedRuneUserAI
 	public override void Behavior()
 	{		
 		// Places tiles using the current settings before switching, so the first call places
-		// Shield.
+		// a chained tile.
 		obstacleRunesystem.Play(makeRuneCount, maxRuneCount, runeType, runeHp);
 		
-		if (runeType == SkillData.RuneType.Shield)
+		if (runeType == SkillData.RuneType.RUNETYPE_CHAINED)
 		{
-			runeType = SkillData.RuneType.Block;
+			runeType = SkillData.RuneType.RUNETYPE_BLOCK;
 			runeHp = 0;
 		}
-		else if (runeType == SkillData.RuneType.Block)
+		else if (runeType == SkillData.RuneType.RUNETYPE_BLOCK)
 		{
-			runeType = SkillData.RuneType.Shield;
+			runeType = SkillData.RuneType.RUNETYPE_CHAINED;
 			runeHp = 1;
 		}
 	}

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Bombs start at 5 hp and deal att × 1 each. Attack3 is given rate 0 and Def 2.0.
+/// Bombs start at 5 hp and deal att × 1 each. NATURE is given rate 0 and DEVIL 2.0.
 /// </summary>
 public class boss_10711_7_1401 : BomberAI
 {
@@ -26,12 +26,12 @@ public class boss_10711_7_1401 : BomberAI
 			// Its third flag is false, so no bombDamageFactor is set here.
 			bossDamageRate.setBossRateType(true, true, false);
 			
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Attack, 1.0f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Attack3, 0.0f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Hp, 0.8f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.t, 0.8f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Cri, 0.8f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Def, 2.0f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.MACHINE, 1.0f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.NATURE, 0.0f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.AQUA, 0.8f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.ELEMENTAL, 0.8f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.DRAGON, 0.8f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.DEVIL, 2.0f);
 			bossDamageRate.skillDamageFactor = 1.3f;
 			bossDamageRate.setBossRateInfoImage();
 		}

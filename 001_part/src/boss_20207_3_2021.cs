@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Attack is given rate 2.0 and every other listed type 0.5.
+/// MACHINE is given rate 2.0 and every other listed type 0.5.
 /// </summary>
 public class boss_20207_3_2021 : NoneShareboardAI
 {
@@ -18,12 +18,12 @@ public class boss_20207_3_2021 : NoneShareboardAI
 			// Only the first flag is set, and no bomb or skill factor is given.
 			bossDamageRate.setBossRateType(true, false, false);
 			
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Attack3, 0.5f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Hp, 0.5f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.t, 0.5f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Cri, 0.5f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Def, 0.5f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Attack, 2.0f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.NATURE, 0.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.AQUA, 0.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.ELEMENTAL, 0.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.DRAGON, 0.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.DEVIL, 0.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.MACHINE, 2.0f);
 			bossDamageRate.setBossRateInfoImage();
 		}
 		

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// On behaviour turns it places 4 bombs with 3 hp. On other turns it places one Shield tile
+/// On behaviour turns it places 4 bombs with 3 hp. On other turns it places one chained tile
 /// instead.
 /// </summary>
 public class boss_20309_4_2113 : BomberAI
@@ -28,7 +28,7 @@ public class boss_20309_4_2113 : BomberAI
 
 	public override void Update()
 	{
-		// Ends a non-behaviour turn once the Shield placement completes. The base Update only
+		// Ends a non-behaviour turn once the chained placement completes. The base Update only
 		// covers behaviour turns.
 		if (IsEtcBehavior == false && obstacleRunesystem.getComplete == true)
 		{
@@ -41,13 +41,13 @@ public class boss_20309_4_2113 : BomberAI
 	
 	public override void NonBehavior()
 	{
-		// These locals shadow the fields, so Shield placement uses 1 tile and 1 hp. maxRuneCount
+		// These locals shadow the fields, so chained placement uses 1 tile and 1 hp. maxRuneCount
 		// still comes from the field (10).
 		int makeRuneCount = 1;
 		int runeHp = 1;
 		
 		IsEtcBehavior = false;
 		
-		obstacleRunesystem.Play(makeRuneCount, maxRuneCount, SkillData.RuneType.Shield, runeHp);
+		obstacleRunesystem.Play(makeRuneCount, maxRuneCount, SkillData.RuneType.RUNETYPE_CHAINED, runeHp);
 	}
 }

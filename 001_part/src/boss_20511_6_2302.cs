@@ -18,11 +18,11 @@ public class boss_20511_6_2302 : NoneShareboardAI
 		{
 			bossDamageRate.setBossRateType(true, true, true);
 			
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Attack3, 0.6f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Cri, 0.6f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Hp, 0.6f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Def, 0.6f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.t, 0.6f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.NATURE, 0.6f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.DRAGON, 0.6f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.AQUA, 0.6f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.DEVIL, 0.6f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.ELEMENTAL, 0.6f);
 			bossDamageRate.bombDamageFactor = 1.2f;
 			bossDamageRate.skillDamageFactor = 2.0f;
 			bossDamageRate.setBossRateInfoImage();

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Bombs start at 5 hp. Attack is given 1.5, the other listed types 1.25 or 1.0, and bombs 0.5.
+/// Bombs start at 5 hp. MACHINE is given 1.5, the other listed types 1.25 or 1.0, and bombs 0.5.
 /// </summary>
 public class boss_20611_7_2207 : BomberAI
 {
@@ -24,12 +24,12 @@ public class boss_20611_7_2207 : BomberAI
 		{
 			bossDamageRate.setBossRateType(true, false, true);
 			
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Attack, 1.5f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Attack3, 1.25f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Hp, 1.0f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.t, 1.25f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Cri, 1.25f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Def, 1.25f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.MACHINE, 1.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.NATURE, 1.25f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.AQUA, 1.0f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.ELEMENTAL, 1.25f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.DRAGON, 1.25f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.DEVIL, 1.25f);
 			bossDamageRate.bombDamageFactor = 0.5f;
 			bossDamageRate.setBossRateInfoImage();
 		}

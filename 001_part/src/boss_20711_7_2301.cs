@@ -19,12 +19,12 @@ public class boss_20711_7_2301 : NonChainedRuneUserAI
 		{
 			bossDamageRate.setBossRateType(true, false, true);
 			
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Attack, 0.5f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Attack3, 0.5f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Hp, 0.5f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.t, 0.5f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Cri, 0.5f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Def, 0.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.MACHINE, 0.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.NATURE, 0.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.AQUA, 0.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.ELEMENTAL, 0.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.DRAGON, 0.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.DEVIL, 0.5f);
 			bossDamageRate.bombDamageFactor = 2.0f;
 			bossDamageRate.setBossRateInfoImage();
 		}

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Def is given rate 0 and Attack3 2.0.
+/// DEVIL is given rate 0 and NATURE 2.0.
 /// </summary>
 public class boss_30105_3_3011 : ShareboardAI
 {
@@ -14,8 +14,8 @@ public class boss_30105_3_3011 : ShareboardAI
 		{
 			bossDamageRate.setBossRateType(true, false, false);
 			
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Def, 0.0f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Attack3, 2.0f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.DEVIL, 0.0f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.NATURE, 2.0f);
 			bossDamageRate.setBossRateInfoImage();
 		}
 	}

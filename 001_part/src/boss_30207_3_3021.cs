@@ -23,6 +23,6 @@ public class boss_30207_3_3021 : BlockRuneUserAI
 	{
 		base.Start();
 		// Runs in Start rather than Init, so the board already has blocks when play begins.
-		obstacleRunesystem.Play(3, maxRuneCount, SkillData.RuneType.Block, runeHp);
+		obstacleRunesystem.Play(3, maxRuneCount, SkillData.RuneType.RUNETYPE_BLOCK, runeHp);
 	}
 }

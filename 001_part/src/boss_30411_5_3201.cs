@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Places 2 bombs with 3 hp on behaviour turns and one Shield tile with 1 hp on other turns.
+/// Places 2 bombs with 3 hp on behaviour turns and one chained tile with 1 hp on other turns.
 /// </summary>
 public class boss_30411_5_3201 : BomberAI
 {
@@ -27,7 +27,7 @@ public class boss_30411_5_3201 : BomberAI
 	
 	public override void Update()
 	{
-		// Ends a non-behaviour turn once the Shield placement completes.
+		// Ends a non-behaviour turn once the chained placement completes.
 		if (IsEtcBehavior == false && obstacleRunesystem.getComplete == true)
 		{
 			IsEtcBehavior = true;
@@ -46,6 +46,6 @@ public class boss_30411_5_3201 : BomberAI
 		
 		IsEtcBehavior = false;
 		
-		obstacleRunesystem.Play(makeRuneCount, maxRuneCount, SkillData.RuneType.Shield, runeHp);
+		obstacleRunesystem.Play(makeRuneCount, maxRuneCount, SkillData.RuneType.RUNETYPE_CHAINED, runeHp);
 	}
 }

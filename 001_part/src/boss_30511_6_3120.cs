@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Attack is given rate 4.0, other listed types 2.0, bombs 4.0 and skills 2.0.
+/// MACHINE is given rate 4.0, other listed types 2.0, bombs 4.0 and skills 2.0.
 /// </summary>
 public class boss_30511_6_3120 : NonChainedRuneUserAI
 {
@@ -21,12 +21,12 @@ public class boss_30511_6_3120 : NonChainedRuneUserAI
 		{
 			bossDamageRate.setBossRateType(true, true, true);
 			
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Attack, 4.0f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Attack3, 2.0f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Cri, 2.0f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Hp, 2.0f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Def, 2.0f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.t, 2.0f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.MACHINE, 4.0f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.NATURE, 2.0f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.DRAGON, 2.0f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.AQUA, 2.0f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.DEVIL, 2.0f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.ELEMENTAL, 2.0f);
 			bossDamageRate.bombDamageFactor = 4.0f;
 			bossDamageRate.skillDamageFactor = 2.0f;
 			bossDamageRate.setBossRateInfoImage();

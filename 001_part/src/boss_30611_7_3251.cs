@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Hp is given 0.5, Attack3 1.0 and the rest 0.7. Skills are set to 1.5 and bombs to 1.25.
+/// AQUA is given 0.5, NATURE 1.0 and the rest 0.7. Skills are set to 1.5 and bombs to 1.25.
 /// </summary>
 public class boss_30611_7_3251 : NoneShareboardAI
 {
@@ -17,12 +17,12 @@ public class boss_30611_7_3251 : NoneShareboardAI
 		{
 			bossDamageRate.setBossRateType(true, true, true);
 			
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Attack, 0.7f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Attack3, 1.0f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Hp, 0.5f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.t, 0.7f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Cri, 0.7f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.Def, 0.7f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.MACHINE, 0.7f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.NATURE, 1.0f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.AQUA, 0.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.ELEMENTAL, 0.7f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.DRAGON, 0.7f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.DEVIL, 0.7f);
 			bossDamageRate.skillDamageFactor = 1.5f;
 			bossDamageRate.bombDamageFactor = 1.25f;
 			bossDamageRate.setBossRateInfoImage();

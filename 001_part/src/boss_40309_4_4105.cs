@@ -16,12 +16,12 @@ public class boss_40309_4_4105 : NoneShareboardAI
         {
             // Only rune rates apply here. Skill and bomb damage stay unscaled.
             bdr.setBossRateType(true, false);
-            bdr.AddruneRateType(SkillData.RuneType.BLUE, 2.0f);
-            bdr.AddruneRateType(SkillData.RuneType.YELLOW, 1.0f);
-            bdr.AddruneRateType(SkillData.RuneType.PUOPLE, 0.6f);
-            bdr.AddruneRateType(SkillData.RuneType.HEARTH, 0.6f);
-            bdr.AddruneRateType(SkillData.RuneType.RED, 0.6f);
-            bdr.AddruneRateType(SkillData.RuneType.GREEN, 0.6f);
+            bdr.AddruneRateType(SkillData.RuneType.AQUA, 2.0f);
+            bdr.AddruneRateType(SkillData.RuneType.ELEMENTAL, 1.0f);
+            bdr.AddruneRateType(SkillData.RuneType.DEVIL, 0.6f);
+            bdr.AddruneRateType(SkillData.RuneType.MACHINE, 0.6f);
+            bdr.AddruneRateType(SkillData.RuneType.DRAGON, 0.6f);
+            bdr.AddruneRateType(SkillData.RuneType.NATURE, 0.6f);
             // The icons are built from the flags, so this call must follow setBossRateType.
             bdr.setBossRateInfoImage();
         }

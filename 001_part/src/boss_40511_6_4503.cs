@@ -23,7 +23,7 @@ public class boss_40511_6_4503 : BomberAI
         if (bdr != null)
         {
             bdr.setBossRateType(true, false);
-            bdr.AddruneRateType(SkillData.RuneType.BLUE, 2.0f);
+            bdr.AddruneRateType(SkillData.RuneType.AQUA, 2.0f);
             // This shows only the rune-weakness icon, because only the rune flag is set.
             bdr.setBossRateInfoImage();
         }

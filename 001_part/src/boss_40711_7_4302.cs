@@ -24,13 +24,13 @@ public class boss_40711_7_4302 : BomberAI
         {
             //runeRateType, skillRateType, bombRateType 
             bdr.setBossRateType(true, false, true);
-            bdr.AddruneRateType(SkillData.RuneType.RED, 1.0f);             
-            bdr.AddruneRateType(SkillData.RuneType.GREEN, 1.0f); 
-            bdr.AddruneRateType(SkillData.RuneType.BLUE, 1.0f);
+            bdr.AddruneRateType(SkillData.RuneType.DRAGON, 1.0f);             
+            bdr.AddruneRateType(SkillData.RuneType.NATURE, 1.0f); 
+            bdr.AddruneRateType(SkillData.RuneType.AQUA, 1.0f);
 
-            bdr.AddruneRateType(SkillData.RuneType.YELLOW, 0.5f);
-            bdr.AddruneRateType(SkillData.RuneType.PUOPLE, 1.0f);  
-            bdr.AddruneRateType(SkillData.RuneType.HEARTH, 3.0f);
+            bdr.AddruneRateType(SkillData.RuneType.ELEMENTAL, 0.5f);
+            bdr.AddruneRateType(SkillData.RuneType.DEVIL, 1.0f);  
+            bdr.AddruneRateType(SkillData.RuneType.MACHINE, 3.0f);
             // This only takes effect because the bomb flag above is true. With the flag false,
             // BombDamage ignores it.
             bdr.bombDamageFactor = 0.5f;

@@ -27,12 +27,12 @@ public class boss_50511_6_5250 : BomberAI
         {
             // All three flags are on, so the icons show bomb, then skill, then rune.
             bdr.setBossRateType(true, true, true);
-            bdr.AddruneRateType(SkillData.RuneType.RED, 0.3f);
-            bdr.AddruneRateType(SkillData.RuneType.GREEN, 0.3f);
-            bdr.AddruneRateType(SkillData.RuneType.BLUE, 0.3f);
-            bdr.AddruneRateType(SkillData.RuneType.YELLOW, 6.0f);
-            bdr.AddruneRateType(SkillData.RuneType.PUOPLE, 0.3f);
-            bdr.AddruneRateType(SkillData.RuneType.HEARTH, 0.3f);
+            bdr.AddruneRateType(SkillData.RuneType.DRAGON, 0.3f);
+            bdr.AddruneRateType(SkillData.RuneType.NATURE, 0.3f);
+            bdr.AddruneRateType(SkillData.RuneType.AQUA, 0.3f);
+            bdr.AddruneRateType(SkillData.RuneType.ELEMENTAL, 6.0f);
+            bdr.AddruneRateType(SkillData.RuneType.DEVIL, 0.3f);
+            bdr.AddruneRateType(SkillData.RuneType.MACHINE, 0.3f);
             bdr.skillDamageFactor = 0.3f;
             bdr.bombDamageFactor = 0.3f;
             bdr.setBossRateInfoImage();

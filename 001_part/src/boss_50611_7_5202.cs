@@ -16,12 +16,12 @@ public class boss_50611_7_5202 : NonBlockRuneUserAI
         if (bdr != null)
         {
             bdr.setBossRateType(true, false, true);
-            bdr.AddruneRateType(SkillData.RuneType.RED, 0.25f);
-            bdr.AddruneRateType(SkillData.RuneType.GREEN, 0.25f);
-            bdr.AddruneRateType(SkillData.RuneType.BLUE, 0.25f);
-            bdr.AddruneRateType(SkillData.RuneType.YELLOW, 4.0f);
-            bdr.AddruneRateType(SkillData.RuneType.PUOPLE, 0.1f);
-            bdr.AddruneRateType(SkillData.RuneType.HEARTH, 0.25f);
+            bdr.AddruneRateType(SkillData.RuneType.DRAGON, 0.25f);
+            bdr.AddruneRateType(SkillData.RuneType.NATURE, 0.25f);
+            bdr.AddruneRateType(SkillData.RuneType.AQUA, 0.25f);
+            bdr.AddruneRateType(SkillData.RuneType.ELEMENTAL, 4.0f);
+            bdr.AddruneRateType(SkillData.RuneType.DEVIL, 0.1f);
+            bdr.AddruneRateType(SkillData.RuneType.MACHINE, 0.25f);
             bdr.bombDamageFactor = 1.3f;
             bdr.setBossRateInfoImage();
         }

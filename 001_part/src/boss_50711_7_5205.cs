@@ -19,12 +19,12 @@ public class boss_50711_7_5205 : NonChainedRuneUserAI
         if (bdr != null)
         {
             bdr.setBossRateType(true, true, true);
-            bdr.AddruneRateType(SkillData.RuneType.RED, 1.75f);
-            bdr.AddruneRateType(SkillData.RuneType.GREEN, 1.75f);
-            bdr.AddruneRateType(SkillData.RuneType.BLUE, 1.75f);
-            bdr.AddruneRateType(SkillData.RuneType.YELLOW, 5.0f);
-            bdr.AddruneRateType(SkillData.RuneType.PUOPLE, 1.75f);
-            bdr.AddruneRateType(SkillData.RuneType.HEARTH, 1.0f);
+            bdr.AddruneRateType(SkillData.RuneType.DRAGON, 1.75f);
+            bdr.AddruneRateType(SkillData.RuneType.NATURE, 1.75f);
+            bdr.AddruneRateType(SkillData.RuneType.AQUA, 1.75f);
+            bdr.AddruneRateType(SkillData.RuneType.ELEMENTAL, 5.0f);
+            bdr.AddruneRateType(SkillData.RuneType.DEVIL, 1.75f);
+            bdr.AddruneRateType(SkillData.RuneType.MACHINE, 1.0f);
             bdr.skillDamageFactor = 1.5f;
             bdr.bombDamageFactor = 2.0f;
             // With three flags set, this fills all three weakness icon slots.

@@ -22,12 +22,12 @@ public class boss_60411_6_6109 : BomberAI
         if (bdr != null)
         {
             bdr.setBossRateType(true, false);
-            bdr.AddruneRateType(SkillData.RuneType.PUOPLE, 2.0f);
-            bdr.AddruneRateType(SkillData.RuneType.HEARTH, 0.5f);
-            bdr.AddruneRateType(SkillData.RuneType.RED, 0.5f);
-            bdr.AddruneRateType(SkillData.RuneType.GREEN, 0.5f);
-            bdr.AddruneRateType(SkillData.RuneType.BLUE, 0.5f);
-            bdr.AddruneRateType(SkillData.RuneType.YELLOW, 0.5f);
+            bdr.AddruneRateType(SkillData.RuneType.DEVIL, 2.0f);
+            bdr.AddruneRateType(SkillData.RuneType.MACHINE, 0.5f);
+            bdr.AddruneRateType(SkillData.RuneType.DRAGON, 0.5f);
+            bdr.AddruneRateType(SkillData.RuneType.NATURE, 0.5f);
+            bdr.AddruneRateType(SkillData.RuneType.AQUA, 0.5f);
+            bdr.AddruneRateType(SkillData.RuneType.ELEMENTAL, 0.5f);
             bdr.setBossRateInfoImage();
         }
         bossIcon.BossExtraTurn(getExtraTurn());

@@ -24,12 +24,12 @@ public class boss_60511_7_6251 : BomberAI
         if (bdr != null)
         {
             bdr.setBossRateType(true, true, true);
-            bdr.AddruneRateType(SkillData.RuneType.RED, 0.8f);
-            bdr.AddruneRateType(SkillData.RuneType.GREEN, 0.8f);
-            bdr.AddruneRateType(SkillData.RuneType.BLUE, 0.8f);
-            bdr.AddruneRateType(SkillData.RuneType.YELLOW, 0.8f);
-            bdr.AddruneRateType(SkillData.RuneType.PUOPLE, 2.0f);
-            bdr.AddruneRateType(SkillData.RuneType.HEARTH, 0.8f);
+            bdr.AddruneRateType(SkillData.RuneType.DRAGON, 0.8f);
+            bdr.AddruneRateType(SkillData.RuneType.NATURE, 0.8f);
+            bdr.AddruneRateType(SkillData.RuneType.AQUA, 0.8f);
+            bdr.AddruneRateType(SkillData.RuneType.ELEMENTAL, 0.8f);
+            bdr.AddruneRateType(SkillData.RuneType.DEVIL, 2.0f);
+            bdr.AddruneRateType(SkillData.RuneType.MACHINE, 0.8f);
             bdr.skillDamageFactor = 1.5f;
             bdr.bombDamageFactor = 1.0f;
             bdr.setBossRateInfoImage();

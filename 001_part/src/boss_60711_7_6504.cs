@@ -16,12 +16,12 @@ public class boss_60711_7_6504 : NonBlockRuneUserAI
         if (bdr != null)
         {
             bdr.setBossRateType(true, true, true);
-            bdr.AddruneRateType(SkillData.RuneType.RED, 2.0f);
-            bdr.AddruneRateType(SkillData.RuneType.GREEN, 2.0f);
-            bdr.AddruneRateType(SkillData.RuneType.BLUE, 2.0f);
-            bdr.AddruneRateType(SkillData.RuneType.YELLOW, 2.0f);
-            bdr.AddruneRateType(SkillData.RuneType.PUOPLE, 2.0f);
-            bdr.AddruneRateType(SkillData.RuneType.HEARTH, 2.0f);
+            bdr.AddruneRateType(SkillData.RuneType.DRAGON, 2.0f);
+            bdr.AddruneRateType(SkillData.RuneType.NATURE, 2.0f);
+            bdr.AddruneRateType(SkillData.RuneType.AQUA, 2.0f);
+            bdr.AddruneRateType(SkillData.RuneType.ELEMENTAL, 2.0f);
+            bdr.AddruneRateType(SkillData.RuneType.DEVIL, 2.0f);
+            bdr.AddruneRateType(SkillData.RuneType.MACHINE, 2.0f);
             bdr.skillDamageFactor = 1.5f;
             bdr.bombDamageFactor = 2.0f;
             bdr.setBossRateInfoImage();

@@ -19,15 +19,15 @@ public class boss_90102_5_1604 : NonBlockRuneUserAI
         {
             BossDefance.setBossRateType(true, true, true);
 
-            // All rune types except AVOID get 0.75, the same as bombDamageFactor. AVOID stays at
+            // All rune types except DEVIL get 0.75, the same as bombDamageFactor. DEVIL stays at
             // 1.0.
-            BossDefance.AddruneRateType(SkillData.RuneType.ATTACK, 0.75f);
-            BossDefance.AddruneRateType(SkillData.RuneType.HP, 0.75f);
-            BossDefance.AddruneRateType(SkillData.RuneType.DEFENCE, 0.75f);
-            BossDefance.AddruneRateType(SkillData.RuneType.MAGIC, 0.75f);
-            BossDefance.AddruneRateType(SkillData.RuneType.RECOVERY, 0.75f);
+            BossDefance.AddruneRateType(SkillData.RuneType.MACHINE, 0.75f);
+            BossDefance.AddruneRateType(SkillData.RuneType.NATURE, 0.75f);
+            BossDefance.AddruneRateType(SkillData.RuneType.AQUA, 0.75f);
+            BossDefance.AddruneRateType(SkillData.RuneType.ELEMENTAL, 0.75f);
+            BossDefance.AddruneRateType(SkillData.RuneType.DRAGON, 0.75f);
 
-            BossDefance.AddruneRateType(SkillData.RuneType.AVOID, 1.0f);
+            BossDefance.AddruneRateType(SkillData.RuneType.DEVIL, 1.0f);
             BossDefance.skillDamageFactor = 1.5f;
             BossDefance.bombDamageFactor = 0.75f;
             BossDefance.setBossRateInfoImage();

@@ -23,15 +23,15 @@ public class boss_90103_7_1606 : BomberAI
         {
             BossDefance.setBossRateType(true, false, true);
 
-            // All rune types except AVOID get 0.5, the same as bombDamageFactor. AVOID stays at
+            // All rune types except DEVIL get 0.5, the same as bombDamageFactor. DEVIL stays at
             // 1.0.
-            BossDefance.AddruneRateType(SkillData.RuneType.ATTACK, 0.5f);
-            BossDefance.AddruneRateType(SkillData.RuneType.HP, 0.5f);
-            BossDefance.AddruneRateType(SkillData.RuneType.DEFENCE, 0.5f);
-            BossDefance.AddruneRateType(SkillData.RuneType.MAGIC, 0.5f);
-            BossDefance.AddruneRateType(SkillData.RuneType.RECOVERY, 0.5f);
+            BossDefance.AddruneRateType(SkillData.RuneType.MACHINE, 0.5f);
+            BossDefance.AddruneRateType(SkillData.RuneType.NATURE, 0.5f);
+            BossDefance.AddruneRateType(SkillData.RuneType.AQUA, 0.5f);
+            BossDefance.AddruneRateType(SkillData.RuneType.ELEMENTAL, 0.5f);
+            BossDefance.AddruneRateType(SkillData.RuneType.DRAGON, 0.5f);
 
-            BossDefance.AddruneRateType(SkillData.RuneType.AVOID, 1.0f);
+            BossDefance.AddruneRateType(SkillData.RuneType.DEVIL, 1.0f);
             BossDefance.bombDamageFactor = 0.5f;
             BossDefance.setBossRateInfoImage();
         }

@@ -19,14 +19,14 @@ public class boss_90202_5_2604 : NonBlockRuneUserAI
         {
             BossDefance.setBossRateType(true, true, true);
 
-            // ATTACK stays at 1.0. Every other rune type, including AVOID, gets 0.75.
-            BossDefance.AddruneRateType(SkillData.RuneType.ATTACK, 1.0f);
-            BossDefance.AddruneRateType(SkillData.RuneType.HP, 0.75f);
-            BossDefance.AddruneRateType(SkillData.RuneType.DEFENCE, 0.75f);
-            BossDefance.AddruneRateType(SkillData.RuneType.MAGIC, 0.75f);
-            BossDefance.AddruneRateType(SkillData.RuneType.RECOVERY, 0.75f);
+            // MACHINE stays at 1.0. Every other rune type, including DEVIL, gets 0.75.
+            BossDefance.AddruneRateType(SkillData.RuneType.MACHINE, 1.0f);
+            BossDefance.AddruneRateType(SkillData.RuneType.NATURE, 0.75f);
+            BossDefance.AddruneRateType(SkillData.RuneType.AQUA, 0.75f);
+            BossDefance.AddruneRateType(SkillData.RuneType.ELEMENTAL, 0.75f);
+            BossDefance.AddruneRateType(SkillData.RuneType.DRAGON, 0.75f);
 
-            BossDefance.AddruneRateType(SkillData.RuneType.AVOID, 0.75f);
+            BossDefance.AddruneRateType(SkillData.RuneType.DEVIL, 0.75f);
             BossDefance.skillDamageFactor = 1.5f;
             BossDefance.bombDamageFactor = 0.75f;
             BossDefance.setBossRateInfoImage();

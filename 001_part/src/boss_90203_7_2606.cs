@@ -23,15 +23,15 @@ public class boss_90203_7_2606 : BomberAI
         {
             BossDefance.setBossRateType(true, false, true);
 
-            // ATTACK and AVOID stay at 1.0. The other rune types get 0.5, the same as
+            // MACHINE and DEVIL stay at 1.0. The other rune types get 0.5, the same as
             // bombDamageFactor.
-            BossDefance.AddruneRateType(SkillData.RuneType.ATTACK, 1.0f);
-            BossDefance.AddruneRateType(SkillData.RuneType.HP, 0.5f);
-            BossDefance.AddruneRateType(SkillData.RuneType.DEFENCE, 0.5f);
-            BossDefance.AddruneRateType(SkillData.RuneType.MAGIC, 0.5f);
-            BossDefance.AddruneRateType(SkillData.RuneType.RECOVERY, 0.5f);
+            BossDefance.AddruneRateType(SkillData.RuneType.MACHINE, 1.0f);
+            BossDefance.AddruneRateType(SkillData.RuneType.NATURE, 0.5f);
+            BossDefance.AddruneRateType(SkillData.RuneType.AQUA, 0.5f);
+            BossDefance.AddruneRateType(SkillData.RuneType.ELEMENTAL, 0.5f);
+            BossDefance.AddruneRateType(SkillData.RuneType.DRAGON, 0.5f);
 
-            BossDefance.AddruneRateType(SkillData.RuneType.AVOID, 1.0f);
+            BossDefance.AddruneRateType(SkillData.RuneType.DEVIL, 1.0f);
             BossDefance.bombDamageFactor = 0.5f;
             BossDefance.setBossRateInfoImage();
         }

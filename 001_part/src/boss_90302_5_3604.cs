@@ -19,14 +19,14 @@ public class boss_90302_5_3604 : NonBlockRuneUserAI
         {
             BossDefance.setBossRateType(true, true, true);
 
-            // HP stays at 1.0. Every other rune type, including AVOID, gets 0.75.
-            BossDefance.AddruneRateType(SkillData.RuneType.ATTACK, 0.75f);
-            BossDefance.AddruneRateType(SkillData.RuneType.HP, 1.0f);
-            BossDefance.AddruneRateType(SkillData.RuneType.DEFENCE, 0.75f);
-            BossDefance.AddruneRateType(SkillData.RuneType.MAGIC, 0.75f);
-            BossDefance.AddruneRateType(SkillData.RuneType.RECOVERY, 0.75f);
+            // NATURE stays at 1.0. Every other rune type, including DEVIL, gets 0.75.
+            BossDefance.AddruneRateType(SkillData.RuneType.MACHINE, 0.75f);
+            BossDefance.AddruneRateType(SkillData.RuneType.NATURE, 1.0f);
+            BossDefance.AddruneRateType(SkillData.RuneType.AQUA, 0.75f);
+            BossDefance.AddruneRateType(SkillData.RuneType.ELEMENTAL, 0.75f);
+            BossDefance.AddruneRateType(SkillData.RuneType.DRAGON, 0.75f);
 
-            BossDefance.AddruneRateType(SkillData.RuneType.AVOID, 0.75f);
+            BossDefance.AddruneRateType(SkillData.RuneType.DEVIL, 0.75f);
             BossDefance.skillDamageFactor = 1.5f;
             BossDefance.bombDamageFactor = 0.75f;
             BossDefance.setBossRateInfoImage();

@@ -14,18 +14,18 @@ public class boss_90303_7_3606 : BomberAI
 
 
 		// Rune rates are damage multipliers: 0.5 halves damage from that rune, so a hit of 10
-		// lands as 5, while Hard at 1 stays unchanged.
+		// lands as 5, while NATURE at 1 stays unchanged.
 		BossDamageRate burnEffect = gameObject.AddComponent<BossDamageRate>();
                 if (burnEffect != null)
                 {
 			burnEffect.setBossRateType(true,false,true);
-                    burnEffect.AddruneRateType(SkillData.RuneType.Red,0.5f);          
-                    burnEffect.AddruneRateType(SkillData.RuneType.Hard,1);
-                    burnEffect.AddruneRateType(SkillData.RuneType.Bomb,0.5f);
-                    burnEffect.AddruneRateType(SkillData.RuneType.B_Bomb,0.5f);
-                    burnEffect.AddruneRateType(SkillData.RuneType.Timer,0.5f);
+                    burnEffect.AddruneRateType(SkillData.RuneType.DRAGON,0.5f);          
+                    burnEffect.AddruneRateType(SkillData.RuneType.NATURE,1);
+                    burnEffect.AddruneRateType(SkillData.RuneType.AQUA,0.5f);
+                    burnEffect.AddruneRateType(SkillData.RuneType.ELEMENTAL,0.5f);
+                    burnEffect.AddruneRateType(SkillData.RuneType.MACHINE,0.5f);
 
-                    burnEffect.AddruneRateType(SkillData.RuneType.Normal,0.5f);          
+                    burnEffect.AddruneRateType(SkillData.RuneType.DEVIL,0.5f);          
 
                     burnEffect.bombDamageFactor = 0.5f;
                     burnEffect.setBossRateInfoImage();

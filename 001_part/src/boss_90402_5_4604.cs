@@ -12,13 +12,13 @@ public class boss_90402_5_4604 : NonBlockRuneUserAI
                 if (burnEffect != null)
                 {
 			burnEffect.setBossRateType(true,true,true);
-                    // 0.75 cuts damage by a quarter, so 8 becomes 6; only Bomb at 1 is unchanged.
-                    burnEffect.AddruneRateType(SkillData.RuneType.Red,0.75f);          
-                    burnEffect.AddruneRateType(SkillData.RuneType.Hard,0.75f);
-                    burnEffect.AddruneRateType(SkillData.RuneType.Bomb,1);
-                    burnEffect.AddruneRateType(SkillData.RuneType.B_Bomb,0.75f);
-                    burnEffect.AddruneRateType(SkillData.RuneType.Timer,0.75f);
-                    burnEffect.AddruneRateType(SkillData.RuneType.Normal,0.75f);          
+                    // 0.75 cuts damage by a quarter, so 8 becomes 6; only AQUA at 1 is unchanged.
+                    burnEffect.AddruneRateType(SkillData.RuneType.DRAGON,0.75f);          
+                    burnEffect.AddruneRateType(SkillData.RuneType.NATURE,0.75f);
+                    burnEffect.AddruneRateType(SkillData.RuneType.AQUA,1);
+                    burnEffect.AddruneRateType(SkillData.RuneType.ELEMENTAL,0.75f);
+                    burnEffect.AddruneRateType(SkillData.RuneType.MACHINE,0.75f);
+                    burnEffect.AddruneRateType(SkillData.RuneType.DEVIL,0.75f);          
 
                     burnEffect.skillDamageFactor = 1.5f;
                     burnEffect.bombDamageFactor = 0.75f;

@@ -232,7 +232,7 @@ public class obstacleRuneSystem : MonoBehaviour {
 	}
 	
 	private void CreateObstacleRune() {
-		if( runeType == SkillData.RuneType.RUNETYPE_NONE ) return; // 장애물 룬이 아니면 생성하지 않는다
+		if( runeType == SkillData.RuneType.INVALID ) return; // 장애물 룬이 아니면 생성하지 않는다
 		
 		if( runeType == SkillData.RuneType.RUNETYPE_BLOCK )
 			componentName = "BlockRune";
@@ -249,7 +249,7 @@ public class obstacleRuneSystem : MonoBehaviour {
 	/// lands. Cells that already have the component are skipped and not counted twice.
 	/// </summary>
 	public void AddObstacleRuneComponent() {
-		// No component name is set when the kind was NONE, so nothing is added.
+		// No component name is set when the kind was INVALID, so nothing is added.
 		if( string.Empty.Equals( componentName ) ) return;
 		
 		for( int i=0; i<runePosList.Count; i++ ) {

@@ -17,8 +17,8 @@ public class worldboss_10 : NoneShareboardAI
 			bossDamageRate.setBossRateType(true, true, true);
 			bossDamageRate.skillDamageFactor = 4f;
 			bossDamageRate.bombDamageFactor = 0.5f;
-			// HEAL runes deal double damage against this boss.
-			bossDamageRate.AddruneRateType(SkillData.RuneType.HEAL, 2f);
+			// NATURE runes deal double damage against this boss.
+			bossDamageRate.AddruneRateType(SkillData.RuneType.NATURE, 2f);
 			bossDamageRate.setBossRateInfoImage();
 		}
 	}

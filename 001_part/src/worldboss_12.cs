@@ -18,10 +18,10 @@ public class worldboss_12 : BomberAI
 		BossDamageRate bossDamageRate = base.gameObject.AddComponent<BossDamageRate>();
 		if (bossDamageRate != null)
 		{
-			// Only the rune-type rates are switched on here, so just HEAL runes are scaled, by
+			// Only the rune-type rates are switched on here, so just NATURE runes are scaled, by
 			// 1.5.
 			bossDamageRate.setBossRateType(true, false, false);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.HEAL, 1.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.NATURE, 1.5f);
 			bossDamageRate.setBossRateInfoImage();
 		}
 	}
@@ -77,7 +77,7 @@ public class worldboss_12 : BomberAI
 		// Cleared before spawning so Update waits for getComplete instead of ending the turn
 		// early.
 		this.IsBehaviored = false;
-		this.obstacleRunesystem.Play(this.makeRuneCount, this.maxRuneCount, SkillData.RuneType.POISONOUSWASPNEST, this.runeHp);
+		this.obstacleRunesystem.Play(this.makeRuneCount, this.maxRuneCount, SkillData.RuneType.RUNETYPE_TIMERBOMB, this.runeHp);
 	}
 	
 	/// <summary>

@@ -18,14 +18,14 @@ public class worldboss_14 : BomberAI
 		if (bossDamageRate != null)
 		{
 			bossDamageRate.setBossRateType(true, false, false);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.GREENSNAKE, 2f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.MACHINE, 2f);
 			// At 0.1 these rune types deal a tenth of their damage, while snake, treasure and
 			// skillcast deal double.
-			bossDamageRate.AddruneRateType(SkillData.RuneType.HEAL, 0.1f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.TREASURE, 2f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.BOMBMONSTER, 0.1f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.SKILLCAST, 2f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.ATTACKER, 0.1f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.NATURE, 0.1f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.AQUA, 2f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.ELEMENTAL, 0.1f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.DRAGON, 2f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.DEVIL, 0.1f);
 			bossDamageRate.setBossRateInfoImage();
 		}
 	}
@@ -52,7 +52,7 @@ public class worldboss_14 : BomberAI
 		// Must be cleared before Play so that a spawn finishing in the same frame still ends the
 		// turn.
 		this.IsBehaviored = false;
-		this.obstacleRunesystem.Play(this.makeRuneCount, this.maxRuneCount, SkillData.RuneType.POISONOUSWASPNEST, this.runeHp);
+		this.obstacleRunesystem.Play(this.makeRuneCount, this.maxRuneCount, SkillData.RuneType.RUNETYPE_TIMERBOMB, this.runeHp);
 	}
 	
 	private bool IsBehaviored = true;

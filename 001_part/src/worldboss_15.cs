@@ -12,15 +12,15 @@ public class worldboss_15 : NoneShareboardAI
 		BossDamageRate bossDamageRate = base.gameObject.AddComponent<BossDamageRate>();
 		if (bossDamageRate != null)
 		{
-			// BOMBMONSTER runes deal four times their damage, and other rune types from half to
+			// ELEMENTAL runes deal four times their damage, and other rune types from half to
 			// double.
 			bossDamageRate.setBossRateType(true, false, false);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.GREENSNAKE, 2f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.HEAL, 0.5f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.TREASURE, 0.5f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.BOMBMONSTER, 4f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.SKILLCAST, 0.5f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.ATTACKER, 0.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.MACHINE, 2f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.NATURE, 0.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.AQUA, 0.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.ELEMENTAL, 4f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.DRAGON, 0.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.DEVIL, 0.5f);
 			bossDamageRate.setBossRateInfoImage();
 		}
 	}

@@ -20,9 +20,9 @@ public class worldboss_16 : BomberAI
 		{
 			bossDamageRate.setBossRateType(true, false, true);
 			bossDamageRate.bombDamageFactor = 0.8f;
-			bossDamageRate.AddruneRateType(SkillData.RuneType.GREENSNAKE, 0.5f);
-			// ATTACKER runes deal five times their damage here, and GREENSNAKE deals half.
-			bossDamageRate.AddruneRateType(SkillData.RuneType.ATTACKER, 5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.MACHINE, 0.5f);
+			// DEVIL runes deal five times their damage here, and MACHINE deals half.
+			bossDamageRate.AddruneRateType(SkillData.RuneType.DEVIL, 5f);
 			bossDamageRate.setBossRateInfoImage();
 		}
 	}
@@ -68,7 +68,7 @@ public class worldboss_16 : BomberAI
 	{
 		// Cleared before spawning so the Update check holds the turn until the spawn completes.
 		this.IsBehaviored = false;
-		this.obstacleRunesystem.Play(this.makeRuneCount, this.maxRuneCount, SkillData.RuneType.POISONOUSWASPNEST, this.runeHp);
+		this.obstacleRunesystem.Play(this.makeRuneCount, this.maxRuneCount, SkillData.RuneType.RUNETYPE_TIMERBOMB, this.runeHp);
 	}
 	
 	private bool IsBehaviored = true;

@@ -12,14 +12,14 @@ public class worldboss_18 : NoneShareboardAI
 		BossDamageRate bossDamageRate = base.gameObject.AddComponent<BossDamageRate>();
 		if (bossDamageRate != null)
 		{
-			// Rune-type rates only: HEAL, TREASURE and ATTACKER ×1.5, and the rest ×0.5.
+			// Rune-type rates only: NATURE, AQUA and DEVIL ×1.5, and the rest ×0.5.
 			bossDamageRate.setBossRateType(true, false, false);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.GREENSNAKE, 0.5f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.HEAL, 1.5f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.TREASURE, 1.5f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.BOMBMONSTER, 0.5f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.SKILLCAST, 0.5f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.ATTACKER, 1.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.MACHINE, 0.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.NATURE, 1.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.AQUA, 1.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.ELEMENTAL, 0.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.DRAGON, 0.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.DEVIL, 1.5f);
 			bossDamageRate.setBossRateInfoImage();
 		}
 	}

@@ -23,7 +23,7 @@ public class worldboss_19 : NonChainedRuneUserAI
 	}
 	
 	/// <summary>
-	/// Ends the turn only after a BOMB spawn started by NonBehavior has completed.
+	/// Ends the turn only after a chained-rune spawn started by NonBehavior has completed.
 	/// </summary>
 	public override void Update()
 	{
@@ -41,9 +41,9 @@ public class worldboss_19 : NonChainedRuneUserAI
 	
 	public override void NonBehavior()
 	{
-		// Cleared before Play so the turn waits until the bomb runes have finished spawning.
+		// Cleared before Play so the turn waits until the chained runes have finished spawning.
 		this.IsBehaviored = false;
-		this.obstacleRunesystem.Play(this.makeRuneCount, this.maxRuneCount, SkillData.RuneType.BOMB, this.runeHp);
+		this.obstacleRunesystem.Play(this.makeRuneCount, this.maxRuneCount, SkillData.RuneType.RUNETYPE_CHAINED, this.runeHp);
 	}
 	
 	private bool IsBehaviored = true;

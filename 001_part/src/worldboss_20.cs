@@ -15,14 +15,14 @@ public class worldboss_20 : NonChainedRuneUserAI
 		BossDamageRate bossDamageRate = base.gameObject.AddComponent<BossDamageRate>();
 		if (bossDamageRate != null)
 		{
-			// Only BOMBMONSTER runes deal real damage (×10); the other listed types deal a tenth.
+			// Only ELEMENTAL runes deal real damage (×10); the other listed types deal a tenth.
 			bossDamageRate.setBossRateType(true, false, false);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.GREENSNAKE, 0.1f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.HEAL, 0.1f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.TREASURE, 0.1f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.BOMBMONSTER, 10f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.SKILLCAST, 0.1f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.ATTACKER, 0.1f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.MACHINE, 0.1f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.NATURE, 0.1f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.AQUA, 0.1f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.ELEMENTAL, 10f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.DRAGON, 0.1f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.DEVIL, 0.1f);
 			bossDamageRate.setBossRateInfoImage();
 		}
 	}

@@ -12,14 +12,14 @@ public class worldboss_21 : NoneShareboardAI
 		BossDamageRate bossDamageRate = base.gameObject.AddComponent<BossDamageRate>();
 		if (bossDamageRate != null)
 		{
-			// Rune-type rates only: GREENSNAKE, TREASURE and SKILLCAST ×1.5, and the others ×0.5.
+			// Rune-type rates only: MACHINE, AQUA and DRAGON ×1.5, and the others ×0.5.
 			bossDamageRate.setBossRateType(true, false, false);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.GREENSNAKE, 1.5f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.HEAL, 0.5f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.TREASURE, 1.5f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.BOMBMONSTER, 0.5f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.SKILLCAST, 1.5f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.ATTACKER, 0.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.MACHINE, 1.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.NATURE, 0.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.AQUA, 1.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.ELEMENTAL, 0.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.DRAGON, 1.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.DEVIL, 0.5f);
 			bossDamageRate.setBossRateInfoImage();
 		}
 	}

@@ -15,7 +15,7 @@ public class worldboss_22 : NonChainedRuneUserAI
 	}
 	
 	/// <summary>
-	/// Holds the turn open until the spawned bomb runes are complete.
+	/// Holds the turn open until the spawned chained runes are complete.
 	/// </summary>
 	public override void Update()
 	{
@@ -35,7 +35,7 @@ public class worldboss_22 : NonChainedRuneUserAI
 	{
 		// Must be cleared before Play so Update waits for this spawn.
 		this.IsBehaviored = false;
-		this.obstacleRunesystem.Play(this.makeRuneCount, this.maxRuneCount, SkillData.RuneType.BOMB, this.runeHp);
+		this.obstacleRunesystem.Play(this.makeRuneCount, this.maxRuneCount, SkillData.RuneType.RUNETYPE_CHAINED, this.runeHp);
 	}
 	
 	private bool IsBehaviored = true;

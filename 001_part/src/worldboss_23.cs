@@ -14,8 +14,8 @@ public class worldboss_23 : NoneShareboardAI
 		{
 			bossDamageRate.setBossRateType(true, false, true);
 			bossDamageRate.bombDamageFactor = 1.2f;
-			// A rate of 0 means ATTACKER runes deal no damage to this boss.
-			bossDamageRate.AddruneRateType(SkillData.RuneType.ATTACKER, 0f);
+			// A rate of 0 means DEVIL runes deal no damage to this boss.
+			bossDamageRate.AddruneRateType(SkillData.RuneType.DEVIL, 0f);
 			bossDamageRate.setBossRateInfoImage();
 		}
 	}

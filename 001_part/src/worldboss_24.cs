@@ -34,7 +34,7 @@ public class worldboss_24 : BomberAI
 	{
 		// Cleared before Play so Update ends the turn only after the nests are placed.
 		this.IsBehaviored = false;
-		this.obstacleRunesystem.Play(this.makeRuneCount, this.maxRuneCount, SkillData.RuneType.POISONOUSWASPNEST, this.runeHp);
+		this.obstacleRunesystem.Play(this.makeRuneCount, this.maxRuneCount, SkillData.RuneType.RUNETYPE_TIMERBOMB, this.runeHp);
 	}
 	
 	private bool IsBehaviored = true;

@@ -41,7 +41,7 @@ public class worldboss_3 : BomberAI
 	public override void NonBehavior()
 	{
 		this.IsBehaviored = false;
-		this.obstacleRunesystem.Play(this.makeRuneCount, this.maxRuneCount, SkillData.RuneType.POISONOUSWASPNEST, this.runeHp);
+		this.obstacleRunesystem.Play(this.makeRuneCount, this.maxRuneCount, SkillData.RuneType.RUNETYPE_TIMERBOMB, this.runeHp);
 	}
 	
 	private bool IsBehaviored = true;

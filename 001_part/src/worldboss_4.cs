@@ -17,12 +17,12 @@ public class worldboss_4 : BomberAI
 		BossDamageRate bossDamageRate = base.gameObject.AddComponent<BossDamageRate>();
 		if (bossDamageRate != null)
 		{
-			// Skill damage is doubled, with rune rates GREENSNAKE ×2, HEAL ×0.5 and ATTACKER ×3.
+			// Skill damage is doubled, with rune rates MACHINE ×2, NATURE ×0.5 and DEVIL ×3.
 			bossDamageRate.setBossRateType(true, true, false);
 			bossDamageRate.skillDamageFactor = 2f;
-			bossDamageRate.AddruneRateType(SkillData.RuneType.GREENSNAKE, 2f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.HEAL, 0.5f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.ATTACKER, 3f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.MACHINE, 2f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.NATURE, 0.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.DEVIL, 3f);
 			bossDamageRate.setBossRateInfoImage();
 		}
 	}
@@ -46,7 +46,7 @@ public class worldboss_4 : BomberAI
 	{
 		// Cleared before Play so the turn ends only once the spawn has completed.
 		this.IsBehaviored = false;
-		this.obstacleRunesystem.Play(this.makeRuneCount, this.maxRuneCount, SkillData.RuneType.POISONOUSWASPNEST, this.runeHp);
+		this.obstacleRunesystem.Play(this.makeRuneCount, this.maxRuneCount, SkillData.RuneType.RUNETYPE_TIMERBOMB, this.runeHp);
 	}
 	
 	private bool IsBehaviored = true;

@@ -12,10 +12,10 @@ public class worldboss_5 : NoneShareboardAI
 		BossDamageRate bossDamageRate = base.gameObject.AddComponent<BossDamageRate>();
 		if (bossDamageRate != null)
 		{
-			// Rune-type rates only: GREENSNAKE ×2 and TREASURE ×0.5.
+			// Rune-type rates only: MACHINE ×2 and AQUA ×0.5.
 			bossDamageRate.setBossRateType(true, false, false);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.GREENSNAKE, 2f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.TREASURE, 0.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.MACHINE, 2f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.AQUA, 0.5f);
 			bossDamageRate.setBossRateInfoImage();
 		}
 	}

@@ -15,14 +15,14 @@ public class worldboss_8 : NonChainedRuneUserAI
 		BossDamageRate bossDamageRate = base.gameObject.AddComponent<BossDamageRate>();
 		if (bossDamageRate != null)
 		{
-			// Rune-type rates only: GREENSNAKE ×2, HEAL ×1, and the rest ×0.5.
+			// Rune-type rates only: MACHINE ×2, NATURE ×1, and the rest ×0.5.
 			bossDamageRate.setBossRateType(true, false, false);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.GREENSNAKE, 2f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.HEAL, 1f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.TREASURE, 0.5f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.BOMBMONSTER, 0.5f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.SKILLCAST, 0.5f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.ATTACKER, 0.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.MACHINE, 2f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.NATURE, 1f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.AQUA, 0.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.ELEMENTAL, 0.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.DRAGON, 0.5f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.DEVIL, 0.5f);
 			bossDamageRate.setBossRateInfoImage();
 		}
 	}

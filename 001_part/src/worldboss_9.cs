@@ -15,11 +15,11 @@ public class worldboss_9 : NonChainedRuneUserAI
 		BossDamageRate bossDamageRate = base.gameObject.AddComponent<BossDamageRate>();
 		if (bossDamageRate != null)
 		{
-			// Bombs deal 0.8 of their damage, GREENSNAKE runes ×3 and BOMBMONSTER ×2.
+			// Bombs deal 0.8 of their damage, MACHINE runes ×3 and ELEMENTAL ×2.
 			bossDamageRate.setBossRateType(true, false, true);
 			bossDamageRate.bombDamageFactor = 0.8f;
-			bossDamageRate.AddruneRateType(SkillData.RuneType.GREENSNAKE, 3f);
-			bossDamageRate.AddruneRateType(SkillData.RuneType.BOMBMONSTER, 2f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.MACHINE, 3f);
+			bossDamageRate.AddruneRateType(SkillData.RuneType.ELEMENTAL, 2f);
 			bossDamageRate.setBossRateInfoImage();
 		}
 	}

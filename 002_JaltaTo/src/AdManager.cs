@@ -138,7 +138,7 @@ public class AdManager : MonoBehaviour, NetworkCaller {
 		if( isAdOpened ) {
 			return;
 		}
-		NTGLogger.Log("PlayHaven ad kind : " + PlayHaven_AD_ID[(int)kind]);
+		ZENTATROLogger.Log("PlayHaven ad kind : " + PlayHaven_AD_ID[(int)kind]);
 		Upsight.sendContentRequest(PlayHaven_AD_ID[ (int) kind ] , true , true , null);
 	}
 
@@ -157,11 +157,11 @@ public class AdManager : MonoBehaviour, NetworkCaller {
 	}
 
 	void CallBackRequestSucceededPlayHavenAD( Dictionary<string, object> dict ) {
-		NTGLogger.Log ("PlayHaven Init Succeece ");
+		ZENTATROLogger.Log ("PlayHaven Init Succeece ");
 	}
 	
 	void CallBackRequestFailedPlayHavenAD( string error ) {
-		NTGLogger.Log ("PlayHaven Init Failed error : " + error , NTGLogger.LEVEL.ERROR);
+		ZENTATROLogger.Log ("PlayHaven Init Failed error : " + error , ZENTATROLogger.LEVEL.ERROR);
 	}
 
 	void CallBackPurchaseEvent( UpsightPurchase purchase ) {
@@ -183,9 +183,9 @@ public class AdManager : MonoBehaviour, NetworkCaller {
 
 	void CallBackAfterItemPurchase( bool success, string productIAP_ID , string recipeData = "") {
 		if( success ) {
-			NTGLogger.Log ("Successed Item purchase");
+			ZENTATROLogger.Log ("Successed Item purchase");
 		} else {
-			NTGLogger.Log ("Filed Item purchase ID : " + productIAP_ID , NTGLogger.LEVEL.WARNING);
+			ZENTATROLogger.Log ("Filed Item purchase ID : " + productIAP_ID , ZENTATROLogger.LEVEL.WARNING);
 		}
 	}
 
@@ -214,7 +214,7 @@ public class AdManager : MonoBehaviour, NetworkCaller {
 	}
 
 	private void OnAdcolonyVideoFinished(bool ad_was_shown) {
-		NTGLogger.Log (" Adcolony video finished ", NTGLogger.LEVEL.NORMAL);
+		ZENTATROLogger.Log (" Adcolony video finished ", ZENTATROLogger.LEVEL.NORMAL);
 	}
 
 	/// <summary>
@@ -240,7 +240,7 @@ public class AdManager : MonoBehaviour, NetworkCaller {
 				                                                 AnalyticsManager.RGACURRENCY.GAMESTAMINA , amount.ToString() , curEnergy.ToString());
 			}
 		} else 
-			NTGLogger.Log (" Adcolony fail :( ", NTGLogger.LEVEL.ERROR);
+			ZENTATROLogger.Log (" Adcolony fail :( ", ZENTATROLogger.LEVEL.ERROR);
 
 
 		// BGM is unmuted after every result, success or failure, undoing the mute set when the
@@ -290,9 +290,9 @@ public class AdManager : MonoBehaviour, NetworkCaller {
 
 	private void OnNativeXInitialization( bool success ) { 
 		if( success ) { 
-			NTGLogger.Log (" Success NativeX initialization :) ", NTGLogger.LEVEL.NORMAL);
+			ZENTATROLogger.Log (" Success NativeX initialization :) ", ZENTATROLogger.LEVEL.NORMAL);
 		} else {
-			NTGLogger.Log (" failed NativeX initialization :(", NTGLogger.LEVEL.NORMAL);
+			ZENTATROLogger.Log (" failed NativeX initialization :(", ZENTATROLogger.LEVEL.NORMAL);
 		}
 	}
 
@@ -338,7 +338,7 @@ public class AdManager : MonoBehaviour, NetworkCaller {
 			else {
 				UIWindow.ShowConfirmMessagebox( LocalizeUILabel.Get ("124_DESCRIPTION" , "MESSAGEBOX") , null , 
 				                               LocalizeUILabel.Get ("0_NOTICE" , "MESSAGEBOX") , LocalizeUILabel.Get("124_YES" , "MESSAGEBOX") );
-				NTGLogger.Log (" Adcolony not available :( ", NTGLogger.LEVEL.ERROR);
+				ZENTATROLogger.Log (" Adcolony not available :( ", ZENTATROLogger.LEVEL.ERROR);
 			}
 		}
 	}

@@ -1206,7 +1206,7 @@ public class AssetBundleManager : MonoBehaviour, NetworkCaller
 			}
 		}
 	}
-	public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode=RESULT_CODE.RC_NONE)
+	public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode=RESULT_CODE.INVALID)
 	{
 		ZENTATROLogger.Log("Failed for "+funcID.ToString()+" ResultCode: "+resultCode.ToString(), null, ZENTATROLogger.LEVEL.NORMAL, 1);
 		if(funcID==FUNC_ID.FN_ID_VERSION)

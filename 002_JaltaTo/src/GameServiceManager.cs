@@ -442,7 +442,7 @@ public class GameServiceManager : MonoBehaviour, NetworkCaller
 
 		// res is read without a null check, so the event data must be a GooglePlayResult.
 		if(res.isFailure) {
-			NTGLogger.Log("Achievement error : " + res.message, NTGLogger.LEVEL.ERROR);
+			ZENTATROLogger.Log("Achievement error : " + res.message, ZENTATROLogger.LEVEL.ERROR);
 		}
 	}
     #endregion
@@ -451,7 +451,7 @@ public class GameServiceManager : MonoBehaviour, NetworkCaller
     {
         GooglePlayConnectionResult aRes = e.data as GooglePlayConnectionResult;
         IsLoggedIn = aRes.IsSuccess;
-        NTGLogger.Log("Result to connect GooglePlay. Succeed ? " + IsLoggedIn + "\nResultCode: " + aRes.code, NTGLogger.LEVEL.WARNING);
+        ZENTATROLogger.Log("Result to connect GooglePlay. Succeed ? " + IsLoggedIn + "\nResultCode: " + aRes.code, ZENTATROLogger.LEVEL.WARNING);
 
         if (IsLoggedIn == false)
         {
@@ -510,7 +510,7 @@ public class GameServiceManager : MonoBehaviour, NetworkCaller
 
 	void OnGCMFailed() 
 	{
-		NTGLogger.Log("GCM Registeration Failed :(", NTGLogger.LEVEL.WARNING);
+		ZENTATROLogger.Log("GCM Registeration Failed :(", ZENTATROLogger.LEVEL.WARNING);
 	}
 	
 	void OnGCMRecived() 
@@ -518,7 +518,7 @@ public class GameServiceManager : MonoBehaviour, NetworkCaller
 		// The token is kept before the send starts because SET_SYSTEM_INFO is called after the
 		// network layer finishes loading.
 		this.myDeviceToken = GoogleCloudMessageService.instance.registrationId;
-		NTGLogger.Log("GCM Registration Succeeded", NTGLogger.LEVEL.WARNING);
+		ZENTATROLogger.Log("GCM Registration Succeeded", ZENTATROLogger.LEVEL.WARNING);
         StartCoroutine(SendingGCMid());
 	}
     
@@ -555,7 +555,7 @@ public class GameServiceManager : MonoBehaviour, NetworkCaller
 	{
 		IOSNotificationDeviceToken res = e.data as IOSNotificationDeviceToken;
 		this.myDeviceToken = res.tokenString;
-        NTGLogger.Log("Apple Push Notification toke received - TokenString: " + myDeviceToken, null, NTGLogger.LEVEL.NORMAL, 1);
+        ZENTATROLogger.Log("Apple Push Notification toke received - TokenString: " + myDeviceToken, null, ZENTATROLogger.LEVEL.NORMAL, 1);
 
         ISN_Singleton<IOSNotificationController>.instance.removeEventListener ("device_token_received", OnAPNTokenReived);
 
@@ -570,13 +570,13 @@ public class GameServiceManager : MonoBehaviour, NetworkCaller
     // 성공했을 때 응답.
     public void OnSuccessfulCall(FUNC_ID funcID, object param = null)
     {
-        NTGLogger.Log("Succeeded for " + funcID.ToString(), null, NTGLogger.LEVEL.NORMAL, 1);
+        ZENTATROLogger.Log("Succeeded for " + funcID.ToString(), null, ZENTATROLogger.LEVEL.NORMAL, 1);
     }
 
     // 실패했을 때 응답.
     public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.INVALID)
     {
-        NTGLogger.Log("Failed for " + funcID.ToString() + " ResultCode: " + resultCode.ToString(), null, NTGLogger.LEVEL.NORMAL, 1);
+        ZENTATROLogger.Log("Failed for " + funcID.ToString() + " ResultCode: " + resultCode.ToString(), null, ZENTATROLogger.LEVEL.NORMAL, 1);
     }
 
 

@@ -100,7 +100,7 @@ public class HenchEvolutionDataTable : DataTable<string, HenchEvolutionData>, IL
 
         if (conditionSplitData.Length != 6)
         {
-            NTGLogger.Log("Connect Rune Condition array has invalid length", NTGLogger.LEVEL.ERROR);
+            ZENTATROLogger.Log("Connect Rune Condition array has invalid length", ZENTATROLogger.LEVEL.ERROR);
             // On a bad length the record was already changed but is not added; a fresh ID is
             // dropped from the table.
             return null;

@@ -85,7 +85,7 @@ public class HenchMixingDataTable : DataTable<string, HenchMixingData>, ILoadDat
 
         if (conditionSplitData.Length != 6)
         {
-            NTGLogger.Log("Connect Rune Condition array has invalid length", NTGLogger.LEVEL.ERROR);
+            ZENTATROLogger.Log("Connect Rune Condition array has invalid length", ZENTATROLogger.LEVEL.ERROR);
             // The record was already changed but is not added; a fresh ID is dropped.
             return null;
         }

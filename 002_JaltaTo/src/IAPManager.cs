@@ -193,10 +193,10 @@ public class IAPManager : MonoBehaviour {
         BillingResult result = e.data as BillingResult;
 		//기본적으로 모두 할 필요는 없고, 이용자가 구매 또는 보유 구매 정보, 가격 정보에 대한 정보가 필요한 경우에만 받아오면 됩니다.
 		if (result.isSuccess) {
-            NTGLogger.Log("Billing setup success", NTGLogger.LEVEL.WARNING);
+            ZENTATROLogger.Log("Billing setup success", ZENTATROLogger.LEVEL.WARNING);
             AndroidInAppPurchaseManager.instance.retrieveProducDetails();
         } else {
-            NTGLogger.Log("BIlling setup failed message : " + result.message, NTGLogger.LEVEL.WARNING);
+            ZENTATROLogger.Log("BIlling setup failed message : " + result.message, ZENTATROLogger.LEVEL.WARNING);
 
             //BIllingSetup에서 오류 발생시, 실행 가능 아이템이 적음
             IsInit = true;
@@ -224,7 +224,7 @@ public class IAPManager : MonoBehaviour {
                 SuccessCallback();
                 SuccessCallback = null;
             }
-            NTGLogger.Log("Retrieve success :  " + count, NTGLogger.LEVEL.WARNING);
+            ZENTATROLogger.Log("Retrieve success :  " + count, ZENTATROLogger.LEVEL.WARNING);
         } else if (result.isFailure) {
 
             myCanPurchase = false;
@@ -233,7 +233,7 @@ public class IAPManager : MonoBehaviour {
                 FailCallback = null;
             }
 
-            NTGLogger.Log("Fail to retrieve store items. IAP Error : " + result.message, NTGLogger.LEVEL.WARNING);
+            ZENTATROLogger.Log("Fail to retrieve store items. IAP Error : " + result.message, ZENTATROLogger.LEVEL.WARNING);
 			
             //BillingSetup에서 오류가 발생하지 않았다면, Retrieve의 문제이며, 상점 기능을 이용할 수 없게 한다.
 
@@ -272,7 +272,7 @@ public class IAPManager : MonoBehaviour {
             {
                 UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("92_DESCRIPTION", "MESSAGEBOX"), null, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
             }
-            NTGLogger.Log("Failed to purchase with Message: " + result.message, NTGLogger.LEVEL.WARNING);
+            ZENTATROLogger.Log("Failed to purchase with Message: " + result.message, ZENTATROLogger.LEVEL.WARNING);
         }
         // The result callback is cleared after every purchase event so it fires at most once.
         myOnPurchaseResult = null;
@@ -282,10 +282,10 @@ public class IAPManager : MonoBehaviour {
     {
         BillingResult result = e.data as BillingResult;
 		if (result.isSuccess) {
-			NTGLogger.Log("Successed consume item : " + result.purchase.SKU);
+			ZENTATROLogger.Log("Successed consume item : " + result.purchase.SKU);
 		} else {
-            NTGLogger.Log("Failed consume item : " + result.purchase.SKU);
-            NTGLogger.Log("Filed log : " + result.message);
+            ZENTATROLogger.Log("Failed consume item : " + result.purchase.SKU);
+            ZENTATROLogger.Log("Filed log : " + result.message);
         }
 	}
     #endregion
@@ -301,7 +301,7 @@ public class IAPManager : MonoBehaviour {
 	private void OnPurchaseTransactionFailed(CEvent e)
 	{
         IOSStoreKitResponse response = e.data as IOSStoreKitResponse;
-        NTGLogger.Log("Failed to purchase with Error: " + response.error, NTGLogger.LEVEL.WARNING);
+        ZENTATROLogger.Log("Failed to purchase with Error: " + response.error, ZENTATROLogger.LEVEL.WARNING);
 
         if (myOnPurchaseResult != null)
             myOnPurchaseResult(false, response.productIdentifier, string.Empty);
@@ -318,7 +318,7 @@ public class IAPManager : MonoBehaviour {
 	
     private void SetErrorCode(int errorCode)
     {
-        NTGLogger.Log("Billing ResponseCode : " + errorCode, null, NTGLogger.LEVEL.NORMAL, 1);
+        ZENTATROLogger.Log("Billing ResponseCode : " + errorCode, null, ZENTATROLogger.LEVEL.NORMAL, 1);
         // Codes not listed, including 0 and 1, leave errorCode as it was.
         switch (errorCode)
         {

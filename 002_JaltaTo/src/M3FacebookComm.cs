@@ -62,7 +62,7 @@ public class M3FacebookComm : FacebookComm, NetworkCaller
 		{
 			this.myIsWaitingNetwork = false;
 			UIWindow.CloseNetworkBlock();
-			NTGLogger.Log("Facebook failed login. ErrorCode: " + result.Error, NTGLogger.LEVEL.ERROR);
+			ZENTATROLogger.Log("Facebook failed login. ErrorCode: " + result.Error, ZENTATROLogger.LEVEL.ERROR);
 			UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("21_DESCRIPTION", "MESSAGEBOX"), null, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
 			return;
 		}
@@ -73,14 +73,14 @@ public class M3FacebookComm : FacebookComm, NetworkCaller
 		{
 			this.myIsWaitingNetwork = false;
 			UIWindow.CloseNetworkBlock();
-			NTGLogger.Log("Facebook failed login", NTGLogger.LEVEL.ERROR);
+			ZENTATROLogger.Log("Facebook failed login", ZENTATROLogger.LEVEL.ERROR);
 			UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("21_DESCRIPTION", "MESSAGEBOX"), null, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
 			return;
 		}
 		this.myNeedToLogin = false;
-		// Relogin with the game server whenever the stored binding is Apple, empty, or a different
+		// Relogin with the game server whenever the stored binding is Google, empty, or a different
 		// Facebook user; only an unchanged Facebook user id skips it.
-		if (SystemConfig.StoredServicePlatform == ServicePlatform.APPLE || string.IsNullOrEmpty(SystemConfig.StoredServicePlatformID))
+		if (SystemConfig.StoredServicePlatform == ServicePlatform.GOOGLE || string.IsNullOrEmpty(SystemConfig.StoredServicePlatformID))
 		{
 			this.myNeedToLogin = true;
 		}
@@ -228,11 +228,11 @@ public class M3FacebookComm : FacebookComm, NetworkCaller
 			// another game account, so linking is offered instead of nickname setup.
 			if (param != null)
 			{
-				NTGLogger.Log("Starting the conversion process", null, NTGLogger.LEVEL.NORMAL, 1);
+				ZENTATROLogger.Log("Starting the conversion process", null, ZENTATROLogger.LEVEL.NORMAL, 1);
 				// Only an exact OtherAccountInfo is accepted; subclasses are rejected too.
 				if (param.GetType() != typeof(NetworkComm.OtherAccountInfo))
 				{
-					NTGLogger.Log("Getting other than OtherAccountInfo. Passed param type is " + param.GetType().ToString(), NTGLogger.LEVEL.ERROR);
+					ZENTATROLogger.Log("Getting other than OtherAccountInfo. Passed param type is " + param.GetType().ToString(), ZENTATROLogger.LEVEL.ERROR);
 					return;
 				}
 				UIWindow uIWindowWithName = UIWindow.GetUIWindowWithName("UINoticeLinkData");
@@ -241,7 +241,7 @@ public class M3FacebookComm : FacebookComm, NetworkCaller
 			}
 			else
 			{
-				NTGLogger.Log("Starting the name setting process", null, NTGLogger.LEVEL.NORMAL, 1);
+				ZENTATROLogger.Log("Starting the name setting process", null, ZENTATROLogger.LEVEL.NORMAL, 1);
 				// Nickname input opens only when no name is stored; the friend list is stored
 				// either way.
 				if (string.IsNullOrEmpty(SystemConfig.StoredUserName))

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using JaltaTo;
-using CallanexRGPlugins;
 using LitJson;
 
 public partial class NetworkComm : MonoBehaviour, NetworkCaller
@@ -16,13 +15,13 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller
 		HenchUserData hench2UserData	= HenchUserDataTable.Singleton.Find( input.GetParam< string >( "hench2CustomId" ) );
 		// An aid is offered only while the player still holds one for random mixing. Otherwise
 		// aidKind is sent as an empty string.
-		AidData.AidFor aid				= UserDataTable.Singleton.Player.AidData.ContainsKey( AidData.AidFor.AID_FOR_RANDMIX ) ? AidData.AidFor.AID_FOR_RANDMIX : AidData.AidFor.NONE;
+		AidData.AidFor aid				= UserDataTable.Singleton.Player.AidData.ContainsKey( AidData.AidFor.AID_FOR_RANDMIX ) ? AidData.AidFor.AID_FOR_RANDMIX : AidData.AidFor.INVALID;
 
 		JsonStrBuilder jsonStrBuilder	= PutCommonObject( new JsonStrBuilder().StartObject( string.Empty ), FUNC_ID.FN_ID_START_RANDOMMIX )
 											.StartObject( "request" )
-												.SetString( "hench1CustomId"			, hench1UserData.ID			, doAppendComma : false )
-												.SetString( "hench2CustomId"			, hench2UserData.ID			, doAppendComma : false )
-												.SetString( "aidKind"					, ( aid == AidData.AidFor.NONE ? string.Empty : aid.ToString() )	, doAppendComma : false )
+												.SetString( "hench1CustomId"			, hench1UserData.ID			, end : false )
+												.SetString( "hench2CustomId"			, hench2UserData.ID			, end : false )
+												.SetString( "aidKind"					, ( aid == AidData.AidFor.INVALID ? string.Empty : aid.ToString() )	, end : false )
 											.EndObject()
 										.EndObject();
 
@@ -48,8 +47,8 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller
 			// An empty usedAidKind means no aid was spent. Any other value must match an AidFor
 			// name, because Enum.Parse throws on an unknown name.
 			string usedAidKind				= (string)jsonData[ "usedAidKind" ];
-			AidData.AidFor nowAid			= ( string.IsNullOrEmpty( usedAidKind ) ? AidData.AidFor.NONE : (AidData.AidFor)System.Enum.Parse( typeof( AidData.AidFor ), usedAidKind ) );
-			if ( nowAid != AidData.AidFor.NONE )
+			AidData.AidFor nowAid			= ( string.IsNullOrEmpty( usedAidKind ) ? AidData.AidFor.INVALID : (AidData.AidFor)System.Enum.Parse( typeof( AidData.AidFor ), usedAidKind ) );
+			if ( nowAid != AidData.AidFor.INVALID )
 			{
 				Player.AidData.Remove( nowAid );
 			}
@@ -81,9 +80,9 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller
 
 		JsonStrBuilder jsonStrBuilder	= PutCommonObject( new JsonStrBuilder().StartObject( string.Empty ), FUNC_ID.FN_ID_REQUEST_RANDOMMIXRESULT )
 											.StartObject( "request" )
-												.SetString( "hench1CustomId"		, henchUserID, doAppendComma : false )
-												.SetString( "hench2CustomId"		, henchUserID2, doAppendComma : false )
-												.SetInt( "breakRuneNum"				, breakRuneNum, doAppendComma : false )
+												.SetString( "hench1CustomId"		, henchUserID, end : false )
+												.SetString( "hench2CustomId"		, henchUserID2, end : false )
+												.SetInt( "breakRuneNum"				, breakRuneNum, end : false )
 											.EndObject()
 										.EndObject();
 
@@ -133,14 +132,14 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller
 		HenchUserData hench1UserData	= HenchUserDataTable.Singleton.Find( input.GetParam< string >( "hench1CustomId" ) );
 		HenchUserData hench2UserData	= HenchUserDataTable.Singleton.Find( input.GetParam< string >( "hench2CustomId" ) );
 		HenchMixingData mixingData		= HenchMixingDataTable.Singleton.Find( input.GetParam< string >( "formulaId" ) );
-		AidData.AidFor aid				= UserDataTable.Singleton.Player.AidData.ContainsKey( AidData.AidFor.AID_FOR_FORMMIX ) ? AidData.AidFor.AID_FOR_FORMMIX : AidData.AidFor.NONE;
+		AidData.AidFor aid				= UserDataTable.Singleton.Player.AidData.ContainsKey( AidData.AidFor.AID_FOR_FORMMIX ) ? AidData.AidFor.AID_FOR_FORMMIX : AidData.AidFor.INVALID;
 
 		JsonStrBuilder jsonStrBuilder	= PutCommonObject( new JsonStrBuilder().StartObject( string.Empty ), FUNC_ID.FN_ID_START_FORMULAMIX )
 											.StartObject( "request" )
-												.SetString( "formulaId"					, mixingData.ID				, doAppendComma : false )
-												.SetString( "hench1CustomId"			, hench1UserData.ID			, doAppendComma : false )
-												.SetString( "hench2CustomId"			, hench2UserData.ID			, doAppendComma : false )
-												.SetString( "aidKind"					, ( aid == AidData.AidFor.NONE ? string.Empty : aid.ToString() )	, doAppendComma : false )
+												.SetString( "formulaId"					, mixingData.ID				, end : false )
+												.SetString( "hench1CustomId"			, hench1UserData.ID			, end : false )
+												.SetString( "hench2CustomId"			, hench2UserData.ID			, end : false )
+												.SetString( "aidKind"					, ( aid == AidData.AidFor.INVALID ? string.Empty : aid.ToString() )	, end : false )
 											.EndObject()
 										.EndObject();
 
@@ -163,8 +162,8 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller
 			Player.Gems						= (int)jsonData[ "gem" ];
 
 			string usedAidKind				= (string)jsonData[ "usedAidKind" ];
-			AidData.AidFor nowAid			= ( string.IsNullOrEmpty( usedAidKind ) ? AidData.AidFor.NONE : (AidData.AidFor)System.Enum.Parse( typeof( AidData.AidFor ), usedAidKind ) );
-			if ( nowAid != AidData.AidFor.NONE )
+			AidData.AidFor nowAid			= ( string.IsNullOrEmpty( usedAidKind ) ? AidData.AidFor.INVALID : (AidData.AidFor)System.Enum.Parse( typeof( AidData.AidFor ), usedAidKind ) );
+			if ( nowAid != AidData.AidFor.INVALID )
 			{
 				Player.AidData.Remove( nowAid );
 			}
@@ -193,15 +192,13 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller
 		bool madeOneRow					= input.GetParam< bool >( "madeOneRow" );
 		HenchMixingData mixingData		= HenchMixingDataTable.Singleton.Find( input.GetParam< string >( "formulaId" ) );
 
-		// This request is tagged with the random-mix-result function id, while its reply handler
-		// reports under the formula-mix-result id.
-		JsonStrBuilder jsonStrBuilder	= PutCommonObject( new JsonStrBuilder().StartObject( string.Empty ), FUNC_ID.FN_ID_REQUEST_RANDOMMIXRESULT )
+		JsonStrBuilder jsonStrBuilder	= PutCommonObject( new JsonStrBuilder().StartObject( string.Empty ), FUNC_ID.FN_ID_REQUEST_FORMULAMIXRESULT )
 											.StartObject( "request" )
-												.SetString( "formulaId"				, mixingData.ID, doAppendComma : false )
-												.SetString( "hench1CustomId"		, henchUserID, doAppendComma : false )
-												.SetString( "hench2CustomId"		, henchUserID2, doAppendComma : false )
-												.SetInt( "leftTurns"				, leftTurns, doAppendComma : false )
-												.SetBool( "madeOneRow"				, madeOneRow, doAppendComma : false )
+												.SetString( "formulaId"				, mixingData.ID, end : false )
+												.SetString( "hench1CustomId"		, henchUserID, end : false )
+												.SetString( "hench2CustomId"		, henchUserID2, end : false )
+												.SetInt( "leftTurns"				, leftTurns, end : false )
+												.SetBool( "madeOneRow"				, madeOneRow, end : false )
 											.EndObject()
 										.EndObject();
 
@@ -248,7 +245,7 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller
 
 		JsonStrBuilder jsonStrBuilder	= PutCommonObject( new JsonStrBuilder().StartObject( string.Empty ), FUNC_ID.FN_ID_RETRY_FORMULAMIX )
 											.StartObject( "request" )
-												.SetString( "retryKind" , kind.ToString(), doAppendComma : false )
+												.SetString( "retryKind" , kind.ToString(), end : false )
 											.EndObject()
 										.EndObject();
 
@@ -301,14 +298,14 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller
 			materialHenchUserDatas[ i ] = HenchUserDataTable.Singleton.Find( materialIDs[ i ] );
 		}
 		HenchEvolutionData evolveData		= HenchEvolutionDataTable.Singleton.Find( input.GetParam< string >( "formulaId" ) );
-		AidData.AidFor aid					= UserDataTable.Singleton.Player.AidData.ContainsKey( AidData.AidFor.AID_FOR_EVOLVE ) ? AidData.AidFor.AID_FOR_EVOLVE : AidData.AidFor.NONE;
+		AidData.AidFor aid					= UserDataTable.Singleton.Player.AidData.ContainsKey( AidData.AidFor.AID_FOR_EVOLVE ) ? AidData.AidFor.AID_FOR_EVOLVE : AidData.AidFor.INVALID;
 
 		JsonStrBuilder jsonStrBuilder		= PutCommonObject( new JsonStrBuilder().StartObject( string.Empty ), FUNC_ID.FN_ID_START_EVOLVE )
 												.StartObject( "request" )
-													.SetString( "formulaId"			, evolveData.ID					, doAppendComma : false )
-													.SetString( "baseCustomId"		, baseHenchUserData.ID			, doAppendComma : false )
-													.StartArray( "materialCustomId" ).SetStringArray( materialIDs, doAppendComma : true )
-													.SetString( "aidKind"			, ( aid == AidData.AidFor.NONE ? string.Empty : aid.ToString() ), doAppendComma : false )
+													.SetString( "formulaId"			, evolveData.ID					, end : false )
+													.SetString( "baseCustomId"		, baseHenchUserData.ID			, end : false )
+													.StartArray( "materialCustomId" ).SetStringArray( materialIDs, end : true )
+													.SetString( "aidKind"			, ( aid == AidData.AidFor.INVALID ? string.Empty : aid.ToString() ), end : false )
 												.EndObject()
 											.EndObject();
 
@@ -336,8 +333,8 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller
 			Player.Gems									= (int)jsonData[ "gem" ];
 
 			string usedAidKind							= (string)jsonData[ "usedAidKind" ];
-			AidData.AidFor nowAid						= ( string.IsNullOrEmpty( usedAidKind ) ? AidData.AidFor.NONE : (AidData.AidFor)System.Enum.Parse( typeof( AidData.AidFor ), usedAidKind ) );
-			if ( nowAid != AidData.AidFor.NONE )
+			AidData.AidFor nowAid						= ( string.IsNullOrEmpty( usedAidKind ) ? AidData.AidFor.INVALID : (AidData.AidFor)System.Enum.Parse( typeof( AidData.AidFor ), usedAidKind ) );
+			if ( nowAid != AidData.AidFor.INVALID )
 			{
 				Player.AidData.Remove( nowAid );
 			}
@@ -374,11 +371,11 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller
 
         JsonStrBuilder jsonStrBuilder			= PutCommonObject( new JsonStrBuilder().StartObject( string.Empty ), FUNC_ID.FN_ID_REQUEST_EVOLVERESULT )
 													.StartObject( "request" )
-														.SetString( "formulaId"				, EvolveData.ID, doAppendComma : false )
-														.SetString( "baseCustomId"			, baseHenchUserData.ID, doAppendComma : false )
-														.StartArray( "materialCustomId" ).SetStringArray( materialIDs, doAppendComma: true )
-														.SetInt( "leftTurns"				, leftTurns, doAppendComma : false )
-														.SetBool( "madeOneRow"				, madeOneRow, doAppendComma : false )
+														.SetString( "formulaId"				, EvolveData.ID, end : false )
+														.SetString( "baseCustomId"			, baseHenchUserData.ID, end : false )
+														.StartArray( "materialCustomId" ).SetStringArray( materialIDs, end: true )
+														.SetInt( "leftTurns"				, leftTurns, end : false )
+														.SetBool( "madeOneRow"				, madeOneRow, end : false )
 													.EndObject()
 												.EndObject();
 
@@ -436,7 +433,7 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller
 
 		JsonStrBuilder jsonStrBuilder	= PutCommonObject( new JsonStrBuilder().StartObject( string.Empty ), FUNC_ID.FN_ID_RETRY_EVOLVE )
 											.StartObject( "request" )
-												.SetString( "retryKind" , kind.ToString(), doAppendComma : false )
+												.SetString( "retryKind" , kind.ToString(), end : false )
 											.EndObject()
 										.EndObject();
 
@@ -490,8 +487,8 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller
 
 		JsonStrBuilder jsonStrBuilder	= PutCommonObject( new JsonStrBuilder().StartObject( string.Empty ), FUNC_ID.FN_ID_REQUEST_FUSERESULT )
 											.StartObject( "request" )
-												.SetString( "baseCustomId"			, baseUserData.ID, doAppendComma : false )
-												.StartArray( "materialCustomId" ).SetStringArray( materialIDs, doAppendComma: true )
+												.SetString( "baseCustomId"			, baseUserData.ID, end : false )
+												.StartArray( "materialCustomId" ).SetStringArray( materialIDs, end: true )
 											.EndObject()
 										.EndObject();
 

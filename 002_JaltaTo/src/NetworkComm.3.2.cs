@@ -1,6 +1,5 @@
 using UnityEngine;
 using JaltaTo;
-using CallanexRGPlugins;
 using LitJson;
 
 public partial class NetworkComm : MonoBehaviour, NetworkCaller
@@ -25,8 +24,8 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller
 
 		JsonStrBuilder jsonStrBuilder	= PutCommonObject( new JsonStrBuilder().StartObject( string.Empty ), FUNC_ID.FN_ID_START_BATTLE )
 											.StartObject( "request" )
-												.SetString( "id"						, ( ( encounterQuestData != null && encounterQuestData.Type == EncounterQuestData.EQuestType.TUTORIAL ) ? int.Parse( encounterQuestData.ID ).ToString() : encounterData.ID ), doAppendComma : false )
-												.SetString( "henchOwnerID"				, ( friendInfo != null ? friendInfo.UserID : string.Empty ), doAppendComma : false )
+												.SetString( "id"						, ( ( encounterQuestData != null && encounterQuestData.Type == EncounterQuestData.EQuestType.TUTORIAL ) ? int.Parse( encounterQuestData.ID ).ToString() : encounterData.ID ), end : false )
+												.SetString( "henchOwnerID"				, ( friendInfo != null ? friendInfo.UserID : string.Empty ), end : false )
 											.EndObject()
 										.EndObject();
 
@@ -103,13 +102,13 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller
 
 		JsonStrBuilder jsonStrBuilder	= PutCommonObject( new JsonStrBuilder().StartObject( string.Empty ), FUNC_ID.FN_ID_REQUEST_BATTLERESULT )
 											.StartObject( "request" )
-												.SetString( "id"					, ( questData != null && questData.Type == EncounterQuestData.EQuestType.TUTORIAL ? int.Parse( questData.ID ).ToString() : encountData.ID ), doAppendComma : false )
-												.SetBool( "isCleared"				, input.GetParam< bool >( "isCleared" ), doAppendComma : false )
-												.SetInt( "runeForBonus"				, input.GetParam< int >( "runeForBonus" ), doAppendComma : false )
-												.SetInt( "countCond"				, input.GetParam< int >( "countCond" ), doAppendComma : false )
-												.SetBool( "boolCond"				, input.GetParam< bool >( "boolCond" ), doAppendComma : false )
-												.SetInt( "rewardHenchNum"			, EncounterDataTable.Singleton.RewardHenchNum, doAppendComma : false )
-												.SetInt( "rewardFormNum"			, EncounterDataTable.Singleton.RewardFormulaNum, doAppendComma : false )
+												.SetString( "id"					, ( questData != null && questData.Type == EncounterQuestData.EQuestType.TUTORIAL ? int.Parse( questData.ID ).ToString() : encountData.ID ), end : false )
+												.SetBool( "isCleared"				, input.GetParam< bool >( "isCleared" ), end : false )
+												.SetInt( "runeForBonus"				, input.GetParam< int >( "runeForBonus" ), end : false )
+												.SetInt( "countCond"				, input.GetParam< int >( "countCond" ), end : false )
+												.SetBool( "boolCond"				, input.GetParam< bool >( "boolCond" ), end : false )
+												.SetInt( "rewardHenchNum"			, EncounterDataTable.Singleton.RewardHenchNum, end : false )
+												.SetInt( "rewardFormNum"			, EncounterDataTable.Singleton.RewardFormulaNum, end : false )
 											.EndObject()
 										.EndObject();
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using LitJson;
 using JaltaTo;
-using CallanexSocialPlatformLibrary;
 using RGPlugins;
 
 public partial class NetworkComm 
@@ -319,7 +318,7 @@ public partial class NetworkComm
 			// Marks loading as half done at this point. The per-table loading that follows moves
 			// progress on from here.
 			LoadProgress = 0.5f;
-			StartCoroutine (LoadingEachTable (input, jsonData));
+			StartCoroutine (LoadingEachTable (input, jsonData, null));
 		} else {
 			input.Caller.OnFailedCall(JaltaTo.FUNC_ID.FN_ID_GET_ALLDATA, result);
 		}
@@ -353,7 +352,7 @@ public partial class NetworkComm
 			var oldMaxStamina = userData.Player != null ? userData.Player.MaxStamina : 0;
 			var oldInvitable = userData.Player != null ? userData.Player.InvitableFriendNumber : 0;
 
-			LoadDataLikeTable newUserData = userData.LoadData (jsonData);
+			DataObject newUserData = userData.LoadData (jsonData);
 
 			if (((UserData) newUserData).OnUpateUserData != null) {
 				((UserData) newUserData).OnUpateUserData(((UserData) newUserData));

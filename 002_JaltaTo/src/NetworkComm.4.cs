@@ -1,6 +1,5 @@
 using UnityEngine;
 using JaltaTo;
-using CallanexRGPlugins;
 using LitJson;
 
 public partial class NetworkComm : MonoBehaviour, NetworkCaller

@@ -212,7 +212,7 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller {
 
 	#region Request to start PVP
 	protected virtual string MakeJsonDataForStartPVP(NCaller input) {
-		JsonStrBuilder builder = PutCommonObject(new JsonStrBuilder().StartObject(string.Empty), FUNC_ID.FN_ID_REQUEST_RANDOMMIXRESULT).StartObject("request").SetString("userId", input.GetParam<string>("userId")).EndObject().EndObject();
+		JsonStrBuilder builder = PutCommonObject(new JsonStrBuilder().StartObject(string.Empty), FUNC_ID.FN_ID_START_PVP).StartObject("request").SetString("userId", input.GetParam<string>("userId")).EndObject().EndObject();
 		return builder.ToString();
 	}
 	
@@ -424,10 +424,10 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller {
 			favoriteFriend.IsFavorite = !favoriteFriend.IsFavorite;
 			
 			ZENTATROLogger.Log("Success to set Favorite:" + favoriteFriend.IsFavorite + " friendID:" + favoriteFriend.UserID, ZENTATROLogger.LEVEL.NORMAL);
-			input.Caller.OnSuccessfulCall(JaltaTo.FUNC_ID.FN_ID_DELETE_FRIEND, favoriteFriend);
+			input.Caller.OnSuccessfulCall(JaltaTo.FUNC_ID.FN_ID_SET_FAVORITEFRIEND, favoriteFriend);
 		}
 		else {
-			input.Caller.OnFailedCall(JaltaTo.FUNC_ID.FN_ID_DELETE_FRIEND, result);
+			input.Caller.OnFailedCall(JaltaTo.FUNC_ID.FN_ID_SET_FAVORITEFRIEND, result);
 		}
 	}
 	#endregion
@@ -532,7 +532,7 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller {
 			
 			// Accepting an invite mail reloads the friend list through a new call that reuses this
 			// input.
-			if (isAccepted == true && mail.Type == MailData.MailType.INVITE) {
+			if (isAccepted == true && mail.Type == MailData.MailType.REQUEST_FRIEND) {
 				Call(FUNC_ID.FN_ID_GET_FRIEND, input, true);
 			}
 			// The mail is removed locally whether it was accepted or declined.

@@ -8,14 +8,9 @@ using LitJson;
 using JaltaTo;
 using System.Linq;
 using ICSharpCode.SharpZipLib.Zip;
-using Facebook.MiniJSON;
 
-using Facebook.Unity;
 
-using RGCodelessMessage;
-using SynchEngine;
 
-using STARTAPP.NEC;
 
 public partial class NetworkComm : MonoBehaviour, NetworkCaller
 {

@@ -148,6 +148,13 @@ public partial class NetworkComm : MonoBehaviour, JaltaTo.NetworkCaller
         ObscuredCheatingDetector.StartDetection(OnObscuredTypeCheatingDetected);
 
         SERVER_URL = "http://game-server.example:8007/m3/";
+
+        // GAME_SERVER_URL, when set, points the game at another server, such as one on this machine.
+        string serverURL = System.Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+        if(!string.IsNullOrEmpty(serverURL))
+        {
+            SERVER_URL = serverURL;
+        }
         
         StartCoroutine(Connecting());
 

@@ -115,7 +115,7 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller
 					if (hmData.IsDiscovered)
 					{
 						rewardOrj.StageRewardFormulaId = string.Empty;
-						rewardOrj.StageRewardFormulaKind = FormulaKind.NONE;
+						rewardOrj.StageRewardFormulaKind = FormulaKind.FORMULA_NONE;
 					}
 					else
 					{
@@ -132,7 +132,7 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller
 					if (heData.IsDiscovered)
 					{
 						rewardOrj.StageRewardFormulaId = string.Empty;
-						rewardOrj.StageRewardFormulaKind = FormulaKind.NONE;
+						rewardOrj.StageRewardFormulaKind = FormulaKind.FORMULA_NONE;
 					}
 					else
 					{
@@ -176,7 +176,7 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller
 								ZENTATROLogger.Log("Received unexited formula with ID: " + rewardOrj.EQRewardFormulaId, ZENTATROLogger.LEVEL.WARNING);
 							}
 							rewardOrj.EQRewardFormulaId = string.Empty;
-							rewardOrj.EQRewardFormulaKind = FormulaKind.NONE;
+							rewardOrj.EQRewardFormulaKind = FormulaKind.FORMULA_NONE;
 						}
 						else
 						{
@@ -190,7 +190,7 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller
 						if (heData.IsDiscovered)
 						{
 							rewardOrj.EQRewardFormulaId = string.Empty;
-							rewardOrj.EQRewardFormulaKind = FormulaKind.NONE;
+							rewardOrj.EQRewardFormulaKind = FormulaKind.FORMULA_NONE;
 						}
 						else
 						{
@@ -278,7 +278,7 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller
 	{
 		RetryData.RetryKind retryKind = input.GetParam<RetryData.RetryKind>("retryKind");
 
-		JsonStrBuilder builder = this.PutCommonObject(new JsonStrBuilder().StartObject(), FUNC_ID.FN_ID_RETRY_BATTLE).StartObject("request")
+		JsonStrBuilder builder = PutCommonObject(new JsonStrBuilder().StartObject(), FUNC_ID.FN_ID_RETRY_BATTLE).StartObject("request")
 			.SetString("retryKind", retryKind.ToString(), false)
 			.EndObject().EndObject();
 
@@ -326,7 +326,7 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller
 	{
 		QuestData quest = input.GetParam<QuestData>("targetQuest");
 
-		JsonStrBuilder builder = this.PutCommonObject(new JsonStrBuilder().StartObject(), FUNC_ID.FN_ID_CHECK_QUEST).StartObject("request")
+		JsonStrBuilder builder = PutCommonObject(new JsonStrBuilder().StartObject(), FUNC_ID.FN_ID_CHECK_QUEST).StartObject("request")
 			.SetString("id", quest.ID, false)
 			.SetString("destCond", input.GetParam<string>("dest"), false)
 			.SetInt("countCond", input.GetParam<int>("count"), false)
@@ -387,7 +387,7 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller
 	protected virtual string MakeJsonDataForGetQuestReward(NCaller input)
 	{
 		QuestData quest = input.GetParam<QuestData>("targetQuest");
-		JsonStrBuilder builder = this.PutCommonObject(new JsonStrBuilder().StartObject(), FUNC_ID.FN_ID_GET_QUESTREWARD).StartObject("request")
+		JsonStrBuilder builder = PutCommonObject(new JsonStrBuilder().StartObject(), FUNC_ID.FN_ID_GET_QUESTREWARD).StartObject("request")
 			.SetString("id", quest.ID, false)
 			.EndObject().EndObject();
 
@@ -452,7 +452,7 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller
 				if (hmData.IsDiscovered)
 				{
 					rewardOrj.RewardFormulaId = string.Empty;
-					rewardOrj.RewardFormulaKind = FormulaKind.NONE;
+					rewardOrj.RewardFormulaKind = FormulaKind.FORMULA_NONE;
 				}
 				else
 				{
@@ -466,7 +466,7 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller
 				if (heData.IsDiscovered)
 				{
 					rewardOrj.RewardFormulaId = string.Empty;
-					rewardOrj.RewardFormulaKind = FormulaKind.NONE;
+					rewardOrj.RewardFormulaKind = FormulaKind.FORMULA_NONE;
 				}
 				else
 				{
@@ -533,7 +533,7 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller
 	{
 		QuestData quest = input.GetParam<QuestData>("targetQuest");
 
-		JsonStrBuilder builder = this.PutCommonObject(new JsonStrBuilder().StartObject(), FUNC_ID.FN_ID_CHECK_TUTORIAL).StartObject("request")
+		JsonStrBuilder builder = PutCommonObject(new JsonStrBuilder().StartObject(), FUNC_ID.FN_ID_CHECK_TUTORIAL).StartObject("request")
 			.SetString("id", quest.ID, false)
 			.SetInt("param", input.GetParam<int>("param"), false)
 			.EndObject().EndObject();
@@ -598,7 +598,7 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller
 			teamData = HenchTeamDataTable.Singleton.Find(input.GetParam<string>("teamId"));
 		}
 
-		JsonStrBuilder builder = this.PutCommonObject(new JsonStrBuilder().StartObject(), FUNC_ID.FN_ID_START_SPECIALBATTLE).StartObject("request")
+		JsonStrBuilder builder = PutCommonObject(new JsonStrBuilder().StartObject(), FUNC_ID.FN_ID_START_SPECIALBATTLE).StartObject("request")
 			.SetString("id", encounter.ID, false)
 			.SetString("henchOwnerID", henchOner != null ? henchOner.UserID : string.Empty, false)
 			.SetString("teamId", teamData == null ? "0" : teamData.ID, false)
@@ -675,7 +675,7 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller
 	{
 		SpecialEncounterData encounter = SpecialEncounterDataTable.Singleton.Find(input.GetParam<string>("id"));
 
-		JsonStrBuilder builder = this.PutCommonObject(new JsonStrBuilder().StartObject(), FUNC_ID.FN_ID_REQUEST_SPECIALBATTLE_RESULT).StartObject("request")
+		JsonStrBuilder builder = PutCommonObject(new JsonStrBuilder().StartObject(), FUNC_ID.FN_ID_REQUEST_SPECIALBATTLE_RESULT).StartObject("request")
 			.SetString("id", encounter.ID, false)
 			.SetBool("isCleared", input.GetParam<bool>("isCleared"), false)
 			.SetInt("runeForBonus", input.GetParam<int>("runeForBonus"), false)
@@ -760,7 +760,7 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller
 					if (hmData.IsDiscovered)
 					{
 						rewardOrj.StageRewardFormulaId = string.Empty;
-						rewardOrj.StageRewardFormulaKind = FormulaKind.NONE;
+						rewardOrj.StageRewardFormulaKind = FormulaKind.FORMULA_NONE;
 					}
 					else
 					{
@@ -774,7 +774,7 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller
 					if (heData.IsDiscovered)
 					{
 						rewardOrj.StageRewardFormulaId = string.Empty;
-						rewardOrj.StageRewardFormulaKind = FormulaKind.NONE;
+						rewardOrj.StageRewardFormulaKind = FormulaKind.FORMULA_NONE;
 					}
 					else
 					{
@@ -837,7 +837,7 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller
 		//로컬에서 team 이 변경되었을 경우 변경된 팀을 넘겨준다.
 		HenchTeamData teamData = HenchTeamDataTable.Singleton.Find(input.GetParam<string>("teamId"));
 
-		JsonStrBuilder builder = this.PutCommonObject(new JsonStrBuilder().StartObject(), FUNC_ID.FN_ID_CONTINUE_SPECIALBATTLE).StartObject("request")
+		JsonStrBuilder builder = PutCommonObject(new JsonStrBuilder().StartObject(), FUNC_ID.FN_ID_CONTINUE_SPECIALBATTLE).StartObject("request")
 			.SetString("id", input.GetParam<string>("id"), false)
 			.SetString("teamId", teamData.ID, false)
 			.SetInt("waveNumber", input.GetParam<int>("waveNumber"), false)
@@ -871,7 +871,7 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller
 	{
 		DailyMissionData dailyMission = input.GetParam<DailyMissionData>("targetMission");
 
-		JsonStrBuilder builder = this.PutCommonObject(new JsonStrBuilder().StartObject(), FUNC_ID.FN_ID_CHECK_DAILYMISSION).StartObject("request")
+		JsonStrBuilder builder = PutCommonObject(new JsonStrBuilder().StartObject(), FUNC_ID.FN_ID_CHECK_DAILYMISSION).StartObject("request")
 			.SetString("id", dailyMission.ID, false)
 			.SetInt("countCond", input.GetParam<int>("count"), false)
 			.EndObject().EndObject();

@@ -30,11 +30,11 @@ public class StoreDataTable : DataTable<string, StoreData>, ILoadDataForJson
 		myRelianceItemCollection = PluginsManager.GetAllPricingToolItems();
 		if (myRelianceItemCollection != null)
 		{
-			NTGLogger.Log("Loaded " + myRelianceItemCollection.Count + " ReliancePricingData", NTGLogger.LEVEL.WARNING);
+			ZENTATROLogger.Log("Loaded " + myRelianceItemCollection.Count + " ReliancePricingData", ZENTATROLogger.LEVEL.WARNING);
 		}
 		else
 		{
-			NTGLogger.Log("Failed to load ReliancePricingData", NTGLogger.LEVEL.ERROR);
+			ZENTATROLogger.Log("Failed to load ReliancePricingData", ZENTATROLogger.LEVEL.ERROR);
 		}
 	}
 
@@ -88,7 +88,7 @@ public class StoreDataTable : DataTable<string, StoreData>, ILoadDataForJson
 			return null;
 		}
 
-		NTGLogger.Log("Reliance data For ItemID: " + productId + " : " + ((reliancePriceItem != null) ? reliancePriceItem.ToString() : "NULL"), NTGLogger.LEVEL.WARNING);
+		ZENTATROLogger.Log("Reliance data For ItemID: " + productId + " : " + ((reliancePriceItem != null) ? reliancePriceItem.ToString() : "NULL"), ZENTATROLogger.LEVEL.WARNING);
 
 		// Reloading an existing id updates that same object in place instead of replacing it.
 		if (!myDataTable.ContainsKey(productId))
@@ -137,7 +137,7 @@ public class StoreDataTable : DataTable<string, StoreData>, ILoadDataForJson
 			storeData.EncryptedRewardGem = (ObscuredTypes.ObscuredInt)(int)(jsonData["rewardGem"]);
 		}
 
-		NTGLogger.Log("IAP ID: " + storeData.IAP_ID + " . ID: " + storeData.ID, NTGLogger.LEVEL.WARNING);
+		ZENTATROLogger.Log("IAP ID: " + storeData.IAP_ID + " . ID: " + storeData.ID, ZENTATROLogger.LEVEL.WARNING);
 
 		if (reliancePriceItem != null)
 		{
@@ -188,7 +188,7 @@ public class StoreDataTable : DataTable<string, StoreData>, ILoadDataForJson
 
 			if (storeData.IsOnSale)
 			{
-				storeData.SalePercentageInfo = reliancePriceItem.Discount;
+				storeData.SalePercentageInfo = reliancePriceItem.Discount + "%";
 				// A remote sale reuses the already overridden costs as sale costs; only the
 				// discount figure differs.
 				storeData.SaleCostCoin = storeData.CostCoin;

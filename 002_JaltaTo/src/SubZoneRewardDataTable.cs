@@ -111,7 +111,7 @@ public class SubZoneRewardData : DataObject
 
 	public UserData ProcessReward ()
 	{
-		NTGLogger.Log("RewardCoin:" + RewardCoins + " RewardXP:" + RewardXP);
+		ZENTATROLogger.Log("RewardCoin:" + RewardCoins + " RewardXP:" + RewardXP);
 		UserDataTable.Singleton.Player.Coins += RewardCoins;
 		UserDataTable.Singleton.Player.Experience += RewardXP;
 		return UserDataTable.Singleton.Player;
@@ -233,7 +233,7 @@ public class SubZoneRewardDataTable : DataTable<string, SubZoneRewardData>, ILoa
 
 		FormulaKind rewardFormulaKind = (FormulaKind)System.Enum.Parse(typeof(FormulaKind), (string)jsonData["rewardFormulaKind"]);
 		// With kind NONE the formula fields keep earlier values, which on a reload may be stale.
-		if (rewardFormulaKind != FormulaKind.NONE)
+		if (rewardFormulaKind != FormulaKind.FORMULA_NONE)
 		{
 			subZoneRewardData.RewardFormulaNumber = 1;
 			rewardHenchID = ((string)jsonData["rewardFormulaId"]).Split('~');

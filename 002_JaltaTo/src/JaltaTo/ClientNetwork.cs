@@ -893,7 +893,7 @@ namespace JaltaTo
             // an empty dictionary, not null, so the request still goes out with no parameters at
             // all rather than failing.
             if ( pairNameValue.Length % 2 == 1 ) {
-                NTGLogger.Log("Some name and value pair doesn't match", NTGLogger.LEVEL.ERROR);
+                ZENTATROLogger.Log("Some name and value pair doesn't match", ZENTATROLogger.LEVEL.ERROR);
                 return;
             }
 

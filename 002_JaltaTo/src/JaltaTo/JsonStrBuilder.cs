@@ -54,7 +54,7 @@ namespace JaltaTo
 			// Throws if nothing is open, because the stack is indexed without a count check. A
 			// mismatch returns null, so a chained call after it throws.
 			if (!myIsObjectLastAdded [myIsObjectLastAdded.Count - 1]) {
-				NTGLogger.Log ("Lasted opened is not object", NTGLogger.LEVEL.ERROR);
+				ZENTATROLogger.Log ("Lasted opened is not object", ZENTATROLogger.LEVEL.ERROR);
 				return null;
 			}
 			myIsObjectLastAdded.RemoveAt (myIsObjectLastAdded.Count - 1);
@@ -77,7 +77,7 @@ namespace JaltaTo
 			// Mirror of EndObject. Null is returned when the innermost open container is an
 			// object.
 			if (myIsObjectLastAdded [myIsObjectLastAdded.Count - 1]) {
-				NTGLogger.Log ("Lasted opened is not array", NTGLogger.LEVEL.ERROR);
+				ZENTATROLogger.Log ("Lasted opened is not array", ZENTATROLogger.LEVEL.ERROR);
 				return null;
 			}
 			myIsObjectLastAdded.RemoveAt (myIsObjectLastAdded.Count - 1);
@@ -125,7 +125,7 @@ namespace JaltaTo
 		{
 			//Array does not add property name
 			if (myIsObjectLastAdded [myIsObjectLastAdded.Count - 1]) {
-				NTGLogger.Log ("Lasted opened is not array", NTGLogger.LEVEL.ERROR);
+				ZENTATROLogger.Log ("Lasted opened is not array", ZENTATROLogger.LEVEL.ERROR);
 				return null;
 			}
 			// A null or empty input writes nothing, but end is still honoured, so the array can be
@@ -148,7 +148,7 @@ namespace JaltaTo
 		public JsonStrBuilder SetBoolArray (bool[] value, bool end = false)
 		{
 			if (myIsObjectLastAdded [myIsObjectLastAdded.Count - 1]) {
-				NTGLogger.Log ("Lasted opened is not array", NTGLogger.LEVEL.ERROR);
+				ZENTATROLogger.Log ("Lasted opened is not array", ZENTATROLogger.LEVEL.ERROR);
 				return null;
 			}
 			if (value != null && value.Length > 0) {
@@ -169,7 +169,7 @@ namespace JaltaTo
 		public JsonStrBuilder SetDoubleArray (double[] value, bool end = false)
 		{
 			if (myIsObjectLastAdded [myIsObjectLastAdded.Count - 1]) {
-				NTGLogger.Log ("Lasted opened is not array", NTGLogger.LEVEL.ERROR);
+				ZENTATROLogger.Log ("Lasted opened is not array", ZENTATROLogger.LEVEL.ERROR);
 				return null;
 			}
 			if (value != null && value.Length > 0) {
@@ -190,7 +190,7 @@ namespace JaltaTo
 		public JsonStrBuilder SetLongArray (long[] value, bool end = false)
 		{
 			if (myIsObjectLastAdded [myIsObjectLastAdded.Count - 1]) {
-				NTGLogger.Log ("Lasted opened is not array", NTGLogger.LEVEL.ERROR);
+				ZENTATROLogger.Log ("Lasted opened is not array", ZENTATROLogger.LEVEL.ERROR);
 				return null;
 			}
 			if (value != null && value.Length > 0) {
@@ -211,7 +211,7 @@ namespace JaltaTo
 		public JsonStrBuilder SetStringArray (string[] value, bool end = false)
 		{
 			if (myIsObjectLastAdded [myIsObjectLastAdded.Count - 1]) {
-				NTGLogger.Log ("Lasted opened is not array", NTGLogger.LEVEL.ERROR);
+				ZENTATROLogger.Log ("Lasted opened is not array", ZENTATROLogger.LEVEL.ERROR);
 				return null;
 			}
 			if (value != null && value.Length > 0) {
@@ -232,7 +232,7 @@ namespace JaltaTo
 		public JsonStrBuilder SetULongArray (ulong[] value, bool end = false)
 		{
 			if (myIsObjectLastAdded [myIsObjectLastAdded.Count - 1]) {
-				NTGLogger.Log ("Lasted opened is not array", NTGLogger.LEVEL.ERROR);
+				ZENTATROLogger.Log ("Lasted opened is not array", ZENTATROLogger.LEVEL.ERROR);
 				return null;
 			}
 			if (value != null && value.Length > 0) {
@@ -253,7 +253,7 @@ namespace JaltaTo
 		public JsonStrBuilder SetDecimalArray (decimal[] value, bool end = false)
 		{
 			if (myIsObjectLastAdded [myIsObjectLastAdded.Count - 1]) {
-				NTGLogger.Log ("Lasted opened is not array", NTGLogger.LEVEL.ERROR);
+				ZENTATROLogger.Log ("Lasted opened is not array", ZENTATROLogger.LEVEL.ERROR);
 				return null;
 			}
 			if (value != null && value.Length > 0) {

@@ -2,9 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-namespace JaltaTo
-{
-    using LitJson;
+using JaltaTo;
+using LitJson;
 
     public partial class NetworkComm : MonoBehaviour, NetworkCaller
     {
@@ -743,4 +742,3 @@ namespace JaltaTo
         }
         #endregion
     }
-}

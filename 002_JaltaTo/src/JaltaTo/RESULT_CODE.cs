@@ -86,9 +86,12 @@ namespace JaltaTo
         FAIL_WWWERROR_NOTEXT           = 9902003,
         FAIL_CANT_REACH_SERVER         = 9902004,
         
+        FAIL_WWW_500                   = 9902005,
+        
+        FAIL_EXPIRED                   = 9901095,   // the time to use it is over: an event dungeon, a mail
         /// <summary>
         /// Last member has no trailing comma; adding a member means adding one here.
         /// </summary>
-        FAIL_WWW_500                   = 9902005
+        FAIL_INVALID_RECEIPT           = 9901606    // the server did not accept the purchase receipt
     }
 }

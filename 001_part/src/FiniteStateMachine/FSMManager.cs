@@ -1,0 +1,112 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace FiniteStateMachine
+{
+    /// <summary>
+    /// Runs the states of every client. Each client has its own states, registered by their type
+    /// names through TypedFiniteStateSetter.FeedState; SetState moves the client from one to the
+    /// next, and ExecuteState and the events go to the client's current state.
+    /// </summary>
+    public class FSMManager
+    {
+        private static FSMManager mySingleton = null;
+
+        private Dictionary<FSMClient, Dictionary<string, TypedFiniteState>> myStates =
+            new Dictionary<FSMClient, Dictionary<string, TypedFiniteState>>();
+
+        public static FSMManager Singleton
+        {
+            get
+            {
+                if (mySingleton == null)
+                {
+                    mySingleton = new FSMManager();
+                }
+                return mySingleton;
+            }
+        }
+
+        /// <summary>
+        /// A state registered again under the same type name replaces the earlier one, so feeding
+        /// a client anew gives it fresh states.
+        /// </summary>
+        public void AddState(FSMClient client, TypedFiniteState state)
+        {
+            if (!myStates.ContainsKey(client))
+            {
+                myStates[client] = new Dictionary<string, TypedFiniteState>();
+            }
+            myStates[client][state.GetType().Name] = state;
+        }
+
+        public bool ContainsState(string stateName, FSMClient client)
+        {
+            return FindState(stateName, client) != null;
+        }
+
+        /// <summary>
+        /// Ends the current state and starts the named one. The client's CurrentState is already
+        /// the new state while it starts, so a StartState that sets another state moves on from
+        /// it. An unknown name is logged and the client stays where it is.
+        /// </summary>
+        public void SetState(FSMClient client, string stateName)
+        {
+            TypedFiniteState nextState = FindState(stateName, client);
+            if (nextState == null)
+            {
+                ZENTATROLogger.Log("State named " + stateName + " is not registered", ZENTATROLogger.LEVEL.ERROR);
+                return;
+            }
+
+            TypedFiniteState lastState = client.CurrentState;
+            if (lastState != null)
+            {
+                lastState.EndState(client);
+            }
+
+            client.PreviousState = lastState;
+            client.CurrentState = nextState;
+            nextState.StartState(client);
+        }
+
+        public void ExecuteState(FSMClient client)
+        {
+            if (client.CurrentState != null)
+            {
+                client.CurrentState.ExecuteState(client);
+            }
+        }
+
+        public bool OnEvent(FSMClient client, object param, object sender)
+        {
+            return client.CurrentState != null && client.CurrentState.OnEvent(client, param, sender);
+        }
+
+        public bool OnGUIEvent(FSMClient client, object param, object sender)
+        {
+            return client.CurrentState != null && client.CurrentState.OnGUIEvent(client, param, sender);
+        }
+
+        public bool OnNetworkEvent(FSMClient client, object param)
+        {
+            return client.CurrentState != null && client.CurrentState.OnNetworkEvent(client, param);
+        }
+
+        public bool OnMouseEvent(FSMClient client, EventType param)
+        {
+            return client.CurrentState != null && client.CurrentState.OnMouseEvent(client, param);
+        }
+
+        private TypedFiniteState FindState(string stateName, FSMClient client)
+        {
+            Dictionary<string, TypedFiniteState> states;
+            TypedFiniteState state;
+            if (stateName == null || !myStates.TryGetValue(client, out states) || !states.TryGetValue(stateName, out state))
+            {
+                return null;
+            }
+            return state;
+        }
+    }
+}

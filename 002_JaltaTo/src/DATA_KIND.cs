@@ -1,0 +1,32 @@
+/// <summary>
+/// Which table a row of the full-data reply belongs to; the server sends it as the int "dataKind".
+/// </summary>
+public enum DATA_KIND
+{
+	USER = 1,
+	FRIEND,
+	HENCH,
+	SKILL,
+	EVOLUTION,
+	MIXING,
+	MIXINGRATE,
+	HENCHUSER,
+	HENCHTEAM,
+	ENCOUNTERREWARD,
+	QUEST,
+	ENCOUNTER,
+	RANDOMUSER,
+	ENCOUNTERQUEST,
+	ITEM,
+	MAIL,
+	NOTIFICATION,
+	RETRYPUZZLE,
+	HENCHPRICE,
+	SNINVITEREWARD,
+	PVPRANKINGREWARD,
+	WORLDBOSS,
+	DAILYREWARD,
+	SPECIALENCOUNTER,
+	DAILYMISSION,
+	ASSETVERSION,
+}

@@ -1,0 +1,23 @@
+#!/usr/bin/env bash
+# Starts the game outside the engine: builds the stand-in game server (stubs/GameServer) and the
+# player (player/), starts the server on a free port of 127.0.0.1, runs the player with
+# GAME_SERVER_URL pointing NetworkComm at that server, and ends the server when the player ends.
+# Arguments go to the player, e.g.: ./start.sh --seconds 30
+set -euo pipefail
+cd "$(dirname "$0")"
+
+dotnet build stubs/GameServer/GameServer.csproj -nologo -v:q -clp:NoSummary
+dotnet build player/Player.csproj -nologo -v:q -clp:NoSummary
+
+port=$(python3 -c 'import socket; s = socket.socket(); s.bind(("127.0.0.1", 0)); print(s.getsockname()[1])')
+dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll "$port" &
+server=$!
+trap 'kill "$server" 2>/dev/null || true' EXIT
+
+# The player starts once the server takes connections.
+for _ in $(seq 100); do
+    (exec 3<>"/dev/tcp/127.0.0.1/$port") 2>/dev/null && break
+    sleep 0.1
+done
+
+GAME_SERVER_URL="http://127.0.0.1:$port/m3/" dotnet player/bin/Debug/net10.0/Player.dll "$@"

@@ -1,0 +1,22 @@
+// Stand-in for NGUI's TweenScale, written from the game's calls: tweens the object's local scale.
+using UnityEngine;
+
+public class TweenScale : UITweener
+{
+    public Vector3 from = Vector3.one;
+    public Vector3 to = Vector3.one;
+
+    protected override void OnUpdate(float factor, bool isFinished)
+    {
+        transform.localScale = from + (to - from) * factor;
+    }
+
+    // Scales the object from its current scale to scale over duration seconds.
+    public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
+    {
+        TweenScale comp = UITweener.Begin<TweenScale>(go, duration);
+        comp.from = go.transform.localScale;
+        comp.to = scale;
+        return comp;
+    }
+}
