@@ -6,8 +6,10 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 
-dotnet build stubs/GameServer/GameServer.csproj -nologo -v:q -clp:NoSummary
-dotnet build player/Player.csproj -nologo -v:q -clp:NoSummary
+# A build's output is shown only when it fails.
+build() { local out; out=$(dotnet build "$1" -nologo -v:q 2>&1) || { echo "$out"; exit 1; }; }
+build stubs/GameServer/GameServer.csproj
+build player/Player.csproj
 
 port=$(python3 -c 'import socket; s = socket.socket(); s.bind(("127.0.0.1", 0)); print(s.getsockname()[1])')
 dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll "$port" &

@@ -447,7 +447,8 @@ public class PVEAI : BaseAI {
 		if(AILevel<=0)
 		{
 			AILevel = 6;
-		}else if(AILevel>result.Count)
+		}
+		if(AILevel>result.Count)
 		{
 			AILevel = result.Count;
 		}

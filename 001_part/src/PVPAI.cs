@@ -347,7 +347,7 @@ public class PVPAI : BaseAI {
 		// SetDamage receives the raw value.
 		TurnManager.Singleton.DisPlayHP_First(CurTurn.Player, (int)(damage*DMGFactor));		
 		
-		TurnManager.Singleton.Hench_player.SetDamage(damage);
+		TurnManager.Singleton.Hench_player.SetDamage(damage, false, true);
 		
 		yield return new WaitForEndOfFrame();
 		count_toAttack ++;	// 때린 횟수 증가

@@ -2448,7 +2448,8 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
     #region Functions for Calculation
 
 	/// <summary>
-	/// Applies TotalDamage to whichever side is not the given turn.
+	/// Shows TotalDamage on whichever side is not the given turn. MidAttackCalculate has already
+	/// taken it from that side's hp; as board damage, SetDamage only shows it and ends the turn.
 	/// </summary>
 	public void CheckAction(CurTurn _turn)
 	{
@@ -2456,10 +2457,10 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 		
 		if (turn == CurTurn.Player) {
 			int _damage = TotalDamage;
-			Hench_enemy.SetDamage(_damage);
+			Hench_enemy.SetDamage(_damage, false, true);
 		} else {
 			int _damage = TotalDamage;
-			Hench_player.SetDamage(_damage);
+			Hench_player.SetDamage(_damage, false, true);
 		}
 	}
 

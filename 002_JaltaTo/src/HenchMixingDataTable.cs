@@ -249,8 +249,7 @@ public class HenchMixingDataTable : DataTable<string, HenchMixingData>, ILoadDat
     }
 
     /// <summary>
-    /// Marks at most one recipe ready per call: it stops at the first recipe missing either
-    /// creature or at the first one made ready.
+    /// Marks at most one recipe ready per call: the first one whose two creatures are both owned.
     /// </summary>
     public void ExamReadyMixingRecipe(HenchUserData addedHench)
     {
@@ -272,7 +271,7 @@ public class HenchMixingDataTable : DataTable<string, HenchMixingData>, ILoadDat
 
             if (foundHechList.Count == 0)
             {
-                break;
+                continue;
             }
 
             foundHechList.Clear();
@@ -280,7 +279,7 @@ public class HenchMixingDataTable : DataTable<string, HenchMixingData>, ILoadDat
 
             if (foundHechList.Count == 0)
             {
-                break;
+                continue;
             }
             discoveredData[recipeIndex].IsReady = true;
             break;

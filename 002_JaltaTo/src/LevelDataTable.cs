@@ -26,7 +26,9 @@ public class LevelDataTable : DataTable<string, LevelDataTable.LevelData>, ILoad
     {
         get
         {
-            return mySingleton;
+            // Made empty on first use: only the offline load reads the LEVEL file, and the
+            // henchs the server sends (a world boss, a battle's waves) are built without it.
+            return mySingleton ?? new LevelDataTable();
         }
     }
 

@@ -2,7 +2,6 @@
 // AnimationInfo, Animator), written from the game's calls. Nothing moves: a playing state only keeps
 // time on the frame loop's clock until its clip's length has passed (clips made here are empty,
 // length 0, unless given one), so isPlaying and time read back truly.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,7 +9,6 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length { get; set; }
-        public float frameRate { get; set; } = 60f;
         public WrapMode wrapMode { get; set; }
     }
 
@@ -32,22 +30,8 @@ namespace UnityEngine
         public AnimationClip clip { get; private set; }
         public string name { get; set; }
         public float speed { get; set; } = 1f;
-        public float weight { get; set; } = 1f;
-        public int layer { get; set; }
         public WrapMode wrapMode { get; set; }
         public float length { get { return clip.length; } }
-
-        public bool enabled
-        {
-            get { return m_enabled; }
-            set
-            {
-                if (value == m_enabled) return;
-                if (value) m_startTime = Time.time - m_pausedTime / (speed == 0f ? 1f : speed);
-                else m_pausedTime = time;
-                m_enabled = value;
-            }
-        }
 
         // Seconds into the clip.
         public float time
@@ -58,12 +42,6 @@ namespace UnityEngine
                 m_pausedTime = value;
                 m_startTime = Time.time - value / (speed == 0f ? 1f : speed);
             }
-        }
-
-        public float normalizedTime
-        {
-            get { return length > 0f ? time / length : 1f; }
-            set { time = value * length; }
         }
 
         // Still going: looping clips go on until stopped, others until their length has passed.
@@ -91,12 +69,11 @@ namespace UnityEngine
         }
     }
 
-    public class Animation : Behaviour, IEnumerable
+    public class Animation : Behaviour
     {
         readonly List<AnimationState> m_states = new List<AnimationState>();
 
         public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
 
         public AnimationState this[string name]
@@ -115,15 +92,10 @@ namespace UnityEngine
             return s != null && s.IsRunning;
         }
 
-        public void AddClip(AnimationClip clip, string newName)
+        void AddClip(AnimationClip clip, string newName)
         {
-            RemoveClip(newName);
+            m_states.RemoveAll(s => s.name == newName);
             m_states.Add(new AnimationState(this, clip, newName));
-        }
-
-        public void RemoveClip(string clipName)
-        {
-            m_states.RemoveAll(s => s.name == clipName);
         }
 
         public AnimationClip GetClip(string name)
@@ -131,8 +103,6 @@ namespace UnityEngine
             AnimationState s = this[name];
             return s == null ? null : s.clip;
         }
-
-        public int GetClipCount() { return m_states.Count; }
 
         public bool Play()
         {
@@ -156,34 +126,13 @@ namespace UnityEngine
             return true;
         }
 
-        public void CrossFade(string animation) { Play(animation); }
+        // Nothing is blended: the new state simply takes over.
         public void CrossFade(string animation, float fadeLength) { Play(animation); }
-
-        public void Stop()
-        {
-            foreach (AnimationState s in m_states) s.Stop();
-        }
-
-        public void Stop(string name)
-        {
-            AnimationState s = this[name];
-            if (s != null) s.Stop();
-        }
-
-        public void Rewind()
-        {
-            foreach (AnimationState s in m_states) s.time = 0f;
-        }
-
-        public void Sample() { }
-
-        public IEnumerator GetEnumerator() { return m_states.ToArray().GetEnumerator(); }
     }
 
     public enum WrapMode
     {
         Default = 0,
-        Once = 1,
         Loop = 2,
         PingPong = 4,
         ClampForever = 8
@@ -192,26 +141,15 @@ namespace UnityEngine
     public struct AnimationInfo
     {
         public AnimationClip clip { get; internal set; }
-        public float weight { get; internal set; }
     }
 
     // Holds its parameters; no state machine runs, so no clip is ever current.
     public class Animator : Behaviour
     {
         readonly Dictionary<string, bool> m_bools = new Dictionary<string, bool>();
-        readonly Dictionary<string, float> m_floats = new Dictionary<string, float>();
-        readonly Dictionary<string, int> m_ints = new Dictionary<string, int>();
-
-        public float speed { get; set; } = 1f;
 
         public bool GetBool(string name) { bool v; return m_bools.TryGetValue(name, out v) && v; }
         public void SetBool(string name, bool value) { m_bools[name] = value; }
-        public float GetFloat(string name) { float v; return m_floats.TryGetValue(name, out v) ? v : 0f; }
-        public void SetFloat(string name, float value) { m_floats[name] = value; }
-        public int GetInteger(string name) { int v; return m_ints.TryGetValue(name, out v) ? v : 0; }
-        public void SetInteger(string name, int value) { m_ints[name] = value; }
-        public void SetTrigger(string name) { m_bools[name] = true; }
-        public void ResetTrigger(string name) { m_bools[name] = false; }
 
         public AnimationInfo[] GetCurrentAnimationClipState(int layerIndex) { return new AnimationInfo[0]; }
     }

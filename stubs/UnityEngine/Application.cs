@@ -6,7 +6,7 @@
 // systemLanguage English.
 // Folders: the environment variable UNITY_STANDIN_DATA names the stand-in's data folder (default:
 // <temp>/unity-standin); dataPath is <it>/Data, persistentDataPath <it>/persistent,
-// temporaryCachePath <it>/cache, and PlayerPrefs keeps its file there too.
+// and PlayerPrefs keeps its file there too.
 // Quit asks the frame loop (Engine) to stop after the frame; OpenURL only logs.
 using System;
 using System.IO;
@@ -21,11 +21,9 @@ namespace UnityEngine
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return true; } }
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
         public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
         public static bool runInBackground { get; set; }
-        public static int targetFrameRate { get; set; } = -1;
 
         // The folder all the stand-in's files live under.
         internal static string StandInFolder
@@ -47,11 +45,9 @@ namespace UnityEngine
 
         public static string dataPath { get { return Folder("Data"); } }
         public static string persistentDataPath { get { return Folder("persistent"); } }
-        public static string temporaryCachePath { get { return Folder("cache"); } }
 
         public static string loadedLevelName { get { return s_loadedLevelName; } }
         public static int loadedLevel { get { return s_loadedLevel; } }
-        public static bool isLoadingLevel { get { return false; } }
 
         // The level is loaded at the end of the frame: every object not kept by
         // DontDestroyOnLoad is destroyed and the new level is empty.
@@ -75,27 +71,19 @@ namespace UnityEngine
     public enum RuntimePlatform
     {
         OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
         WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13
+        Android = 11
     }
 
     public enum NetworkReachability
     {
         NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
         ReachableViaLocalAreaNetwork = 2
     }
 
     public enum SystemLanguage
     {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch,
-        English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic,
-        Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese,
-        Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
-        Ukrainian, Vietnamese, Unknown
+        English = 10,
+        Korean = 23
     }
 }

@@ -62,7 +62,6 @@ namespace UnityEngine
         volatile bool m_done;
 
         public bool isDone { get { return m_done; } }
-        public float progress { get { return m_done ? 1f : 0f; } }
 
         internal void Finish()
         {

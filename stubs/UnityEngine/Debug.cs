@@ -6,14 +6,10 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
-
         public static void Log(object message) { Write(Console.Out, "", message, null); }
         public static void Log(object message, Object context) { Write(Console.Out, "", message, context); }
         public static void LogWarning(object message) { Write(Console.Error, "Warning: ", message, null); }
-        public static void LogWarning(object message, Object context) { Write(Console.Error, "Warning: ", message, context); }
         public static void LogError(object message) { Write(Console.Error, "Error: ", message, null); }
-        public static void LogError(object message, Object context) { Write(Console.Error, "Error: ", message, context); }
         public static void LogException(Exception exception) { Write(Console.Error, "Exception: ", exception, null); }
         public static void LogException(Exception exception, Object context) { Write(Console.Error, "Exception: ", exception, context); }
 

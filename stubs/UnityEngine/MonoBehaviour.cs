@@ -11,8 +11,6 @@ namespace UnityEngine
         internal bool m_awoken;
         internal bool m_started;
 
-        public bool useGUILayout { get; set; } = true;
-
         // Runs the routine now up to its first yield, then on the frame loop.
         public Coroutine StartCoroutine(IEnumerator routine)
         {

@@ -23,10 +23,6 @@ namespace UnityEngine
             set { m_name = value; }
         }
 
-        public HideFlags hideFlags { get; set; }
-
-        public int GetInstanceID() { return m_id; }
-
         public override string ToString()
         {
             return name + " (" + GetType().FullName + ")";
@@ -76,19 +72,9 @@ namespace UnityEngine
             Engine.DestroyNow(obj);
         }
 
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-        {
-            DestroyImmediate(obj);
-        }
-
         public static void DestroyObject(Object obj)
         {
             Destroy(obj, 0f);
-        }
-
-        public static void DestroyObject(Object obj, float t)
-        {
-            Destroy(obj, t);
         }
 
         // Kept when a level is loaded: the root of the object's tree is marked.
@@ -101,17 +87,6 @@ namespace UnityEngine
         }
 
         // ---- Find ----
-
-        public static Object FindObjectOfType(Type type)
-        {
-            Object[] all = FindObjectsOfType(type);
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return (T)FindObjectOfType(typeof(T));
-        }
 
         // Active objects and enabled-or-not components on active objects, as the engine does.
         public static Object[] FindObjectsOfType(Type type)
@@ -127,37 +102,23 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            Object[] all = FindObjectsOfType(typeof(T));
-            T[] result = new T[all.Length];
-            for (int i = 0; i < all.Length; i++) result[i] = (T)all[i];
-            return result;
-        }
-
         // ---- Instantiate ----
 
         public static Object Instantiate(Object original)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            return Clone(original, null, false, Vector3.zero, Quaternion.identity);
+            return Clone(original);
         }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            return Clone(original, null, true, position, rotation);
-        }
-
-        static Object Clone(Object original, Transform parent, bool place, Vector3 position, Quaternion rotation)
+        static Object Clone(Object original)
         {
             GameObject srcGo = original as GameObject;
             Component srcComp = original as Component;
             if (srcGo == null && srcComp != null) srcGo = srcComp.gameObject;
             if (srcGo == null)
             {
-                // An asset (material, texture, clip...): a shallow copy.
-                Object copy = (Object)original.MemberwiseClone();
+                // An asset (material, texture, clip...): a copy of its values.
+                Object copy = original is Material ? new Material((Material)original) : (Object)original.MemberwiseClone();
                 copy.m_destroyed = false;
                 copy.name = original.name + "(Clone)";
                 return copy;
@@ -172,10 +133,10 @@ namespace UnityEngine
             }
             clone.name = srcGo.name + "(Clone)";
             Transform t = clone.transform;
-            t.m_localPosition = place ? position : srcGo.transform.position;
-            t.m_localRotation = place ? rotation : srcGo.transform.rotation;
+            // A copy starts at the top of the hierarchy, where the original is in the world.
+            t.m_localPosition = srcGo.transform.position;
+            t.m_localRotation = srcGo.transform.rotation;
             t.m_localScale = srcGo.transform.m_localScale;
-            if (parent != null) t.SetParent(parent, false);
 
             // The copy wakes up as a whole, as if it had just been loaded.
             Engine.Activate(clone);
@@ -232,7 +193,18 @@ namespace UnityEngine
             // The engine's own components keep their whole state; the plumbing is rebuilt.
             if (f.DeclaringType.Namespace == "UnityEngine")
                 return f.DeclaringType != typeof(Behaviour) && f.DeclaringType != typeof(MonoBehaviour);
-            return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
+            return (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && IsSerializable(f.FieldType);
+        }
+
+        // What the engine can store: plain values, engine objects and structs, arrays and lists of
+        // those, and [Serializable] classes. A field of any other type keeps the copy's own value.
+        static bool IsSerializable(Type t)
+        {
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
+            if (t.IsValueType && t.Namespace == "UnityEngine") return true;
+            if (t.IsArray) return t.GetArrayRank() == 1 && IsSerializable(t.GetElementType());
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsSerializable(t.GetGenericArguments()[0]);
+            return !t.IsGenericType && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t);
         }
 
         static object CopyValue(object value, Dictionary<Object, Object> map, int depth)
@@ -261,12 +233,12 @@ namespace UnityEngine
                 foreach (object item in src) copy.Add(CopyValue(item, map, depth + 1));
                 return copy;
             }
-            if (type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
+            if (IsSerializable(type) && !type.IsValueType && type.GetConstructor(Type.EmptyTypes) != null)
             {
                 object copy = Activator.CreateInstance(type);
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
-                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || !IsSerializable(f.FieldType)) continue;
                     f.SetValue(copy, CopyValue(f.GetValue(value), map, depth + 1));
                 }
                 return copy;
@@ -279,15 +251,5 @@ namespace UnityEngine
             public bool Equals(Object a, Object b) { return ReferenceEquals(a, b); }
             public int GetHashCode(Object o) { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(o); }
         }
-    }
-
-    public enum HideFlags
-    {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSave = 4,
-        NotEditable = 8,
-        HideAndDontSave = 13
     }
 }

@@ -31,15 +31,5 @@ namespace UnityEngine
         {
             return min + (max - min) * value;
         }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                double angle = s_random.NextDouble() * 2 * System.Math.PI;
-                double r = System.Math.Sqrt(s_random.NextDouble());
-                return new Vector2((float)(r * System.Math.Cos(angle)), (float)(r * System.Math.Sin(angle)));
-            }
-        }
     }
 }

@@ -11,9 +11,6 @@ namespace UnityEngine
         Material[] m_materials = new Material[0];
 
         public bool enabled { get; set; } = true;
-        public bool isVisible { get { return false; } }
-        public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
-        public int sortingOrder { get; set; }
 
         public Material[] sharedMaterials
         {
@@ -66,31 +63,21 @@ namespace UnityEngine
     {
         Vector3[] m_positions = new Vector3[0];
 
-        public bool useWorldSpace { get; set; } = true;
         public float startWidth { get; private set; } = 1f;
         public float endWidth { get; private set; } = 1f;
-        public int positionCount { get { return m_positions.Length; } }
 
         public void SetVertexCount(int count) { Array.Resize(ref m_positions, Math.Max(0, count)); }
         public void SetPosition(int index, Vector3 position) { m_positions[index] = position; }
-        public Vector3 GetPosition(int index) { return m_positions[index]; }
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
     }
 
     public class Mesh : Object
     {
-        public Vector3[] vertices { get; set; } = new Vector3[0];
-        public Vector2[] uv { get; set; } = new Vector2[0];
-        public Color[] colors { get; set; } = new Color[0];
-        public int[] triangles { get; set; } = new int[0];
-        public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; }
-        public void RecalculateBounds() { }
     }
 
     public class MeshFilter : Component
     {
         public Mesh mesh { get; set; }
-        public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
     }
 
     public class Shader : Object
@@ -108,14 +95,7 @@ namespace UnityEngine
         readonly Dictionary<string, Texture> m_textures = new Dictionary<string, Texture>();
         readonly Dictionary<string, Vector2> m_offsets = new Dictionary<string, Vector2>();
         readonly Dictionary<string, Vector2> m_scales = new Dictionary<string, Vector2>();
-        readonly Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
-        readonly Dictionary<string, float> m_floats = new Dictionary<string, float>();
 
-        public Material(Shader shader)
-        {
-            this.shader = shader;
-            name = shader == null ? "" : shader.name;
-        }
 
         public Material(Material source)
         {
@@ -125,99 +105,35 @@ namespace UnityEngine
             m_textures = new Dictionary<string, Texture>(source.m_textures);
             m_offsets = new Dictionary<string, Vector2>(source.m_offsets);
             m_scales = new Dictionary<string, Vector2>(source.m_scales);
-            m_colors = new Dictionary<string, Color>(source.m_colors);
-            m_floats = new Dictionary<string, float>(source.m_floats);
         }
 
         public Shader shader { get; set; }
         public int renderQueue { get; set; } = -1;
 
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
         public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 
         public Texture GetTexture(string propertyName) { Texture t; return m_textures.TryGetValue(propertyName, out t) ? t : null; }
         public void SetTexture(string propertyName, Texture texture) { m_textures[propertyName] = texture; }
-        public Vector2 GetTextureOffset(string propertyName) { Vector2 v; return m_offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero; }
         public void SetTextureOffset(string propertyName, Vector2 offset) { m_offsets[propertyName] = offset; }
         public Vector2 GetTextureScale(string propertyName) { Vector2 v; return m_scales.TryGetValue(propertyName, out v) ? v : Vector2.one; }
         public void SetTextureScale(string propertyName, Vector2 scale) { m_scales[propertyName] = scale; }
-        public Color GetColor(string propertyName) { Color c; return m_colors.TryGetValue(propertyName, out c) ? c : Color.white; }
-        public void SetColor(string propertyName, Color color) { m_colors[propertyName] = color; }
-        public float GetFloat(string propertyName) { float f; return m_floats.TryGetValue(propertyName, out f) ? f : 0f; }
-        public void SetFloat(string propertyName, float value) { m_floats[propertyName] = value; }
-        public bool HasProperty(string propertyName) { return m_textures.ContainsKey(propertyName) || m_colors.ContainsKey(propertyName) || m_floats.ContainsKey(propertyName); }
     }
 
     public class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public TextureWrapMode wrapMode { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
     }
 
-    // A blank picture of the given size: pixels read back as clear.
+    // A blank picture of the given size.
     public class Texture2D : Texture
     {
-        Color[] m_pixels;
-
         public Texture2D(int width, int height)
-        {
-            Resize(width, height);
-        }
-
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
-
-        public bool Resize(int width, int height)
         {
             this.width = width;
             this.height = height;
-            m_pixels = new Color[Math.Max(0, width * height)];
-            return true;
         }
-
-        public Color GetPixel(int x, int y)
-        {
-            if (width == 0 || height == 0) return Color.clear;
-            x = Mathf.Clamp(x, 0, width - 1);
-            y = Mathf.Clamp(y, 0, height - 1);
-            return m_pixels[y * width + x];
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x >= 0 && y >= 0 && x < width && y < height) m_pixels[y * width + x] = color;
-        }
-
-        public Color[] GetPixels() { return (Color[])m_pixels.Clone(); }
-        public void SetPixels(Color[] colors) { if (colors.Length == m_pixels.Length) m_pixels = (Color[])colors.Clone(); }
-        public void Apply() { }
-
-        // Images are not decoded here; the texture stays blank.
-        public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
-    }
-
-    public enum TextureFormat
-    {
-        Alpha8 = 1,
-        RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5
-    }
-
-    public enum TextureWrapMode
-    {
-        Repeat = 0,
-        Clamp = 1
-    }
-
-    public enum FilterMode
-    {
-        Point = 0,
-        Bilinear = 1,
-        Trilinear = 2
     }
 
     public class Camera : Behaviour
@@ -228,13 +144,9 @@ namespace UnityEngine
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
-        public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; } = Color.black;
-        public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         public float aspect { get { return pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight; } }
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
-        public Rect pixelRect { get { return new Rect(0f, 0f, pixelWidth, pixelHeight); } }
 
         public int GetScreenWidth() { return Screen.width; }
         public int GetScreenHeight() { return Screen.height; }
@@ -250,8 +162,6 @@ namespace UnityEngine
             }
         }
 
-        public static Camera current { get { return null; } }
-
         // Enabled cameras on active objects.
         public static Camera[] allCameras
         {
@@ -266,8 +176,6 @@ namespace UnityEngine
                 return list.ToArray();
             }
         }
-
-        public static int allCamerasCount { get { return allCameras.Length; } }
 
         public Vector3 WorldToViewportPoint(Vector3 position)
         {
@@ -301,22 +209,16 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
-        public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
 
     public class BoxCollider : Collider
     {
         public Vector3 center { get; set; } = Vector3.zero;
         public Vector3 size { get; set; } = Vector3.one;
-        public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale)); } }
     }
 
     public struct RaycastHit
     {
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
         public Collider collider { get; set; }
         public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
@@ -324,27 +226,11 @@ namespace UnityEngine
     // There is no physics scene: rays hit nothing.
     public static class Physics
     {
-        public const int DefaultRaycastLayers = -5;
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
-        {
-            hitInfo = new RaycastHit();
-            return false;
-        }
-
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
         {
             hitInfo = new RaycastHit();
             return false;
         }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
-        {
-            hitInfo = new RaycastHit();
-            return false;
-        }
-
-        public static bool Raycast(Ray ray, float distance) { return false; }
     }
 
     // The project's layers: the engine's own plus the names the game asks for.
@@ -365,8 +251,6 @@ namespace UnityEngine
         }
 
         int m_Mask;
-
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
 
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
         public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }

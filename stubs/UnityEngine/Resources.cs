@@ -41,26 +41,16 @@ namespace UnityEngine
             return null;
         }
 
-        public static T Load<T>(string path) where T : Object
-        {
-            return Load(path, typeof(T)) as T;
-        }
-
-        public static void UnloadUnusedAssets() { }
     }
 
     public class TextAsset : Object
     {
         readonly byte[] m_bytes;
 
-        public TextAsset() : this(new byte[0]) { }
-
         internal TextAsset(byte[] bytes)
         {
             m_bytes = bytes;
         }
-
-        public byte[] bytes { get { return m_bytes; } }
 
         public string text
         {

@@ -44,11 +44,6 @@ namespace UnityEngine
             return www;
         }
 
-        public static WWW LoadFromCacheOrDownload(string url, int version, uint crc)
-        {
-            return LoadFromCacheOrDownload(url, version);
-        }
-
         int m_cacheVersion = -1;
 
         void Fetch(byte[] postData, Dictionary<string, string> headers)
@@ -106,8 +101,6 @@ namespace UnityEngine
 
         public string url { get { return m_url; } }
         public bool isDone { get { return m_done; } }
-        public float progress { get { return m_done ? 1f : 0f; } }
-        public float uploadProgress { get { return m_done ? 1f : 0f; } }
         public string error { get { return m_done ? m_error : null; } }
         public Dictionary<string, string> responseHeaders { get { return m_done ? m_responseHeaders : new Dictionary<string, string>(); } }
 
@@ -155,55 +148,28 @@ namespace UnityEngine
         {
             m_bytes = null;
         }
-
-        public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
-        public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s.Replace('+', ' ')); }
     }
 
-    // Form fields for a POST: url-encoded, or multipart when binary data is added.
+    // Form fields for a POST, sent url-encoded.
     public class WWWForm
     {
         readonly List<KeyValuePair<string, string>> m_fields = new List<KeyValuePair<string, string>>();
-        readonly List<Tuple<string, byte[], string, string>> m_files = new List<Tuple<string, byte[], string, string>>();
-        readonly string m_boundary = "----standin" + Guid.NewGuid().ToString("N");
 
         public void AddField(string fieldName, string value) { m_fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
-        {
-            m_files.Add(Tuple.Create(fieldName, contents, fileName ?? fieldName + ".dat", mimeType ?? "application/octet-stream"));
-        }
 
         public Dictionary<string, string> headers
         {
             get
             {
                 Dictionary<string, string> h = new Dictionary<string, string>();
-                h["Content-Type"] = m_files.Count == 0 ? "application/x-www-form-urlencoded" : "multipart/form-data; boundary=\"" + m_boundary + "\"";
+                h["Content-Type"] = "application/x-www-form-urlencoded";
                 return h;
             }
         }
 
         public byte[] data
         {
-            get
-            {
-                if (m_files.Count == 0)
-                    return Encoding.UTF8.GetBytes(string.Join("&", m_fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value))));
-                MemoryStream ms = new MemoryStream();
-                Action<string> write = s => { byte[] b = Encoding.UTF8.GetBytes(s); ms.Write(b, 0, b.Length); };
-                foreach (KeyValuePair<string, string> f in m_fields)
-                    write("--" + m_boundary + "\r\nContent-Disposition: form-data; name=\"" + f.Key + "\"\r\nContent-Type: text/plain; charset=\"utf-8\"\r\n\r\n" + f.Value + "\r\n");
-                foreach (Tuple<string, byte[], string, string> f in m_files)
-                {
-                    write("--" + m_boundary + "\r\nContent-Disposition: form-data; name=\"" + f.Item1 + "\"; filename=\"" + f.Item3 + "\"\r\nContent-Type: " + f.Item4 + "\r\n\r\n");
-                    ms.Write(f.Item2, 0, f.Item2.Length);
-                    write("\r\n");
-                }
-                write("--" + m_boundary + "--\r\n");
-                return ms.ToArray();
-            }
+            get { return Encoding.UTF8.GetBytes(string.Join("&", m_fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value)))); }
         }
     }
 
@@ -234,12 +200,8 @@ namespace UnityEngine
     // A downloaded bundle; the art inside it can't be had, so it holds nothing.
     public class AssetBundle : Object
     {
-        public Object mainAsset { get { return null; } }
-        public bool Contains(string name) { return false; }
-        public Object Load(string name) { return null; }
         public Object Load(string name, Type type) { return null; }
         public Object[] LoadAll() { return new Object[0]; }
-        public Object[] LoadAll(Type type) { return new Object[0]; }
         public void Unload(bool unloadAllLoadedObjects) { m_destroyed = true; }
     }
 }
