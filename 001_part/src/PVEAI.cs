@@ -249,7 +249,7 @@ public class PVEAI : BaseAI {
 			
 			// Healing is picked only at 40% health or below. The check runs on the final type, so
 			// it applies whichever priority slot produced HEAL.
-			if( type == "HEAL" && (_comHench.GetHp() / _comHench.baseHp) > 0.4f)
+			if( type == "HEAL" && ((float)_comHench.GetHp() / _comHench.baseHp) > 0.4f)
 				order = -1;
 			
 			if( order != -1 )

@@ -216,7 +216,7 @@ public class PVPAI : BaseAI {
 		// When a heal exists, no other skill is considered; it is used below 50% health, and after
 		// the first heal only if more than two attacks have passed since the last one.
 		if(order != -1) {
-			if ( comHench.GetHp() / comHench.baseHp < .5f ) {
+			if ( (float)comHench.GetHp() / comHench.baseHp < .5f ) {
 				if( usedHeal == 0 || count_toAttack - usedHeal > 2 ) {
 					usedHeal = count_toAttack;
 					return order;

@@ -2362,9 +2362,8 @@ public class PuzzleManager : MonoBehaviour {
     List<RuneInfo> eachWay = new List<RuneInfo>();
     /// <summary>
     /// Returns true as soon as one connected group of three or more usable runes is found; false
-    /// means none was found. Starts come from columns 0 to 4 only, and column 5 is reached as a
-    /// neighbour. Bombs, obstacles and wild runes are never starts, and runes already in a found
-    /// group are skipped.
+    /// means none was found. Bombs, obstacles and wild runes are never starts, and runes already
+    /// in a found group are skipped.
     /// </summary>
     public bool SearchWay()
     {
@@ -2377,10 +2376,6 @@ public class PuzzleManager : MonoBehaviour {
         for(int _x = 0; _x < runeList.Length; _x++)
         {
             if (IsSearchFinished)
-            {
-                return IsSearchFinished;
-            }
-            if (_x >= 5)
             {
                 return IsSearchFinished;
             }

@@ -1,0 +1,381 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("Engine")]
+    public class BattleTests
+    {
+        /// <summary>
+        /// A stage whose last wave is a boss, as LoadWaveData marks it.
+        /// </summary>
+        sealed class BossStage : EncounterData
+        {
+            public BossStage(BossKind boss, int waves)
+            {
+                myBossKind = boss;
+                EncounterData plain = BoardRig.Waves(waves);
+                ID = plain.ID;
+                TotalWave = waves;
+                Wave = plain.Wave;
+            }
+        }
+
+        /// <summary>
+        /// An enemy AI that only counts the turns handed to it.
+        /// </summary>
+        sealed class CountingAI : BaseAI
+        {
+            public int Plays;
+
+            public override void Play()
+            {
+                Plays++;
+            }
+        }
+
+        static object Call(object target, string method, params object[] args)
+        {
+            return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
+        }
+
+        static SkillData Skill(SkillData.EffectType effect)
+        {
+            SkillData skill = new SkillData();
+            skill.ID = "1001";
+            skill.Effect = effect;
+            return skill;
+        }
+
+        // Job 17: the enemy falls with a wave left; the next wave is spawned from the stage's data
+        // and, being the boss wave, gets its boss script by name.
+        [Fact]
+        public void BattleNextWaveBringsItsBoss()
+        {
+            BossStage stage = new BossStage(EncounterData.BossKind.BOSS2, 2);
+            stage.Wave[1].TeamMember = new HenchUserData[] { BoardRig.Member(HenchData.HenchRace.DEVIL, 90) };
+            stage.Wave[1].HPFactor = 2f;
+            BoardRig rig = BoardRig.Build(stage: stage);
+
+            rig.Turn.NextWave(CurTurn.Enemy);
+
+            Assert.True(rig.RunUntil(() => rig.Turn.Create_henches_enemyTeam[0] != null && rig.Turn.Create_henches_enemyTeam[0].GetComponent<BaseAI>() != null, 10f));
+            GameObject boss = rig.Turn.Create_henches_enemyTeam[0];
+            Assert.Equal(2, EncounterDataTable.Singleton.CurWave);
+            Assert.IsType<boss_10105_2_1011>(boss.GetComponent<BaseAI>());
+            Assert.Equal(EncounterData.BossKind.BOSS2, rig.Turn.curEnemyKind);
+            Assert.Equal(1.35f, boss.transform.localScale.x, 3);
+            Assert.Equal(2000, rig.Turn.Hench_enemy.GetHp());
+            Assert.Equal(90, rig.Turn.Hench_enemy.att);
+            Assert.Equal(SkillData.RuneType.DEVIL, rig.Turn.Hench_enemy.HenchType);
+        }
+
+        // Job 18: a paid retry (the server's RETRY_BATTLE reply) respawns both sides; the enemy
+        // keeps the damage taken this wave and the player moves first, however slow.
+        [Fact]
+        public void BattleRetryRestartsTheWaveKeepingItsDamage()
+        {
+            BoardRig rig = BoardRig.Build(enemy: BoardRig.Member(HenchData.HenchRace.AQUA, 60, speed: 99));
+            rig.NoChains();
+            rig.Line(SkillData.RuneType.ELEMENTAL, 3, 0, 4, 0, 5, 0);
+            rig.Drag(rig.Line(SkillData.RuneType.MACHINE, 0, 5, 1, 5, 2, 5));
+            Assert.True(rig.RunUntil(() => rig.TurnPassedTo(CurTurn.Enemy), 30f));
+            rig.Player.setHp(300, 1f);
+            rig.Enemy.setHp(500, 1f);
+
+            rig.Turn.OnSuccessfulCall(JaltaTo.FUNC_ID.FN_ID_RETRY_BATTLE);
+
+            Assert.True(rig.RunUntil(() => rig.Turn.Hench_player.GetHp() == 1000 && rig.Turn.Hench_enemy.GetHp() == 940, 10f));
+            rig.Turn.StartGame();
+            Assert.Equal(CurTurn.Player, rig.Turn.Turn);
+            Assert.True(rig.Board.CanInput);
+        }
+
+        // Job 19: pausing stops the board where it is and takes input away; resuming lets it
+        // finish, and gives input back only on the player's turn.
+        [Fact]
+        public void BattlePauseHoldsTheBoard()
+        {
+            BoardRig rig = BoardRig.Build();
+            rig.NoChains();
+            rig.Line(SkillData.RuneType.ELEMENTAL, 3, 0, 4, 0, 5, 0);
+            rig.Drag(rig.Line(SkillData.RuneType.MACHINE, 0, 5, 1, 5, 2, 5));
+            rig.Run(0.2f);
+
+            rig.Turn.PauseGame();
+            rig.Run(5f);
+
+            Assert.False(rig.Settled);
+            Assert.False(rig.Board.CanInput);
+            Assert.Equal(CurTurn.Player, rig.Turn.Turn);
+            rig.Turn.ResumGame();
+            Assert.True(rig.RunUntil(() => rig.TurnPassedTo(CurTurn.Enemy), 30f));
+            rig.Turn.PauseGame();
+            rig.Turn.ResumGame();
+            Assert.False(rig.Board.CanInput);
+            Assert.Equal(1f, Time.timeScale);
+        }
+
+        // Six runes deal the full attack; a leader's own rune type adds 25%; the speed bonus
+        // multiplies, except in the tutorial.
+        [Fact]
+        public void BattleDamageFormulas()
+        {
+            Engine.Reset();
+            TurnManager turn = new GameObject("TurnManager").AddComponent<TurnManager>();
+            turn.enabled = false;
+            Hench hench = new GameObject("hench").AddComponent<Hench>();
+            hench.att = 120;
+            hench.HenchType = SkillData.RuneType.DRAGON;
+            hench.RPCBonus = 1.5f;
+
+            Assert.Equal(50, turn.Attack(100, 3));
+            Assert.Equal(1, turn.Attack(5, 2));
+            Assert.Equal(0, turn.Attack(120, 0));
+            Assert.Equal(126, turn.AdvantageDamage(1, 1, 101));
+            Assert.Equal(101, turn.AdvantageDamage(1, 2, 101));
+            Assert.Equal(150, turn.RPCDamageBonus(hench, 100));
+            // 120 * 3 / 6 = 60, * 1.5 = 90, * 1.25 = 112.
+            Assert.Equal(112, turn.calculateDamage(hench, 3, (int)SkillData.RuneType.DRAGON));
+            turn.IsTutorial = true;
+            Assert.Equal(100, turn.RPCDamageBonus(hench, 100));
+        }
+
+        // A chain of the leader's own runes with a critical: the bonus first, then the turn's
+        // total doubled, taken once.
+        [Fact]
+        public void BattleCriticalDoublesTheChainsDamage()
+        {
+            BoardRig rig = BoardRig.Build(BoardRig.Member(HenchData.HenchRace.DRAGON, 120, special: 1000), BoardRig.Member(HenchData.HenchRace.AQUA, 60, special: 1000));
+            rig.NoChains();
+            rig.Line(SkillData.RuneType.ELEMENTAL, 3, 0, 4, 0, 5, 0);
+
+            rig.Drag(rig.Line(SkillData.RuneType.DRAGON, 0, 5, 1, 5, 2, 5));
+
+            Assert.True(rig.RunUntil(() => rig.TurnPassedTo(CurTurn.Enemy), 30f));
+            // 120 * 3 / 6 = 60, * 1.25 = 75, * 2 = 150.
+            Assert.Equal(1000 - 150, rig.Enemy.GetHp());
+        }
+
+        [Fact]
+        public void BattleHpTakesScaledDamageWithinItsRange()
+        {
+            Engine.Reset();
+            Hench hench = new GameObject("hench").AddComponent<Hench>();
+            hench.baseHp = 100;
+            hench.InitHenchHP();
+
+            hench.setHp(30, 1.5f);
+            Assert.Equal(55, hench.GetHp());
+            hench.setHp(-80, 1f);
+            Assert.Equal(100, hench.GetHp());
+            hench.setHp(500, 1f);
+            Assert.Equal(0, hench.GetHp());
+        }
+
+        [Fact]
+        public void BattleSkillCriticalMultipliesItsPower()
+        {
+            Engine.Reset();
+            Skill_Damage skill = new GameObject("skill").AddComponent<Skill_Damage>();
+            skill.CurSkillPower = 10;
+            UnityEngine.Random.seed = 3;
+            int roll = UnityEngine.Random.Range(1, 101);
+
+            // The roll is 1 to 100: a probability below it misses, one at it hits.
+            UnityEngine.Random.seed = 3;
+            skill.Critical(roll - 1, 2);
+            Assert.Equal(10, skill.CurSkillPower);
+            UnityEngine.Random.seed = 3;
+            skill.Critical(roll, 3);
+            Assert.Equal(30, skill.CurSkillPower);
+        }
+
+        // The faster side moves first and the enemy's AI is started; the tutorial always starts
+        // with the player.
+        [Fact]
+        public void BattleFirstTurnGoesToTheFaster()
+        {
+            BoardRig rig = BoardRig.Build(BoardRig.Member(HenchData.HenchRace.DRAGON, 120, speed: 20));
+            CountingAI ai = rig.Enemy.gameObject.AddComponent<CountingAI>();
+            rig.Turn.StartGame();
+            Assert.Equal(CurTurn.Player, rig.Turn.Turn);
+            Assert.True(rig.Board.CanInput);
+            Assert.Equal(0, ai.Plays);
+
+            rig = BoardRig.Build(enemy: BoardRig.Member(HenchData.HenchRace.AQUA, 60, speed: 20));
+            ai = rig.Enemy.gameObject.AddComponent<CountingAI>();
+            rig.Turn.StartGame();
+            Assert.Equal(CurTurn.Enemy, rig.Turn.Turn);
+            Assert.False(rig.Board.CanInput);
+            Assert.Equal(1, ai.Plays);
+
+            rig.Turn.IsTutorial = true;
+            rig.Turn.StartGame();
+            Assert.Equal(CurTurn.Player, rig.Turn.Turn);
+            Assert.True(rig.Board.CanInput);
+        }
+
+        // An AI with behaviorNumber 3 acts on every third turn and counts the turns left.
+        [Fact]
+        public void BattleAIActsEveryBehaviorNumberTurns()
+        {
+            Engine.Reset();
+            BaseAI ai = new GameObject("ai").AddComponent<BaseAI>();
+            ai.behaviorNumber = 3;
+
+            ai.IncreaseTurnCount();
+            Assert.False(ai.CanBehaviorCheck());
+            Assert.Equal(2, ai.getExtraTurn());
+            ai.IncreaseTurnCount();
+            ai.IncreaseTurnCount();
+            Assert.True(ai.CanBehaviorCheck());
+            Assert.Equal(3, ai.getExtraTurn());
+        }
+
+        // The board AI heals only at 40% health or below, the PVP one below half.
+        [Fact]
+        public void BattleAIsHealOnlyWhenLow()
+        {
+            Engine.Reset();
+            TurnManager.Singleton = new GameObject("TurnManager").AddComponent<TurnManager>();
+            TurnManager.Singleton.enabled = false;
+            HenchUserData leader = new HenchUserData();
+            leader.Skill = new SkillData[] { Skill(SkillData.EffectType.HEALING), Skill(SkillData.EffectType.PHYSICAL_DAMAGE) };
+            HenchTeamData team = BoardRig.Team(leader);
+            TurnManager.Singleton.EnemyHenchTeam = team;
+            GameObject enemy = new GameObject("enemy");
+            Hench hench = enemy.AddComponent<Hench>();
+            hench.baseHp = 100;
+            hench.InitHenchHP();
+            PVEAI board = enemy.AddComponent<PVEAI>();
+            PVPAI pvp = enemy.AddComponent<PVPAI>();
+            pvp.SetTeamData = team;
+
+            hench.setHp(10, 1f);
+            Assert.Equal(1, Call(board, "JudgmentSkillType", hench, 0));
+            Assert.Equal(-1, Call(pvp, "CheckToUseSkill", hench));
+            hench.setHp(45, 1f);
+            Assert.Equal(1, Call(board, "JudgmentSkillType", hench, 0));
+            Assert.Equal(0, Call(pvp, "CheckToUseSkill", hench));
+            hench.setHp(15, 1f);
+            Assert.Equal(0, Call(board, "JudgmentSkillType", hench, 0));
+        }
+
+        // A PVP-style boss attacks with a fixed hit, takes it from the player once and hands the
+        // turn back.
+        [Fact]
+        public void BattlePVPOpponentAttacksAndHandsTheTurnBack()
+        {
+            BoardRig rig = BoardRig.Build();
+            rig.NoChains();
+            rig.Line(SkillData.RuneType.ELEMENTAL, 3, 0, 4, 0, 5, 0);
+            rig.Enemy.gameObject.AddComponent<PVPAI>().SetTeamData = rig.EnemyTeam;
+            rig.Turn.curEnemyKind = EncounterData.BossKind.BOSS1;
+            rig.Run(BoardRig.Frame);
+
+            rig.Turn.TurnOver(CurTurn.Player);
+
+            Assert.True(rig.RunUntil(() => rig.Player.GetHp() < 1000 && rig.TurnPassedTo(CurTurn.Player), 30f));
+            // A boss hits for Attack(att, 1): 60 / 6.
+            Assert.Equal(990, rig.Player.GetHp());
+            Assert.True(rig.Board.CanInput);
+        }
+
+        // The bomber boss throws at most its cap of timer bombs; each of its turns takes one from
+        // their count, and a bomb at zero goes off for att x 10.
+        [Fact]
+        public void BattleBomberTimerBombsCountDownAndHit()
+        {
+            BoardRig rig = BoardRig.Build();
+            rig.NoChains();
+            rig.Line(SkillData.RuneType.ELEMENTAL, 3, 0, 4, 0, 5, 0);
+            BomberAI bomber = rig.Enemy.gameObject.AddComponent<BomberAI>();
+            bomber.runeHp = 2;
+            rig.Run(BoardRig.Frame);
+            Func<List<Rune>> timers = () =>
+            {
+                List<Rune> found = new List<Rune>();
+                for (int x = 0; x < 6; x++)
+                    for (int y = 0; y < 6; y++)
+                        if (rig.Cell(x, y).GetComponent<TimerbombRune>() != null) found.Add(rig.Cell(x, y));
+                return found;
+            };
+            Action enemyTurn = () =>
+            {
+                rig.Turn.Turn = CurTurn.Enemy;
+                bomber.Play();
+                Assert.True(rig.RunUntil(() => rig.TurnPassedTo(CurTurn.Player), 30f));
+            };
+
+            enemyTurn();
+            Assert.Single(timers());
+            Rune bomb = timers()[0];
+            enemyTurn();
+            Assert.Single(timers());
+            Assert.Equal(1000, rig.Player.GetHp());
+            enemyTurn();
+
+            Assert.True(bomb == null);
+            Assert.Equal(1000 - 60 * 10, rig.Player.GetHp());
+        }
+
+        // Rewards spread over the waves: a few go to the first waves, none gives none.
+        [Fact]
+        public void BattleRewardsAreSpreadOverTheWaves()
+        {
+            BoardRig rig = BoardRig.Build(stage: BoardRig.Waves(5));
+            Func<int, string> spread = rewards =>
+            {
+                EncounterDataTable.Singleton.RewardHenchNum = rewards;
+                EncounterDataTable.Singleton.RewardFormulaNum = 0;
+                Call(rig.Turn, "setRewardWave");
+                return string.Join("", Array.ConvertAll(rig.Turn.RewardWave, b => b ? "1" : "0"));
+            };
+
+            Assert.Equal("11000", spread(2));
+            Assert.Equal("00000", spread(0));
+        }
+
+        // Every skill, stage boss and world boss script the data names is found by that name and
+        // is a skill or an AI.
+        [Fact]
+        public void BattleScriptsAreFoundByTheirNames()
+        {
+            Engine.Reset();
+            GameObject holder = new GameObject("scripts");
+            holder.SetActive(false);
+            int skills = 0;
+            int bosses = 0;
+            foreach (Type type in typeof(BaseSkill).Assembly.GetTypes())
+            {
+                if (Regex.IsMatch(type.Name, @"^Skill_\d+$"))
+                {
+                    Assert.True(holder.AddComponent(type.Name) is BaseSkill, type.Name);
+                    skills++;
+                }
+                Match boss = Regex.Match(type.Name, @"^boss_(\d+)_(\d+)_(\d+)$");
+                if (boss.Success)
+                {
+                    EncounterData stage = new EncounterData();
+                    stage.ID = boss.Groups[1].Value;
+                    string name = stage.GetBossScriptName(int.Parse(boss.Groups[2].Value), boss.Groups[3].Value);
+                    Assert.True(holder.AddComponent(name) is BaseAI, name);
+                    bosses++;
+                }
+            }
+            for (int id = 1; id <= 24; id++)
+            {
+                WorldBossData worldBoss = new WorldBossData();
+                worldBoss.WorldBossID = id.ToString();
+                Assert.True(holder.AddComponent(worldBoss.GetBossScriptName()) is BaseAI, worldBoss.GetBossScriptName());
+            }
+            Assert.True(skills > 100);
+            Assert.True(bosses > 50);
+        }
+    }
+}

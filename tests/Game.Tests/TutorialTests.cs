@@ -1,0 +1,180 @@
+// Tests of the tutorials' state machine (job 44, 45): FSMManager stepping a client's states, the
+// main tutorial's states registered by its setter and moved on by the game's events, and the
+// puzzle tutorial entered and left by quest ID. The set-up is TableKit's (TableTests.cs).
+using System;
+using System.Collections.Generic;
+using FiniteStateMachine;
+using JaltaTo;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("Engine")]
+    public class TutorialTests : IDisposable
+    {
+        // A client and states of the test's own that write down what the machine calls on them.
+        sealed class Client : FSMClient
+        {
+            public TypedFiniteState CurrentState { get; set; }
+            public TypedFiniteState PreviousState { get; set; }
+            public float PassedTime { get; set; }
+            public readonly List<string> Calls = new List<string>();
+        }
+
+        class StepA : EmptyState
+        {
+            public override void StartState(object client) { ((Client)client).Calls.Add("A.Start"); }
+            public override void ExecuteState(object client) { ((Client)client).Calls.Add("A.Execute"); }
+            public override void EndState(object client) { ((Client)client).Calls.Add("A.End"); }
+            public override bool OnEvent(object client, object param, object sender)
+            {
+                FSMManager.Singleton.SetState((Client)client, (string)param);
+                return true;
+            }
+        }
+
+        // Passes straight on to StepC as it starts, as a tutorial step whose goal is already met does.
+        class StepB : EmptyState
+        {
+            public override void StartState(object client)
+            {
+                ((Client)client).Calls.Add("B.Start");
+                FSMManager.Singleton.SetState((Client)client, "StepC");
+            }
+            public override void EndState(object client) { ((Client)client).Calls.Add("B.End"); }
+        }
+
+        class StepC : EmptyState
+        {
+            public override void StartState(object client) { ((Client)client).Calls.Add("C.Start"); }
+            public override bool OnNetworkEvent(object client, object param) { return param is MainTutorialManager.NetworkParam; }
+        }
+
+        public TutorialTests() { TableKit.Reset(); }
+
+        public void Dispose() { TableKit.TearDown(); }
+
+        const string Tutorial1005 = @"[
+ {'dataKind':11,'id':'1005','type':'NONE','isTutorial':true,'isInteractive':false,'isStoryQuest':false,'titleId':'','descriptionId':'','targetIcon':'','questGiverImage':'',
+  'destCondKind':'NONE','destCond':'','countCondKind':'NONE','countCond':0,'maxCountCond':0,'boolCondKind':'NONE','boolCond':false,'equestCond':'',
+  'isOpened':true,'isCleared':false,'getReward':false,'isNew':true,'rewardCoin':0,'rewardGem':0,'rewardExp':0,'rewardHenchId':'','rewardHenchNumber':0,'rewardFormulaId':'',
+  'dialogId':[],'leftSpeakerImage':[],'rightSpeakerImage':[],'speakerSide':[]},
+ {'dataKind':12,'dungeon':1,'zone':1,'stage':5,'costStamina':2,'isOpened':true,'isCleared':false,'isNew':true,'isTutorial':false},
+ {'dataKind':14,'id':'10105','type':'WinBattle','dungeon':1,'titleId':'','descriptionId':'','questGiverImage':'','countCondKind':'NONE','countCond':0,'boolCondKind':'NONE',
+  'isOpened':true,'isCleared':false,'rewardCoin':0,'rewardGem':0,'rewardExp':0,'rewardHenchNumber':0,'rewardFormulaId':'','dialogId':[],'leftSpeakerImage':[],'rightSpeakerImage':[],'speakerSide':[]}
+]";
+
+        // Job 44: a state is entered by name after the last one ends, a start that sets another
+        // state moves on from it, execution and events go to the current state only, and an
+        // unknown name leaves the client where it is.
+        [Fact]
+        public void TutorialStateMachineStepsStatesInOrder()
+        {
+            Client client = new Client();
+            Client other = new Client();
+            foreach (TypedFiniteState state in new TypedFiniteState[] { new EmptyState(), new StepA(), new StepB(), new StepC() })
+            {
+                FSMManager.Singleton.AddState(client, state);
+            }
+            FSMManager.Singleton.AddState(other, new EmptyState());
+
+            FSMManager.Singleton.SetState(client, EmptyState.EMPTY_STATE_TYPENAME);
+            FSMManager.Singleton.SetState(client, "StepA");
+            FSMManager.Singleton.ExecuteState(client);
+            Assert.True(FSMManager.Singleton.OnEvent(client, "StepB", null));
+            FSMManager.Singleton.ExecuteState(client);
+            Assert.Equal(new[] { "A.Start", "A.Execute", "A.End", "B.Start", "B.End", "C.Start" }, client.Calls);
+            Assert.IsType<StepC>(client.CurrentState);
+            Assert.IsType<StepB>(client.PreviousState);
+
+            Assert.True(FSMManager.Singleton.OnNetworkEvent(client, new MainTutorialManager.NetworkParam()));
+            Assert.False(FSMManager.Singleton.OnGUIEvent(client, null, null));
+            FSMManager.Singleton.SetState(client, "NoSuchState");
+            Assert.IsType<StepC>(client.CurrentState);
+            Assert.False(FSMManager.Singleton.ContainsState("StepA", other));
+            Assert.False(FSMManager.Singleton.OnEvent(new Client(), "StepA", null));
+        }
+
+        // Job 44: the main tutorial waits for the data, registers its states, enters the open
+        // tutorial quest's start state, and on the won stage checks the quest and rests; the
+        // cleared quest's reward opens, and with no tutorial left the manager stops.
+        [Fact]
+        public void TutorialMainTutorialRunsItsQuestToTheEnd()
+        {
+            TableKit.LoadAllData(Tutorial1005);
+            UIWindow sidebar = TableKit.Window<UIWindow>("UISidebar");
+            UIWindow reward = TableKit.Window<UIWindow>("UIQuestReward");
+            GameObject holder = new GameObject("MainTutorialManager");
+            MainTutorialManager tutorial = holder.AddComponent<MainTutorialManager>();
+            holder.AddComponent<TFSSetterForMainTutorialManager>();
+            Engine.Step(0.05f);
+            Engine.Step(0.05f);
+            Assert.True(tutorial.Initialized && tutorial.IsTutorialInProgress);
+            Assert.IsType<EmptyState>(tutorial.CurrentState);
+            Assert.True(FSMManager.Singleton.ContainsState("Tutorial_1001_06", tutorial));
+
+            tutorial.ProcessTutorial();
+            Assert.IsType<Tutorial_1005.Tutorial_1005_Start>(tutorial.CurrentState);
+            Assert.Equal("1005", tutorial.CurrentTutorialQuestID);
+            Assert.True(MainTutorialManager.IsOkToUseAndroidBackButton);
+            Engine.Step(0.05f);
+            Assert.False(sidebar.IsOpened);
+
+            // Other windows' buttons work; a lost stage changes nothing; the won one checks the quest.
+            Assert.True(tutorial.OnButtonClick(reward, new GameObject("button_ok").AddComponent<UIButton>()));
+            Assert.True(tutorial.OnEndOfChangeScene("main"));
+            tutorial.OnRequestBattleResult("10105", false);
+            Assert.Empty(TableKit.TakeCalls());
+            tutorial.OnRequestBattleResult("10105", true);
+            Assert.IsType<EmptyState>(tutorial.CurrentState);
+            Assert.IsType<Tutorial_1005.Tutorial_1005_Start>(tutorial.PreviousState);
+            NetworkComm.WWWCallInstance check = TableKit.TakeCalls()[0];
+            Assert.Equal(FUNC_ID.FN_ID_CHECK_QUEST, check.FuncID);
+            Assert.Equal("1005", (string)TableKit.Body(check)["id"]);
+
+            check.OnReceiveEvent(RESULT_CODE.SUCCESS, check.Input, TableKit.Json("{'id':'1005'}"));
+            Assert.True(reward.IsOpened);
+            Assert.Equal("1005", QuestManager.Singleton.GetQuestForReward().ID);
+
+            tutorial.ProcessTutorial();
+            Assert.False(tutorial.IsTutorialInProgress || tutorial.enabled);
+        }
+
+        // Job 45: the puzzle tutorial enters a registered tutorial's start state by its quest ID
+        // (which readies the board's anchors), ignores an unknown ID, and rests when none is given.
+        [Fact]
+        public void TutorialPuzzleTutorialEntersAndLeavesByQuestID()
+        {
+            GameObject playerAnchor = new GameObject("PlayerAnchor");
+            GameObject enemyAnchor = new GameObject("EnemyAnchor");
+            BoxCollider pause = new GameObject("button_Pause").AddComponent<BoxCollider>();
+            new GameObject("MainTutorialManager").AddComponent<MainTutorialManager>();
+            GameObject holder = new GameObject("PuzzleTutorialManager");
+            PuzzleTutorialManager tutorial = holder.AddComponent<PuzzleTutorialManager>();
+            holder.AddComponent<TFSSetterForPuzzleTutorialManager>();
+            Engine.Step(0.05f);
+            Assert.True(tutorial.Initialized);
+            Assert.IsType<EmptyState>(tutorial.CurrentState);
+            Assert.True(FSMManager.Singleton.ContainsState("Tutorial_10103_03", tutorial));
+            Assert.False(FSMManager.Singleton.ContainsState("Tutorial_10103_03", MainTutorialManager.Singleton));
+
+            tutorial.ProcessTutorial("99999");
+            Assert.IsType<EmptyState>(tutorial.CurrentState);
+            Assert.False(tutorial.IsTutorialInProgress);
+
+            tutorial.ProcessTutorial("00001");
+            Assert.IsType<Tutorial_00001.Tutorial_00001_Start>(tutorial.CurrentState);
+            Assert.True(tutorial.IsTutorialInProgress);
+            Assert.False(playerAnchor.activeSelf || enemyAnchor.activeSelf || pause.enabled);
+            Engine.Step(0.05f);
+            Assert.Equal(0.05f, tutorial.PassedTime, 3);
+            Assert.False(tutorial.OnMouseEvent(EventType.MouseUp));
+
+            tutorial.ProcessTutorial(null);
+            Assert.IsType<EmptyState>(tutorial.CurrentState);
+            Assert.IsType<Tutorial_00001.Tutorial_00001_Start>(tutorial.PreviousState);
+            Assert.False(tutorial.IsTutorialInProgress);
+        }
+    }
+}
