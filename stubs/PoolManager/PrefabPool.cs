@@ -57,12 +57,15 @@ namespace PathologicalGames
             }
             instance.gameObject.SetActive(true);
             mySpawned.Add(instance);
+            // The instance's scripts are told, as a pool does, so that they can ready themselves.
+            instance.gameObject.BroadcastMessage("OnSpawned", SendMessageOptions.DontRequireReceiver);
             return instance;
         }
 
         internal void Despawn(Transform instance)
         {
             mySpawned.Remove(instance);
+            instance.gameObject.BroadcastMessage("OnDespawned", SendMessageOptions.DontRequireReceiver);
             instance.gameObject.SetActive(false);
             instance.parent = spawnPool.transform;
             if (cullDespawned && myDespawned.Count >= cullAbove)
