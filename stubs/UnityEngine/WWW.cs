@@ -173,7 +173,8 @@ namespace UnityEngine
         }
     }
 
-    // Bundles fetched with WWW.LoadFromCacheOrDownload in this run count as cached.
+    // Bundles fetched with WWW.LoadFromCacheOrDownload in this run count as cached, by their url
+    // without its query and their version.
     public static class Caching
     {
         static readonly HashSet<string> s_cached = new HashSet<string>();
@@ -182,12 +183,12 @@ namespace UnityEngine
 
         internal static void Remember(string url, int version)
         {
-            lock (s_cached) s_cached.Add(version + " " + url);
+            lock (s_cached) s_cached.Add(version + " " + url.Split('?')[0]);
         }
 
         public static bool IsVersionCached(string url, int version)
         {
-            lock (s_cached) return s_cached.Contains(version + " " + url);
+            lock (s_cached) return s_cached.Contains(version + " " + url.Split('?')[0]);
         }
 
         public static bool CleanCache()
