@@ -1,0 +1,612 @@
+// Tests of the jobs the windows drive (jobs.md §3: 11, 12, 13, 21, 25, 43, 50, 51), through the
+// game's own UI path (§4): windows and widgets laid out under a UI root as a scene holds them,
+// named as the code looks them up; UICompRegister registers them on the first frame; a touch goes
+// in with UICamera.Click and through UIEventListener to the layer's click delegate and the window's
+// handler. Requests are read off NetworkComm's call queue (TableKit, TableTests.cs) and answered
+// through their handlers; scene changes, the game state and the boxes are read back.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using JaltaTo;
+using PathologicalGames;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // One test's world: TableKit's fresh engine, tables and queueing NetworkComm (kept across scene
+    // loads, as its Start keeps it), the console caught for failure messages, and the UI root with
+    // its persistent registry, under which the test lays out the windows its job looks up.
+    sealed class WindowKit : IDisposable
+    {
+        readonly TextWriter myOut = Console.Out, myError = Console.Error;
+        readonly StringWriter myLog = new StringWriter();
+        readonly GameObject myRoot;
+        readonly List<GameObject> myManagers = new List<GameObject>();
+        readonly GameObject myWindows;
+
+        public WindowKit()
+        {
+            Console.SetOut(TextWriter.Synchronized(myLog));
+            Console.SetError(Console.Out);
+            TableKit.Reset();
+            UICompRegister.UICompRegisterList.Clear();
+            Input.KeysDown.Clear();
+            UnityEngine.Object.DontDestroyOnLoad(TableKit.Net.gameObject);
+            myRoot = new GameObject("UI Root");
+            myRoot.SetActive(false);
+            myRoot.AddComponent<UICompRegister>().PersistAcrossScenes = true;
+            myWindows = Child(myRoot, "Camera");
+            myWindows.SetActive(false);
+        }
+
+        public void Dispose()
+        {
+            Input.KeysDown.Clear();
+            FB.Logout();
+            UICompRegister.UICompRegisterList.Clear();
+            TableKit.TearDown();
+            Console.SetOut(myOut);
+            Console.SetError(myError);
+        }
+
+        public string Log { get { return myLog.ToString(); } }
+
+        // The scenes load: the registry wakes first and scans the windows laid out, the managers
+        // start, then the windows.
+        public void Load()
+        {
+            myRoot.SetActive(true);
+            foreach (GameObject manager in myManagers) manager.SetActive(true);
+            myWindows.SetActive(true);
+            Frames(0.1f);
+        }
+
+        // Art the bundles would leave in their pools: a blank icon atlas and the leader's model.
+        public static void Art()
+        {
+            foreach (KeyValuePair<AssetVersionData.AssetBundleKind, string> art in new Dictionary<AssetVersionData.AssetBundleKind, string>
+                { { AssetVersionData.AssetBundleKind.ABKIND_ICON, "icon_0" }, { AssetVersionData.AssetBundleKind.ABKIND_HENCH, "101" } })
+            {
+                GameObject prefab = new GameObject(art.Value);
+                prefab.SetActive(false);
+                if (art.Key == AssetVersionData.AssetBundleKind.ABKIND_ICON) prefab.AddComponent<UIAtlas>();
+                PoolManager.Pools[AssetVersionData.GetKeyword(art.Key)].CreatePrefabPool(new PrefabPool(prefab.transform) { preloadAmount = 0 });
+            }
+        }
+
+        // Game time passes frame by frame, without waiting for the clock.
+        public void Frames(float seconds) { Engine.Run(seconds, 1f / 30f, false); }
+
+        public void Click(UIWindow window, string button)
+        {
+            UIButton target = window.GetUIButton(button);
+            Assert.True(target != null, window.name + " has no registered " + button + "\n" + Log);
+            UICamera.Click(target.gameObject);
+        }
+
+        // The back key held for one frame.
+        public void BackKey()
+        {
+            Input.KeysDown.Add(KeyCode.Escape);
+            Engine.Step(1f / 30f);
+            Input.KeysDown.Remove(KeyCode.Escape);
+        }
+
+        // A manager of the scene, on an object named after it, waking with the windows.
+        public T Manager<T>() where T : Component
+        {
+            GameObject go = new GameObject(typeof(T).Name);
+            go.SetActive(false);
+            myManagers.Add(go);
+            return go.AddComponent<T>();
+        }
+
+        public static GameObject Child(GameObject parent, string name)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.parent = parent.transform;
+            return go;
+        }
+
+        // A window under the root, with its widgets given as paths ("button_yes/Label_textyes").
+        public T Window<T>(string name, params string[] widgets) where T : UIWindow
+        {
+            GameObject go = Child(myWindows, name);
+            T window = go.AddComponent<T>();
+            foreach (string path in widgets) Widget(go, path);
+            return window;
+        }
+
+        // A window the job only looks at while it is shut: laid out inactive, so it never starts.
+        public T Shut<T>(string name) where T : UIWindow
+        {
+            GameObject go = Child(myWindows, name);
+            go.SetActive(false);
+            return go.AddComponent<T>();
+        }
+
+        // A screen that fades its panel in and out.
+        public T Screen<T>(string name, params string[] widgets) where T : UIWindow
+        {
+            T window = Window<T>(name, widgets);
+            window.gameObject.AddComponent<UIPanel>();
+            window.gameObject.AddComponent<UIPanelFader>();
+            return window;
+        }
+
+        // Each missing step of the path made; the NGUI component chosen by the name's prefix, as
+        // UICompRegister reads it (a button with its collider); other names are plain groups.
+        public static GameObject Widget(GameObject parent, string path)
+        {
+            foreach (string name in path.Split('/'))
+            {
+                Transform found = parent.transform.Find(name);
+                if (found != null)
+                {
+                    parent = found.gameObject;
+                    continue;
+                }
+                parent = Child(parent, name);
+                switch (name.Split('_')[0].ToLower())
+                {
+                    case "label": parent.AddComponent<UILabel>(); break;
+                    case "sprite": parent.AddComponent<UISprite>(); break;
+                    case "texture": parent.AddComponent<UITexture>(); break;
+                    case "checkbox": parent.AddComponent<UIToggle>(); break;
+                    case "progressbar": parent.AddComponent<UISlider>(); break;
+                    case "button":
+                        parent.AddComponent<UIButton>();
+                        parent.AddComponent<BoxCollider>();
+                        break;
+                }
+            }
+            return parent;
+        }
+
+        // An Animation holding the named clips, as the scene gives them.
+        public static Animation Clips(GameObject go, params string[] names)
+        {
+            Animation animation = go.AddComponent<Animation>();
+            foreach (string name in names)
+            {
+                animation.clip = new AnimationClip { name = name };
+                animation.Play();
+            }
+            return animation;
+        }
+
+        public T Messagebox<T>(string name = UIWindow.MESSAGEBOX_NAME) where T : UIMessagebox
+        {
+            return Window<T>(name, "Label_title", "Label_message", "button_yes/Label_textyes", "button_yeswithimage/Label_textyes",
+                "button_yeswithimage/sprite_image", "button_no/Label_textno", "button_nowithimage/Label_textno", "button_ok/Label_textok", "sprite_eventblock");
+        }
+
+        // The main HUD with the six menu clips it slides its buttons with.
+        public UIHUD Hud()
+        {
+            UIHUD hud = Window<UIHUD>("UIMainHUD", "button_back", "sprite_userAvatar", "label_playerName", "label_level", "label_exp", "progressbar_playerExp",
+                "label_staminaBalance", "label_staminaTimer", "progressbar_staminaTimer", "label_pvpStaminaBalance", "label_pvpStaminaTimer",
+                "progressbar_pvpStaminaTimer", "label_premiumCoin", "label_basicCoin");
+            string[] clips = { "menu0", "menu1", "menu2", "menu3", "menu4", "menu5" };
+            Clips(hud.gameObject, clips);
+            hud.MenuAnimClip = clips.Select(c => hud.GetComponent<Animation>()[c].clip).ToList();
+            return hud;
+        }
+
+        // The loading screen of scene "load", its start objects and login buttons.
+        public UILoadingScreen LoadingScreen()
+        {
+            UIWindow window = Window<UIWindow>("UILoadingScreen", "Label_Version", "tip/Label_TipDesc", "bg/Texture_bg", "logo/Texture_logo",
+                "Label_LoadingText", "progressbar_loadingProgress", "Button_startGame", "guest/Button_loginGuest");
+            UILoadingScreen screen = window.gameObject.AddComponent<UILoadingScreen>();
+            screen.ObjectListToShowForStart = new GameObject[0];
+            screen.ObjectListNotToShowForStart = new GameObject[0];
+            return screen;
+        }
+
+        // The main scene's map: ScreenManager with the town and the world map at their screens'
+        // places, and the windows the screens colour and close on the way.
+        public ScreenManager Map()
+        {
+            Window<MainBackground>("MainBackground", "sprite_SceneColor");
+            Window<UIWindow>("UIQuestArrow");
+            Window<UIWindow>("UISidebar");
+            Town town = Screen<Town>("Town");
+            WorldMap map = Screen<WorldMap>("WorldMap", "button_DRAGON");
+            map.LockedButtonsName = new List<string>();
+            Grid(map, "button_DRAGON", Grid2D.GridTypes.Dungeon, EncounterData.DungeonKind.DRAGON);
+            ScreenManager screens = Manager<ScreenManager>();
+            screens.ScreenObjectList = new List<GameObject>(new GameObject[Enum.GetValues(typeof(ScreenManager.Screen)).Length]);
+            screens.ScreenObjectList[(int)ScreenManager.Screen.Town] = town.gameObject;
+            screens.ScreenObjectList[(int)ScreenManager.Screen.WorldMap] = map.gameObject;
+            return screens;
+        }
+
+        // The map tile a button of a map screen carries, with the animation it unlocks with.
+        public static Grid2D Grid(UIWindow screen, string path, Grid2D.GridTypes type, EncounterData.DungeonKind dungeon)
+        {
+            GameObject button = screen.transform.Find(path).gameObject;
+            Clips(Child(button, "Encounter"), "encounter");
+            Grid2D grid = button.AddComponent<Grid2D>();
+            grid.GridType = type;
+            grid.Dungeon = dungeon;
+            return grid;
+        }
+
+        // A signed-in Facebook user, as the share buttons need.
+        public M3FacebookComm Facebook()
+        {
+            FB.Init(null);
+            FB.Login("user_friends", null);
+            return Manager<M3FacebookComm>();
+        }
+
+        public static NetworkComm.WWWCallInstance Call(FUNC_ID funcID)
+        {
+            return TableKit.TakeCalls().Single(c => c.FuncID == funcID);
+        }
+    }
+
+    [Collection("Engine")]
+    public class WindowTests : IDisposable
+    {
+        readonly WindowKit kit = new WindowKit();
+
+        public void Dispose() { kit.Dispose(); }
+
+        static UserData Player { get { return UserDataTable.Singleton.Player; } }
+
+        // The daily booster the store sells, as its row comes in the full data.
+        const string Booster = @"{'dataKind':15,'productId':'booster_1','productType':'BOOSTER','productIconName':'','name':'ITEM_BOOSTER','description':'',
+  'rewardCoin':0,'rewardGem':0,'costCoin':0,'costGem':0,'costSocialPoint':0,'costRealCurrency':'0.99','rewardFormulaKind':'FORMULA_NONE','rewardFormulaId':'','sale':false,
+  'saleCostCoin':0,'saleCostGem':0,'saleCostSocialPoint':0,'saleCostRealCurrency':'0','startSalePeriod':'','endSalePeriod':'','endSalePeriodServerTime':'0'},
+ ";
+
+        static bool Shown(GameObject go) { return go.transform.localScale == Vector3.one; }
+
+        // Job 11: the options' logout, confirmed in the box, signs out of Facebook, forgets the
+        // account and goes through scene "load" back to the login buttons.
+        [Fact]
+        public void WindowLogoutFromOptionsReturnsToTheLoginButtons()
+        {
+            kit.Facebook();
+            GameManager game = kit.Manager<GameManager>();
+            kit.Manager<SceneLoader>();
+            UILoadingScreen loading = kit.LoadingScreen();
+            kit.Hud();
+            UIMessagebox box = kit.Messagebox<UIMessagebox>();
+            kit.Shut<UIStore>("UIStore");
+            UIOptions options = kit.Window<UIOptions>("UIOptions", "checkbox_download", "checkbox_sfx", "checkbox_bgm", "checkbox_Avatar01", "checkbox_Avatar02",
+                "checkbox_Avatar03", "checkbox_Avatar04", "checkbox_Korean", "checkbox_English", "checkbox_notification", "button_LogIn", "button_LogOut", "Label_account");
+            options.spriteAvatar = new[] { "npc_Female1", "npc_Female2", "npc_Male1", "npc_Male2" }
+                .Select(n => { UISprite s = WindowKit.Child(options.gameObject, n).AddComponent<UISprite>(); s.spriteName = n; return s; }).ToArray();
+            SystemConfig.StoredUserID = "u1";
+            SystemConfig.StoredServicePlatformID = "fb1";
+            kit.Load();
+
+            UIOptions.OpenUIForOptions();
+            Assert.True(Shown(options.GetUIButton("button_LogOut").gameObject), kit.Log);
+            kit.Click(options, "button_LogOut");
+            Assert.True(box.IsOpened, kit.Log);
+            Assert.Equal("127_DESCRIPTION", box.GetUILabel("Label_message").text);
+            kit.Frames(0.3f);
+            kit.Click(box, "button_yes");
+            kit.Frames(0.3f);
+
+            Assert.False(FB.IsLoggedIn);
+            Assert.Equal(string.Empty, SystemConfig.StoredUserID);
+            Assert.Equal("load", Application.loadedLevelName);
+            Assert.True(game.CurrentGameState == "PluginLoginState", game.CurrentGameState + "\n" + kit.Log);
+            Assert.True(loading.GetUIWindow().IsOpened);
+            Assert.False(Shown(loading.GetUIWindow().GetUIButton("Button_startGame").gameObject));
+            Assert.True(Shown(loading.GetUIWindow().GetUIButton("Button_loginGuest").transform.parent.gameObject));
+        }
+
+        // Job 12: the HUD shows the player's data once it is loaded; from the town, the
+        // navigation's world button tops up the random users, closes the navigation and changes
+        // the screen to the world map.
+        [Fact]
+        public void WindowNavigationGoesFromTownToWorldMap()
+        {
+            TableKit.LoadAllData();
+            kit.Manager<AnalyticsManager>();
+            kit.Manager<AssetBundleManager>();
+            WindowKit.Art();
+            UIHUD hud = kit.Hud();
+            ScreenManager screens = kit.Map();
+            UINavigation navigation = kit.Screen<UINavigation>("UINavigation", "button_01Campus/mark/Sprite_new", "button_02Store", "button_03Social",
+                "button_04Mail/mark/Sprite_new", "button_05Boss/mark/Sprite_new", "button_arena", "button_02Fusion", "button_03Random",
+                "button_04Formula/mark/Sprite_new", "button_05Evolve/mark/Sprite_new", "button_world", "button_boss");
+            navigation.LeftTownMenu = WindowKit.Clips(WindowKit.Child(navigation.gameObject, "LeftTown"), "town_left");
+            navigation.RightTownMenu = WindowKit.Clips(WindowKit.Child(navigation.gameObject, "RightTown"), "town_right");
+            navigation.LeftCampusMenu = WindowKit.Clips(WindowKit.Child(navigation.gameObject, "LeftCampus"), "campus_left");
+            kit.Load();
+
+            Assert.Equal(ScreenManager.Screen.Town, screens.currentScreen);
+            Assert.True(UIWindow.GetUIWindowWithName("Town").IsOpened);
+            Assert.Equal(Player.Coins.ToString(), hud.GetUILabel("label_basicCoin").text);
+            Assert.Equal(Player.Gems.ToString(), hud.GetUILabel("label_premiumCoin").text);
+            Assert.Equal(Player.Level.ToString(), hud.GetUILabel("label_level").text);
+            Assert.Equal(Player.Stamina + "/" + Player.MaxStamina, hud.GetUILabel("label_staminaBalance").text);
+
+            UIHUD.OpenUIsForTown();
+            kit.Frames(0.5f);
+            kit.Click(navigation, "button_world");
+            kit.Frames(0.5f);
+
+            Assert.True(screens.currentScreen == ScreenManager.Screen.WorldMap, screens.currentScreen + "\n" + kit.Log);
+            Assert.Equal(ScreenManager.Screen.Town, screens.previousScreen);
+            Assert.False(UIWindow.GetUIWindowWithName("Town").IsOpened);
+            Assert.True(WorldMap.GetWorldMap().IsOpened);
+            Assert.False(navigation.IsOpened);
+            Assert.Equal(15, (int)TableKit.Body(WindowKit.Call(FUNC_ID.FN_ID_GET_RANDOMUSER))["userNumber"]);
+        }
+
+        // Job 13: from the world map a dungeon's zone, then its first subzone, where the leader
+        // stands on the stage played last; tapping that stage picks it for the battle and opens
+        // the friend picker. Entering the subzone checks the quest to reach it.
+        [Fact]
+        public void WindowWorldMapZoneSubzoneSelectsTheStage()
+        {
+            // The first stage open and seen already, so no unlock plays on the way.
+            TableKit.LoadAllData(TableKit.AllRows.Replace("'costStamina':2,'isOpened':true,'isCleared':false,'isNew':true",
+                "'costStamina':2,'isOpened':true,'isCleared':false,'isNew':false"));
+            kit.Manager<AnalyticsManager>();
+            kit.Manager<AssetBundleManager>();
+            ScreenManager screens = kit.Map();
+            // The dragon dungeon's zone and first subzone, laid out as their bundles spawn them.
+            Zone zone = kit.Screen<Zone>("DRAGON", "button_1");
+            zone.Dungeon = EncounterData.DungeonKind.DRAGON;
+            WindowKit.Grid(zone, "button_1", Grid2D.GridTypes.Zone, EncounterData.DungeonKind.DRAGON);
+            Subzone subzone = kit.Screen<Subzone>("DRAGON_01", "stages/button_1");
+            subzone.Dungeon = EncounterData.DungeonKind.DRAGON;
+            subzone.ZoneID = 1;
+            WindowKit.Grid(subzone, "stages/button_1", Grid2D.GridTypes.Subzone, EncounterData.DungeonKind.DRAGON);
+            UIWindow friendPicker = kit.Window<UIWindow>("UIFriendHench");
+            WindowKit.Art();
+            kit.Load();
+            // The stage played last, as a finished battle leaves it, and its quest's dialog seen.
+            EncounterData stage = EncounterDataTable.Singleton.Find("10101");
+            EncounterDataTable.Singleton.PreviouslySubzoneToPlay = stage;
+            EncounterQuestDataTable.Singleton.Find("10101").HasShownDialog = true;
+
+            screens.changeScreen(ScreenManager.Screen.WorldMap);
+            kit.Frames(0.5f);
+            kit.Click(WorldMap.GetWorldMap(), "button_DRAGON");
+            kit.Frames(0.5f);
+            Assert.True(screens.currentScreen == ScreenManager.Screen.DragonZone, screens.currentScreen + "\n" + kit.Log);
+            Assert.True(zone.IsOpened);
+            Assert.False(WorldMap.GetWorldMap().IsOpened);
+
+            kit.Click(zone, "button_1");
+            kit.Frames(0.5f);
+            Assert.True(screens.currentScreen == ScreenManager.Screen.SubZone, screens.currentScreen + "\n" + kit.Log);
+            Assert.Equal(ScreenManager.Screen.DragonZone, screens.previousScreen);
+            Assert.True(subzone.IsOpened);
+            Assert.False(zone.IsOpened);
+            Assert.Equal("1001", (string)TableKit.Body(WindowKit.Call(FUNC_ID.FN_ID_CHECK_QUEST))["id"]);
+
+            kit.Click(subzone, "button_1");
+            Assert.Same(stage, EncounterDataTable.Singleton.SubzoneToPlay);
+            Assert.True(friendPicker.IsOpened, kit.Log);
+        }
+
+        // Job 21: the level-up popup shows the new level and the share reward; sharing on Facebook
+        // asks for the reward once, and its answer pays it.
+        [Fact]
+        public void WindowLevelupShareEarnsTheSocialReward()
+        {
+            TableKit.LoadAllData();
+            kit.Facebook();
+            kit.Manager<AnalyticsManager>();
+            kit.Manager<AdManager>();
+            UILevelup levelup = kit.Window<UILevelup>("UILevelUp", "Label_level", "Label_title", "reward/Label_socialReward", "Sprite_socialReward",
+                "Button_Tap", "Button_postFacebook");
+            kit.Load();
+
+            // As the battle result shows it.
+            levelup.setUserLevel(8, UILevelup.FOROPEN.PVE);
+            levelup.Open(false);
+            Assert.True(levelup.IsOpened, kit.Log);
+            Assert.Equal("8", levelup.GetUILabel("Label_level").text);
+            Assert.Equal(SystemConfig.SOCIAL_REWARD_COIN.ToString(), levelup.GetUILabel("Label_socialReward").text);
+            GameObject reward = levelup.GetUILabel("Label_socialReward").transform.parent.gameObject;
+            Assert.True(Shown(reward));
+
+            kit.Click(levelup, "Button_postFacebook");
+            NetworkComm.WWWCallInstance call = WindowKit.Call(FUNC_ID.FN_ID_GET_SOCIAL_REWARD);
+            Assert.Equal(SocialRewardKind.RewardCoin_Facebook_Post.ToString(), (string)TableKit.Body(call)["rewardType"]);
+            Assert.False(Player.OkToSocialReward);
+            Assert.False(Shown(reward));
+
+            int coins = Player.Coins;
+            call.OnReceiveEvent(RESULT_CODE.SUCCESS, call.Input, TableKit.Json("{'rewardCoin':5000,'rewardGem':0,'rewardSocialPoint':0}"));
+            Assert.Equal(coins + 5000, Player.Coins);
+            Assert.Contains("Toast: 100_DESCRIPTION", kit.Log);
+        }
+
+        // Job 25: a hench newly made by evolving shows with its share button; sharing it asks for
+        // the social reward, and its answer pays it.
+        [Fact]
+        public void WindowNewHenchShareEarnsTheSocialReward()
+        {
+            TableKit.LoadAllData();
+            kit.Facebook();
+            UIHenchInfo info = kit.Window<UIHenchInfo>("UIHenchInfo", "label_henchNameBottom", "button_detectFullscreenPress", "Button_postFacebook",
+                "reward/Label_socialReward", "Sprite_socialReward");
+            info.ParentNewHench = WindowKit.Child(info.gameObject, "newHench");
+            UIBasicHenchInfo basic = WindowKit.Child(info.gameObject, "basic").AddComponent<UIBasicHenchInfo>();
+            basic.henchName = WindowKit.Child(basic.gameObject, "name").AddComponent<UILabel>();
+            basic.expSlider = WindowKit.Child(basic.gameObject, "exp").AddComponent<UISlider>();
+            basic.hpValue = WindowKit.Child(basic.gameObject, "hp").AddComponent<UILabel>();
+            basic.atkValue = WindowKit.Child(basic.gameObject, "atk").AddComponent<UILabel>();
+            basic.spdValue = WindowKit.Child(basic.gameObject, "spd").AddComponent<UILabel>();
+            basic.spcValue = WindowKit.Child(basic.gameObject, "spc").AddComponent<UILabel>();
+            info.BasicHenchInfo = basic;
+            kit.Load();
+
+            // As the evolve result shows the new hench.
+            HenchUserData hench = HenchUserDataTable.Singleton.Find("h2");
+            info.SetInfo(hench, UIHenchInfo.UIHenchInfoFor.FOR_EVOLVE);
+            info.Open(false);
+            Assert.True(info.IsOpened, kit.Log);
+            Assert.Equal(hench.Name, info.GetUILabel("label_henchNameBottom").text);
+            Assert.Equal(hench.HP.ToString(), basic.hpValue.text);
+            Assert.True(Shown(info.ParentNewHench) && Shown(info.GetUIButton("Button_postFacebook").gameObject));
+
+            kit.Click(info, "Button_postFacebook");
+            NetworkComm.WWWCallInstance call = WindowKit.Call(FUNC_ID.FN_ID_GET_SOCIAL_REWARD);
+            Assert.Equal(SocialRewardKind.RewardCoin_Facebook_Post.ToString(), (string)TableKit.Body(call)["rewardType"]);
+            Assert.False(Player.OkToSocialReward);
+
+            int coins = Player.Coins;
+            call.OnReceiveEvent(RESULT_CODE.SUCCESS, call.Input, TableKit.Json("{'rewardCoin':5000,'rewardGem':0,'rewardSocialPoint':0}"));
+            Assert.Equal(coins + 5000, Player.Coins);
+            Assert.Contains("Toast: 100_DESCRIPTION", kit.Log);
+        }
+
+        // Job 43: the daily reward window marks the days logged in; OK pays today's reward and
+        // opens the stamina gifts waiting in the mail.
+        [Fact]
+        public void WindowDailyRewardPaysTodayAndOpensTheStaminaGifts()
+        {
+            TableKit.LoadAllData(TableKit.AllRows.Replace("'loginDay':3", "'loginDay':2").Replace("{'dataKind':16,", Booster + "{'dataKind':16,")
+                .Replace("{'dataKind':23,'loginDay':2,'rewardCoin':200,'rewardGem':1}", "{'dataKind':23,'loginDay':1,'rewardCoin':100,'rewardGem':0},"
+                    + "{'dataKind':23,'loginDay':2,'rewardCoin':200,'rewardGem':1},{'dataKind':23,'loginDay':3,'rewardCoin':300,'rewardGem':0}"));
+            kit.Manager<AnalyticsManager>();
+            UIWindow staminaGifts = kit.Window<UIWindow>("UINoticeStamina");
+            UIDailyRewards daily = kit.Window<UIDailyRewards>("UIDailyRewards", "button_OK", "Button_buybooster", "Label_boosterPrice");
+            daily.GridRewards = WindowKit.Child(daily.gameObject, "grid").AddComponent<UIGrid>();
+            daily.boosterUser = WindowKit.Child(daily.gameObject, "booster");
+            daily.nonBoosterUser = WindowKit.Child(daily.gameObject, "noBooster");
+            List<UIDailyRewardSlot> slots = new List<UIDailyRewardSlot>();
+            for (int day = 1; day <= 3; day++)
+            {
+                UIDailyRewardSlot slot = WindowKit.Child(daily.GridRewards.gameObject, "day" + day).AddComponent<UIDailyRewardSlot>();
+                slot.unclaime = WindowKit.Child(slot.gameObject, "unclaimed");
+                slot.claime = WindowKit.Child(slot.gameObject, "claimed");
+                slot.claime.AddComponent<TweenPosition>();
+                slot.tick = WindowKit.Child(slot.gameObject, "tick");
+                slot.tick.AddComponent<TweenScale>();
+                slot.boosterObj = WindowKit.Child(slot.gameObject, "booster");
+                slot.label_unclaimeAmount = WindowKit.Child(slot.unclaime, "amount").AddComponent<UILabel>();
+                slot.label_claimeAmount = WindowKit.Child(slot.claime, "amount").AddComponent<UILabel>();
+                slot.label_BoostCount = WindowKit.Child(slot.gameObject, "boost").AddComponent<UILabel>();
+                slots.Add(slot);
+            }
+            kit.Load();
+
+            // As GameManager opens it on the first entry to the main scene.
+            UIWindow.GetUIWindowWithName("UIDailyRewards").Open(true);
+            Assert.True(daily.IsOpened, kit.Log);
+            Assert.Equal("300", slots[2].label_unclaimeAmount.text);
+            Assert.True(Shown(slots[1].claime) && !Shown(slots[1].unclaime));
+            Assert.True(Shown(slots[2].unclaime) && !Shown(slots[2].claime));
+            Assert.True(Shown(daily.nonBoosterUser) && !Shown(daily.boosterUser));
+
+            int coins = Player.Coins, gems = Player.Gems;
+            kit.Click(daily, "button_OK");
+            Assert.Equal(coins + 200, Player.Coins);
+            Assert.Equal(gems + 1, Player.Gems);
+            Assert.False(daily.IsOpened);
+            Assert.True(staminaGifts.IsOpened, kit.Log);
+        }
+
+        // Job 50: the battle helper, for a player who has bought the sale pack, shows the helper
+        // and not the pack; the HUD's back button closes it.
+        [Fact]
+        public void WindowBattleHelperShowsTheHelperAndClosesOnBack()
+        {
+            TableKit.LoadAllData();
+            Player.isBoughtPack1 = true;
+            kit.Manager<AssetBundleManager>();
+            WindowKit.Art();
+            UIHUD hud = kit.Hud();
+            kit.Shut<UIStore>("UIStore");
+            UIBattleHelper helper = kit.Window<UIBattleHelper>("UIBattleHelper", "button_goFusion", "button_goRandom", "button_goEvolution", "button_goFormula",
+                "Button_sale");
+            helper.helperArea = WindowKit.Child(helper.gameObject, "helper");
+            helper.saleArea = WindowKit.Child(helper.gameObject, "sale");
+            kit.Load();
+
+            // Opened from the scene (no code in the tree opens it).
+            helper.Open(false);
+            Assert.True(Shown(helper.helperArea) && !Shown(helper.saleArea), kit.Log);
+            Assert.Equal(UIBattleHelper.byOpen.ENCOUNTER, helper.byWindowOpen);
+
+            kit.Click(hud, "button_back");
+            Assert.False(helper.IsOpened, kit.Log);
+        }
+
+        // Job 51: a request that fails in transport brings up the reload box; yes reloads the game
+        // through scene "load"; on the next failure the back key answers no, which quits.
+        [Fact]
+        public void WindowFailedRequestOffersReloadOrQuit()
+        {
+            GameManager game = kit.Manager<GameManager>();
+            kit.Manager<SceneLoader>();
+            kit.Manager<AnalyticsManager>();
+            kit.Manager<AssetBundleManager>();
+            UIMessagebox box = kit.Messagebox<UIMessagebox>();
+            kit.Load();
+            TableKit.Net.SERVER_URL = "game://localhost/m3/";
+
+            Fail();
+            Assert.True(box.IsOpened, kit.Log);
+            Assert.Equal("5_DESCRIPTION", box.GetUILabel("Label_message").text);
+            Assert.Equal("5_YES", box.GetUILabel("Label_textyes", box.GetUIButton("button_yes").transform).text);
+            kit.Frames(0.3f);
+            kit.Click(box, "button_yes");
+            kit.Frames(0.3f);
+            Assert.Equal("ReadyToReloadGameState", game.CurrentGameState);
+            Assert.Equal("load", Application.loadedLevelName);
+            Assert.False(box.IsOpened);
+
+            Fail();
+            kit.Frames(0.3f);
+            kit.BackKey();
+            kit.Frames(0.1f);
+            Assert.True(Engine.HasQuit, kit.Log);
+        }
+
+        // A request sent and its transport failure relayed, as NetworkComm.Update relays it.
+        void Fail()
+        {
+            Assert.True(ClientNetwork.UPDATE_USERINFO(new RuleProbe()));
+            NetworkComm.WWWCallInstance call = WindowKit.Call(FUNC_ID.FN_ID_GET_USER);
+            Assert.True(Engine.RunUntil(() => call.GotServerResponse, 5f), kit.Log);
+            call.RelayServerResponse();
+        }
+
+        // Job 51: on the login buttons the back key only shows a notice; with a box open, it is the
+        // box's no.
+        [Fact]
+        public void WindowBackKeyOnTheLoginScreen()
+        {
+            GameManager game = kit.Manager<GameManager>();
+            kit.Manager<M3FacebookComm>();
+            kit.Manager<GameServiceManager>();
+            kit.LoadingScreen();
+            kit.Window<UIGameService>("UIGameService");
+            UIMessagebox box = kit.Messagebox<UIMessagebox>();
+            TableKit.Net.IsConnectedToServer = true;
+            kit.Load();
+            Assert.True(game.CurrentGameState == "PluginLoginState", game.CurrentGameState + "\n" + kit.Log);
+            Assert.False(box.IsOpened, kit.Log);
+
+            kit.BackKey();
+            Assert.True(kit.Log.Contains("Toast: LABEL_POPUP_BACKKEY"), kit.Log);
+
+            List<bool> answers = new List<bool>();
+            UIWindow.ShowMessagebox("Quit?", answers.Add);
+            kit.Frames(0.3f);
+            int toasts = kit.Log.Split("Toast:").Length;
+            kit.BackKey();
+            Assert.Equal(new[] { false }, answers);
+            Assert.Equal(toasts, kit.Log.Split("Toast:").Length);
+            Assert.False(Engine.HasQuit);
+        }
+    }
+}
