@@ -36,7 +36,6 @@ namespace Game.Tests
             public object Param(FUNC_ID funcID) { return Successes.Last(s => s.Key == funcID).Value; }
         }
 
-        static string s_serverDll;
 
         readonly string myFolder = Path.Combine(Path.GetTempPath(), "tnet-" + Guid.NewGuid().ToString("N"));
         readonly string myDataFolder = Environment.GetEnvironmentVariable("UNITY_STANDIN_DATA");
@@ -77,21 +76,10 @@ namespace Game.Tests
             }
         }
 
-        // The stand-in server, built once per run.
+        // The stand-in server, built with the tests beside their own assembly.
         static string ServerDll
         {
-            get
-            {
-                if (s_serverDll != null) return s_serverDll;
-                string output = Path.Combine(Path.GetTempPath(), "tnet-server-" + Environment.ProcessId);
-                Process build = Process.Start(new ProcessStartInfo("dotnet", new[] { "build", Path.Combine(Root, "stubs", "GameServer", "GameServer.csproj"), "-o", output, "-nologo", "-v", "q" })
-                    { RedirectStandardOutput = true, RedirectStandardError = true });
-                string log = build.StandardOutput.ReadToEnd() + build.StandardError.ReadToEnd();
-                build.WaitForExit();
-                Assert.True(build.ExitCode == 0, "GameServer build failed:\n" + log);
-                AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { Directory.Delete(output, true); } catch (IOException) { } };
-                return s_serverDll = Path.Combine(output, "GameServer.dll");
-            }
+            get { return Path.Combine(AppContext.BaseDirectory, "GameServer.dll"); }
         }
 
         static int FreePort()
