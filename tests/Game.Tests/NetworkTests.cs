@@ -23,20 +23,6 @@ namespace Game.Tests
     // with this test's copy of its data file; the boot objects NetworkComm's Start waits for.
     sealed class NetworkRig : IDisposable
     {
-        // A NetworkCaller of the test's own: keeps every reply it gets.
-        public sealed class Probe : NetworkCaller
-        {
-            public readonly List<KeyValuePair<FUNC_ID, object>> Successes = new List<KeyValuePair<FUNC_ID, object>>();
-            public readonly List<KeyValuePair<FUNC_ID, RESULT_CODE>> Failures = new List<KeyValuePair<FUNC_ID, RESULT_CODE>>();
-
-            public void OnSuccessfulCall(FUNC_ID funcID, object param = null) { Successes.Add(new KeyValuePair<FUNC_ID, object>(funcID, param)); }
-            public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.INVALID) { Failures.Add(new KeyValuePair<FUNC_ID, RESULT_CODE>(funcID, resultCode)); }
-
-            public bool Answered(FUNC_ID funcID) { return Successes.Any(s => s.Key == funcID) || Failures.Any(f => f.Key == funcID); }
-            public object Param(FUNC_ID funcID) { return Successes.Last(s => s.Key == funcID).Value; }
-        }
-
-
         readonly string myFolder = Path.Combine(Path.GetTempPath(), "tnet-" + Guid.NewGuid().ToString("N"));
         readonly string myDataFolder = Environment.GetEnvironmentVariable("UNITY_STANDIN_DATA");
         readonly TextWriter myConsole = Console.Out, myConsoleError = Console.Error;
@@ -132,17 +118,17 @@ namespace Game.Tests
         }
 
         // Sends a request with a new probe as caller and runs frames until the reply for funcID.
-        public Probe Send(Func<NetworkCaller, bool> request, FUNC_ID funcID)
+        public RuleProbe Send(Func<NetworkCaller, bool> request, FUNC_ID funcID)
         {
-            Probe probe = new Probe();
+            RuleProbe probe = new RuleProbe();
             Assert.True(request(probe), "NetworkComm.Call refused " + funcID);
             Assert.True(Engine.RunUntil(() => probe.Answered(funcID), 15f), "No reply for " + funcID + ":\n" + Log);
             return probe;
         }
 
-        public Probe Succeed(Func<NetworkCaller, bool> request, FUNC_ID funcID)
+        public RuleProbe Succeed(Func<NetworkCaller, bool> request, FUNC_ID funcID)
         {
-            Probe probe = Send(request, funcID);
+            RuleProbe probe = Send(request, funcID);
             Assert.True(probe.Successes.Any(s => s.Key == funcID), funcID + " failed: " + string.Join(", ", probe.Failures.Select(f => f.Value)) + "\n" + Log);
             return probe;
         }
@@ -265,7 +251,7 @@ namespace Game.Tests
             rig.LoggedIn();
             int henches = HenchUserDataTable.Singleton.GetAll().Count;
 
-            NetworkRig.Probe probe = rig.Succeed(c => ClientNetwork.SELECT_DEFAULTHENCH(c, "201"), FUNC_ID.FN_ID_SELECT_DEFAULTHENCH);
+            RuleProbe probe = rig.Succeed(c => ClientNetwork.SELECT_DEFAULTHENCH(c, "201"), FUNC_ID.FN_ID_SELECT_DEFAULTHENCH);
             Assert.True(Engine.RunUntil(() => probe.Answered(FUNC_ID.FN_ID_GET_ALLDATA), 15f), rig.Log);
             Assert.Equal(henches + 1, HenchUserDataTable.Singleton.GetAll().Count);
             Assert.Contains(HenchUserDataTable.Singleton.GetAll(), h => h.HenchID == "201");
@@ -285,7 +271,7 @@ namespace Game.Tests
             NetworkComm.Singleton.SERVER_URL = rig.CannedServer();
             JsonObject user = rig.Row("USER").DeepClone().AsObject();
             rig.CannedReply = NetworkRig.Envelope(RESULT_CODE.SUCCESS_WITHOUT_DEFAULTHENCH, user);
-            NetworkRig.Probe probe = rig.Succeed(c => ClientNetwork.LOGIN(c, string.Empty), FUNC_ID.FN_ID_LOGIN_USER);
+            RuleProbe probe = rig.Succeed(c => ClientNetwork.LOGIN(c, string.Empty), FUNC_ID.FN_ID_LOGIN_USER);
             Assert.Equal((string)user["userId"], probe.Param(FUNC_ID.FN_ID_LOGIN_USER));
 
             user["otherAccount"] = new JsonObject { ["userId"] = "2002", ["name"] = "Linked", ["level"] = 7 };
@@ -303,7 +289,7 @@ namespace Game.Tests
         public void NetworkAccountConversionLinksTheServicePlatform()
         {
             rig.LoggedIn();
-            NetworkRig.Probe probe = rig.Succeed(c => ClientNetwork.TRY_CONVERSION(c, Player.ID, Player.Name, "fb-77", ServicePlatform.FACEBOOK, new[] { "fb-78" }), FUNC_ID.FN_ID_TRY_CONVERSION);
+            RuleProbe probe = rig.Succeed(c => ClientNetwork.TRY_CONVERSION(c, Player.ID, Player.Name, "fb-77", ServicePlatform.FACEBOOK, new[] { "fb-78" }), FUNC_ID.FN_ID_TRY_CONVERSION);
             Assert.Null(probe.Param(FUNC_ID.FN_ID_TRY_CONVERSION));
             Assert.Equal((string)rig.Row("USER")["userId"], Player.ID);
             Assert.Equal("fb-77", Player.ServicePlatformID);
@@ -322,7 +308,7 @@ namespace Game.Tests
             Assert.Equal(Player.MaxStamina - 4, Player.Stamina);
 
             int gems = Player.Gems;
-            NetworkRig.Probe probe = rig.Succeed(c => ClientNetwork.PURCHASE_STAMINA(c), FUNC_ID.FN_ID_PURCHASE_STAMINA);
+            RuleProbe probe = rig.Succeed(c => ClientNetwork.PURCHASE_STAMINA(c), FUNC_ID.FN_ID_PURCHASE_STAMINA);
             Assert.Same(Player, probe.Param(FUNC_ID.FN_ID_PURCHASE_STAMINA));
             Assert.Equal(Player.MaxStamina, Player.Stamina);
             Assert.Equal(gems - StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.STAMINA)[0].CostGem, Player.Gems);
@@ -336,7 +322,7 @@ namespace Game.Tests
             StoreData item = StoreDataTable.Singleton.Find((string)rig.Row("ITEM")["productId"]);
             int coins = Player.Coins, gems = Player.Gems;
 
-            NetworkRig.Probe probe = rig.Succeed(c => ClientNetwork.PURCHASE_ITEM(c, item, 1), FUNC_ID.FN_ID_PURCHASE_ITEM_RELIANCE);
+            RuleProbe probe = rig.Succeed(c => ClientNetwork.PURCHASE_ITEM(c, item, 1), FUNC_ID.FN_ID_PURCHASE_ITEM_RELIANCE);
             NetworkComm.PurchasedStoreItem bought = (NetworkComm.PurchasedStoreItem)probe.Param(FUNC_ID.FN_ID_PURCHASE_ITEM_RELIANCE);
             Assert.Equal(item.ID, bought.ID);
             Assert.Equal(item.RewardCoin, bought.RewardCoin);
@@ -379,7 +365,7 @@ namespace Game.Tests
             HenchUserData hench = HenchUserDataTable.Singleton.Find("99");
             int coins = Player.Coins;
 
-            NetworkRig.Probe probe = rig.Succeed(c => ClientNetwork.SELL_HENCH(c, hench), FUNC_ID.FN_ID_SELL_HENCH);
+            RuleProbe probe = rig.Succeed(c => ClientNetwork.SELL_HENCH(c, hench), FUNC_ID.FN_ID_SELL_HENCH);
             Assert.Same(hench, probe.Param(FUNC_ID.FN_ID_SELL_HENCH));
             Assert.Null(HenchUserDataTable.Singleton.Find("99"));
             Assert.True(Player.Coins > coins);
@@ -401,7 +387,7 @@ namespace Game.Tests
             edited.SetMember(0, hench);
             edited.SetMember(1, null);
 
-            NetworkRig.Probe probe = rig.Succeed(c => ClientNetwork.EDIT_TEAM(c, edited), FUNC_ID.FN_ID_EDIT_TEAM);
+            RuleProbe probe = rig.Succeed(c => ClientNetwork.EDIT_TEAM(c, edited), FUNC_ID.FN_ID_EDIT_TEAM);
             Assert.Equal(teamID, probe.Param(FUNC_ID.FN_ID_EDIT_TEAM));
             Assert.Same(hench, HenchTeamDataTable.Singleton.Find(teamID).GetMember(0));
             Assert.Null(HenchTeamDataTable.Singleton.Find(teamID).GetMember(1));
@@ -419,7 +405,7 @@ namespace Game.Tests
             FriendData stranger = FriendDataTable.Singleton.GetRentableRandomUserList().Single();
             Assert.Equal((string)rig.Row("RANDOMUSER")["userId"], stranger.UserID);
 
-            NetworkRig.Probe probe = rig.Succeed(c => ClientNetwork.INVITE_FRIEND(c, stranger), FUNC_ID.FN_ID_INVITE_FRIEND);
+            RuleProbe probe = rig.Succeed(c => ClientNetwork.INVITE_FRIEND(c, stranger), FUNC_ID.FN_ID_INVITE_FRIEND);
             Assert.Same(stranger, probe.Param(FUNC_ID.FN_ID_INVITE_FRIEND));
 
             FriendData friend = FriendDataTable.Singleton.FindFriend((string)rig.Row("FRIEND")["userId"]);
@@ -447,7 +433,7 @@ namespace Game.Tests
             rig.LoggedIn();
             string id = (string)rig.Row("MAIL")["customId"];
             MailData mail = MailDataTable.Singleton.Find(id);
-            NetworkRig.Probe probe = rig.Succeed(c => ClientNetwork.CONFIRM_MAIL(c, id, true), FUNC_ID.FN_ID_CONFIRM_MAIL);
+            RuleProbe probe = rig.Succeed(c => ClientNetwork.CONFIRM_MAIL(c, id, true), FUNC_ID.FN_ID_CONFIRM_MAIL);
             Assert.Same(mail, probe.Param(FUNC_ID.FN_ID_CONFIRM_MAIL));
             Assert.Null(MailDataTable.Singleton.Find(id));
         }
@@ -459,7 +445,7 @@ namespace Game.Tests
             rig.LoggedIn();
             string id = (string)rig.Row("NOTIFICATION")["customId"];
             int coins = Player.Coins;
-            NetworkRig.Probe probe = rig.Succeed(c => ClientNetwork.CONFIRM_NOTIFICATION(c, new[] { id }, true), FUNC_ID.FN_ID_CONFIRM_NOTIFICATION);
+            RuleProbe probe = rig.Succeed(c => ClientNetwork.CONFIRM_NOTIFICATION(c, new[] { id }, true), FUNC_ID.FN_ID_CONFIRM_NOTIFICATION);
             NetworkComm.NotificationReward reward = (NetworkComm.NotificationReward)probe.Param(FUNC_ID.FN_ID_CONFIRM_NOTIFICATION);
             Assert.Equal((int)rig.Row("NOTIFICATION")["rewardCoin"], reward.RewardCoin);
             Assert.Equal(coins + reward.RewardCoin, Player.Coins);
@@ -475,7 +461,7 @@ namespace Game.Tests
             FriendData rival = FriendDataTable.Singleton.FindOpponent((string)rig.Row("PVPOPPONENT")["userId"]);
             Assert.NotNull(rival);
 
-            NetworkRig.Probe probe = rig.Succeed(c => ClientNetwork.START_PVP(c, rival.UserID), FUNC_ID.FN_ID_START_PVP);
+            RuleProbe probe = rig.Succeed(c => ClientNetwork.START_PVP(c, rival.UserID), FUNC_ID.FN_ID_START_PVP);
             Assert.Same(rival, probe.Param(FUNC_ID.FN_ID_START_PVP));
 
             int coins = Player.Coins;
@@ -493,7 +479,7 @@ namespace Game.Tests
         {
             rig.LoggedIn();
             QuestData quest = QuestDataTable.Singleton.Find((string)rig.Row("QUEST")["id"]);
-            NetworkRig.Probe probe = rig.Succeed(c => ClientNetwork.CHECK_QUEST(c, quest, quest.DestCondition, 0, false), FUNC_ID.FN_ID_CHECK_QUEST);
+            RuleProbe probe = rig.Succeed(c => ClientNetwork.CHECK_QUEST(c, quest, quest.DestCondition, 0, false), FUNC_ID.FN_ID_CHECK_QUEST);
             Assert.Same(quest, probe.Param(FUNC_ID.FN_ID_CHECK_QUEST));
             Assert.True(quest.IsCleared);
 
@@ -513,7 +499,7 @@ namespace Game.Tests
         {
             rig.LoggedIn();
             DailyMissionData mission = DailyMissionDataTable.Singleton.GetAll()[0];
-            NetworkRig.Probe probe = rig.Succeed(c => ClientNetwork.CHECK_DAILYMISSION(c, mission, mission.CountCondition), FUNC_ID.FN_ID_CHECK_DAILYMISSION);
+            RuleProbe probe = rig.Succeed(c => ClientNetwork.CHECK_DAILYMISSION(c, mission, mission.CountCondition), FUNC_ID.FN_ID_CHECK_DAILYMISSION);
             Assert.Same(mission, probe.Param(FUNC_ID.FN_ID_CHECK_DAILYMISSION));
             Assert.True(mission.IsCleared);
 
@@ -539,7 +525,7 @@ namespace Game.Tests
             rig.LoggedIn();
             WorldBossData boss = WorldBossDataTable.Singleton.Find((string)rig.Row("WORLDBOSS")["customId"]);
             int stamina = Player.Stamina;
-            NetworkRig.Probe probe = rig.Succeed(c => ClientNetwork.START_WORLDBOSS_BATTLE(c, boss.ID), FUNC_ID.FN_ID_START_WORLDBOSS_BATTLE);
+            RuleProbe probe = rig.Succeed(c => ClientNetwork.START_WORLDBOSS_BATTLE(c, boss.ID), FUNC_ID.FN_ID_START_WORLDBOSS_BATTLE);
             Assert.Same(boss, probe.Param(FUNC_ID.FN_ID_START_WORLDBOSS_BATTLE));
             Assert.Equal(stamina - boss.CostStamina, Player.Stamina);
 
@@ -563,7 +549,7 @@ namespace Game.Tests
             rig.LoggedIn();
             SpecialEncounterData stage = SpecialEncounterDataTable.Singleton.GetAll()[0];
             int stamina = Player.Stamina;
-            NetworkRig.Probe probe = rig.Succeed(c => ClientNetwork.START_SPECIALBATTLE(c, stage.ID, string.Empty, Player.TeamID), FUNC_ID.FN_ID_START_SPECIALBATTLE);
+            RuleProbe probe = rig.Succeed(c => ClientNetwork.START_SPECIALBATTLE(c, stage.ID, string.Empty, Player.TeamID), FUNC_ID.FN_ID_START_SPECIALBATTLE);
             Assert.Same(stage, probe.Param(FUNC_ID.FN_ID_START_SPECIALBATTLE));
             Assert.Equal(stamina - stage.CostStamina, Player.Stamina);
             Assert.Equal(rig.Data["waves"][stage.ID].AsArray().Count, stage.Wave.Length);
@@ -585,7 +571,7 @@ namespace Game.Tests
             EncounterData stage = EncounterDataTable.Singleton.Find("10101");
             FriendData friend = FriendDataTable.Singleton.FindFriend((string)rig.Row("FRIEND")["userId"]);
             int stamina = Player.Stamina;
-            NetworkRig.Probe probe = rig.Succeed(c => ClientNetwork.START_BATTLE(c, stage.ID, friend.UserID), FUNC_ID.FN_ID_START_BATTLE);
+            RuleProbe probe = rig.Succeed(c => ClientNetwork.START_BATTLE(c, stage.ID, friend.UserID), FUNC_ID.FN_ID_START_BATTLE);
             Assert.Same(stage, probe.Param(FUNC_ID.FN_ID_START_BATTLE));
             Assert.Equal(stamina - stage.CostStamina, Player.Stamina);
             Assert.Equal(rig.Data["waves"][stage.ID].AsArray().Count, stage.Wave.Length);
@@ -611,7 +597,7 @@ namespace Game.Tests
             rig.LoggedIn();
             HenchUserData baseHench = HenchUserDataTable.Singleton.Find("1");
             int level = baseHench.Level;
-            NetworkRig.Probe probe = rig.Succeed(c => ClientNetwork.REQUEST_FUSERESULT(c, "1", new[] { "2" }), FUNC_ID.FN_ID_REQUEST_FUSERESULT);
+            RuleProbe probe = rig.Succeed(c => ClientNetwork.REQUEST_FUSERESULT(c, "1", new[] { "2" }), FUNC_ID.FN_ID_REQUEST_FUSERESULT);
             Assert.Same(baseHench, probe.Param(FUNC_ID.FN_ID_REQUEST_FUSERESULT));
             Assert.True(baseHench.Level > level);
             Assert.Null(HenchUserDataTable.Singleton.Find("2"));
@@ -626,7 +612,7 @@ namespace Game.Tests
             rig.Succeed(c => ClientNetwork.START_RANDMIX(c, "1", "2"), FUNC_ID.FN_ID_START_RANDOMMIX);
             Assert.Equal(coins - HenchMixingRateDataTable.Singleton.GetAll()[0].CostCoins, Player.Coins);
 
-            NetworkRig.Probe probe = rig.Succeed(c => ClientNetwork.REQUEST_RANDMIXRESULT(c, "1", "2", 5), FUNC_ID.FN_ID_REQUEST_RANDOMMIXRESULT);
+            RuleProbe probe = rig.Succeed(c => ClientNetwork.REQUEST_RANDMIXRESULT(c, "1", "2", 5), FUNC_ID.FN_ID_REQUEST_RANDOMMIXRESULT);
             HenchUserData made = (HenchUserData)probe.Param(FUNC_ID.FN_ID_REQUEST_RANDOMMIXRESULT);
             Assert.Same(made, HenchUserDataTable.Singleton.Find(made.ID));
             Assert.Null(HenchUserDataTable.Singleton.Find("1"));
@@ -644,7 +630,7 @@ namespace Game.Tests
             Assert.Equal(coins - formula.CostCoins, Player.Coins);
 
             int gems = Player.Gems;
-            NetworkRig.Probe probe = rig.Succeed(c => ClientNetwork.RETRY_FORMMIX(c), FUNC_ID.FN_ID_RETRY_FORMULAMIX);
+            RuleProbe probe = rig.Succeed(c => ClientNetwork.RETRY_FORMMIX(c), FUNC_ID.FN_ID_RETRY_FORMULAMIX);
             RetryData retry = RetryDataTable.Singleton.Find(RetryData.RetryKind.RETRY_MIX.ToString());
             Assert.Equal(retry.Value, probe.Param(FUNC_ID.FN_ID_RETRY_FORMULAMIX));
             Assert.Equal(gems - retry.CostGem, Player.Gems);
@@ -662,7 +648,7 @@ namespace Game.Tests
             rig.LoggedIn();
             HenchEvolutionData formula = HenchEvolutionDataTable.Singleton.GetAll()[0];
             int coins = Player.Coins;
-            NetworkRig.Probe probe = rig.Succeed(c => ClientNetwork.START_EVOLVE(c, formula.ID, "1", new[] { "2" }), FUNC_ID.FN_ID_START_EVOLVE);
+            RuleProbe probe = rig.Succeed(c => ClientNetwork.START_EVOLVE(c, formula.ID, "1", new[] { "2" }), FUNC_ID.FN_ID_START_EVOLVE);
             Assert.Same(formula, probe.Param(FUNC_ID.FN_ID_START_EVOLVE));
             Assert.Equal(coins - formula.CostCoins, Player.Coins);
 
@@ -702,7 +688,7 @@ namespace Game.Tests
             rig.LoggedIn();
             StoreData item = StoreDataTable.Singleton.Find((string)rig.Row("ITEM")["productId"]);
             int coins = Player.Coins, gems = Player.Gems;
-            NetworkRig.Probe probe = rig.Send(c => ClientNetwork.PURCHASE_ITEM(c, item, gems / item.CostGem + 1), FUNC_ID.FN_ID_PURCHASE_ITEM_RELIANCE);
+            RuleProbe probe = rig.Send(c => ClientNetwork.PURCHASE_ITEM(c, item, gems / item.CostGem + 1), FUNC_ID.FN_ID_PURCHASE_ITEM_RELIANCE);
             Assert.Empty(probe.Successes);
             Assert.Equal(RESULT_CODE.FAIL_NOTENOUGH_GEM, probe.Failures.Single().Value);
             Assert.Equal(coins, Player.Coins);
@@ -721,12 +707,12 @@ namespace Game.Tests
             {
                 NetworkComm.Singleton.SERVER_URL = "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/m3/";
 
-                NetworkRig.Probe probe = new NetworkRig.Probe();
+                RuleProbe probe = new RuleProbe();
                 Assert.True(ClientNetwork.CHECK_VERSION(probe));
                 for (int i = 0; i < 10 && !probe.Answered(FUNC_ID.FN_ID_VERSION); i++) Engine.Step(SystemConfig.WWW_TIMEOUT / 3);
                 Assert.Equal(RESULT_CODE.FAIL_TIMEOUT, probe.Failures.Single().Value);
 
-                probe = new NetworkRig.Probe();
+                probe = new RuleProbe();
                 Assert.True(ClientNetwork.UPDATE_USERINFO(probe));
                 for (int i = 0; i < 10; i++) Engine.Step(SystemConfig.WWW_TIMEOUT / 3);
                 Assert.False(probe.Answered(FUNC_ID.FN_ID_GET_USER));
@@ -744,7 +730,7 @@ namespace Game.Tests
         [Fact]
         public void NetworkRefusesCallsItCantMake()
         {
-            NetworkRig.Probe probe = new NetworkRig.Probe();
+            RuleProbe probe = new RuleProbe();
             Assert.False(ClientNetwork.CHECK_VERSION(probe));
 
             rig.Connect();

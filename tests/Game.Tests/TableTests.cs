@@ -16,7 +16,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Keeps every reply a rule's request gets.
+    // A NetworkCaller of the test's own: keeps every reply it gets.
     sealed class RuleProbe : NetworkCaller
     {
         public readonly List<KeyValuePair<FUNC_ID, object>> Successes = new List<KeyValuePair<FUNC_ID, object>>();
@@ -25,6 +25,8 @@ namespace Game.Tests
         public void OnSuccessfulCall(FUNC_ID funcID, object param = null) { Successes.Add(new KeyValuePair<FUNC_ID, object>(funcID, param)); }
         public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.INVALID) { Failures.Add(new KeyValuePair<FUNC_ID, RESULT_CODE>(funcID, resultCode)); }
         public bool Succeeded(FUNC_ID funcID) { return Successes.Any(s => s.Key == funcID); }
+        public bool Answered(FUNC_ID funcID) { return Succeeded(funcID) || Failures.Any(f => f.Key == funcID); }
+        public object Param(FUNC_ID funcID) { return Successes.Last(s => s.Key == funcID).Value; }
     }
 
     // The shared set-up: a fresh engine, PlayerPrefs folder and emptied tables, and a NetworkComm
