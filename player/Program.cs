@@ -11,21 +11,24 @@
 //   --server URL  the game server's address, set as GAME_SERVER_URL, the setting NetworkComm.Start
 //                 reads; without it the environment's GAME_SERVER_URL is used.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
 
-static class Player
+public static class Player
 {
     // Scene "load": each object's name, then its scripts. The managers keep themselves across
     // scene loads (DontDestroyOnLoad); MainTutorialManager doesn't, so it sits on GameManager's
-    // object. "UI Root" carries the registry of the UI layer, kept across scene loads; the
-    // windows it would register come only with a scene.
+    // object, with the setter that registers its tutorial states beside it. "UI Root" carries the
+    // registry of the UI layer, kept across scene loads; the windows it would register come only
+    // with a scene. MasterAudio is set to persist between scenes, with the buses SoundManager
+    // mutes by name.
     static readonly string[][] LoadScene =
     {
-        new[] { "GameManager", "GameManager", "MainTutorialManager" },
+        new[] { "GameManager", "GameManager", "MainTutorialManager", "TFSSetterForMainTutorialManager" },
         new[] { "NetworkComm", "NetworkComm" },
         new[] { "M3FacebookComm", "M3FacebookComm" },
         new[] { "GameServiceManager", "GameServiceManager" },
@@ -36,6 +39,7 @@ static class Player
         new[] { "SceneLoader", "SceneLoader" },
         new[] { "MasterAudio", "MasterAudio", "SoundManager" },
         new[] { "UI Root", "UICompRegister" },
+        new[] { "AdTimer", "AdTimer" },
     };
 
     static int Main(string[] args)
@@ -55,10 +59,26 @@ static class Player
         Console.SetError(new CollapsingWriter(Console.Error));
         Console.WriteLine("Player: game server " + (Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "(the game's own address)"));
 
+        // As a scene loads: every object with its scripts and settings first, then each wakes up.
+        foreach (GameObject go in CreateLoadScene()) go.SetActive(true);
+
+        Console.WriteLine("Player: running frames" + (float.IsPositiveInfinity(seconds) ? " until the game quits" : " for " + seconds + " s"));
+        Engine.Run(seconds);
+        Console.Error.Flush();
+        Console.WriteLine("Player: " + (Engine.HasQuit ? "the game quit" : "time is up") + " after " + Time.time.ToString("0.0", CultureInfo.InvariantCulture) + " s");
+        GameObject manager = GameObject.Find("GameManager");
+        Component game = manager != null ? manager.GetComponent("GameManager") : null;
+        if (game != null) Console.WriteLine("Player: GameManager's state: " + game.GetType().GetField("CurrentGameState").GetValue(game));
+        Console.Out.Flush();
+        return 0;
+    }
+
+    // The objects of scene "load" with their scripts and settings, not yet awake (inactive).
+    public static GameObject[] CreateLoadScene()
+    {
         // The scripts are looked up by name among the loaded assemblies.
         Assembly.Load("Game");
 
-        // As a scene loads: every object with its scripts and settings first, then each wakes up.
         GameObject[] objects = new GameObject[LoadScene.Length];
         for (int i = 0; i < LoadScene.Length; i++)
         {
@@ -74,19 +94,15 @@ static class Player
                     objects[i].layer = LayerMask.NameToLayer("ui");
                     script.GetType().GetField("PersistAcrossScenes").SetValue(script, true);
                 }
+                MasterAudio audio = script as MasterAudio;
+                if (audio != null)
+                {
+                    audio.persistBetweenScenes = true;
+                    audio.groupBuses = new List<GroupBus> { new GroupBus("EFFECTSOUND"), new GroupBus("BGMSOUND") };
+                }
             }
         }
-        foreach (GameObject go in objects) go.SetActive(true);
-
-        Console.WriteLine("Player: running frames" + (float.IsPositiveInfinity(seconds) ? " until the game quits" : " for " + seconds + " s"));
-        Engine.Run(seconds);
-        Console.Error.Flush();
-        Console.WriteLine("Player: " + (Engine.HasQuit ? "the game quit" : "time is up") + " after " + Time.time.ToString("0.0", CultureInfo.InvariantCulture) + " s");
-        GameObject manager = GameObject.Find("GameManager");
-        Component game = manager != null ? manager.GetComponent("GameManager") : null;
-        if (game != null) Console.WriteLine("Player: GameManager's state: " + game.GetType().GetField("CurrentGameState").GetValue(game));
-        Console.Out.Flush();
-        return 0;
+        return objects;
     }
 }
 

@@ -193,7 +193,7 @@ public class UIFriends : UIWindow, NetworkCaller
 			return;
 		}
 
-		if (MainTutorialManager.Singleton != null && MainTutorialManager.Singleton.OnButtonClick(this, button))
+		if (MainTutorialManager.Singleton != null && !MainTutorialManager.Singleton.OnButtonClick(this, button))
 		{
 			return;
 		}

@@ -40,7 +40,20 @@ public class UIWindow : MonoBehaviour
     /// </summary>
     public bool EnableCleanupUIComps = false;
 
-    protected bool myIsOpened = false;
+    /// <summary>
+    /// Set by the scene, as it sets the other public fields, on a window it shows from the start:
+    /// such a window counts as opened until it is closed. A window laid out shut stays closed
+    /// until it is opened.
+    /// </summary>
+    public bool OpenedInScene = false;
+
+    private bool? myOpened = null;
+
+    protected bool myIsOpened
+    {
+        get { return myOpened ?? OpenedInScene; }
+        set { myOpened = value; }
+    }
 
     // The registered widgets by kind, then by name. A name can stand for several widgets, such as
     // the label on each button, so each keeps a list.

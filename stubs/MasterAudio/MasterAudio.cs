@@ -1,6 +1,7 @@
 // Stand-in for DarkTonic MasterAudio, written from the game's calls. The component sits on the
 // GameObject named "MasterAudio" (SoundManager is put beside it); its child objects are the
 // sound groups, by name. It holds the buses and which groups are sounding, and plays nothing.
+// persistBetweenScenes is the inspector setting that keeps the object across scene loads.
 // The game names this class, GroupBus and PlaySoundResult without a namespace.
 using System.Collections.Generic;
 using DarkTonic.MasterAudio;
@@ -9,6 +10,8 @@ using UnityEngine;
 public class MasterAudio : MonoBehaviour
 {
     public List<GroupBus> groupBuses = new List<GroupBus>();
+
+    public bool persistBetweenScenes = false;
 
     private static MasterAudio myInstance;
 
@@ -31,6 +34,10 @@ public class MasterAudio : MonoBehaviour
     void Awake()
     {
         myInstance = this;
+        if (persistBetweenScenes)
+        {
+            DontDestroyOnLoad(gameObject);
+        }
     }
 
     void OnDestroy()

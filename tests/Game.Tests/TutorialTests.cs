@@ -93,7 +93,11 @@ namespace Game.Tests
             FSMManager.Singleton.SetState(client, "NoSuchState");
             Assert.IsType<StepC>(client.CurrentState);
             Assert.False(FSMManager.Singleton.ContainsState("StepA", other));
-            Assert.False(FSMManager.Singleton.OnEvent(new Client(), "StepA", null));
+            // Between tutorials nothing is vetoed: no state, or the resting one.
+            Assert.True(FSMManager.Singleton.OnEvent(new Client(), "StepA", null));
+            FSMManager.Singleton.SetState(other, EmptyState.EMPTY_STATE_TYPENAME);
+            Assert.True(FSMManager.Singleton.OnGUIEvent(other, null, null));
+            Assert.True(FSMManager.Singleton.OnNetworkEvent(other, null));
         }
 
         // Job 44: the main tutorial waits for the data, registers its states, enters the open

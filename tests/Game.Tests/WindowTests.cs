@@ -15,13 +15,15 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // One test's world: TableKit's fresh engine, tables and queueing NetworkComm (kept across scene
-    // loads, as its Start keeps it), the console caught for failure messages, and the UI root with
-    // its persistent registry, under which the test lays out the windows its job looks up.
+    // One test's world: TableKit's fresh engine and tables, the objects of scene "load" exactly as
+    // player/ creates them, their NetworkComm queueing its calls for the test (TableKit.Net, kept
+    // across scene loads, as its Start keeps it), the console caught for failure messages, and
+    // under the scene's UI root the windows the test lays out as their scene shows them.
     sealed class WindowKit : IDisposable
     {
         readonly TextWriter myOut = Console.Out, myError = Console.Error;
         readonly StringWriter myLog = new StringWriter();
+        readonly GameObject[] myLoadScene;
         readonly GameObject myRoot;
         readonly List<GameObject> myManagers = new List<GameObject>();
         readonly GameObject myWindows;
@@ -33,12 +35,18 @@ namespace Game.Tests
             TableKit.Reset();
             UICompRegister.UICompRegisterList.Clear();
             Input.KeysDown.Clear();
+            // The game starts afresh: its first loading screen is the start's.
+            UILoadingScreen.IsLoadingForStart = true;
+            UnityEngine.Object.DestroyImmediate(TableKit.Net.gameObject);
+            myLoadScene = global::Player.CreateLoadScene();
+            TableKit.Net = myLoadScene.Select(go => go.GetComponent<NetworkComm>()).Single(net => net != null);
+            TableKit.Net.enabled = false;
+            NetworkComm.Singleton = TableKit.Net;
             UnityEngine.Object.DontDestroyOnLoad(TableKit.Net.gameObject);
-            myRoot = new GameObject("UI Root");
-            myRoot.SetActive(false);
-            myRoot.AddComponent<UICompRegister>().PersistAcrossScenes = true;
+            // The managers wake as the player wakes them; the UI root waits for the windows.
+            myRoot = myLoadScene.Single(go => go.name == "UI Root");
+            foreach (GameObject go in myLoadScene) go.SetActive(go != myRoot);
             myWindows = Child(myRoot, "Camera");
-            myWindows.SetActive(false);
         }
 
         public void Dispose()
@@ -53,13 +61,12 @@ namespace Game.Tests
 
         public string Log { get { return myLog.ToString(); } }
 
-        // The scenes load: the registry wakes first and scans the windows laid out, the managers
-        // start, then the windows.
+        // The scenes load: the registry wakes with the windows laid out under it and scans them,
+        // then the scenes' other managers start.
         public void Load()
         {
             myRoot.SetActive(true);
             foreach (GameObject manager in myManagers) manager.SetActive(true);
-            myWindows.SetActive(true);
             Frames(0.1f);
         }
 
@@ -94,19 +101,24 @@ namespace Game.Tests
             Input.KeysDown.Remove(KeyCode.Escape);
         }
 
-        // A manager of the scene, on an object named after it, waking with the windows.
+        // A manager of the scenes: scene "load"'s own, or one on an object named after it, waking
+        // with the windows.
         public T Manager<T>() where T : Component
         {
+            T manager = myLoadScene.Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null);
+            if (manager != null) return manager;
             GameObject go = new GameObject(typeof(T).Name);
             go.SetActive(false);
             myManagers.Add(go);
             return go.AddComponent<T>();
         }
 
+        // On its parent's layer, as the scene lays out the UI.
         public static GameObject Child(GameObject parent, string name)
         {
             GameObject go = new GameObject(name);
             go.transform.parent = parent.transform;
+            go.layer = parent.layer;
             return go;
         }
 
@@ -195,11 +207,13 @@ namespace Game.Tests
             return hud;
         }
 
-        // The loading screen of scene "load", its start objects and login buttons.
+        // The loading screen of scene "load", its start objects and login buttons, shown from the
+        // start as the scene lays it out.
         public UILoadingScreen LoadingScreen()
         {
             UIWindow window = Window<UIWindow>("UILoadingScreen", "Label_Version", "tip/Label_TipDesc", "bg/Texture_bg", "logo/Texture_logo",
                 "Label_LoadingText", "progressbar_loadingProgress", "Button_startGame", "guest/Button_loginGuest");
+            window.OpenedInScene = true;
             UILoadingScreen screen = window.gameObject.AddComponent<UILoadingScreen>();
             screen.ObjectListToShowForStart = new GameObject[0];
             screen.ObjectListNotToShowForStart = new GameObject[0];
@@ -578,6 +592,25 @@ namespace Game.Tests
             NetworkComm.WWWCallInstance call = WindowKit.Call(FUNC_ID.FN_ID_GET_USER);
             Assert.True(Engine.RunUntil(() => call.GotServerResponse, 5f), kit.Log);
             call.RelayServerResponse();
+        }
+
+        // Job 1: on the first start, a tap on the guest button of the loading screen, shown as its
+        // scene lays it out and never opened by the game, starts the login.
+        [Fact]
+        public void WindowFirstStartGuestTapSendsTheLogin()
+        {
+            GameManager game = kit.Manager<GameManager>();
+            UILoadingScreen loading = kit.LoadingScreen();
+            kit.Window<UIGameService>("UIGameService");
+            kit.Messagebox<UIMessagebox>();
+            TableKit.Net.IsConnectedToServer = true;
+            kit.Load();
+            Assert.True(game.CurrentGameState == "PluginLoginState", game.CurrentGameState + "\n" + kit.Log);
+
+            kit.Click(loading.GetUIWindow(), "Button_loginGuest");
+            kit.Frames(0.1f);
+            Assert.True(game.CurrentGameState == "LoginState", game.CurrentGameState + "\n" + kit.Log);
+            Assert.NotNull(WindowKit.Call(FUNC_ID.FN_ID_LOGIN_USER));
         }
 
         // Job 51: on the login buttons the back key only shows a notice; with a box open, it is the

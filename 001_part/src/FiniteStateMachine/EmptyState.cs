@@ -3,8 +3,9 @@ using UnityEngine;
 namespace FiniteStateMachine
 {
     /// <summary>
-    /// The state that does nothing and takes no event. The machine rests in it between tutorials,
-    /// and every tutorial state derives from it, overriding only what it handles.
+    /// The state that does nothing. The machine rests in it between tutorials, where it vetoes no
+    /// event; every tutorial state derives from it, overriding only what it handles, and refuses
+    /// the events it doesn't handle.
     /// </summary>
     public class EmptyState : TypedFiniteState
     {
@@ -22,24 +23,29 @@ namespace FiniteStateMachine
         {
         }
 
+        private bool IsResting
+        {
+            get { return GetType() == typeof(EmptyState); }
+        }
+
         public override bool OnEvent(object client, object param, object sender)
         {
-            return false;
+            return IsResting;
         }
 
         public override bool OnGUIEvent(object client, object param, object sender)
         {
-            return false;
+            return IsResting;
         }
 
         public override bool OnNetworkEvent(object client, object param)
         {
-            return false;
+            return IsResting;
         }
 
         public override bool OnMouseEvent(object client, EventType param)
         {
-            return false;
+            return IsResting;
         }
     }
 }

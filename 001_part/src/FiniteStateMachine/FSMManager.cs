@@ -78,24 +78,28 @@ namespace FiniteStateMachine
             }
         }
 
+        /// <summary>
+        /// The events go to the client's current state, whose answer true lets the caller go on;
+        /// a client with no state vetoes nothing.
+        /// </summary>
         public bool OnEvent(FSMClient client, object param, object sender)
         {
-            return client.CurrentState != null && client.CurrentState.OnEvent(client, param, sender);
+            return client.CurrentState == null || client.CurrentState.OnEvent(client, param, sender);
         }
 
         public bool OnGUIEvent(FSMClient client, object param, object sender)
         {
-            return client.CurrentState != null && client.CurrentState.OnGUIEvent(client, param, sender);
+            return client.CurrentState == null || client.CurrentState.OnGUIEvent(client, param, sender);
         }
 
         public bool OnNetworkEvent(FSMClient client, object param)
         {
-            return client.CurrentState != null && client.CurrentState.OnNetworkEvent(client, param);
+            return client.CurrentState == null || client.CurrentState.OnNetworkEvent(client, param);
         }
 
         public bool OnMouseEvent(FSMClient client, EventType param)
         {
-            return client.CurrentState != null && client.CurrentState.OnMouseEvent(client, param);
+            return client.CurrentState == null || client.CurrentState.OnMouseEvent(client, param);
         }
 
         private TypedFiniteState FindState(string stateName, FSMClient client)
