@@ -105,6 +105,7 @@ namespace Game.Tests
         {
             TableKit.TearDown();
             SystemConfig.URL_ASSETBUNDLE = myAssetBundleURL;
+            AndroidRateUsPopUp.Choice = "REMIND";
             if (myBundleServer != null) myBundleServer.Close();
             Console.SetOut(myOut);
             Console.SetError(myError);
@@ -152,6 +153,61 @@ namespace Game.Tests
             Assert.Equal(1, submitted);
         }
 
+        // Job 6: a won battle that takes the player to a listed level (10 earns the seventh
+        // achievement) reports it when the result's tap brings up the level-up window.
+        [Fact]
+        public void ServiceLevelReachedInBattleReportsItsAchievement()
+        {
+            using (WindowKit windows = new WindowKit())
+            {
+                TableKit.LoadAllData();
+                GameServiceManager service = windows.Manager<GameServiceManager>();
+                windows.Manager<M3FacebookComm>();
+                windows.Manager<AnalyticsManager>();
+                windows.Manager<AdManager>();
+                ResultManager result = windows.Manager<ResultManager>();
+                result.StageClear = windows.Window<UIWindow>("UIStageClear");
+                result.WindowReward = windows.Window<UIWindow>("UIReward", "Button_Tap");
+                UILevelup levelup = result.windowLevelup = windows.Window<UILevelup>("UILevelUp", "Label_level", "Label_title", "reward/Label_socialReward",
+                    "Sprite_socialReward", "Button_Tap", "Button_postFacebook");
+                levelup.GridSetter = WindowKit.Child(levelup.gameObject, "rewards").AddComponent<RewardGridSetter>();
+                levelup.GridSetter.GridReward = levelup.GridSetter.gameObject.AddComponent<UIGrid>();
+                SlotReward slot = levelup.GridSetter.PrefabSlotReward = new GameObject("slot").AddComponent<SlotReward>();
+                slot.LabelCost = WindowKit.Child(slot.gameObject, "cost").AddComponent<UILabel>();
+                slot.SpriteReward = WindowKit.Child(slot.gameObject, "icon").AddComponent<UISprite>();
+                windows.Load();
+                service.GameServiceLogin(null, null);
+
+                // The battle's replies as the result has them: level 9 before the reward, 10 after.
+                result.myRewardData = new NetworkComm.EncounterReward { LevelBeforeReward = 9 };
+                result.levelupReward = new NetworkComm.LevelupReward();
+                UserDataTable.Singleton.Player.Level = 10;
+                result.SetResultScene(ResultManager.RESULTSCENEKIND.RESULT_THIRD);
+                windows.Frames(2f);
+                windows.Click(result.WindowReward, "Button_Tap");
+
+                Assert.True(levelup.IsOpened, windows.Log);
+                Assert.Equal(new[] { service.Achievements[6] }, ServiceKit.Kept<HashSet<string>>(GooglePlayManager.instance, "myUnlocked"));
+            }
+        }
+
+        // Job 6: the enemy of a listed stage's last wave falls on its first clear (10105 earns the
+        // fifth achievement), and the clear reports it.
+        [Fact]
+        public void ServiceFirstClearOfAListedStageReportsItsAchievement()
+        {
+            TableKit.LoadAllData();
+            BoardRig rig = BoardRig.Build();
+            GameServiceManager service = ServiceKit.Add<GameServiceManager>("GameServiceManager");
+            ServiceKit.Add<M3FacebookComm>("M3FacebookComm");
+            rig.Run(BoardRig.Frame);
+            service.GameServiceLogin(null, null);
+
+            rig.Turn.NextWave(CurTurn.Enemy);
+
+            Assert.Equal(new[] { service.Achievements[4] }, ServiceKit.Kept<HashSet<string>>(GooglePlayManager.instance, "myUnlocked"));
+        }
+
         // Job 7: the rate prompt is due 72 days after the first look, a "remind me" starts the wait
         // again, and once rated it is never due.
         [Fact]
@@ -177,6 +233,44 @@ namespace Game.Tests
             Assert.True(SystemConfig.HasRatedThisApp);
             wait(SystemConfig.TIME_TOASK_RATE_THISAPP);
             Assert.False(SystemConfig.NeedToAskRateThisAppForPassingTime);
+        }
+
+        // Job 7: the rate button asks; answered "later" the app stays unrated and the wait starts
+        // again; answered "rate" it is rated, and the button then opens the store page.
+        [Fact]
+        public void ServiceRateButtonAsksUntilRatedThenOpensTheStore()
+        {
+            using (WindowKit windows = new WindowKit())
+            {
+                windows.Manager<GameManager>();
+                windows.Manager<M3FacebookComm>();
+                windows.Manager<GameServiceManager>();
+                UILoadingScreen loading = windows.LoadingScreen();
+                WindowKit.Widget(loading.gameObject, "Button_00rate");
+                windows.Window<UIGameService>("UIGameService");
+                TableKit.Net.IsConnectedToServer = true;
+                // Back at the login buttons after the first start, where the loading screen opens.
+                UILoadingScreen.IsLoadingForStart = false;
+                windows.Load();
+                Action rate = () =>
+                {
+                    windows.Click(loading.GetUIWindow(), "Button_00rate");
+                    windows.Frames(0.1f);
+                };
+                // Asked long ago, not rated.
+                SystemConfig.StoredDataRated = new[] { "0", "0" };
+
+                rate();
+                Assert.False(SystemConfig.HasRatedThisApp);
+                Assert.NotEqual("0", SystemConfig.StoredDataRated[1]);
+
+                AndroidRateUsPopUp.Choice = AndroidDialogResult.RATED.ToString();
+                rate();
+                Assert.True(SystemConfig.HasRatedThisApp);
+                Assert.DoesNotContain("Application.OpenURL", windows.Log);
+                rate();
+                Assert.Contains("Application.OpenURL: " + SystemConfig.URL_TO_DOWNLOAD_APP, windows.Log);
+            }
         }
 
         // Job 9: a changed bundle URL clears the cache and the download setting; a check for zones
