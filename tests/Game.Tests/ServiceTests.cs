@@ -166,6 +166,8 @@ namespace Game.Tests
                 windows.Manager<AnalyticsManager>();
                 windows.Manager<AdManager>();
                 ResultManager result = windows.Manager<ResultManager>();
+                // On the UI layer, as the battle scene has it.
+                result.gameObject.layer = LayerMask.NameToLayer("ui");
                 result.StageClear = windows.Window<UIWindow>("UIStageClear");
                 result.WindowReward = windows.Window<UIWindow>("UIReward", "Button_Tap");
                 UILevelup levelup = result.windowLevelup = windows.Window<UILevelup>("UILevelUp", "Label_level", "Label_title", "reward/Label_socialReward",
@@ -249,8 +251,6 @@ namespace Game.Tests
                 WindowKit.Widget(loading.gameObject, "Button_00rate");
                 windows.Window<UIGameService>("UIGameService");
                 TableKit.Net.IsConnectedToServer = true;
-                // Back at the login buttons after the first start, where the loading screen opens.
-                UILoadingScreen.IsLoadingForStart = false;
                 windows.Load();
                 Action rate = () =>
                 {
