@@ -282,10 +282,11 @@ public class GameManager : MonoBehaviour, NetworkCaller
         // it.
         myReloadGameReason = NetworkComm.Singleton.ReloadNetworkReason;
         NetworkComm.Singleton.ReloadNetworkReason = null;
-        TurnManager.Reset();
-        // Asset bundles are left alone during login, since the scenes have not been entered yet.
+        // The battle state and the asset bundles are left alone during login, since the scenes
+        // have not been entered yet.
         if (myCurrentGameState != new GameState(LoginState))
         {
+            TurnManager.Reset();
             AssetBundleManager.Reset();
         }
         UIWindow.CloseEventBlock();
@@ -1293,7 +1294,7 @@ public class GameManager : MonoBehaviour, NetworkCaller
 				myCurrentGameState = new GameState (CheckTutorialState);
 			}
 		}
-        else if (funcID == FUNC_ID.FN_ID_SELECT_DEFAULTHENCH)
+        else if (funcID == FUNC_ID.FN_ID_SELECT_DEFAULTHENCH || funcID == FUNC_ID.FN_ID_SELECT_TEAM)
         {
             UILoadingScreen.Singleton.LoadingProgress = 1f;
 
@@ -1323,10 +1324,10 @@ public class GameManager : MonoBehaviour, NetworkCaller
             UILoadingScreen.Singleton.SetLoadingText("LABEL_LOADING01");
             ClientNetwork.UPDATE_ALLDATA(this);
         }
-		else if (funcID == FUNC_ID.FN_ID_GET_RANDOMUSER)
+		else if (funcID == FUNC_ID.FN_ID_GET_RANDOMUSER || funcID == FUNC_ID.FN_ID_CHANGE_NAME)
 		{
-			// Ignored outside login. During login it leads to avatar selection or a full data
-			// load.
+			// Ignored outside login (the nickname box also opens in town). During login it leads
+			// to avatar selection or a full data load.
 			if (myCurrentGameState != new GameState(LoginState))
 				return;
 

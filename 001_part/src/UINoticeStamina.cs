@@ -141,9 +141,7 @@ public class UINoticeStamina : UIWindow, NetworkCaller {
 			return;
 		}
 		
-		// This branch tests only whether a close button exists, not whether it was the one
-		// clicked.
-		if (GetUIButton("button_close") != null)
+		if (GetUIButton("button_close") == _button)
 		{
 			Close();
 			// After closing, the notification window is opened. Tutorial and quest processing run

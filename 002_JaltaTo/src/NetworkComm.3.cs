@@ -571,8 +571,10 @@ public partial class NetworkComm
 
 	virtual protected void ReceiveMail (RESULT_CODE result, NCaller input, JsonData jsonData)
 	{
-		ZENTATROLogger.Log("TODO: 140228: Need to implement", ZENTATROLogger.LEVEL.WARNING);
 		if (result == RESULT_CODE.SUCCESS) {
+			var mailTable = MailDataTable.Singleton != null ? MailDataTable.Singleton : new MailDataTable ();
+
+			LoadEachTable(jsonData, mailTable);
 			input.Caller.OnSuccessfulCall (FUNC_ID.FN_ID_GET_MAIL);
 		} else {
 			input.Caller.OnFailedCall (FUNC_ID.FN_ID_GET_MAIL, result);

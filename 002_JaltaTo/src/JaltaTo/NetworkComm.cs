@@ -269,6 +269,25 @@ using LitJson;
             if (SpecialEncounterDataTable.Singleton != null) SpecialEncounterDataTable.Singleton.Clear();
             if (DailyMissionDataTable.Singleton != null) DailyMissionDataTable.Singleton.Clear();
             if (StoreDataTable.Singleton != null) StoreDataTable.Singleton.Clear();
+            // The tables the game reads without a check once the data is in are made even when
+            // no row of their kind comes (an empty mailbox, no friends, no world boss...).
+            if (FriendDataTable.Singleton == null) new FriendDataTable();
+            if (SkillDataTable.Singleton == null) new SkillDataTable();
+            if (HenchMixingRateDataTable.Singleton == null) new HenchMixingRateDataTable();
+            if (HenchUserDataTable.Singleton == null) new HenchUserDataTable();
+            if (HenchTeamDataTable.Singleton == null) new HenchTeamDataTable();
+            if (QuestDataTable.Singleton == null) new QuestDataTable();
+            if (EncounterDataTable.Singleton == null) new EncounterDataTable();
+            if (EncounterQuestDataTable.Singleton == null) new EncounterQuestDataTable();
+            if (MailDataTable.Singleton == null) new MailDataTable();
+            if (NotificationDataTable.Singleton == null) new NotificationDataTable();
+            if (RetryDataTable.Singleton == null) new RetryDataTable();
+            if (HenchPriceDataTable.Singleton == null) new HenchPriceDataTable();
+            if (PVPRankingRewardDataTable.Singleton == null) new PVPRankingRewardDataTable();
+            if (WorldBossDataTable.Singleton == null) new WorldBossDataTable();
+            if (DailyRewardDataTable.Singleton == null) new DailyRewardDataTable();
+            if (SpecialEncounterDataTable.Singleton == null) new SpecialEncounterDataTable();
+            if (DailyMissionDataTable.Singleton == null) new DailyMissionDataTable();
 
             // When table is given, every row goes to that one table and dataKind is never read.
             // When it is null, each row picks its table from its own dataKind.
