@@ -30,8 +30,6 @@ namespace Game.Tests
             }
             GC.Collect();
             GC.WaitForPendingFinalizers();
-            // Nor shown its first loading screen.
-            UILoadingScreen.IsLoadingForStart = true;
         }
 
         public void Dispose() { kit.Dispose(); }
@@ -61,24 +59,11 @@ namespace Game.Tests
             return call;
         }
 
-        // Scene "load" as the login uses it: the managers, the loading screen with its buttons,
+        // Scene "load" as the login uses it: player/'s objects, the loading screen with its buttons,
         // the boxes the LOGIN answer opens, and the window scene "main" opens first; the server
         // reached.
         UIMessagebox Boot()
         {
-            kit.Manager<GameManager>();
-            kit.Manager<SceneLoader>();
-            kit.Manager<AnalyticsManager>();
-            kit.Manager<AssetBundleManager>();
-            kit.Manager<IAPManager>();
-            kit.Manager<M3FacebookComm>();
-            kit.Manager<GameServiceManager>();
-            // MasterAudio with its two buses, set to persist across scenes.
-            MasterAudio audio = kit.Manager<MasterAudio>();
-            audio.groupBuses.Add(new GroupBus("EFFECTSOUND"));
-            audio.groupBuses.Add(new GroupBus("BGMSOUND"));
-            audio.gameObject.AddComponent<SoundManager>();
-            UnityEngine.Object.DontDestroyOnLoad(audio.gameObject);
             WindowKit.Widget(kit.LoadingScreen().gameObject, "facebook/Button_loginFacebook");
             kit.Window<UIGameService>("UIGameService");
             UIMessagebox box = kit.Messagebox<UIMessagebox>();
@@ -96,8 +81,6 @@ namespace Game.Tests
             kit.Window<UIWindow>("UIQuestDialog");
             TableKit.Net.IsConnectedToServer = true;
             kit.Load();
-            // Laid out open in the scene.
-            UILoadingScreen.Singleton.GetUIWindow().Open();
             Assert.True(Game.CurrentGameState == "PluginLoginState", Game.CurrentGameState + "\n" + kit.Log);
             return box;
         }
