@@ -15,7 +15,8 @@
 //                                          a message to every script (e.g. OnApplicationPause).
 //   Engine.HasQuit                         Application.Quit was called and OnApplicationQuit sent.
 //   Engine.LevelNames                      the build's level names by index (LoadLevel(int)).
-//   Engine.Reset()                         drops every object and timer and sets the clock to zero.
+//   Engine.Reset()                         drops every object and timer, lets the pointer go and sets
+//                                          the clock to zero.
 //
 // Script messages (Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable, OnDestroy,
 // OnLevelWasLoaded, OnApplicationPause, OnApplicationQuit, and SendMessage names) are found by
@@ -126,6 +127,7 @@ namespace UnityEngine
             Application.s_loadedLevelName = "";
             Application.s_loadedLevel = 0;
             Time.ResetClock();
+            Input.ResetPointer();
         }
 
         static void Wipe(GameObject go)

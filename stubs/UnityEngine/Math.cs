@@ -375,6 +375,9 @@ namespace UnityEngine
             m_direction = direction.normalized;
         }
 
+        internal Vector3 origin { get { return m_origin; } }
+        internal Vector3 direction { get { return m_direction; } }
+
         public override string ToString() { return string.Format("Origin: {0}, Dir: {1}", m_origin, m_direction); }
     }
 }

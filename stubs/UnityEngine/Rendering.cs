@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's rendering and physics classes (renderers, materials, shaders,
 // textures, cameras, colliders, Physics, LayerMask), written from the game's calls. Nothing is drawn:
-// these hold what they are given. Cameras do the plain projection arithmetic for the fixed Screen.
+// these hold what they are given. Cameras do the plain projection arithmetic for the fixed Screen,
+// and Physics.Raycast finds the box colliders a ray crosses.
 using System;
 using System.Collections.Generic;
 
@@ -215,6 +216,32 @@ namespace UnityEngine
     {
         public Vector3 center { get; set; } = Vector3.zero;
         public Vector3 size { get; set; } = Vector3.one;
+
+        // Where the ray first enters the box, in world distance along it; a ray starting inside
+        // does not hit it, as in the engine.
+        internal bool Cross(Ray ray, out float distance)
+        {
+            Vector3 origin = transform.InverseTransformPoint(ray.origin);
+            Vector3 direction = transform.InverseTransformPoint(ray.origin + ray.direction) - origin;
+            Vector3 min = center - size * 0.5f, max = center + size * 0.5f;
+            float near = float.NegativeInfinity, far = float.PositiveInfinity;
+            for (int axis = 0; axis < 3; axis++)
+            {
+                float o = At(origin, axis), d = At(direction, axis), lo = At(min, axis), hi = At(max, axis);
+                if (d == 0f)
+                {
+                    if (o < lo || o > hi) near = float.PositiveInfinity;
+                    continue;
+                }
+                float t1 = (lo - o) / d, t2 = (hi - o) / d;
+                near = Math.Max(near, Math.Min(t1, t2));
+                far = Math.Min(far, Math.Max(t1, t2));
+            }
+            distance = near;
+            return near <= far && near >= 0f;
+        }
+
+        static float At(Vector3 v, int axis) { return axis == 0 ? v.x : axis == 1 ? v.y : v.z; }
     }
 
     public struct RaycastHit
@@ -223,13 +250,22 @@ namespace UnityEngine
         public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
-    // There is no physics scene: rays hit nothing.
+    // Rays hit the box colliders of active objects.
     public static class Physics
     {
+        // The nearest enabled collider the ray enters within the distance.
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
         {
             hitInfo = new RaycastHit();
-            return false;
+            foreach (Object o in Object.FindObjectsOfType(typeof(BoxCollider)))
+            {
+                BoxCollider box = (BoxCollider)o;
+                float at;
+                if (!box.enabled || !box.Cross(ray, out at) || at > distance) continue;
+                distance = at;
+                hitInfo.collider = box;
+            }
+            return hitInfo.collider != null;
         }
     }
 

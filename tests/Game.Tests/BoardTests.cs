@@ -96,7 +96,12 @@ namespace Game.Tests
             GameObject cam = new GameObject("Main Camera");
             cam.tag = "MainCamera";
             cam.layer = LayerMask.NameToLayer("puzzle_ui");
-            cam.AddComponent<Camera>();
+            // The UI camera: orthographic, a unit to a pixel, its clip planes either side of the board.
+            Camera camera = cam.AddComponent<Camera>();
+            camera.orthographic = true;
+            camera.orthographicSize = Screen.height / 2;
+            camera.nearClipPlane = -10f;
+            camera.farClipPlane = 10f;
             new GameObject("BoardEffectParent");
             rig.AddArt();
 
@@ -301,6 +306,22 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The player's own drag, read by PuzzleManager.Update: the pointer pressed on the first
+        /// rune, moved over the others, resting a fifth of a second on each, then let go.
+        /// </summary>
+        public void PointerDrag(params Rune[] runes)
+        {
+            Input.PointerDown = true;
+            foreach (Rune rune in runes)
+            {
+                Input.Pointer = Camera.main.WorldToScreenPoint(rune.transform.position);
+                Run(0.2f);
+            }
+            Input.PointerDown = false;
+            Engine.Step(Frame);
+        }
+
+        /// <summary>
         /// The rune at (x, y) made a bomb of the given shape, as BombSystem.MakeExplosionType does.
         /// </summary>
         public T MakeBomb<T>(int x, int y, BOMB_TYPE shape, BOMB_LEVEL level, Rune.PERMISSION owner) where T : Bomb
@@ -481,6 +502,52 @@ namespace Game.Tests
             Assert.Equal(enemyHp - 60, rig.Enemy.GetHp());
             Assert.Equal(CurTurn.Enemy, rig.Board.Turn);
             Assert.False(rig.Board.CanInput);
+        }
+
+        // Job 15 by the player's own hand: pressed on a rune and dragged over two more of its
+        // type, the chain pops on release and the turn goes over.
+        [Fact]
+        public void BoardPointerDragPopsTheChain()
+        {
+            BoardRig rig = BoardRig.Build(BoardRig.Member(HenchData.HenchRace.DRAGON, 120, speed: 20));
+            rig.Turn.StartGame();
+            rig.NoChains();
+            rig.Line(SkillData.RuneType.ELEMENTAL, 3, 0, 4, 0, 5, 0);
+            Rune[] chain = rig.Line(SkillData.RuneType.MACHINE, 0, 5, 1, 5, 2, 5);
+
+            rig.PointerDrag(chain);
+
+            Assert.True(rig.RunUntil(() => rig.TurnPassedTo(CurTurn.Enemy), 30f));
+            foreach (Rune rune in chain)
+            {
+                Assert.True(rune == null);
+            }
+            Assert.Equal(1000 - 60, rig.Enemy.GetHp());
+        }
+
+        // The drag's rules: a rune of another type and the enemy's bomb are passed over, and
+        // stepping back onto the last but one rune takes the last one off; two runes left pop
+        // nothing and the player keeps the turn.
+        [Fact]
+        public void BoardPointerDragKeepsToItsRules()
+        {
+            BoardRig rig = BoardRig.Build(BoardRig.Member(HenchData.HenchRace.DRAGON, 120, speed: 20));
+            rig.Turn.StartGame();
+            rig.NoChains();
+            Rune[] chain = rig.Line(SkillData.RuneType.MACHINE, 0, 5, 1, 5, 2, 5);
+            rig.MakeBomb<BombDot>(1, 4, BOMB_TYPE.DOT, BOMB_LEVEL.LEVEL1, Rune.PERMISSION.ENEMY);
+
+            rig.PointerDrag(rig.Cell(0, 5), rig.Cell(1, 4), rig.Cell(0, 4), rig.Cell(1, 5), rig.Cell(2, 5), rig.Cell(1, 5));
+
+            rig.Run(1f);
+            foreach (Rune rune in chain)
+            {
+                Assert.True(rune != null);
+            }
+            Assert.True(rig.Settled);
+            Assert.Equal(CurTurn.Player, rig.Turn.Turn);
+            Assert.True(rig.Board.CanInput);
+            Assert.Equal(1000, rig.Enemy.GetHp());
         }
 
         // Job 16: on its turn the enemy's PVEAI searches the board, plays its heaviest chain, and
