@@ -198,10 +198,11 @@ namespace UnityEngine
         }
     }
 
-    // A downloaded bundle; the art inside it can't be had, so it holds nothing.
+    // A downloaded bundle; the art inside it can't be had, so each asset is a blank placeholder of
+    // the type asked for, as Resources gives it.
     public class AssetBundle : Object
     {
-        public Object Load(string name, Type type) { return null; }
+        public Object Load(string name, Type type) { return Resources.Blank(this.name + "/" + name, name, type); }
         public Object[] LoadAll() { return new Object[0]; }
         public void Unload(bool unloadAllLoadedObjects) { m_destroyed = true; }
     }

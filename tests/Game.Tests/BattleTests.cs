@@ -120,6 +120,56 @@ namespace Game.Tests
             Assert.Equal(1f, Time.timeScale);
         }
 
+        /// <summary>
+        /// The battle scene's result windows, under a UI root with its registry, as ResultManager
+        /// opens them.
+        /// </summary>
+        static ResultManager Results(BoardRig rig)
+        {
+            UICompRegister.UICompRegisterList.Clear();
+            GameObject root = new GameObject("UI Root");
+            root.AddComponent<UICompRegister>();
+            ResultManager results = WindowKit.Child(root, "ResultManager").AddComponent<ResultManager>();
+            results.WindowBackground = WindowKit.Child(root, "UIBackground").AddComponent<UIWindow>();
+            results.WindowLastPang = WindowKit.Child(root, "UILastPang").AddComponent<UIWindow>();
+            results.WindowResult = WindowKit.Child(root, "UIResult").AddComponent<UIWindow>();
+            results.ParentVictory = WindowKit.Child(results.WindowResult.gameObject, "victory");
+            results.ParentLose = WindowKit.Child(results.WindowResult.gameObject, "lose");
+            results.windowKO = WindowKit.Child(root, "KO");
+            rig.Turn.ManagerResult = results;
+            return results;
+        }
+
+        // Job 17: the chain that fells the last enemy also charges the leader's skill; the last
+        // pang spends the charge on a bolt whose bombs go off on the board, then the result window
+        // opens on the victory.
+        [Fact]
+        public void BattleWonWithAChargedSkillEndsInTheLastPangAndTheResult()
+        {
+            HenchUserData player = BoardRig.Member(HenchData.HenchRace.DRAGON, 120, speed: 20);
+            player.Skill[0].RuneCost = 3;
+            BoardRig rig = BoardRig.Build(player, BoardRig.Member(HenchData.HenchRace.AQUA, 60, hp: 50));
+            // What the stage's start leaves: the stage played, its reward waves and tables.
+            EncounterDataTable.Singleton.SubzoneToPlay = rig.Stage;
+            rig.Turn.RewardWave = new bool[1];
+            if (RetryDataTable.Singleton == null) new RetryDataTable();
+            if (EncounterQuestDataTable.Singleton == null) new EncounterQuestDataTable();
+            new GameObject("AdManager").AddComponent<AdManager>();
+            ResultManager results = Results(rig);
+            // The bolt's prefab in the game's Resources flies with MoveRune.
+            ((GameObject)Resources.Load("Effects/rune_bolt_lastpang")).AddComponent<MoveRune>();
+            rig.Turn.StartGame();
+            rig.NoChains();
+
+            rig.PointerDrag(rig.Line(SkillData.RuneType.DRAGON, 0, 5, 1, 5, 2, 5));
+
+            Assert.True(rig.RunUntil(() => results.WindowResult.IsOpened, 60f));
+            Assert.Equal(0, rig.Board.SkillChargingCount[0].SkillChargingCurCount);
+            Assert.Equal(PuzzleManager.LASTBOMBSTATE.END, rig.Board.lastbombstate);
+            Assert.True(results.ParentVictory.activeSelf);
+            Assert.False(results.ParentLose.activeSelf);
+        }
+
         // Six runes deal the full attack; a leader's own rune type adds 25%; the speed bonus
         // multiplies, except in the tutorial.
         [Fact]

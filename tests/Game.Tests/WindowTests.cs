@@ -393,6 +393,46 @@ namespace Game.Tests
             Assert.True(friendPicker.IsOpened, kit.Log);
         }
 
+        // Job 13 on a first visit: no leader stands in the subzone yet, so the first tap on a
+        // stage drops it there with its effect, then picks the stage and opens the friend picker.
+        [Fact]
+        public void WindowFirstStageTapDropsTheLeaderAndSelectsTheStage()
+        {
+            TableKit.LoadAllData(TableKit.AllRows.Replace("'costStamina':2,'isOpened':true,'isCleared':false,'isNew':true",
+                "'costStamina':2,'isOpened':true,'isCleared':false,'isNew':false"));
+            kit.Manager<AnalyticsManager>();
+            kit.Manager<AssetBundleManager>();
+            ScreenManager screens = kit.Map();
+            Zone zone = kit.Screen<Zone>("DRAGON", "button_1");
+            zone.Dungeon = EncounterData.DungeonKind.DRAGON;
+            WindowKit.Grid(zone, "button_1", Grid2D.GridTypes.Zone, EncounterData.DungeonKind.DRAGON);
+            Subzone subzone = kit.Screen<Subzone>("DRAGON_01", "stages/button_1");
+            subzone.Dungeon = EncounterData.DungeonKind.DRAGON;
+            subzone.ZoneID = 1;
+            WindowKit.Grid(subzone, "stages/button_1", Grid2D.GridTypes.Subzone, EncounterData.DungeonKind.DRAGON);
+            UIWindow friendPicker = kit.Window<UIWindow>("UIFriendHench");
+            WindowKit.Art();
+            kit.Load();
+            // No stage played yet, and the first stage's quest dialog seen.
+            EncounterDataTable.Singleton.PreviouslySubzoneToPlay = null;
+            EncounterQuestDataTable.Singleton.Find("10101").HasShownDialog = true;
+            screens.changeScreen(ScreenManager.Screen.DragonZone);
+            kit.Frames(0.5f);
+            kit.Click(zone, "button_1");
+            kit.Frames(0.5f);
+            Assert.True(subzone.IsOpened, kit.Log);
+
+            kit.Click(subzone, "button_1");
+            Assert.True(subzone.IsMovingGamePiece);
+            kit.Frames(1f);
+
+            Assert.False(subzone.IsMovingGamePiece, kit.Log);
+            Assert.Same(EncounterDataTable.Singleton.Find("10101"), EncounterDataTable.Singleton.SubzoneToPlay);
+            Assert.True(friendPicker.IsOpened, kit.Log);
+            Transform piece = subzone.GetUIButton("button_1").transform.parent.Find("101");
+            Assert.True(piece != null && piece.localScale == Vector3.one, kit.Log);
+        }
+
         // Job 21: the level-up popup shows the new level and the share reward; sharing on Facebook
         // asks for the reward once, and its answer pays it.
         [Fact]
