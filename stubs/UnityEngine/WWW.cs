@@ -2,11 +2,14 @@
 // game's calls. WWW does real HTTP with System.Net.Http (GET, or POST of bytes or a WWWForm) on a
 // background task; isDone flips when it has finished, and a coroutine that yields it waits until then.
 // file:// URLs are read from disk. Downloaded images and asset bundles are blank placeholders.
+// A refused connection, an unknown host and an unreachable network are reported in the engine's
+// texts ("couldn't connect to host", "Could not resolve host: <host>", "ENETUNREACH").
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 
@@ -93,10 +96,29 @@ namespace UnityEngine
             {
                 Exception inner = e;
                 while (inner.InnerException != null) inner = inner.InnerException;
-                m_error = inner.Message;
+                m_error = EngineError(inner as SocketException) ?? inner.Message;
             }
             if (m_error == null && m_cacheVersion >= 0) Caching.Remember(m_url, m_cacheVersion);
             m_done = true;
+        }
+
+        // The engine's own texts for the socket failures the game tells apart.
+        string EngineError(SocketException e)
+        {
+            if (e == null) return null;
+            switch (e.SocketErrorCode)
+            {
+                case SocketError.ConnectionRefused:
+                case SocketError.HostUnreachable:
+                    return "couldn't connect to host";
+                case SocketError.HostNotFound:
+                case SocketError.TryAgain:
+                case SocketError.NoData:
+                    return "Could not resolve host: " + new Uri(m_url).Host;
+                case SocketError.NetworkUnreachable:
+                    return "connect failed: ENETUNREACH (Network is unreachable)";
+            }
+            return null;
         }
 
         public string url { get { return m_url; } }

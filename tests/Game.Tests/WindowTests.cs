@@ -8,6 +8,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using JaltaTo;
 using PathologicalGames;
 using UnityEngine;
@@ -607,6 +609,28 @@ namespace Game.Tests
             Fail();
             kit.Frames(0.3f);
             kit.BackKey();
+            kit.Frames(0.1f);
+            Assert.True(Engine.HasQuit, kit.Log);
+        }
+
+        // Job 51: with the server stopped nothing answers on its port: the box for a dead network
+        // comes up instead of the reload box, and its only button quits.
+        [Fact]
+        public void WindowStoppedServerShowsTheDeadNetworkBox()
+        {
+            UIMessagebox box = kit.Messagebox<UIMessagebox>();
+            kit.Load();
+            TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+            server.Start();
+            server.Stop();
+            TableKit.Net.SERVER_URL = "http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port + "/m3/";
+
+            Fail();
+            Assert.True(box.IsOpened, kit.Log);
+            Assert.Equal("2_DESCRIPTION", box.GetUILabel("Label_message").text);
+            Assert.Equal("0_QUIT", box.GetUILabel("Label_textok", box.GetUIButton("button_ok").transform).text);
+            kit.Frames(0.3f);
+            kit.Click(box, "button_ok");
             kit.Frames(0.1f);
             Assert.True(Engine.HasQuit, kit.Log);
         }
