@@ -1,14 +1,17 @@
-// Tests of the jobs the windows drive (jobs.md §3: 11, 12, 13, 21, 25, 43, 50, 51), through the
-// game's own UI path (§4): windows and widgets laid out under a UI root as a scene holds them,
-// named as the code looks them up; UICompRegister registers them on the first frame; a touch goes
-// in with UICamera.Click and through UIEventListener to the layer's click delegate and the window's
-// handler. Requests are read off NetworkComm's call queue (TableKit, TableTests.cs) and answered
-// through their handlers; scene changes, the game state and the boxes are read back.
+// Tests of the jobs the windows drive (jobs.md §3: 1, 11, 12, 13, 21, 25, 26, 31, 43, 44, 50,
+// 51), through the game's own UI path (§4): windows and widgets laid out under a UI root as a scene
+// holds them, named as the code looks them up; UICompRegister registers them on the first frame; a
+// touch goes in with UICamera.Click and through UIEventListener to the layer's click delegate and
+// the window's handler. Requests are read off NetworkComm's call queue (TableKit, TableTests.cs) and
+// answered through their handlers; scene changes, the game state and the boxes are read back.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using FiniteStateMachine;
 using JaltaTo;
+using LitJson;
 using PathologicalGames;
 using UnityEngine;
 using Xunit;
@@ -27,6 +30,7 @@ namespace Game.Tests
         readonly GameObject myRoot;
         readonly List<GameObject> myManagers = new List<GameObject>();
         readonly GameObject myWindows;
+        GameObject myPrefabs;
 
         public WindowKit()
         {
@@ -70,16 +74,17 @@ namespace Game.Tests
             Frames(0.1f);
         }
 
-        // Art the bundles would leave in their pools: a blank icon atlas and the leader's model.
+        // Art the bundles would leave in their pools: blank icon, bomb and skill atlases and the
+        // player's henchs' models.
         public static void Art()
         {
-            foreach (KeyValuePair<AssetVersionData.AssetBundleKind, string> art in new Dictionary<AssetVersionData.AssetBundleKind, string>
-                { { AssetVersionData.AssetBundleKind.ABKIND_ICON, "icon_0" }, { AssetVersionData.AssetBundleKind.ABKIND_HENCH, "101" } })
+            const AssetVersionData.AssetBundleKind icon = AssetVersionData.AssetBundleKind.ABKIND_ICON, hench = AssetVersionData.AssetBundleKind.ABKIND_HENCH;
+            foreach ((AssetVersionData.AssetBundleKind kind, string name) in new[] { (icon, "icon_0"), (icon, "bomb_icons"), (icon, "skill_1000"), (hench, "101"), (hench, "102") })
             {
-                GameObject prefab = new GameObject(art.Value);
+                GameObject prefab = new GameObject(name);
                 prefab.SetActive(false);
-                if (art.Key == AssetVersionData.AssetBundleKind.ABKIND_ICON) prefab.AddComponent<UIAtlas>();
-                PoolManager.Pools[AssetVersionData.GetKeyword(art.Key)].CreatePrefabPool(new PrefabPool(prefab.transform) { preloadAmount = 0 });
+                if (kind == icon) prefab.AddComponent<UIAtlas>();
+                PoolManager.Pools[AssetVersionData.GetKeyword(kind)].CreatePrefabPool(new PrefabPool(prefab.transform) { preloadAmount = 0 });
             }
         }
 
@@ -131,6 +136,18 @@ namespace Game.Tests
             return window;
         }
 
+        // A prefab the windows instantiate, as its asset holds it: outside the scene and never
+        // awake itself (Instantiate wakes its copies); its component chosen by its name, as Widget.
+        public GameObject Prefab(string name)
+        {
+            if (myPrefabs == null)
+            {
+                myPrefabs = new GameObject("Prefabs");
+                myPrefabs.SetActive(false);
+            }
+            return Widget(myPrefabs, name);
+        }
+
         // A window the job only looks at while it is shut: laid out inactive, so it never starts.
         public T Shut<T>(string name) where T : UIWindow
         {
@@ -177,6 +194,20 @@ namespace Game.Tests
             return parent;
         }
 
+        // The script's fields of these names linked to children of the same names, as the scene's
+        // inspector links them: a GameObject or Transform field to a plain child, any other to a
+        // child carrying a component of the field's type.
+        public static void Link(Component script, params string[] fields)
+        {
+            foreach (string name in fields)
+            {
+                FieldInfo field = script.GetType().GetField(name);
+                GameObject child = Child(script.gameObject, name);
+                field.SetValue(script, field.FieldType == typeof(GameObject) ? child
+                    : field.FieldType == typeof(Transform) ? child.transform : (object)child.AddComponent(field.FieldType));
+            }
+        }
+
         // An Animation holding the named clips, as the scene gives them.
         public static Animation Clips(GameObject go, params string[] names)
         {
@@ -205,6 +236,19 @@ namespace Game.Tests
             Clips(hud.gameObject, clips);
             hud.MenuAnimClip = clips.Select(c => hud.GetComponent<Animation>()[c].clip).ToList();
             return hud;
+        }
+
+        // The town's navigation with its menu buttons and the clips it slides its town and campus
+        // menus with.
+        public UINavigation Navigation()
+        {
+            UINavigation navigation = Screen<UINavigation>("UINavigation", "button_01Campus/mark/Sprite_new", "button_02Store", "button_03Social",
+                "button_04Mail/mark/Sprite_new", "button_05Boss/mark/Sprite_new", "button_arena", "button_02Fusion", "button_03Random",
+                "button_04Formula/mark/Sprite_new", "button_05Evolve/mark/Sprite_new", "button_world", "button_boss");
+            navigation.LeftTownMenu = Clips(Child(navigation.gameObject, "LeftTown"), "town_left");
+            navigation.RightTownMenu = Clips(Child(navigation.gameObject, "RightTown"), "town_right");
+            navigation.LeftCampusMenu = Clips(Child(navigation.gameObject, "LeftCampus"), "campus_left");
+            return navigation;
         }
 
         // The loading screen of scene "load", its start objects and login buttons, shown from the
@@ -278,6 +322,13 @@ namespace Game.Tests
   'saleCostCoin':0,'saleCostGem':0,'saleCostSocialPoint':0,'saleCostRealCurrency':'0','startSalePeriod':'','endSalePeriod':'','endSalePeriodServerTime':'0'},
  ";
 
+        // The main tutorial's second quest, open: the tutorial that leads from the town to the map.
+        const string Tutorial1002 = @"{'dataKind':11,'id':'1002','type':'NONE','isTutorial':true,'isInteractive':false,'isStoryQuest':false,'titleId':'','descriptionId':'',
+  'targetIcon':'','questGiverImage':'','destCondKind':'NONE','destCond':'','countCondKind':'NONE','countCond':0,'maxCountCond':0,'boolCondKind':'NONE','boolCond':false,
+  'equestCond':'','isOpened':true,'isCleared':false,'getReward':false,'isNew':true,'rewardCoin':0,'rewardGem':0,'rewardExp':0,'rewardHenchId':'','rewardHenchNumber':0,
+  'rewardFormulaId':'','dialogId':[],'leftSpeakerImage':[],'rightSpeakerImage':[],'speakerSide':[]},
+ ";
+
         static bool Shown(GameObject go) { return go.transform.localScale == Vector3.one; }
 
         // Job 11: the options' logout, confirmed in the box, signs out of Facebook, forgets the
@@ -330,12 +381,7 @@ namespace Game.Tests
             WindowKit.Art();
             UIHUD hud = kit.Hud();
             ScreenManager screens = kit.Map();
-            UINavigation navigation = kit.Screen<UINavigation>("UINavigation", "button_01Campus/mark/Sprite_new", "button_02Store", "button_03Social",
-                "button_04Mail/mark/Sprite_new", "button_05Boss/mark/Sprite_new", "button_arena", "button_02Fusion", "button_03Random",
-                "button_04Formula/mark/Sprite_new", "button_05Evolve/mark/Sprite_new", "button_world", "button_boss");
-            navigation.LeftTownMenu = WindowKit.Clips(WindowKit.Child(navigation.gameObject, "LeftTown"), "town_left");
-            navigation.RightTownMenu = WindowKit.Clips(WindowKit.Child(navigation.gameObject, "RightTown"), "town_right");
-            navigation.LeftCampusMenu = WindowKit.Clips(WindowKit.Child(navigation.gameObject, "LeftCampus"), "campus_left");
+            UINavigation navigation = kit.Navigation();
             kit.Load();
 
             Assert.Equal(ScreenManager.Screen.Town, screens.currentScreen);
@@ -356,6 +402,132 @@ namespace Game.Tests
             Assert.True(WorldMap.GetWorldMap().IsOpened);
             Assert.False(navigation.IsOpened);
             Assert.Equal(15, (int)TableKit.Body(WindowKit.Call(FUNC_ID.FN_ID_GET_RANDOMUSER))["userNumber"]);
+        }
+
+        // Job 44: in the tutorial to the map, the navigation takes no tap but the world button's,
+        // and that one only once the tutorial has pointed at it; then it goes to the world map and
+        // the tutorial on to its next step.
+        [Fact]
+        public void WindowTutorialLetsOnlyItsButtonThrough()
+        {
+            TableKit.LoadAllData(TableKit.AllRows.Replace("{'dataKind':12,", Tutorial1002 + "{'dataKind':12,"));
+            WindowKit.Art();
+            kit.Hud();
+            ScreenManager screens = kit.Map();
+            UINavigation navigation = kit.Navigation();
+            kit.Window<UITutorialFocus>(UITutorialFocus.UIName, "focus/texture_focus").gameObject.AddComponent<UIPanel>();
+            kit.Window<UITutorialArrow>("UITutorialArrow", "arrow/Sprite_arrow").gameObject.AddComponent<UIPanel>();
+            kit.Load();
+            MainTutorialManager tutorial = MainTutorialManager.Singleton;
+            Assert.IsType<EmptyState>(tutorial.CurrentState);
+
+            // As GameManager starts the tutorial on entering the town.
+            tutorial.ProcessTutorial();
+            Assert.IsType<Tutorial_1002.Tutorial_1002_Start>(tutorial.CurrentState);
+            UIHUD.OpenUIsForTown();
+            kit.Frames(0.5f);
+            // Not yet pointed at, the world button does nothing; nor does the campus button, which
+            // this tutorial leaves shown, before or after.
+            kit.Click(navigation, "button_world");
+            kit.Click(navigation, "button_01Campus");
+            kit.Frames(1f);
+            kit.Click(navigation, "button_01Campus");
+            kit.Frames(0.5f);
+            Assert.True(screens.currentScreen == ScreenManager.Screen.Town, screens.currentScreen + "\n" + kit.Log);
+            Assert.IsType<Tutorial_1002.Tutorial_1002_Start>(tutorial.CurrentState);
+
+            kit.Click(navigation, "button_world");
+            kit.Frames(0.5f);
+            Assert.True(screens.currentScreen == ScreenManager.Screen.WorldMap, screens.currentScreen + "\n" + kit.Log);
+            Assert.IsType<Tutorial_1002.Tutorial_1002_01>(tutorial.CurrentState);
+        }
+
+        // Job 31: with no tutorial running, the store opened on its coin tab, as the HUD's coin
+        // button opens it, lists the coin item at its price; a tap on it asks in the box, and yes
+        // sends its purchase.
+        [Fact]
+        public void WindowStoreCoinTapSendsThePurchase()
+        {
+            TableKit.LoadAllData();
+            WindowKit.Art();
+            kit.Hud();
+            UIMessagebox box = kit.Messagebox<UIMessagebox>();
+            UIStore store = kit.Window<UIStore>("UIStore", "henchSale/Label_henchSale", "formulaSale/Label_formulaSale", "coinSale/Label_coinSale",
+                "gemSale/Label_gemSale", "Label_Count", "checkbox_coin");
+            store.coinToggle = store.transform.Find("checkbox_coin").GetComponent<UIToggle>();
+            store.GridStoreItemsList = WindowKit.Child(store.gameObject, "grid").AddComponent<UIGrid>();
+            store.buyWindowPanel = WindowKit.Child(store.gameObject, "buyWindow").AddComponent<UIPanel>();
+            store.prefabStoreItem = kit.Prefab("button_item");
+            WindowKit.Link(store.prefabStoreItem.AddComponent<UIButtonItemSlot>(), "item_name", "item_explanation", "item_cost", "item_image",
+                "item_Contentsimage", "sprite_costkind", "sprite_mark", "sale", "label_saleCost", "sprite_saleCostKind");
+            kit.Load();
+
+            UIStore.OpenUIForStore(UIStore.TransactionType.COIN);
+            kit.Frames(0.3f);
+            Assert.True(store.IsOpened, kit.Log);
+            UIButtonItemSlot coin = store.GridStoreItemsList.GetComponentsInChildren<UIButtonItemSlot>().Single();
+            Assert.Equal("coin_1000", coin.ID);
+            Assert.Equal("7", coin.item_cost.text);
+
+            kit.Click(store, coin.name);
+            Assert.True(box.IsOpened, kit.Log);
+            Assert.Equal("14_DESCRIPTION", box.GetUILabel("Label_message").text);
+            kit.Frames(0.3f);
+            kit.Click(box, "button_yes");
+            JsonData request = TableKit.Body(WindowKit.Call(FUNC_ID.FN_ID_PURCHASE_ITEM_RELIANCE));
+            Assert.Equal("coin_1000", (string)request["productId"]);
+            Assert.Equal(1, (int)request["numberToBuy"]);
+        }
+
+        // Job 26: the team edit, opened from the town where the team view shows the player's team,
+        // shows that team; a tap on another team with a leader shows that team and sends
+        // SELECT_TEAM, whose answer makes it the player's team.
+        [Fact]
+        public void WindowTeamChoiceSelectsTheTeam()
+        {
+            TableKit.LoadAllData(TableKit.AllRows.Replace("{'dataKind':10,", "{'dataKind':9,'id':'2','member1Id':'h2','member2Id':''},\n {'dataKind':10,"));
+            WindowKit.Art();
+            kit.Hud();
+            ScreenManager screens = kit.Map();
+            kit.Shut<UIStore>("UIStore");
+            // The town's team view, shown from the start.
+            UIHenchView view = kit.Window<UIHenchView>("UIHenchView", "label_leadHenchInfo", "label_leadHenchLevel", "sprite_leadRunetype",
+                "sprite_StrongOppRunetype", "sprite_WeakOppRunetype", "label_subHenchInfo");
+            view.OpenedInScene = true;
+            view.gameObject.AddComponent<Animation>();
+            WindowKit.Link(view, "CameraForUI3DHench", "ParentMainHench", "ParentSubHench", "MainPlatform", "SubPlatform", "MainHenchRaritySetter");
+            UITeam team = kit.Window<UITeam>("UITeam", "checkbox_team1", "checkbox_team2");
+            UITeamInfo info = WindowKit.Child(team.gameObject, "info").AddComponent<UITeamInfo>();
+            WindowKit.Link(info, "LabelHP");
+            UITeamSPCAbility abilities = WindowKit.Child(team.gameObject, "abilities").AddComponent<UITeamSPCAbility>();
+            WindowKit.Link(abilities, "button_PW1", "button_PW2", "button_SKL1", "button_SKL2", "button_SKL3");
+            foreach (UIButton button in abilities.GetComponentsInChildren<UIButton>(true))
+            {
+                foreach (string part in new[] { "sprite_SPC", "sprite_runetype", "label_cast_value" }) WindowKit.Widget(button.gameObject, part);
+            }
+            WindowKit.Link(WindowKit.Child(team.gameObject, "difference").AddComponent<UITeamInfoDifference>(), "LabelHPDifference", "LabelATKDifference",
+                "LabelSPDDifference", "LabelSPCDifference", "fr_HP", "fr_ATK", "fr_SPC", "fr_SPD");
+            kit.Load();
+            kit.Frames(0.2f);
+            Assert.Equal(HenchUserDataTable.Singleton.Find("h1").Name, view.GetUILabel("label_leadHenchInfo").text);
+
+            // As a quest's way to the team edit opens it.
+            screens.JumpToTeamEdit(true);
+            kit.Frames(0.2f);
+            Assert.True(team.IsOpened, kit.Log);
+            Assert.Equal(ScreenManager.Screen.TeamEdit, screens.currentScreen);
+            Assert.Equal(HenchTeamDataTable.Singleton.Find("1").HP.ToString(), info.LabelHP.text);
+
+            UICamera.Click(team.GetUICheckbox("checkbox_team2").gameObject);
+            kit.Frames(0.2f);
+            NetworkComm.WWWCallInstance call = WindowKit.Call(FUNC_ID.FN_ID_SELECT_TEAM);
+            Assert.Equal("2", (string)TableKit.Body(call)["id"]);
+            Assert.Equal(HenchTeamDataTable.Singleton.Find("2").HP.ToString(), info.LabelHP.text);
+            Assert.Equal(HenchUserDataTable.Singleton.Find("h2").Name, view.GetUILabel("label_leadHenchInfo").text);
+
+            call.OnReceiveEvent(RESULT_CODE.SUCCESS, call.Input, TableKit.Json("{'id':'2'}"));
+            Assert.Equal("2", Player.TeamID);
+            Assert.Equal("2", HenchTeamDataTable.Singleton.CurTeamData.ID);
         }
 
         // Job 13: from the world map a dungeon's zone, then its first subzone, where the leader
