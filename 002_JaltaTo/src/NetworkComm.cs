@@ -149,11 +149,22 @@ public partial class NetworkComm : MonoBehaviour, JaltaTo.NetworkCaller
 
         SERVER_URL = "http://game-server.example:8007/m3/";
 
-        // GAME_SERVER_URL, when set, points the game at another server, such as one on this machine.
+        // GAME_SERVER_URL, when set, points the game at another server, such as one on this machine;
+        // ASSETBUNDLE_URL and IMAGERESOURCE_URL point it at other hosts of its bundles and images.
         string serverURL = System.Environment.GetEnvironmentVariable("GAME_SERVER_URL");
         if(!string.IsNullOrEmpty(serverURL))
         {
             SERVER_URL = serverURL;
+        }
+        string assetBundleURL = System.Environment.GetEnvironmentVariable("ASSETBUNDLE_URL");
+        if(!string.IsNullOrEmpty(assetBundleURL))
+        {
+            SystemConfig.URL_ASSETBUNDLE = assetBundleURL;
+        }
+        string imageResourceURL = System.Environment.GetEnvironmentVariable("IMAGERESOURCE_URL");
+        if(!string.IsNullOrEmpty(imageResourceURL))
+        {
+            SystemConfig.URL_IMAGERESOURCE = imageResourceURL;
         }
         
         StartCoroutine(Connecting());

@@ -138,7 +138,8 @@ public class SystemConfig {
 	public const string FILE_EXTENSION_ASSETBUNDLE 		= ".nta";
 
 	#region -- Url --
-	// Production server
+	// Production server; the settings IMAGERESOURCE_URL and ASSETBUNDLE_URL, read by NetworkComm.Start,
+	// name other hosts.
 	public static string URL_IMAGERESOURCE = "http://cdn.samplestudio.example/samplepublisher/puzzlehench/Image/";
 	public static string URL_ASSETBUNDLE = "http://cdn.samplestudio.example/samplepublisher/puzzlehench/AssetBundles_Android1.2.0/";
 	/// <summary>
