@@ -5,9 +5,14 @@
 // the fields that the client's Receive* handler for that function reads, made from the rows of
 // its data file and from the request's own values. The data file (data.json beside it) holds rows
 // by DATA_KIND name in the field names the client's data tables read, the arena's PVPOPPONENT and
-// PVPRANKING rows, the aids for sale (AID, as the client's AID table), each stage's waves, and a
-// few numbers. The rows are changed in memory as the calls go, so that costs and rewards add up
-// within a run; nothing is saved.
+// PVPRANKING rows, the aids for sale (AID, as the client's AID table), each stage's waves, the
+// row a new player starts with, the social rewards, and a few numbers. Each USER row is a stored
+// player; the henches, teams and mail that are a player's own carry his userId, and his friends
+// are the FRIEND rows his friendIds name. The rows are changed in memory as the calls go, so that
+// costs and rewards add up within a run; nothing is saved.
+// A GET asks for a file this server stands in for the game's hosts with: bundles/FILENAME.nta,
+// the bundle of an ASSETVERSION row, and images/NAME, the image of a notification; each is a
+// blank placeholder.
 // A real-money purchase is refused: this server can't verify a store receipt.
 // Usage: GameServer PORT [DATA_FILE]
 using System;
@@ -24,7 +29,10 @@ static class GameServer
     static JsonObject Data;
     static JsonObject Request;
     static RESULT_CODE Result;
-    static int LastCustomId;
+    static int LastId;
+    // The player the last login answered for, and the host:port the client reaches this server at.
+    static string PlayerId;
+    static string Host;
 
     static int Main(string[] args)
     {
@@ -35,31 +43,44 @@ static class GameServer
         }
         string dataFile = args.Length > 1 ? args[1] : Path.Combine(AppContext.BaseDirectory, "data.json");
         Data = JsonNode.Parse(File.ReadAllText(dataFile)).AsObject();
-        // Henches' ids are never given twice, not even those of henches gone.
-        LastCustomId = Rows("HENCHUSER").Select(h => int.TryParse((string)h["customId"], out int n) ? n : 0).DefaultIfEmpty(0).Max();
+        // New players', henches' and mails' ids are never given twice, not even those of rows gone.
+        LastId = Data["rows"].AsObject().SelectMany(k => k.Value.AsArray()).SelectMany(r => new[] { r["customId"], r["userId"] })
+            .Select(id => id != null && int.TryParse(id.ToString(), out int n) ? n : 0).DefaultIfEmpty(0).Max();
 
         HttpListener listener = new HttpListener();
         listener.Prefixes.Add("http://127.0.0.1:" + int.Parse(args[0]) + "/");
         listener.Start();
-        Console.WriteLine("GameServer: listening on http://127.0.0.1:" + args[0] + "/ with " + dataFile);
+        Console.WriteLine("GameServer: listening on http://127.0.0.1:" + args[0] + "/ with " + dataFile
+            + "; bundles at http://127.0.0.1:" + args[0] + "/bundles/, images at http://127.0.0.1:" + args[0] + "/images/");
 
         while (true)
         {
             HttpListenerContext context = listener.GetContext();
+            Host = context.Request.Url.Authority;
             string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
             byte[] reply;
-            try
+            if (context.Request.HttpMethod == "GET")
             {
-                reply = Encoding.UTF8.GetBytes(Answer(body).ToJsonString());
+                reply = Placeholder(context.Request.Url.AbsolutePath);
+                Console.WriteLine("GameServer: GET " + context.Request.Url.AbsolutePath + " -> " + (reply == null ? "not found" : reply.Length + " bytes"));
+                if (reply == null) context.Response.StatusCode = 404;
+                reply = reply ?? new byte[0];
             }
-            catch (Exception e)
+            else
             {
-                // A call this server can't read, or one naming rows its data lacks.
-                Console.WriteLine("GameServer: can't answer " + body + ": " + e.Message);
-                context.Response.StatusCode = 500;
-                reply = new byte[0];
+                try
+                {
+                    reply = Encoding.UTF8.GetBytes(Answer(body).ToJsonString());
+                }
+                catch (Exception e)
+                {
+                    // A call this server can't read, or one naming rows its data lacks.
+                    Console.WriteLine("GameServer: can't answer " + body + ": " + e.Message);
+                    context.Response.StatusCode = 500;
+                    reply = new byte[0];
+                }
             }
-            context.Response.ContentType = "application/json";
+            context.Response.ContentType = context.Request.HttpMethod == "GET" ? "application/octet-stream" : "application/json";
             context.Response.ContentLength64 = reply.Length;
             context.Response.OutputStream.Write(reply, 0, reply.Length);
             context.Response.Close();
@@ -74,8 +95,19 @@ static class GameServer
         Request = call["request"] as JsonObject ?? new JsonObject();
         Result = RESULT_CODE.SUCCESS;
 
+        // The day's login reward is the client's to add to the balances the login and its data
+        // load gave it (UIDailyRewards), so it is credited with the next call.
+        if (funcID != FUNC_ID.FN_ID_LOGIN_USER && funcID != FUNC_ID.FN_ID_GET_ALLDATA && (bool)User["dailyRewardDue"])
+        {
+            JsonObject user = User, reward = Find("DAILYREWARD", "loginDay", user["rewardDay"].ToString());
+            int times = (bool)user["isBoosterReward"] ? (int)user["boosterTimes"] : 1;
+            user["coin"] = (int)user["coin"] + (int)reward["rewardCoin"] * times;
+            user["gem"] = (int)user["gem"] + (int)reward["rewardGem"] * times;
+            user["dailyRewardDue"] = false;
+        }
+
         JsonNode response = Respond(funcID) ?? new JsonObject();
-        if (Result != RESULT_CODE.SUCCESS)
+        if (!Result.ToString().StartsWith("SUCCESS"))
         {
             response = new JsonObject();
         }
@@ -88,7 +120,7 @@ static class GameServer
         };
     }
 
-    // The reads that answer with the rows of one kind, as they are now.
+    // The reads that answer with the player's rows of one kind, as they are now.
     static readonly Dictionary<FUNC_ID, string> TableReads = new Dictionary<FUNC_ID, string>
     {
         { FUNC_ID.FN_ID_GET_FRIEND, "FRIEND" }, { FUNC_ID.FN_ID_GET_SKILL, "SKILL" }, { FUNC_ID.FN_ID_GET_EVOLVE, "EVOLUTION" },
@@ -104,7 +136,7 @@ static class GameServer
     static JsonNode Respond(FUNC_ID funcID)
     {
         JsonObject user = User;
-        if (TableReads.ContainsKey(funcID)) return Rows(TableReads[funcID]).DeepClone();
+        if (TableReads.ContainsKey(funcID)) return new JsonArray(Mine(TableReads[funcID]).Select(Sent).ToArray());
         switch (funcID)
         {
             case FUNC_ID.FN_ID_VERSION:
@@ -112,33 +144,70 @@ static class GameServer
                 return new JsonObject { ["serverTime"] = DateTime.Now.Ticks / TimeSpan.TicksPerSecond, ["clientVersion"] = (string)Data["clientVersion"] };
 
             case FUNC_ID.FN_ID_LOGIN_USER:
+            {
+                // The player is the stored one the request names; with no id, the one who holds its
+                // service platform id, or else a new player made from the data's newPlayer row.
+                JsonObject holder = Str("servicePlatformId") == "" ? null : FindUser("servicePlatformId", Str("servicePlatformId"));
+                JsonObject player = Str("userId") != "" ? FindUser("userId", Str("userId")) : holder ?? NewPlayer();
+                if (player == null) return Fail(RESULT_CODE.FAIL_NOTEXISTED_ID);
+                PlayerId = (string)player["userId"];
+                NewDay(player);
+                player["appFriendIds"] = Request["appFriendId"]?.DeepClone() ?? new JsonArray();
+                JsonObject reply = player.DeepClone().AsObject();
+                if (holder != null && (holder != player || Str("userId") == ""))
+                {
+                    // The platform id belongs to a stored player other than the one asking: the
+                    // reply names him, and the client offers to go on as him.
+                    reply["otherAccount"] = new JsonObject { ["userId"] = (string)holder["userId"], ["name"] = (string)holder["name"], ["level"] = (int)holder["level"] };
+                    Result = HasHench(holder) ? RESULT_CODE.SUCCESS_WITH_OTHERACCOUNT : RESULT_CODE.SUCCESS_WITH_OTHERACCOUNT_WITHOUT_DEFAULTHENCH;
+                    return reply;
+                }
+                if (Str("servicePlatformId") != "") Link(player);
+                if (!HasHench(player)) Result = RESULT_CODE.SUCCESS_WITHOUT_DEFAULTHENCH;
+                return player.DeepClone();
+            }
             case FUNC_ID.FN_ID_TRY_CONVERSION:
-                if (!string.IsNullOrEmpty(Str("userId"))) user["userId"] = Str("userId");
-                user["servicePlatformId"] = Str("servicePlatformId");
-                user["servicePlatformKind"] = ((ServicePlatform)Int("servicePlatform")).ToString();
-                return funcID == FUNC_ID.FN_ID_LOGIN_USER ? user.DeepClone() : new JsonObject { ["userId"] = (string)user["userId"] };
+            {
+                // The player's account takes the service platform id from whoever held it.
+                JsonObject player = FindUser("userId", Str("userId"));
+                if (player == null) return Fail(RESULT_CODE.FAIL_NOTEXISTED_ID);
+                foreach (JsonNode holder in Rows("USER").Where(u => (string)u["servicePlatformId"] == Str("servicePlatformId")))
+                {
+                    holder["servicePlatformId"] = "";
+                    holder["servicePlatformKind"] = ServicePlatform.NONE.ToString();
+                }
+                Link(player);
+                PlayerId = (string)player["userId"];
+                if (!HasHench(player)) Result = RESULT_CODE.SUCCESS_WITHOUT_DEFAULTHENCH;
+                return new JsonObject { ["userId"] = PlayerId };
+            }
 
             case FUNC_ID.FN_ID_CHANGE_NAME:
                 user["name"] = Str("userName");
                 return new JsonObject { ["userName"] = Str("userName") };
 
             case FUNC_ID.FN_ID_SELECT_DEFAULTHENCH:
+            {
                 if (Find("HENCH", "id", Str("henchId")) == null) return Fail(RESULT_CODE.FAIL_NOTEXISTED_HENCH);
-                AddHench(Str("henchId"));
+                JsonObject hench = AddHench(Str("henchId"));
+                // A new player's team is made with it as leader.
+                if (Find("HENCHTEAM", "id", (string)user["teamId"]) == null)
+                    Rows("HENCHTEAM").Add(new JsonObject { ["id"] = (string)user["teamId"], ["member1Id"] = (string)hench["customId"], ["member2Id"] = "", ["userId"] = PlayerId });
                 return null;
+            }
 
             case FUNC_ID.FN_ID_GET_ALLDATA:
-                // Grouped by kind, each row marked with its dataKind, in the data file's order:
-                // a row's table may look up rows loaded before it (the henches of the player,
-                // his friends and teams).
+                // The player's rows grouped by kind, each row marked with its dataKind, in the data
+                // file's order: a row's table may look up rows loaded before it (the henches of
+                // the player, his friends and teams).
                 JsonArray groups = new JsonArray();
                 foreach (KeyValuePair<string, JsonNode> rows in Data["rows"].AsObject())
                 {
                     if (!Enum.TryParse(rows.Key, out DATA_KIND kind)) continue;
                     JsonArray group = new JsonArray();
-                    foreach (JsonNode row in rows.Value.AsArray())
+                    foreach (JsonObject row in Mine(rows.Key))
                     {
-                        JsonObject marked = row.DeepClone().AsObject();
+                        JsonObject marked = Sent(row).AsObject();
                         marked["dataKind"] = (int)kind;
                         group.Add(marked);
                     }
@@ -247,7 +316,7 @@ static class GameServer
                 {
                     ["stamina"] = (int)user["stamina"], ["rewardHenchNum"] = reward == null ? 0 : (int)reward["rewardHenchNumber"],
                     ["rewardFormNum"] = reward == null || (string)reward["rewardFormulaKind"] == "FORMULA_NONE" ? 0 : 1,
-                    ["rewardSocialPoint"] = socialPoint, ["bossKind"] = "NONE", ["wave"] = waves.DeepClone(), ["waveSize"] = waves.Count
+                    ["rewardSocialPoint"] = socialPoint, ["bossKind"] = (string)stage["bossKind"], ["wave"] = waves.DeepClone(), ["waveSize"] = waves.Count
                 };
             }
             case FUNC_ID.FN_ID_REQUEST_BATTLERESULT:
@@ -265,10 +334,8 @@ static class GameServer
                 bool formula = reward != null && Int("rewardFormNum") > 0;
                 reply["stageRewardFormulaKind"] = formula ? (string)reward["rewardFormulaKind"] : "FORMULA_NONE";
                 reply["stageRewardFormulaId"] = formula ? ((string)reward["rewardFormulaId"]).Split('~')[0] : "";
-                // The henches won are drawn from the reward's range of hench ids "first~last".
-                string[] range = reward == null ? new[] { "", "" } : ((string)reward["rewardHench"] + "~" + (string)reward["rewardHench"]).Split('~');
-                string[] kinds = Rows("HENCH").Select(h => (string)h["id"]).Where(id => string.CompareOrdinal(id, range[0]) >= 0 && string.CompareOrdinal(id, range[1]) <= 0).ToArray();
-                reply["stageReward"] = new JsonArray(Enumerable.Range(0, kinds.Length == 0 ? 0 : Int("rewardHenchNum")).Select(i => (JsonNode)AddHench(kinds[Random.Shared.Next(kinds.Length)])).ToArray());
+                // The henches won are drawn from the reward's range of hench ids.
+                reply["stageReward"] = AddHenches(reward == null ? "" : (string)reward["rewardHench"], Int("rewardHenchNum"));
                 user["coin"] = (int)user["coin"] + coin + Int("runeForBonus");
                 JsonObject equest = Find("ENCOUNTERQUEST", "id", Str("id"));
                 // The stage's encounter quest is cleared when the battle met its conditions.
@@ -401,6 +468,11 @@ static class GameServer
                 int number = Math.Max(1, Int("numberToBuy"));
                 int costSocial = (int)item[sale ? "saleCostSocialPoint" : "costSocialPoint"] * number;
                 if ((int)user["socialPoint"] < costSocial) return Fail(RESULT_CODE.FAIL);
+                // A formula item gives the first formula of its rewardFormulaId range not yet
+                // unlocked; none left is sold out.
+                JsonObject formula = (string)item["rewardFormulaKind"] == "FORMULA_NONE" ? null
+                    : Rows("MIXING").FirstOrDefault(m => InRange((string)m["id"], (string)item["rewardFormulaId"]) && !(bool)m["isUnlocked"]) as JsonObject;
+                if ((string)item["rewardFormulaKind"] != "FORMULA_NONE" && formula == null) return Fail(RESULT_CODE.FAIL_SOLDOUT_ITEM);
                 JsonObject reply = Pay((int)item[sale ? "saleCostCoin" : "costCoin"] * number, (int)item[sale ? "saleCostGem" : "costGem"] * number);
                 if (reply == null) return null;
                 user["socialPoint"] = (int)user["socialPoint"] - costSocial;
@@ -408,9 +480,11 @@ static class GameServer
                 // The client adds the rewards to the totals above.
                 reply["rewardCoin"] = (int)item["rewardCoin"] * number;
                 reply["rewardGem"] = (int)item["rewardGem"] * number;
-                reply["rewardFormulaKind"] = "FORMULA_NONE";
-                reply["rewardFormulaId"] = "";
-                reply["rewardHench"] = new JsonArray();
+                if (formula != null) formula["isUnlocked"] = true;
+                reply["rewardFormulaKind"] = formula == null ? "FORMULA_NONE" : (string)item["rewardFormulaKind"];
+                reply["rewardFormulaId"] = formula == null ? "" : (string)formula["id"];
+                // A hench box gives a hench of its rewardHench range for each box.
+                reply["rewardHench"] = AddHenches((string)item["rewardHench"] ?? "", number);
                 user["coin"] = (int)user["coin"] + (int)reply["rewardCoin"];
                 user["gem"] = (int)user["gem"] + (int)reply["rewardGem"];
                 return reply;
@@ -458,7 +532,31 @@ static class GameServer
                 return reply;
             }
 
-            // Friends and messages.
+            // Friends and messages. A player's invitation or stamina gift is a mail to the friend.
+            case FUNC_ID.FN_ID_DELETE_FRIEND:
+            {
+                JsonObject friend = Find("FRIEND", "userId", Str("userId"));
+                if (friend == null) return Fail(RESULT_CODE.FAIL_NOTEXISTED_ID);
+                foreach (string list in new[] { "friendIds", "favoriteFriendIds", "okToRentFriendIds", "okToStaminaFriendIds" })
+                    Drop(user[list], Str("userId"));
+                user["ingameFriendNumber"] = (int)user["ingameFriendNumber"] - 1;
+                // As the client counts it: one more to invite, unless he is the player's friend on
+                // the player's service platform.
+                if ((string)friend["servicePlatformKind"] != (string)user["servicePlatformKind"] || !Ids(user["appFriendIds"]).Contains((string)friend["servicePlatformId"]))
+                    user["invitableFriendNumber"] = (int)user["invitableFriendNumber"] + 1;
+                return null;
+            }
+            case FUNC_ID.FN_ID_INVITE_FRIEND:
+                Mail(Str("userId"), MailData.MailType.REQUEST_FRIEND);
+                return null;
+            case FUNC_ID.FN_ID_REQUEST_TOFRIEND:
+                // GIVE_STAMINA, the one request: no more stamina to them until the next day.
+                foreach (string id in Strs("userId"))
+                {
+                    Drop(user["okToStaminaFriendIds"], id);
+                    Mail(id, MailData.MailType.ReceivedStamina);
+                }
+                return null;
             case FUNC_ID.FN_ID_SET_FAVORITEFRIEND:
                 return new JsonObject { ["userId"] = Str("userId") };
             case FUNC_ID.FN_ID_SEARCH_USER:
@@ -493,11 +591,15 @@ static class GameServer
             }
             case FUNC_ID.FN_ID_GET_SOCIAL_REWARD:
             {
-                // The client names the reward and its amount (a coin post reward or an ad's gems).
-                int amount = (int)(double)Request["amount"];
-                bool coin = Str("rewardType") == SocialRewardKind.RewardCoin_Facebook_Post.ToString();
-                user[coin ? "coin" : "gem"] = (int)user[coin ? "coin" : "gem"] + amount;
-                return new JsonObject { ["rewardCoin"] = coin ? amount : 0, ["rewardGem"] = coin ? 0 : amount, ["rewardSocialPoint"] = 0 };
+                // The reward of the kind the client names is the data's; one while okToSocialReward.
+                JsonObject reward = Data["socialRewards"][Str("rewardType")] as JsonObject;
+                if (reward == null) return Fail(RESULT_CODE.FAIL_NOTEXISTED_ID);
+                if (!(bool)user["okToSocialReward"]) return Fail(RESULT_CODE.FAIL_ALREADY_HANDLED);
+                user["okToSocialReward"] = false;
+                user["coin"] = (int)user["coin"] + (int)reward["rewardCoin"];
+                user["gem"] = (int)user["gem"] + (int)reward["rewardGem"];
+                user["socialPoint"] = (int)user["socialPoint"] + (int)reward["rewardSocialPoint"];
+                return reward.DeepClone();
             }
 
             // World bosses: the boss's WORLDBOSS row keeps its hp; a win gives its rewards.
@@ -536,9 +638,6 @@ static class GameServer
 
             case FUNC_ID.FN_ID_LOGOUT_USER:
             case FUNC_ID.FN_ID_SET_SYSTEMINFO:
-            case FUNC_ID.FN_ID_INVITE_FRIEND:
-            case FUNC_ID.FN_ID_DELETE_FRIEND:
-            case FUNC_ID.FN_ID_REQUEST_TOFRIEND:
                 return null;
         }
         return Fail(RESULT_CODE.FAIL);
@@ -554,9 +653,9 @@ static class GameServer
     static string Str(string name) { return Request[name] == null ? "" : (string)Request[name]; }
     static int Int(string name) { return Request[name] == null ? 0 : (int)Request[name]; }
     static bool Bool(string name) { return Request[name] != null && (bool)Request[name]; }
-    static string[] Strs(string name) { return Request[name] == null ? new string[0] : Request[name].AsArray().Select(n => (string)n).ToArray(); }
+    static string[] Strs(string name) { return Request[name] == null ? new string[0] : Ids(Request[name]); }
 
-    // The data's rows of a kind, and one of them by a field's value.
+    // The data's rows of a kind, and one of the player's by a field's value.
     static JsonArray Rows(string kind)
     {
         return Data["rows"][kind] as JsonArray ?? new JsonArray();
@@ -564,10 +663,100 @@ static class GameServer
 
     static JsonObject Find(string kind, string field, string value)
     {
-        return Rows(kind).FirstOrDefault(r => r[field] != null && r[field].ToString() == value) as JsonObject;
+        return Mine(kind).FirstOrDefault(r => r[field] != null && r[field].ToString() == value);
     }
 
-    static JsonObject User { get { return Rows("USER")[0].AsObject(); } }
+    // The kinds of rows each player has his own of.
+    static readonly string[] Owned = { "HENCHUSER", "HENCHTEAM", "MAIL" };
+
+    // The rows of a kind the player has: his user row, his friends, his own henches, teams and
+    // mail, and the rows of the other kinds, which all players share.
+    static IEnumerable<JsonObject> Mine(string kind)
+    {
+        string me = (string)User["userId"];
+        return Rows(kind).Select(r => r.AsObject()).Where(r => kind == "USER" ? (string)r["userId"] == me
+            : kind == "FRIEND" ? Ids(User["friendIds"]).Contains((string)r["userId"])
+            : !Owned.Contains(kind) || (string)r["userId"] == me);
+    }
+
+    // The player logged in (before any login, the first stored one), and a stored player by a field.
+    static JsonObject User { get { return FindUser("userId", PlayerId) ?? Rows("USER")[0].AsObject(); } }
+
+    static JsonObject FindUser(string field, string value)
+    {
+        return Rows("USER").FirstOrDefault(u => (string)u[field] == value) as JsonObject;
+    }
+
+    static JsonObject NewPlayer()
+    {
+        JsonObject player = Data["newPlayer"].DeepClone().AsObject();
+        player["userId"] = (++LastId).ToString();
+        Rows("USER").Add(player);
+        return player;
+    }
+
+    static bool HasHench(JsonObject player)
+    {
+        return Rows("HENCHUSER").Any(h => (string)h["userId"] == (string)player["userId"]);
+    }
+
+    // The player's account carries the request's service platform id.
+    static void Link(JsonObject player)
+    {
+        player["servicePlatformId"] = Str("servicePlatformId");
+        player["servicePlatformKind"] = ((ServicePlatform)Int("servicePlatform")).ToString();
+    }
+
+    // The first login of a day moves the login day on to the next day of the DAILYREWARD rows
+    // (after the last, the first again): that is the player's loginDay, its reward is due, and the
+    // social reward and stamina gifts can be had again. A later login that day has no loginDay.
+    static void NewDay(JsonObject player)
+    {
+        string today = DateTime.Now.ToString("yyyy-MM-dd");
+        player["loginDay"] = 0;
+        if ((string)player["lastLoginDate"] == today) return;
+        player["lastLoginDate"] = today;
+        player["rewardDay"] = (int)player["rewardDay"] % Rows("DAILYREWARD").Max(r => (int)r["loginDay"]) + 1;
+        player["loginDay"] = (int)player["rewardDay"];
+        player["dailyRewardDue"] = true;
+        player["okToSocialReward"] = true;
+        player["okToStaminaFriendIds"] = player["friendIds"].DeepClone();
+    }
+
+    // The ids a list holds, and a list without an id.
+    static string[] Ids(JsonNode list) { return list.AsArray().Select(n => (string)n).ToArray(); }
+
+    static void Drop(JsonNode list, string id)
+    {
+        list.AsArray().Remove(list.AsArray().FirstOrDefault(n => (string)n == id));
+    }
+
+    // A mail from the player to another player.
+    static void Mail(string to, MailData.MailType type)
+    {
+        Rows("MAIL").Add(new JsonObject
+        {
+            ["customId"] = (++LastId).ToString(), ["mailType"] = type.ToString(), ["friendId"] = (string)User["userId"], ["friendName"] = (string)User["name"],
+            ["friendLevel"] = (int)User["level"], ["invitedGuild"] = "", ["userId"] = to
+        });
+    }
+
+    // A row as sent: a notification's image is named by its address on this server.
+    static JsonNode Sent(JsonObject row)
+    {
+        JsonObject sent = row.DeepClone().AsObject();
+        if (sent["hasImage"] != null && (bool)sent["hasImage"]) sent["description"] = "http://" + Host + "/images/" + (string)sent["description"];
+        return sent;
+    }
+
+    // The file a GET asks for: zeros of an ASSETVERSION row's size, or an empty image; null for
+    // what the data doesn't name.
+    static byte[] Placeholder(string path)
+    {
+        JsonNode bundle = Rows("ASSETVERSION").FirstOrDefault(r => path == "/bundles/" + (string)r["filename"] + ".nta");
+        if (bundle != null) return new byte[(int)bundle["size"]];
+        return Rows("NOTIFICATION").Any(n => (bool)n["hasImage"] && path == "/images/" + (string)n["description"]) ? new byte[0] : null;
+    }
 
     // Takes a price from the player's coins and gems; the reply carries the new totals, or null
     // with the result set when the player can't pay.
@@ -603,8 +792,9 @@ static class GameServer
         JsonObject kind = Find("HENCH", "id", henchId);
         return new JsonObject
         {
-            ["customId"] = (++LastCustomId).ToString(), ["henchId"] = henchId, ["level"] = (int)kind["startLevel"], ["xp"] = 0, ["xpStart"] = 0, ["xpEnd"] = (int)Data["xpPerLevel"],
-            ["hp"] = (int)kind["baseHp"], ["att"] = (int)kind["baseAtt"], ["speed"] = (int)kind["baseSpeed"], ["special"] = (int)kind["baseSpecial"], ["isFavorite"] = false
+            ["customId"] = (++LastId).ToString(), ["henchId"] = henchId, ["level"] = (int)kind["startLevel"], ["xp"] = 0, ["xpStart"] = 0, ["xpEnd"] = (int)Data["xpPerLevel"],
+            ["hp"] = (int)kind["baseHp"], ["att"] = (int)kind["baseAtt"], ["speed"] = (int)kind["baseSpeed"], ["special"] = (int)kind["baseSpecial"], ["isFavorite"] = false,
+            ["userId"] = (string)User["userId"]
         };
     }
 
@@ -613,6 +803,20 @@ static class GameServer
         JsonObject hench = NewHench(henchId);
         Rows("HENCHUSER").Add(hench);
         return hench.DeepClone().AsObject();
+    }
+
+    // New henches, as many as given, each of a kind drawn from a range of hench ids.
+    static JsonArray AddHenches(string range, int number)
+    {
+        string[] kinds = Rows("HENCH").Select(h => (string)h["id"]).Where(id => InRange(id, range)).ToArray();
+        return new JsonArray(Enumerable.Range(0, kinds.Length == 0 ? 0 : number).Select(i => (JsonNode)AddHench(kinds[Random.Shared.Next(kinds.Length)])).ToArray());
+    }
+
+    // Whether an id is in a range of ids "first~last" (or one id), as the ids compare.
+    static bool InRange(string id, string range)
+    {
+        string[] ends = (range + "~" + range).Split('~');
+        return string.CompareOrdinal(id, ends[0]) >= 0 && string.CompareOrdinal(id, ends[1]) <= 0;
     }
 
     // The henches used go; the new one comes in their place.

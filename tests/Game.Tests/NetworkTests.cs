@@ -109,9 +109,12 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => NetworkComm.Singleton != null && NetworkComm.Singleton.IsConnectedToServer, 15f), "Not connected:\n" + Log);
         }
 
-        // Connected, logged in as a guest and with all data loaded, as the boot leaves the game.
+        // Connected, logged in as the data's guest player (who has had today's login reward) and
+        // with all data loaded, as the boot leaves the game.
         public void LoggedIn()
         {
+            Row("USER")["lastLoginDate"] = DateTime.Now.ToString("yyyy-MM-dd");
+            SystemConfig.StoredUserID = (string)Row("USER")["userId"];
             Connect();
             Succeed(c => ClientNetwork.LOGIN(c, SystemConfig.StoredUserID, SystemConfig.StoredServicePlatformID, SystemConfig.StoredServicePlatform, new string[0]), FUNC_ID.FN_ID_LOGIN_USER);
             Succeed(c => ClientNetwork.UPDATE_ALLDATA(c), FUNC_ID.FN_ID_GET_ALLDATA);
@@ -241,7 +244,7 @@ namespace Game.Tests
             Player.Coins = 1;
             rig.Succeed(c => ClientNetwork.UPDATE_ALLDATA(c, new ReloadGameReason(FUNC_ID.FN_ID_GET_USER, "FAIL_TIMEOUT")), FUNC_ID.FN_ID_GET_ALLDATA);
             Assert.Equal((int)rig.Row("USER")["coin"], Player.Coins);
-            Assert.Equal(rig.Data["rows"]["HENCHUSER"].AsArray().Count, HenchUserDataTable.Singleton.GetAll().Count);
+            Assert.Equal(rig.Data["rows"]["HENCHUSER"].AsArray().Count(h => (string)h["userId"] == Player.ID), HenchUserDataTable.Singleton.GetAll().Count);
         }
 
         // Job 4: the new player's default hench (then all data again) and nickname.

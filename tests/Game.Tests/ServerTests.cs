@@ -1,0 +1,250 @@
+// Tests of what the stand-in game server (stubs/GameServer) answers from its own data.json and the
+// request, through the game's own calls (NetworkRig, NetworkTests.cs) and, for the login, through
+// GameManager and the windows of scene "load" (WindowKit, WindowTests.cs) tapped as a player would.
+using System;
+using System.Linq;
+using System.Text.Json.Nodes;
+using JaltaTo;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("Engine")]
+    public class ServerTests : IDisposable
+    {
+        readonly NetworkRig rig = new NetworkRig();
+
+        public void Dispose() { rig.Dispose(); }
+
+        static UserData Player { get { return UserDataTable.Singleton.Player; } }
+
+        // The login screen of scene "load" with the managers GameManager drives it with, started
+        // against the stand-in server: WindowKit's NetworkComm starts and connects to it (NetworkRig's
+        // own, coming second, leaves).
+        static UILoadingScreen LoginScreen(WindowKit kit, NetworkRig rig)
+        {
+            TableKit.Net.enabled = true;
+            GameManager game = kit.Manager<GameManager>();
+            kit.Manager<AnalyticsManager>();
+            UILoadingScreen loading = kit.LoadingScreen();
+            WindowKit.Widget(loading.gameObject, "Button_loginFacebook");
+            kit.Window<UIGameService>("UIGameService");
+            kit.Messagebox<UIMessagebox>();
+            rig.Boot();
+            kit.Load();
+            // Open, as scene "load" shows it.
+            loading.GetUIWindow().Open();
+            Assert.True(Engine.RunUntil(() => game.CurrentGameState == "PluginLoginState", 15f), game.CurrentGameState + "\n" + rig.Log + kit.Log);
+            return loading;
+        }
+
+        // Job 4: a guest with no stored id is a new player with no hench: he is asked to choose an
+        // avatar, and the hench he picks is his one hench, leading his team.
+        [Fact]
+        public void ServerGuestWithNoStoredIdChoosesAnAvatarAndHench()
+        {
+            using (WindowKit kit = new WindowKit())
+            {
+                UISelectAvatarHench avatar = kit.Window<UISelectAvatarHench>("UISelectAvatarHench", "button_gamestart");
+                avatar.spriteAvatar = new[] { WindowKit.Widget(avatar.gameObject, "sprite_npc_Female1").GetComponent<UISprite>() };
+                avatar.spriteHench = new[] { WindowKit.Widget(avatar.gameObject, "sprite_icon_201").GetComponent<UISprite>() };
+                avatar.spriteAvatar[0].spriteName = "npc_Female1";
+                avatar.spriteHench[0].spriteName = "icon_201";
+                UILoadingScreen loading = LoginScreen(kit, rig);
+
+                kit.Click(loading.GetUIWindow(), "Button_loginGuest");
+                Assert.True(Engine.RunUntil(() => avatar.IsOpened, 15f), rig.Log + kit.Log);
+                Assert.NotEqual((string)rig.Row("USER")["userId"], SystemConfig.StoredUserID);
+                Assert.Equal(Player.ID, SystemConfig.StoredUserID);
+
+                kit.Click(avatar, "button_gamestart");
+                Assert.True(Engine.RunUntil(() => NetworkComm.Singleton.IsCompletedToLoad && HenchUserDataTable.Singleton.GetAll().Count > 0, 15f), rig.Log + kit.Log);
+                Assert.Equal("201", HenchUserDataTable.Singleton.GetAll().Single().HenchID);
+                Assert.Same(HenchUserDataTable.Singleton.GetAll()[0], HenchTeamDataTable.Singleton.CurTeamData.GetMember(0));
+            }
+        }
+
+        // Job 3: a Facebook login whose platform id another stored player holds offers his account,
+        // by name and level.
+        [Fact]
+        public void ServerFacebookLoginHeldByAnotherPlayerOffersHisAccount()
+        {
+            using (WindowKit kit = new WindowKit())
+            {
+                // The Facebook stand-in signs in this machine's user; the data's other stored player
+                // holds that id here.
+                JsonObject other = rig.Row("USER", 1);
+                other["servicePlatformId"] = Environment.UserName;
+                UINoticeLinkData link = kit.Window<UINoticeLinkData>("UINoticeLinkData", "label_nickname", "label_level", "button_createNew", "button_linkData");
+                SystemConfig.StoredUserID = (string)rig.Row("USER")["userId"];
+                UILoadingScreen loading = LoginScreen(kit, rig);
+
+                kit.Click(loading.GetUIWindow(), "Button_loginFacebook");
+                Assert.True(Engine.RunUntil(() => link.IsOpened, 15f), rig.Log + kit.Log);
+                Assert.Equal((string)other["name"], link.GetUILabel("label_nickname").text);
+                Assert.Equal("Lv " + (int)other["level"], link.GetUILabel("label_level").text);
+                Assert.Equal((string)rig.Row("USER")["userId"], SystemConfig.StoredUserID);
+            }
+        }
+
+        // Job 25: sharing pays the social reward of the server's data, once; the coins stay after
+        // the next user read.
+        [Fact]
+        public void ServerSocialRewardIsTheDatasAndPaidOnce()
+        {
+            rig.LoggedIn();
+            int coins = Player.Coins;
+            // As UIHenchInfo asks for it after a post: no amount.
+            rig.Succeed(c => ClientNetwork.GET_SOCIAL_REWARD(c, SocialRewardKind.RewardCoin_Facebook_Post), FUNC_ID.FN_ID_GET_SOCIAL_REWARD);
+            int reward = (int)rig.Data["socialRewards"]["RewardCoin_Facebook_Post"]["rewardCoin"];
+            Assert.Equal(coins + reward, Player.Coins);
+
+            RuleProbe again = rig.Send(c => ClientNetwork.GET_SOCIAL_REWARD(c, SocialRewardKind.RewardCoin_Facebook_Post), FUNC_ID.FN_ID_GET_SOCIAL_REWARD);
+            Assert.Equal(RESULT_CODE.FAIL_ALREADY_HANDLED, again.Failures.Single().Value);
+            rig.Succeed(c => ClientNetwork.UPDATE_USERINFO(c), FUNC_ID.FN_ID_GET_USER);
+            Assert.Equal(coins + reward, Player.Coins);
+            Assert.False(Player.OkToSocialReward);
+        }
+
+        // Job 31: a hench box puts a hench of its range in the stable for each box; a formula item
+        // unlocks the first formula of its range still locked.
+        [Fact]
+        public void ServerHenchBoxAndFormulaGiveWhatTheItemHolds()
+        {
+            rig.LoggedIn();
+            StoreData box = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.HENCHBOX)[0];
+            int henches = HenchUserDataTable.Singleton.GetAll().Count;
+            RuleProbe probe = rig.Succeed(c => ClientNetwork.PURCHASE_ITEM(c, box, 2), FUNC_ID.FN_ID_PURCHASE_ITEM_RELIANCE);
+            HenchUserData[] bought = ((NetworkComm.PurchasedStoreItem)probe.Param(FUNC_ID.FN_ID_PURCHASE_ITEM_RELIANCE)).RewardHenchs;
+            Assert.Equal(2, bought.Length);
+            Assert.Equal(henches + 2, HenchUserDataTable.Singleton.GetAll().Count);
+            Assert.All(bought, h => Assert.Same(h, HenchUserDataTable.Singleton.Find(h.ID)));
+            rig.Succeed(c => ClientNetwork.UPDATE_ALLDATA(c), FUNC_ID.FN_ID_GET_ALLDATA);
+            Assert.Equal(henches + 2, HenchUserDataTable.Singleton.GetAll().Count);
+
+            StoreData formula = StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.FORMULA)[0];
+            HenchMixingData locked = HenchMixingDataTable.Singleton.GetAll().First(m => !m.IsDiscovered);
+            probe = rig.Succeed(c => ClientNetwork.PURCHASE_ITEM(c, formula, 1), FUNC_ID.FN_ID_PURCHASE_ITEM_RELIANCE);
+            Assert.Equal(locked.ID, ((NetworkComm.PurchasedStoreItem)probe.Param(FUNC_ID.FN_ID_PURCHASE_ITEM_RELIANCE)).RewardFormulaId);
+            Assert.True(locked.IsDiscovered);
+            probe = rig.Send(c => ClientNetwork.PURCHASE_ITEM(c, formula, 1), FUNC_ID.FN_ID_PURCHASE_ITEM_RELIANCE);
+            Assert.Equal(RESULT_CODE.FAIL_SOLDOUT_ITEM, probe.Failures.Single().Value);
+        }
+
+        // Job 14: a boss stage starts with the boss its data names in its last wave, one the game
+        // has the boss script of.
+        [Fact]
+        public void ServerBossStageStartsWithItsBoss()
+        {
+            rig.LoggedIn();
+            EncounterData stage = EncounterDataTable.Singleton.Find("10105");
+            rig.Succeed(c => ClientNetwork.START_BATTLE(c, stage.ID, string.Empty), FUNC_ID.FN_ID_START_BATTLE);
+            Assert.Equal(EncounterData.BossKind.BOSS2, stage.GetBossTypeForWave(stage.TotalWave));
+            Assert.Equal(EncounterData.BossKind.NONE, stage.GetBossTypeForWave(1));
+            string boss = stage.GetBossScriptName(stage.TotalWave, stage.GetWave(stage.TotalWave).TeamMember[0].HenchID);
+            Assert.NotNull(typeof(GameManager).Assembly.GetType(boss));
+            Assert.All(SkillDataTable.Singleton.GetAll(), s => Assert.False(string.IsNullOrEmpty(s.EndEffect)));
+        }
+
+        // Job 35: a deleted friend stays gone on the next read of the friends; a stamina gift can't
+        // be given again after a reload; an invitation is a friend request in the invited player's
+        // mail.
+        [Fact]
+        public void ServerFriendCallsChangeTheRows()
+        {
+            rig.LoggedIn();
+            FriendData friend = FriendDataTable.Singleton.FindFriend((string)rig.Row("FRIEND")["userId"]);
+            rig.Succeed(c => ClientNetwork.REQUEST_TO_FRIEND(c, new[] { friend }, FriendData.FriendRequestType.GIVE_STAMINA), FUNC_ID.FN_ID_REQUEST_TOFRIEND);
+            rig.Succeed(c => ClientNetwork.UPDATE_ALLDATA(c), FUNC_ID.FN_ID_GET_ALLDATA);
+            Assert.False(FriendDataTable.Singleton.FindFriend(friend.UserID).IsOkToGiveStamina);
+
+            rig.Succeed(c => ClientNetwork.DELETE_FRIEND(c, friend), FUNC_ID.FN_ID_DELETE_FRIEND);
+            rig.Succeed(c => ClientNetwork.UPDATE_FRIEND(c), FUNC_ID.FN_ID_GET_FRIEND);
+            Assert.Null(FriendDataTable.Singleton.FindFriend(friend.UserID));
+
+            rig.Succeed(c => ClientNetwork.GET_RANDOMUSER(c, 15), FUNC_ID.FN_ID_GET_RANDOMUSER);
+            FriendData stranger = FriendDataTable.Singleton.GetRentableRandomUserList().Single();
+            string me = Player.ID;
+            rig.Succeed(c => ClientNetwork.INVITE_FRIEND(c, stranger), FUNC_ID.FN_ID_INVITE_FRIEND);
+            rig.Succeed(c => ClientNetwork.LOGIN(c, stranger.UserID), FUNC_ID.FN_ID_LOGIN_USER);
+            rig.Succeed(c => ClientNetwork.UPDATE_ALLDATA(c), FUNC_ID.FN_ID_GET_ALLDATA);
+            MailData request = MailDataTable.Singleton.GetMailListWithType(MailData.MailType.REQUEST_FRIEND).Single();
+            Assert.Equal(me, request.FriendID);
+        }
+
+        // Job 43: the first login of a day moves the login day on; its reward, which the daily
+        // reward window adds on the client, is the server's too from the next call on; a second
+        // login that day has none.
+        [Fact]
+        public void ServerDailyLoginRewardIsCredited()
+        {
+            rig.Connect();
+            string id = (string)rig.Row("USER")["userId"];
+            rig.Succeed(c => ClientNetwork.LOGIN(c, id), FUNC_ID.FN_ID_LOGIN_USER);
+            rig.Succeed(c => ClientNetwork.UPDATE_ALLDATA(c), FUNC_ID.FN_ID_GET_ALLDATA);
+            Assert.True(Player.ReadyToGetDailyReward);
+            DailyRewardData reward = DailyRewardDataTable.Singleton.GetDailyRewardForLoginDay(Player.LoginDay);
+            Assert.Equal((int)rig.Row("USER")["coin"], Player.Coins);
+
+            rig.Succeed(c => ClientNetwork.UPDATE_USERINFO(c), FUNC_ID.FN_ID_GET_USER);
+            Assert.Equal((int)rig.Row("USER")["coin"] + reward.RewardCoins, Player.Coins);
+            rig.Succeed(c => ClientNetwork.LOGIN(c, id), FUNC_ID.FN_ID_LOGIN_USER);
+            Assert.False(Player.ReadyToGetDailyReward);
+            rig.Succeed(c => ClientNetwork.UPDATE_USERINFO(c), FUNC_ID.FN_ID_GET_USER);
+            Assert.Equal((int)rig.Row("USER")["coin"] + reward.RewardCoins, Player.Coins);
+        }
+
+        // Job 9: with ASSETBUNDLE_URL and IMAGERESOURCE_URL pointing at the stand-in, the boot's
+        // asset check downloads the bundles from it and is ready; a boss battle's henches and a
+        // notification's image come from it too.
+        [Fact]
+        public void ServerAssetCheckDownloadsFromTheStandIn()
+        {
+            string bundles = SystemConfig.URL_ASSETBUNDLE, images = SystemConfig.URL_IMAGERESOURCE;
+            try
+            {
+                // Set before NetworkComm starts, as start.sh sets them.
+                rig.Boot();
+                string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL").Replace("/m3/", "/");
+                Environment.SetEnvironmentVariable("ASSETBUNDLE_URL", server + "bundles/");
+                Environment.SetEnvironmentVariable("IMAGERESOURCE_URL", server + "images/");
+                Assert.True(Engine.RunUntil(() => NetworkComm.Singleton != null && NetworkComm.Singleton.IsConnectedToServer, 15f), rig.Log);
+                rig.Succeed(c => ClientNetwork.LOGIN(c, (string)rig.Row("USER")["userId"]), FUNC_ID.FN_ID_LOGIN_USER);
+                rig.Succeed(c => ClientNetwork.UPDATE_ALLDATA(c), FUNC_ID.FN_ID_GET_ALLDATA);
+                Assert.Equal(server + "bundles/", SystemConfig.URL_ASSETBUNDLE);
+                Assert.Equal(server + "images/", SystemConfig.URL_IMAGERESOURCE);
+
+                // As GameManager.BeginState checks a first start's (minimum) download, and downloads.
+                // Henches' bundles come when they are spawned, as a minimum download leaves them.
+                AssetBundleManager abm = new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
+                abm.EnableLoadOnDemand = true;
+                Assert.True(Engine.RunUntil(() => abm.CurStatus == AssetBundleManager.Status.STATE_READY, 15f), rig.Log);
+                abm.SetEventDelegateForStatus(AssetBundleManager.Status.STATE_CHECKING, (start, number, www, data) => { if (!start) abm.RunDownloading(); });
+                Assert.True(abm.RunChecking(AssetVersionData.AssetBundleKind.ABKIND_ICON, false));
+                Assert.True(Engine.RunUntil(() => abm.CurStatus == AssetBundleManager.Status.STATE_READY && !abm.ActualNeedToDownloadList.Any(d => d.NeedToDownload()), 15f), rig.Log);
+                Assert.Contains("GET /bundles/android/shared/shared.nta -> 1024 bytes", rig.Log);
+
+                EncounterData stage = EncounterDataTable.Singleton.Find("10105");
+                rig.Succeed(c => ClientNetwork.START_BATTLE(c, stage.ID, string.Empty), FUNC_ID.FN_ID_START_BATTLE);
+                HenchTeamData team = HenchTeamDataTable.Singleton.CurTeamData;
+                foreach (string hench in stage.Wave.SelectMany(w => w.TeamMember).Concat(new[] { team.GetMember(0), team.GetMember(1) }).Select(h => h.HenchID).Distinct())
+                {
+                    abm.StartSpawning(AssetVersionData.AssetBundleKind.ABKIND_HENCH, hench, spawned => { });
+                    Assert.True(Engine.RunUntil(() => rig.Log.Contains("GET /bundles/henchs/" + hench + ".nta -> 2048 bytes"), 15f), rig.Log);
+                }
+
+                WWW image = new WWW(NotificationDataTable.Singleton.GetAll().Single(n => n.HasImageInsteadOfDescription).DescriptionID);
+                Assert.True(Engine.RunUntil(() => image.isDone, 15f));
+                Assert.Null(image.error);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("ASSETBUNDLE_URL", null);
+                Environment.SetEnvironmentVariable("IMAGERESOURCE_URL", null);
+                SystemConfig.URL_ASSETBUNDLE = bundles;
+                SystemConfig.URL_IMAGERESOURCE = images;
+            }
+        }
+    }
+}
