@@ -812,11 +812,12 @@ static class GameServer
         return new JsonArray(Enumerable.Range(0, kinds.Length == 0 ? 0 : number).Select(i => (JsonNode)AddHench(kinds[Random.Shared.Next(kinds.Length)])).ToArray());
     }
 
-    // Whether an id is in a range of ids "first~last" (or one id), as the ids compare.
+    // Whether an id is in a range of ids "first~last" (or one id), the ids read as numbers.
     static bool InRange(string id, string range)
     {
         string[] ends = (range + "~" + range).Split('~');
-        return string.CompareOrdinal(id, ends[0]) >= 0 && string.CompareOrdinal(id, ends[1]) <= 0;
+        long value, first, last;
+        return long.TryParse(id, out value) && long.TryParse(ends[0], out first) && long.TryParse(ends[1], out last) && value >= first && value <= last;
     }
 
     // The henches used go; the new one comes in their place.
