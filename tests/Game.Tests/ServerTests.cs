@@ -14,8 +14,16 @@ namespace Game.Tests
     public class ServerTests : IDisposable
     {
         readonly NetworkRig rig = new NetworkRig();
+        readonly string myBundles = SystemConfig.URL_ASSETBUNDLE, myImages = SystemConfig.URL_IMAGERESOURCE;
 
-        public void Dispose() { rig.Dispose(); }
+        public void Dispose()
+        {
+            rig.Dispose();
+            Environment.SetEnvironmentVariable("ASSETBUNDLE_URL", null);
+            Environment.SetEnvironmentVariable("IMAGERESOURCE_URL", null);
+            SystemConfig.URL_ASSETBUNDLE = myBundles;
+            SystemConfig.URL_IMAGERESOURCE = myImages;
+        }
 
         static UserData Player { get { return UserDataTable.Singleton.Player; } }
 
@@ -32,9 +40,11 @@ namespace Game.Tests
             kit.Window<UIGameService>("UIGameService");
             kit.Messagebox<UIMessagebox>();
             rig.Boot();
+            // The bundles and images from the stand-in too, as start.sh sets them.
+            string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL").Replace("/m3/", "/");
+            Environment.SetEnvironmentVariable("ASSETBUNDLE_URL", server + "bundles/");
+            Environment.SetEnvironmentVariable("IMAGERESOURCE_URL", server + "images/");
             kit.Load();
-            // Open, as scene "load" shows it.
-            loading.GetUIWindow().Open();
             Assert.True(Engine.RunUntil(() => game.CurrentGameState == "PluginLoginState", 15f), game.CurrentGameState + "\n" + rig.Log + kit.Log);
             return loading;
         }
@@ -62,6 +72,47 @@ namespace Game.Tests
                 Assert.True(Engine.RunUntil(() => NetworkComm.Singleton.IsCompletedToLoad && HenchUserDataTable.Singleton.GetAll().Count > 0, 15f), rig.Log + kit.Log);
                 Assert.Equal("201", HenchUserDataTable.Singleton.GetAll().Single().HenchID);
                 Assert.Same(HenchUserDataTable.Singleton.GetAll()[0], HenchTeamDataTable.Singleton.CurTeamData.GetMember(0));
+            }
+        }
+
+        // Jobs 1, 4 and 9 as one boot from the start, against the stand-in and its own data: a guest
+        // chooses his avatar and hench, the asset check downloads from the stand-in, and the game
+        // enters scene "main", whose windows then run frame after frame without an exception.
+        [Fact]
+        public void ServerGuestBootsIntoMainAndStaysThere()
+        {
+            using (WindowKit kit = new WindowKit())
+            {
+                UISelectAvatarHench avatar = kit.Window<UISelectAvatarHench>("UISelectAvatarHench", "button_gamestart");
+                avatar.spriteAvatar = new[] { WindowKit.Widget(avatar.gameObject, "sprite_npc_Female1").GetComponent<UISprite>() };
+                avatar.spriteHench = new[] { WindowKit.Widget(avatar.gameObject, "sprite_icon_201").GetComponent<UISprite>() };
+                avatar.spriteAvatar[0].spriteName = "npc_Female1";
+                avatar.spriteHench[0].spriteName = "icon_201";
+                UILoadingScreen loading = LoginScreen(kit, rig);
+                GameManager game = GameManager.Singleton;
+                kit.Click(loading.GetUIWindow(), "Button_loginGuest");
+                Assert.True(Engine.RunUntil(() => avatar.IsOpened, 15f), rig.Log + kit.Log);
+                kit.Click(avatar, "button_gamestart");
+                Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "main", 20f), game.CurrentGameState + "\n" + rig.Log + kit.Log);
+                Assert.Contains("GET /bundles/android/shared/shared.nta", rig.Log);
+
+                // Scene "main" as it loads.
+                kit.Scene();
+                kit.Hud();
+                kit.Map();
+                kit.Navigation();
+                kit.Options();
+                kit.DailyRewards(2);
+                kit.Window<UIWindow>("UINoticeStamina");
+                kit.Window<UIWindow>("UINotification");
+                kit.Load();
+                Assert.True(Engine.RunUntil(() => game.CurrentGameState == "MainSceneState", 15f), game.CurrentGameState + "\n" + kit.Log);
+                // A new player's first day: its reward shows.
+                Assert.True(UIWindow.GetUIWindowWithName("UIDailyRewards").IsOpened, kit.Log);
+                int start = kit.Log.Length;
+                kit.Frames(2f);
+                Assert.Equal("MainSceneState", game.CurrentGameState);
+                Assert.DoesNotContain("Exception", kit.Log.Substring(start));
             }
         }
 
@@ -201,50 +252,39 @@ namespace Game.Tests
         [Fact]
         public void ServerAssetCheckDownloadsFromTheStandIn()
         {
-            string bundles = SystemConfig.URL_ASSETBUNDLE, images = SystemConfig.URL_IMAGERESOURCE;
-            try
+            // Set before NetworkComm starts, as start.sh sets them.
+            rig.Boot();
+            string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL").Replace("/m3/", "/");
+            Environment.SetEnvironmentVariable("ASSETBUNDLE_URL", server + "bundles/");
+            Environment.SetEnvironmentVariable("IMAGERESOURCE_URL", server + "images/");
+            Assert.True(Engine.RunUntil(() => NetworkComm.Singleton != null && NetworkComm.Singleton.IsConnectedToServer, 15f), rig.Log);
+            rig.Succeed(c => ClientNetwork.LOGIN(c, (string)rig.Row("USER")["userId"]), FUNC_ID.FN_ID_LOGIN_USER);
+            rig.Succeed(c => ClientNetwork.UPDATE_ALLDATA(c), FUNC_ID.FN_ID_GET_ALLDATA);
+            Assert.Equal(server + "bundles/", SystemConfig.URL_ASSETBUNDLE);
+            Assert.Equal(server + "images/", SystemConfig.URL_IMAGERESOURCE);
+
+            // As GameManager.BeginState checks a first start's (minimum) download, and downloads.
+            // Henches' bundles come when they are spawned, as a minimum download leaves them.
+            AssetBundleManager abm = new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
+            abm.EnableLoadOnDemand = true;
+            Assert.True(Engine.RunUntil(() => abm.CurStatus == AssetBundleManager.Status.STATE_READY, 15f), rig.Log);
+            abm.SetEventDelegateForStatus(AssetBundleManager.Status.STATE_CHECKING, (start, number, www, data) => { if (!start) abm.RunDownloading(); });
+            Assert.True(abm.RunChecking(AssetVersionData.AssetBundleKind.ABKIND_ICON, false));
+            Assert.True(Engine.RunUntil(() => abm.CurStatus == AssetBundleManager.Status.STATE_READY && !abm.ActualNeedToDownloadList.Any(d => d.NeedToDownload()), 15f), rig.Log);
+            Assert.Contains("GET /bundles/android/shared/shared.nta -> 1024 bytes", rig.Log);
+
+            EncounterData stage = EncounterDataTable.Singleton.Find("10105");
+            rig.Succeed(c => ClientNetwork.START_BATTLE(c, stage.ID, string.Empty), FUNC_ID.FN_ID_START_BATTLE);
+            HenchTeamData team = HenchTeamDataTable.Singleton.CurTeamData;
+            foreach (string hench in stage.Wave.SelectMany(w => w.TeamMember).Concat(new[] { team.GetMember(0), team.GetMember(1) }).Select(h => h.HenchID).Distinct())
             {
-                // Set before NetworkComm starts, as start.sh sets them.
-                rig.Boot();
-                string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL").Replace("/m3/", "/");
-                Environment.SetEnvironmentVariable("ASSETBUNDLE_URL", server + "bundles/");
-                Environment.SetEnvironmentVariable("IMAGERESOURCE_URL", server + "images/");
-                Assert.True(Engine.RunUntil(() => NetworkComm.Singleton != null && NetworkComm.Singleton.IsConnectedToServer, 15f), rig.Log);
-                rig.Succeed(c => ClientNetwork.LOGIN(c, (string)rig.Row("USER")["userId"]), FUNC_ID.FN_ID_LOGIN_USER);
-                rig.Succeed(c => ClientNetwork.UPDATE_ALLDATA(c), FUNC_ID.FN_ID_GET_ALLDATA);
-                Assert.Equal(server + "bundles/", SystemConfig.URL_ASSETBUNDLE);
-                Assert.Equal(server + "images/", SystemConfig.URL_IMAGERESOURCE);
-
-                // As GameManager.BeginState checks a first start's (minimum) download, and downloads.
-                // Henches' bundles come when they are spawned, as a minimum download leaves them.
-                AssetBundleManager abm = new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
-                abm.EnableLoadOnDemand = true;
-                Assert.True(Engine.RunUntil(() => abm.CurStatus == AssetBundleManager.Status.STATE_READY, 15f), rig.Log);
-                abm.SetEventDelegateForStatus(AssetBundleManager.Status.STATE_CHECKING, (start, number, www, data) => { if (!start) abm.RunDownloading(); });
-                Assert.True(abm.RunChecking(AssetVersionData.AssetBundleKind.ABKIND_ICON, false));
-                Assert.True(Engine.RunUntil(() => abm.CurStatus == AssetBundleManager.Status.STATE_READY && !abm.ActualNeedToDownloadList.Any(d => d.NeedToDownload()), 15f), rig.Log);
-                Assert.Contains("GET /bundles/android/shared/shared.nta -> 1024 bytes", rig.Log);
-
-                EncounterData stage = EncounterDataTable.Singleton.Find("10105");
-                rig.Succeed(c => ClientNetwork.START_BATTLE(c, stage.ID, string.Empty), FUNC_ID.FN_ID_START_BATTLE);
-                HenchTeamData team = HenchTeamDataTable.Singleton.CurTeamData;
-                foreach (string hench in stage.Wave.SelectMany(w => w.TeamMember).Concat(new[] { team.GetMember(0), team.GetMember(1) }).Select(h => h.HenchID).Distinct())
-                {
-                    abm.StartSpawning(AssetVersionData.AssetBundleKind.ABKIND_HENCH, hench, spawned => { });
-                    Assert.True(Engine.RunUntil(() => rig.Log.Contains("GET /bundles/henchs/" + hench + ".nta -> 2048 bytes"), 15f), rig.Log);
-                }
-
-                WWW image = new WWW(NotificationDataTable.Singleton.GetAll().Single(n => n.HasImageInsteadOfDescription).DescriptionID);
-                Assert.True(Engine.RunUntil(() => image.isDone, 15f));
-                Assert.Null(image.error);
+                abm.StartSpawning(AssetVersionData.AssetBundleKind.ABKIND_HENCH, hench, spawned => { });
+                Assert.True(Engine.RunUntil(() => rig.Log.Contains("GET /bundles/henchs/" + hench + ".nta -> 2048 bytes"), 15f), rig.Log);
             }
-            finally
-            {
-                Environment.SetEnvironmentVariable("ASSETBUNDLE_URL", null);
-                Environment.SetEnvironmentVariable("IMAGERESOURCE_URL", null);
-                SystemConfig.URL_ASSETBUNDLE = bundles;
-                SystemConfig.URL_IMAGERESOURCE = images;
-            }
+
+            WWW image = new WWW(NotificationDataTable.Singleton.GetAll().Single(n => n.HasImageInsteadOfDescription).DescriptionID);
+            Assert.True(Engine.RunUntil(() => image.isDone, 15f));
+            Assert.Null(image.error);
         }
     }
 }

@@ -29,9 +29,9 @@ namespace Game.Tests
         readonly TextWriter myOut = Console.Out, myError = Console.Error;
         readonly StringWriter myLog = new StringWriter();
         readonly GameObject[] myLoadScene;
-        readonly GameObject myRoot;
         readonly List<GameObject> myManagers = new List<GameObject>();
-        readonly GameObject myWindows;
+        GameObject myRoot;
+        GameObject myWindows;
         GameObject myPrefabs;
 
         public WindowKit()
@@ -74,6 +74,17 @@ namespace Game.Tests
             myRoot.SetActive(true);
             foreach (GameObject manager in myManagers) manager.SetActive(true);
             Frames(0.1f);
+        }
+
+        // A scene loaded since: its own UI root and registry on the UI layer, under which the
+        // windows laid out next go, waking at the next Load.
+        public void Scene()
+        {
+            myRoot = new GameObject("UI Root");
+            myRoot.layer = myLoadScene.Single(go => go.name == "UI Root").layer;
+            myRoot.SetActive(false);
+            myRoot.AddComponent<UICompRegister>();
+            myWindows = Child(myRoot, "Camera");
         }
 
         // Art the bundles would leave in their pools: blank icon, bomb and skill atlases and the
@@ -253,6 +264,39 @@ namespace Game.Tests
             return navigation;
         }
 
+        // The options with their checkboxes, account buttons and the four avatars.
+        public UIOptions Options()
+        {
+            UIOptions options = Window<UIOptions>("UIOptions", "checkbox_download", "checkbox_sfx", "checkbox_bgm", "checkbox_Avatar01", "checkbox_Avatar02",
+                "checkbox_Avatar03", "checkbox_Avatar04", "checkbox_Korean", "checkbox_English", "checkbox_notification", "button_LogIn", "button_LogOut", "Label_account");
+            options.spriteAvatar = new[] { "npc_Female1", "npc_Female2", "npc_Male1", "npc_Male2" }
+                .Select(n => { UISprite s = Child(options.gameObject, n).AddComponent<UISprite>(); s.spriteName = n; return s; }).ToArray();
+            return options;
+        }
+
+        // The daily reward window with a slot for each day.
+        public UIDailyRewards DailyRewards(int days)
+        {
+            UIDailyRewards daily = Window<UIDailyRewards>("UIDailyRewards", "button_OK", "Button_buybooster", "Label_boosterPrice");
+            daily.GridRewards = Child(daily.gameObject, "grid").AddComponent<UIGrid>();
+            daily.boosterUser = Child(daily.gameObject, "booster");
+            daily.nonBoosterUser = Child(daily.gameObject, "noBooster");
+            for (int day = 1; day <= days; day++)
+            {
+                UIDailyRewardSlot slot = Child(daily.GridRewards.gameObject, "day" + day).AddComponent<UIDailyRewardSlot>();
+                slot.unclaime = Child(slot.gameObject, "unclaimed");
+                slot.claime = Child(slot.gameObject, "claimed");
+                slot.claime.AddComponent<TweenPosition>();
+                slot.tick = Child(slot.gameObject, "tick");
+                slot.tick.AddComponent<TweenScale>();
+                slot.boosterObj = Child(slot.gameObject, "booster");
+                slot.label_unclaimeAmount = Child(slot.unclaime, "amount").AddComponent<UILabel>();
+                slot.label_claimeAmount = Child(slot.claime, "amount").AddComponent<UILabel>();
+                slot.label_BoostCount = Child(slot.gameObject, "boost").AddComponent<UILabel>();
+            }
+            return daily;
+        }
+
         // The loading screen of scene "load", its start objects and login buttons, shown from the
         // start as the scene lays it out.
         public UILoadingScreen LoadingScreen()
@@ -338,6 +382,8 @@ namespace Game.Tests
         [Fact]
         public void WindowLogoutFromOptionsReturnsToTheLoginButtons()
         {
+            // In town, the player's data is in.
+            TableKit.LoadAllData();
             kit.Facebook();
             GameManager game = kit.Manager<GameManager>();
             kit.Manager<SceneLoader>();
@@ -345,10 +391,7 @@ namespace Game.Tests
             kit.Hud();
             UIMessagebox box = kit.Messagebox<UIMessagebox>();
             kit.Shut<UIStore>("UIStore");
-            UIOptions options = kit.Window<UIOptions>("UIOptions", "checkbox_download", "checkbox_sfx", "checkbox_bgm", "checkbox_Avatar01", "checkbox_Avatar02",
-                "checkbox_Avatar03", "checkbox_Avatar04", "checkbox_Korean", "checkbox_English", "checkbox_notification", "button_LogIn", "button_LogOut", "Label_account");
-            options.spriteAvatar = new[] { "npc_Female1", "npc_Female2", "npc_Male1", "npc_Male2" }
-                .Select(n => { UISprite s = WindowKit.Child(options.gameObject, n).AddComponent<UISprite>(); s.spriteName = n; return s; }).ToArray();
+            UIOptions options = kit.Options();
             SystemConfig.StoredUserID = "u1";
             SystemConfig.StoredServicePlatformID = "fb1";
             kit.Load();
@@ -705,25 +748,8 @@ namespace Game.Tests
                     + "{'dataKind':23,'loginDay':2,'rewardCoin':200,'rewardGem':1},{'dataKind':23,'loginDay':3,'rewardCoin':300,'rewardGem':0}"));
             kit.Manager<AnalyticsManager>();
             UIWindow staminaGifts = kit.Window<UIWindow>("UINoticeStamina");
-            UIDailyRewards daily = kit.Window<UIDailyRewards>("UIDailyRewards", "button_OK", "Button_buybooster", "Label_boosterPrice");
-            daily.GridRewards = WindowKit.Child(daily.gameObject, "grid").AddComponent<UIGrid>();
-            daily.boosterUser = WindowKit.Child(daily.gameObject, "booster");
-            daily.nonBoosterUser = WindowKit.Child(daily.gameObject, "noBooster");
-            List<UIDailyRewardSlot> slots = new List<UIDailyRewardSlot>();
-            for (int day = 1; day <= 3; day++)
-            {
-                UIDailyRewardSlot slot = WindowKit.Child(daily.GridRewards.gameObject, "day" + day).AddComponent<UIDailyRewardSlot>();
-                slot.unclaime = WindowKit.Child(slot.gameObject, "unclaimed");
-                slot.claime = WindowKit.Child(slot.gameObject, "claimed");
-                slot.claime.AddComponent<TweenPosition>();
-                slot.tick = WindowKit.Child(slot.gameObject, "tick");
-                slot.tick.AddComponent<TweenScale>();
-                slot.boosterObj = WindowKit.Child(slot.gameObject, "booster");
-                slot.label_unclaimeAmount = WindowKit.Child(slot.unclaime, "amount").AddComponent<UILabel>();
-                slot.label_claimeAmount = WindowKit.Child(slot.claime, "amount").AddComponent<UILabel>();
-                slot.label_BoostCount = WindowKit.Child(slot.gameObject, "boost").AddComponent<UILabel>();
-                slots.Add(slot);
-            }
+            UIDailyRewards daily = kit.DailyRewards(3);
+            List<UIDailyRewardSlot> slots = daily.GridRewards.GetComponentsInChildren<UIDailyRewardSlot>(true).ToList();
             kit.Load();
 
             // As GameManager opens it on the first entry to the main scene.
