@@ -155,6 +155,9 @@ namespace Game.Tests
             if (RetryDataTable.Singleton == null) new RetryDataTable();
             if (EncounterQuestDataTable.Singleton == null) new EncounterQuestDataTable();
             new GameObject("AdManager").AddComponent<AdManager>();
+            // Scene "load"'s managers, to which the clear reports its achievement.
+            new GameObject("GameServiceManager").AddComponent<GameServiceManager>();
+            new GameObject("M3FacebookComm").AddComponent<M3FacebookComm>();
             ResultManager results = Results(rig);
             // The bolt's prefab in the game's Resources flies with MoveRune.
             ((GameObject)Resources.Load("Effects/rune_bolt_lastpang")).AddComponent<MoveRune>();
