@@ -49,35 +49,11 @@ namespace Game.Tests
             return loading;
         }
 
-        // Job 4: a guest with no stored id is a new player with no hench: he is asked to choose an
-        // avatar, and the hench he picks is his one hench, leading his team.
-        [Fact]
-        public void ServerGuestWithNoStoredIdChoosesAnAvatarAndHench()
-        {
-            using (WindowKit kit = new WindowKit())
-            {
-                UISelectAvatarHench avatar = kit.Window<UISelectAvatarHench>("UISelectAvatarHench", "button_gamestart");
-                avatar.spriteAvatar = new[] { WindowKit.Widget(avatar.gameObject, "sprite_npc_Female1").GetComponent<UISprite>() };
-                avatar.spriteHench = new[] { WindowKit.Widget(avatar.gameObject, "sprite_icon_201").GetComponent<UISprite>() };
-                avatar.spriteAvatar[0].spriteName = "npc_Female1";
-                avatar.spriteHench[0].spriteName = "icon_201";
-                UILoadingScreen loading = LoginScreen(kit, rig);
-
-                kit.Click(loading.GetUIWindow(), "Button_loginGuest");
-                Assert.True(Engine.RunUntil(() => avatar.IsOpened, 15f), rig.Log + kit.Log);
-                Assert.NotEqual((string)rig.Row("USER")["userId"], SystemConfig.StoredUserID);
-                Assert.Equal(Player.ID, SystemConfig.StoredUserID);
-
-                kit.Click(avatar, "button_gamestart");
-                Assert.True(Engine.RunUntil(() => NetworkComm.Singleton.IsCompletedToLoad && HenchUserDataTable.Singleton.GetAll().Count > 0, 15f), rig.Log + kit.Log);
-                Assert.Equal("201", HenchUserDataTable.Singleton.GetAll().Single().HenchID);
-                Assert.Same(HenchUserDataTable.Singleton.GetAll()[0], HenchTeamDataTable.Singleton.CurTeamData.GetMember(0));
-            }
-        }
-
         // Jobs 1, 4 and 9 as one boot from the start, against the stand-in and its own data: a guest
-        // chooses his avatar and hench, the asset check downloads from the stand-in, and the game
-        // enters scene "main", whose windows then run frame after frame without an exception.
+        // with no stored id is a new player with no hench, asked to choose an avatar; the hench he
+        // picks is his one hench, leading his team; the asset check downloads from the stand-in,
+        // and the game enters scene "main", whose windows then run frame after frame without an
+        // exception.
         [Fact]
         public void ServerGuestBootsIntoMainAndStaysThere()
         {
@@ -92,8 +68,13 @@ namespace Game.Tests
                 GameManager game = GameManager.Singleton;
                 kit.Click(loading.GetUIWindow(), "Button_loginGuest");
                 Assert.True(Engine.RunUntil(() => avatar.IsOpened, 15f), rig.Log + kit.Log);
+                Assert.NotEqual((string)rig.Row("USER")["userId"], SystemConfig.StoredUserID);
+                Assert.Equal(Player.ID, SystemConfig.StoredUserID);
+
                 kit.Click(avatar, "button_gamestart");
                 Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "main", 20f), game.CurrentGameState + "\n" + rig.Log + kit.Log);
+                Assert.Equal("201", HenchUserDataTable.Singleton.GetAll().Single().HenchID);
+                Assert.Same(HenchUserDataTable.Singleton.GetAll()[0], HenchTeamDataTable.Singleton.CurTeamData.GetMember(0));
                 Assert.Contains("GET /bundles/android/shared/shared.nta", rig.Log);
 
                 // Scene "main" as it loads.

@@ -575,29 +575,39 @@ namespace Game.Tests
             Assert.Equal("2", HenchTeamDataTable.Singleton.CurTeamData.ID);
         }
 
+        // The map with the dragon dungeon's zone and first subzone, laid out as their bundles spawn
+        // them, and the friend picker; the first stage open and seen already, so no unlock plays on
+        // the way.
+        ScreenManager DragonSubzone(out Zone zone, out Subzone subzone, out UIWindow friendPicker)
+        {
+            TableKit.LoadAllData(TableKit.AllRows.Replace("'costStamina':2,'isOpened':true,'isCleared':false,'isNew':true",
+                "'costStamina':2,'isOpened':true,'isCleared':false,'isNew':false"));
+            kit.Manager<AnalyticsManager>();
+            kit.Manager<AssetBundleManager>();
+            ScreenManager screens = kit.Map();
+            zone = kit.Screen<Zone>("DRAGON", "button_1");
+            zone.Dungeon = EncounterData.DungeonKind.DRAGON;
+            WindowKit.Grid(zone, "button_1", Grid2D.GridTypes.Zone, EncounterData.DungeonKind.DRAGON);
+            subzone = kit.Screen<Subzone>("DRAGON_01", "stages/button_1");
+            subzone.Dungeon = EncounterData.DungeonKind.DRAGON;
+            subzone.ZoneID = 1;
+            WindowKit.Grid(subzone, "stages/button_1", Grid2D.GridTypes.Subzone, EncounterData.DungeonKind.DRAGON);
+            friendPicker = kit.Window<UIWindow>("UIFriendHench");
+            WindowKit.Art();
+            kit.Load();
+            return screens;
+        }
+
         // Job 13: from the world map a dungeon's zone, then its first subzone, where the leader
         // stands on the stage played last; tapping that stage picks it for the battle and opens
         // the friend picker. Entering the subzone checks the quest to reach it.
         [Fact]
         public void WindowWorldMapZoneSubzoneSelectsTheStage()
         {
-            // The first stage open and seen already, so no unlock plays on the way.
-            TableKit.LoadAllData(TableKit.AllRows.Replace("'costStamina':2,'isOpened':true,'isCleared':false,'isNew':true",
-                "'costStamina':2,'isOpened':true,'isCleared':false,'isNew':false"));
-            kit.Manager<AnalyticsManager>();
-            kit.Manager<AssetBundleManager>();
-            ScreenManager screens = kit.Map();
-            // The dragon dungeon's zone and first subzone, laid out as their bundles spawn them.
-            Zone zone = kit.Screen<Zone>("DRAGON", "button_1");
-            zone.Dungeon = EncounterData.DungeonKind.DRAGON;
-            WindowKit.Grid(zone, "button_1", Grid2D.GridTypes.Zone, EncounterData.DungeonKind.DRAGON);
-            Subzone subzone = kit.Screen<Subzone>("DRAGON_01", "stages/button_1");
-            subzone.Dungeon = EncounterData.DungeonKind.DRAGON;
-            subzone.ZoneID = 1;
-            WindowKit.Grid(subzone, "stages/button_1", Grid2D.GridTypes.Subzone, EncounterData.DungeonKind.DRAGON);
-            UIWindow friendPicker = kit.Window<UIWindow>("UIFriendHench");
-            WindowKit.Art();
-            kit.Load();
+            Zone zone;
+            Subzone subzone;
+            UIWindow friendPicker;
+            ScreenManager screens = DragonSubzone(out zone, out subzone, out friendPicker);
             // The stage played last, as a finished battle leaves it, and its quest's dialog seen.
             EncounterData stage = EncounterDataTable.Singleton.Find("10101");
             EncounterDataTable.Singleton.PreviouslySubzoneToPlay = stage;
@@ -629,21 +639,10 @@ namespace Game.Tests
         [Fact]
         public void WindowFirstStageTapDropsTheLeaderAndSelectsTheStage()
         {
-            TableKit.LoadAllData(TableKit.AllRows.Replace("'costStamina':2,'isOpened':true,'isCleared':false,'isNew':true",
-                "'costStamina':2,'isOpened':true,'isCleared':false,'isNew':false"));
-            kit.Manager<AnalyticsManager>();
-            kit.Manager<AssetBundleManager>();
-            ScreenManager screens = kit.Map();
-            Zone zone = kit.Screen<Zone>("DRAGON", "button_1");
-            zone.Dungeon = EncounterData.DungeonKind.DRAGON;
-            WindowKit.Grid(zone, "button_1", Grid2D.GridTypes.Zone, EncounterData.DungeonKind.DRAGON);
-            Subzone subzone = kit.Screen<Subzone>("DRAGON_01", "stages/button_1");
-            subzone.Dungeon = EncounterData.DungeonKind.DRAGON;
-            subzone.ZoneID = 1;
-            WindowKit.Grid(subzone, "stages/button_1", Grid2D.GridTypes.Subzone, EncounterData.DungeonKind.DRAGON);
-            UIWindow friendPicker = kit.Window<UIWindow>("UIFriendHench");
-            WindowKit.Art();
-            kit.Load();
+            Zone zone;
+            Subzone subzone;
+            UIWindow friendPicker;
+            ScreenManager screens = DragonSubzone(out zone, out subzone, out friendPicker);
             // No stage played yet, and the first stage's quest dialog seen.
             EncounterDataTable.Singleton.PreviouslySubzoneToPlay = null;
             EncounterQuestDataTable.Singleton.Find("10101").HasShownDialog = true;
