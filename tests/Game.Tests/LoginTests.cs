@@ -281,7 +281,6 @@ namespace Game.Tests
         public void StaminaGiftSendsToTheTappedFriendAndOnlyCloseCloses()
         {
             TableKit.LoadAllData(TableKit.AllRows.Replace("'okToStaminaFriendIds':['f2']", "'okToStaminaFriendIds':['f1']"));
-            kit.Manager<AssetBundleManager>();
             WindowKit.Art();
             kit.Window<UIWindow>("UINotification");
             kit.Window<UIWindow>("UIQuestDialog");

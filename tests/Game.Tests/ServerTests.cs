@@ -27,6 +27,17 @@ namespace Game.Tests
 
         static UserData Player { get { return UserDataTable.Singleton.Player; } }
 
+        // The stand-in server started, with the bundles and images from it too, set before
+        // NetworkComm starts as start.sh sets them; its address without the game's path.
+        static string Boot(NetworkRig rig)
+        {
+            rig.Boot();
+            string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL").Replace("/m3/", "/");
+            Environment.SetEnvironmentVariable("ASSETBUNDLE_URL", server + "bundles/");
+            Environment.SetEnvironmentVariable("IMAGERESOURCE_URL", server + "images/");
+            return server;
+        }
+
         // The login screen of scene "load" with the managers GameManager drives it with, started
         // against the stand-in server: WindowKit's NetworkComm starts and connects to it (NetworkRig's
         // own, coming second, leaves).
@@ -34,16 +45,11 @@ namespace Game.Tests
         {
             TableKit.Net.enabled = true;
             GameManager game = kit.Manager<GameManager>();
-            kit.Manager<AnalyticsManager>();
             UILoadingScreen loading = kit.LoadingScreen();
             WindowKit.Widget(loading.gameObject, "Button_loginFacebook");
             kit.Window<UIGameService>("UIGameService");
             kit.Messagebox<UIMessagebox>();
-            rig.Boot();
-            // The bundles and images from the stand-in too, as start.sh sets them.
-            string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL").Replace("/m3/", "/");
-            Environment.SetEnvironmentVariable("ASSETBUNDLE_URL", server + "bundles/");
-            Environment.SetEnvironmentVariable("IMAGERESOURCE_URL", server + "images/");
+            Boot(rig);
             kit.Load();
             Assert.True(Engine.RunUntil(() => game.CurrentGameState == "PluginLoginState", 15f), game.CurrentGameState + "\n" + rig.Log + kit.Log);
             return loading;
@@ -233,11 +239,7 @@ namespace Game.Tests
         [Fact]
         public void ServerAssetCheckDownloadsFromTheStandIn()
         {
-            // Set before NetworkComm starts, as start.sh sets them.
-            rig.Boot();
-            string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL").Replace("/m3/", "/");
-            Environment.SetEnvironmentVariable("ASSETBUNDLE_URL", server + "bundles/");
-            Environment.SetEnvironmentVariable("IMAGERESOURCE_URL", server + "images/");
+            string server = Boot(rig);
             Assert.True(Engine.RunUntil(() => NetworkComm.Singleton != null && NetworkComm.Singleton.IsConnectedToServer, 15f), rig.Log);
             rig.Succeed(c => ClientNetwork.LOGIN(c, (string)rig.Row("USER")["userId"]), FUNC_ID.FN_ID_LOGIN_USER);
             rig.Succeed(c => ClientNetwork.UPDATE_ALLDATA(c), FUNC_ID.FN_ID_GET_ALLDATA);

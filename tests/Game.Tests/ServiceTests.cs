@@ -162,9 +162,6 @@ namespace Game.Tests
             {
                 TableKit.LoadAllData();
                 GameServiceManager service = windows.Manager<GameServiceManager>();
-                windows.Manager<M3FacebookComm>();
-                windows.Manager<AnalyticsManager>();
-                windows.Manager<AdManager>();
                 ResultManager result = windows.Manager<ResultManager>();
                 // On the UI layer, as the battle scene has it.
                 result.gameObject.layer = LayerMask.NameToLayer("ui");
@@ -244,9 +241,6 @@ namespace Game.Tests
         {
             using (WindowKit windows = new WindowKit())
             {
-                windows.Manager<GameManager>();
-                windows.Manager<M3FacebookComm>();
-                windows.Manager<GameServiceManager>();
                 UILoadingScreen loading = windows.LoadingScreen();
                 WindowKit.Widget(loading.gameObject, "Button_00rate");
                 windows.Window<UIGameService>("UIGameService");

@@ -386,7 +386,6 @@ namespace Game.Tests
             TableKit.LoadAllData();
             kit.Facebook();
             GameManager game = kit.Manager<GameManager>();
-            kit.Manager<SceneLoader>();
             UILoadingScreen loading = kit.LoadingScreen();
             kit.Hud();
             UIMessagebox box = kit.Messagebox<UIMessagebox>();
@@ -421,8 +420,6 @@ namespace Game.Tests
         public void WindowNavigationGoesFromTownToWorldMap()
         {
             TableKit.LoadAllData();
-            kit.Manager<AnalyticsManager>();
-            kit.Manager<AssetBundleManager>();
             WindowKit.Art();
             UIHUD hud = kit.Hud();
             ScreenManager screens = kit.Map();
@@ -582,8 +579,6 @@ namespace Game.Tests
         {
             TableKit.LoadAllData(TableKit.AllRows.Replace("'costStamina':2,'isOpened':true,'isCleared':false,'isNew':true",
                 "'costStamina':2,'isOpened':true,'isCleared':false,'isNew':false"));
-            kit.Manager<AnalyticsManager>();
-            kit.Manager<AssetBundleManager>();
             ScreenManager screens = kit.Map();
             zone = kit.Screen<Zone>("DRAGON", "button_1");
             zone.Dungeon = EncounterData.DungeonKind.DRAGON;
@@ -670,8 +665,6 @@ namespace Game.Tests
         {
             TableKit.LoadAllData();
             kit.Facebook();
-            kit.Manager<AnalyticsManager>();
-            kit.Manager<AdManager>();
             UILevelup levelup = kit.Window<UILevelup>("UILevelUp", "Label_level", "Label_title", "reward/Label_socialReward", "Sprite_socialReward",
                 "Button_Tap", "Button_postFacebook");
             kit.Load();
@@ -745,7 +738,6 @@ namespace Game.Tests
             TableKit.LoadAllData(TableKit.AllRows.Replace("'loginDay':3", "'loginDay':2").Replace("{'dataKind':16,", Booster + "{'dataKind':16,")
                 .Replace("{'dataKind':23,'loginDay':2,'rewardCoin':200,'rewardGem':1}", "{'dataKind':23,'loginDay':1,'rewardCoin':100,'rewardGem':0},"
                     + "{'dataKind':23,'loginDay':2,'rewardCoin':200,'rewardGem':1},{'dataKind':23,'loginDay':3,'rewardCoin':300,'rewardGem':0}"));
-            kit.Manager<AnalyticsManager>();
             UIWindow staminaGifts = kit.Window<UIWindow>("UINoticeStamina");
             UIDailyRewards daily = kit.DailyRewards(3);
             List<UIDailyRewardSlot> slots = daily.GridRewards.GetComponentsInChildren<UIDailyRewardSlot>(true).ToList();
@@ -774,7 +766,6 @@ namespace Game.Tests
         {
             TableKit.LoadAllData();
             Player.isBoughtPack1 = true;
-            kit.Manager<AssetBundleManager>();
             WindowKit.Art();
             UIHUD hud = kit.Hud();
             kit.Shut<UIStore>("UIStore");
@@ -799,9 +790,6 @@ namespace Game.Tests
         public void WindowFailedRequestOffersReloadOrQuit()
         {
             GameManager game = kit.Manager<GameManager>();
-            kit.Manager<SceneLoader>();
-            kit.Manager<AnalyticsManager>();
-            kit.Manager<AssetBundleManager>();
             UIMessagebox box = kit.Messagebox<UIMessagebox>();
             kit.Load();
             TableKit.Net.SERVER_URL = "game://localhost/m3/";
@@ -880,8 +868,6 @@ namespace Game.Tests
         public void WindowBackKeyOnTheLoginScreen()
         {
             GameManager game = kit.Manager<GameManager>();
-            kit.Manager<M3FacebookComm>();
-            kit.Manager<GameServiceManager>();
             kit.LoadingScreen();
             kit.Window<UIGameService>("UIGameService");
             UIMessagebox box = kit.Messagebox<UIMessagebox>();
