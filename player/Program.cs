@@ -23,9 +23,10 @@ public static class Player
     // Scene "load": each object's name, then its scripts. The managers keep themselves across
     // scene loads (DontDestroyOnLoad); MainTutorialManager doesn't, so it sits on GameManager's
     // object, with the setter that registers its tutorial states beside it. "UI Root" carries the
-    // registry of the UI layer, kept across scene loads; the windows it would register come only
-    // with a scene. MasterAudio is set to persist between scenes, with the buses SoundManager
-    // mutes by name.
+    // registry of the foreground UI layer, kept across scene loads, while each later scene lays its
+    // own UI on "ui"; the windows it would register come only with a scene. AssetBundleManager
+    // loads henches and zones on demand. MasterAudio is set to persist between scenes, with the
+    // buses SoundManager mutes by name.
     static readonly string[][] LoadScene =
     {
         new[] { "GameManager", "GameManager", "MainTutorialManager", "TFSSetterForMainTutorialManager" },
@@ -88,12 +89,15 @@ public static class Player
             {
                 Component script = objects[i].AddComponent(LoadScene[i][s]);
                 if (script == null) continue;
-                Console.WriteLine("Player: created " + LoadScene[i][s] + " on '" + LoadScene[i][0] + "'");
                 if (LoadScene[i][s] == "UICompRegister")
                 {
-                    objects[i].layer = LayerMask.NameToLayer("ui");
+                    objects[i].layer = LayerMask.NameToLayer("ui_foreground");
                     script.GetType().GetField("PersistAcrossScenes").SetValue(script, true);
                 }
+                if (LoadScene[i][s] == "AssetBundleManager") script.GetType().GetField("EnableLoadOnDemand").SetValue(script, true);
+                Console.WriteLine("Player: created " + LoadScene[i][s] + " on '" + LoadScene[i][0] + "'"
+                    + (LoadScene[i][s] == "UICompRegister" ? " on layer " + LayerMask.LayerToName(objects[i].layer) : "")
+                    + (LoadScene[i][s] == "AssetBundleManager" ? ", loading on demand" : ""));
                 MasterAudio audio = script as MasterAudio;
                 if (audio != null)
                 {

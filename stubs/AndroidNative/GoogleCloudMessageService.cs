@@ -1,6 +1,7 @@
 // Stand-in for the Android native plugin's GoogleCloudMessageService, written from the game's
-// calls. No push service can be reached here, so registering the device answers
-// "cloud_message_service_registration_failed" and no message ever arrives.
+// calls. No push service can be reached here, so registering the device makes its token here, from
+// this machine's device id, as the Google Play stand-in signs in a local player, and answers
+// "cloud_message_service_registration_recived"; no message ever arrives.
 public class GoogleCloudMessageService : SA_Singleton<GoogleCloudMessageService>
 {
     public string registrationId = string.Empty;
@@ -12,6 +13,7 @@ public class GoogleCloudMessageService : SA_Singleton<GoogleCloudMessageService>
 
     public void RgisterDevice()
     {
-        dispatch("cloud_message_service_registration_failed");
+        registrationId = "standin-" + UnityEngine.SystemInfo.deviceUniqueIdentifier;
+        dispatch("cloud_message_service_registration_recived");
     }
 }

@@ -75,6 +75,8 @@ namespace UnityEngine
 
         public AnimationClip clip { get; set; }
         public WrapMode wrapMode { get; set; }
+        // Plays the default clip each time the object wakes, as the engine's default setting does.
+        public bool playAutomatically { get; set; } = true;
 
         public AnimationState this[string name]
         {
@@ -96,6 +98,12 @@ namespace UnityEngine
         {
             m_states.RemoveAll(s => s.name == newName);
             m_states.Add(new AnimationState(this, clip, newName));
+        }
+
+        // A copy made by Instantiate holds the original's clips under their names.
+        internal void CopyClips(Animation original)
+        {
+            foreach (AnimationState s in original.m_states) AddClip(s.clip, s.name);
         }
 
         public AnimationClip GetClip(string name)

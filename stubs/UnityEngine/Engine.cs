@@ -191,9 +191,12 @@ namespace UnityEngine
                 if (child.gameObject.m_activeSelf) Activate(child.gameObject);
         }
 
-        // Awake once, then OnEnable if enabled, and Start before its first Update.
+        // Awake once, then OnEnable if enabled, and Start before its first Update; an Animation plays
+        // its default clip if it plays automatically.
         internal static void Wake(Component c)
         {
+            Animation animation = c as Animation;
+            if (animation != null && animation.enabled && animation.playAutomatically && c.gameObject.activeInHierarchy) animation.Play();
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb == null || mb.m_destroyed) return;
             if (!mb.m_awoken)

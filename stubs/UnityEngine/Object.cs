@@ -130,6 +130,7 @@ namespace UnityEngine
             {
                 Component src = pair.Key as Component;
                 if (src != null && !(src is Transform)) CopyFields(src, (Component)pair.Value, map);
+                if (src is Animation) ((Animation)pair.Value).CopyClips((Animation)src);
             }
             clone.name = srcGo.name + "(Clone)";
             Transform t = clone.transform;

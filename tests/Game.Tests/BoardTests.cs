@@ -396,7 +396,6 @@ namespace Game.Tests
             string kind = AssetVersionData.GetKeyword(AssetVersionData.AssetBundleKind.ABKIND_HENCH);
             GameObject go = PoolManager.Pools[kind].Spawn(PoolManager.Pools[kind].prefabs["1011"]).gameObject;
             go.transform.parent = anchor.transform;
-            go.GetComponentInChildren<Animation>().Play();
             Hench hench = go.GetComponent<Hench>();
             hench.SetPilot(pilot);
             return hench;

@@ -251,6 +251,7 @@ namespace Game.Tests
         public void MailAnswerShowsBothRequestsInTheMailWindow()
         {
             TableKit.LoadAllData();
+            kit.Scene();
             UIMail mail = kit.Window<UIMail>("UIMail", "checkbox_01FriendRequests", "checkbox_02Notifications", "requests/label_new", "notifications/label_new");
             WindowKit.Widget(mail.gameObject, "checkbox_01FriendRequests").GetComponent<UIToggle>().value = true;
             mail.labelRequestNewCount = WindowKit.Widget(mail.gameObject, "requests/label_new").GetComponent<UILabel>();
@@ -282,6 +283,7 @@ namespace Game.Tests
         {
             TableKit.LoadAllData(TableKit.AllRows.Replace("'okToStaminaFriendIds':['f2']", "'okToStaminaFriendIds':['f1']"));
             WindowKit.Art();
+            kit.Scene();
             kit.Window<UIWindow>("UINotification");
             kit.Window<UIWindow>("UIQuestDialog");
             UINoticeStamina gifts = kit.Window<UINoticeStamina>("UINoticeStamina", "button_close", "Label_StaminaCount");

@@ -92,12 +92,20 @@ namespace Game.Tests
                 kit.DailyRewards(2);
                 kit.Window<UIWindow>("UINoticeStamina");
                 kit.Window<UIWindow>("UINotification");
+                kit.Window<UIWindow>("UIQuestDialog");
+                kit.Window<UIWindow>("UIQuestInfo");
                 kit.Load();
                 Assert.True(Engine.RunUntil(() => game.CurrentGameState == "MainSceneState", 15f), game.CurrentGameState + "\n" + kit.Log);
-                // A new player's first day: its reward shows.
-                Assert.True(UIWindow.GetUIWindowWithName("UIDailyRewards").IsOpened, kit.Log);
+                Assert.Contains("FN_ID_SET_SYSTEMINFO -> SUCCESS", rig.Log);
+                // A new player's first day: its reward shows, and its OK, on scene "main"'s own
+                // UI layer, takes it.
+                UIWindow daily = UIWindow.GetUIWindowWithName("UIDailyRewards");
+                Assert.True(daily.IsOpened, kit.Log);
                 int start = kit.Log.Length;
                 kit.Frames(2f);
+                kit.Click(daily, "button_OK");
+                kit.Frames(1f);
+                Assert.False(daily.IsOpened, kit.Log);
                 Assert.Equal("MainSceneState", game.CurrentGameState);
                 Assert.DoesNotContain("Exception", kit.Log.Substring(start));
             }
@@ -248,8 +256,7 @@ namespace Game.Tests
 
             // As GameManager.BeginState checks a first start's (minimum) download, and downloads.
             // Henches' bundles come when they are spawned, as a minimum download leaves them.
-            AssetBundleManager abm = new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
-            abm.EnableLoadOnDemand = true;
+            AssetBundleManager abm = WindowKit.FromLoadScene<AssetBundleManager>();
             Assert.True(Engine.RunUntil(() => abm.CurStatus == AssetBundleManager.Status.STATE_READY, 15f), rig.Log);
             abm.SetEventDelegateForStatus(AssetBundleManager.Status.STATE_CHECKING, (start, number, www, data) => { if (!start) abm.RunDownloading(); });
             Assert.True(abm.RunChecking(AssetVersionData.AssetBundleKind.ABKIND_ICON, false));

@@ -162,8 +162,9 @@ namespace Game.Tests
             {
                 TableKit.LoadAllData();
                 GameServiceManager service = windows.Manager<GameServiceManager>();
+                // The battle scene's UI, on its own layer.
+                windows.Scene();
                 ResultManager result = windows.Manager<ResultManager>();
-                // On the UI layer, as the battle scene has it.
                 result.gameObject.layer = LayerMask.NameToLayer("ui");
                 result.StageClear = windows.Window<UIWindow>("UIStageClear");
                 result.WindowReward = windows.Window<UIWindow>("UIReward", "Button_Tap");
@@ -289,8 +290,7 @@ namespace Game.Tests
             SystemConfig.StoredSettingDownload = 1;
             cache("android/zones/fire", 1);
 
-            AssetBundleManager abm = ServiceKit.Add<AssetBundleManager>("AssetBundleManager");
-            abm.EnableLoadOnDemand = true;
+            AssetBundleManager abm = WindowKit.FromLoadScene<AssetBundleManager>();
             Assert.True(Engine.RunUntil(() => abm.CurStatus == AssetBundleManager.Status.STATE_READY, 10f), kit.Log);
             Assert.True(row("android/zones/fire").NeedToDownload());
             Assert.Equal(0, SystemConfig.StoredSettingDownload);
@@ -377,10 +377,9 @@ namespace Game.Tests
                 kit.Log.Split('\n').Select(l => l.TrimEnd()).Where(l => l.StartsWith("RG analytics:")));
         }
 
-        // Job 49: push registration fails, so there is no device token and no push setting is sent.
-        // On pause the game schedules a reminder for each stamina kind not full (300 s a point,
-        // 1800 s a PVP point) and one after 3 days, and cancels them on resume and at start; with
-        // push off it schedules none.
+        // Job 49: push registration gives the device a token. On pause the game schedules a
+        // reminder for each stamina kind not full (300 s a point, 1800 s a PVP point) and one after
+        // 3 days, and cancels them on resume and at start; with push off it schedules none.
         [Fact]
         public void ServiceNotificationsFromStaminaOnPauseCancelledOnResume()
         {
@@ -392,9 +391,7 @@ namespace Game.Tests
             Func<List<double>> scheduled = () => AndroidNotificationManager.instance.LoadPendingNotifications(true)
                 .Select(n => Math.Round((n.fireDate - DateTime.Now).TotalSeconds / 10) * 10).OrderBy(s => s).ToList();
             Assert.Empty(scheduled());
-            Assert.Equal(string.Empty, service.DeviceTokenForPushNotification);
-            Assert.False(ClientNetwork.SET_SYSTEM_INFO(service, true));
-            Assert.DoesNotContain(TableKit.TakeCalls(), c => c.FuncID == FUNC_ID.FN_ID_SET_SYSTEMINFO);
+            Assert.NotEmpty(service.DeviceTokenForPushNotification);
 
             UserData player = UserDataTable.Singleton.Player;
             Engine.SendToAll("OnApplicationPause", true);

@@ -94,7 +94,8 @@ namespace Game.Tests
  {'dataKind':24,'dungeon':9,'zone':1,'stage':2,'costStamina':3,'isOpened':true,'isCleared':false,'isNew':true,'isTutorial':false,'timeLimit':7200},
  {'dataKind':25,'id':'2501010001','targetIcon':'','description':'MISSION_FUSE','countCondKind':'fuse_done','maxCount':3,'count':3,'henchKind':'INVALID','henchRarity':'INVALID',
   'rewardCoin':100,'rewardGem':0,'rewardBonusPoint':10,'goal1BonusPoint':10,'goal1RewardGem':1,'goal2BonusPoint':30,'goal2RewardGem':3,'timeLimit':'86400','isCleared':false,'getReward':false},
- {'dataKind':26,'filename':'android/zones/iron','filenamein':'','version':3,'size':1024}
+ {'dataKind':26,'filename':'android/zones/iron','filenamein':'','version':3,'size':1024},
+ {'dataKind':26,'filename':'henchs/101','filenamein':'','version':1,'size':2048},{'dataKind':26,'filename':'henchs/102','filenamein':'','version':1,'size':2048}
 ]";
 
         public static void Reset()
@@ -125,6 +126,8 @@ namespace Game.Tests
             UIWindow.UIWindows.Clear();
             SetField(typeof(QuestManager), null, "mySingleton", null);
             SetField(typeof(FSMManager), null, "mySingleton", null);
+            // The push plugin anew, without the listeners of the last test's managers.
+            SetField(typeof(SA_Singleton<GoogleCloudMessageService>), null, "myInstance", null);
 
             // The server's clock is this machine's.
             SystemConfig.ServerStartTime = SystemConfig.ClientStartTime = SystemConfig.GetClientTime();

@@ -65,9 +65,10 @@ namespace Game.Tests
   'isOpened':true,'isCleared':false,'rewardCoin':0,'rewardGem':0,'rewardExp':0,'rewardHenchNumber':0,'rewardFormulaId':'','dialogId':[],'leftSpeakerImage':[],'rightSpeakerImage':[],'speakerSide':[]}
 ]";
 
-        // Job 44: a state is entered by name after the last one ends, a start that sets another
-        // state moves on from it, execution and events go to the current state only, and an
-        // unknown name leaves the client where it is.
+        // Job 44: a state is entered by name after the last one ends and starts on the client's
+        // next execution, a start that sets another state moves on from it at the one after,
+        // execution and events go to the current state only, and an unknown name leaves the client
+        // where it is.
         [Fact]
         public void TutorialStateMachineStepsStatesInOrder()
         {
@@ -81,8 +82,11 @@ namespace Game.Tests
 
             FSMManager.Singleton.SetState(client, EmptyState.EMPTY_STATE_TYPENAME);
             FSMManager.Singleton.SetState(client, "StepA");
+            Assert.Empty(client.Calls);
+            FSMManager.Singleton.ExecuteState(client);
             FSMManager.Singleton.ExecuteState(client);
             Assert.True(FSMManager.Singleton.OnEvent(client, "StepB", null));
+            FSMManager.Singleton.ExecuteState(client);
             FSMManager.Singleton.ExecuteState(client);
             Assert.Equal(new[] { "A.Start", "A.Execute", "A.End", "B.Start", "B.End", "C.Start" }, client.Calls);
             Assert.IsType<StepC>(client.CurrentState);
@@ -145,8 +149,11 @@ namespace Game.Tests
             Assert.False(tutorial.IsTutorialInProgress || tutorial.enabled);
         }
 
-        // Job 45: the puzzle tutorial enters a registered tutorial's start state by its quest ID
-        // (which readies the board's anchors), ignores an unknown ID, and rests when none is given.
+        // Job 45: the puzzle tutorial enters a registered tutorial's start state by its quest ID,
+        // ignores an unknown ID, and rests when none is given. The state starts on the next frame,
+        // after the battle's Init has made TurnManager the battle's own, as
+        // TurnManager.IEnumInitForTutorial orders them: it hides the board's anchors and lays the
+        // tutorial's board.
         [Fact]
         public void TutorialPuzzleTutorialEntersAndLeavesByQuestID()
         {
@@ -154,6 +161,7 @@ namespace Game.Tests
             GameObject enemyAnchor = new GameObject("EnemyAnchor");
             BoxCollider pause = new GameObject("button_Pause").AddComponent<BoxCollider>();
             new GameObject("MainTutorialManager").AddComponent<MainTutorialManager>();
+            TableKit.Window<UITutorialDialog>("UITutorialDialog");
             GameObject holder = new GameObject("PuzzleTutorialManager");
             PuzzleTutorialManager tutorial = holder.AddComponent<PuzzleTutorialManager>();
             holder.AddComponent<TFSSetterForPuzzleTutorialManager>();
@@ -167,11 +175,16 @@ namespace Game.Tests
             Assert.IsType<EmptyState>(tutorial.CurrentState);
             Assert.False(tutorial.IsTutorialInProgress);
 
+            TurnManager turn = new GameObject("TurnManager").AddComponent<TurnManager>();
+            turn.enabled = false;
+            turn.tutorialUtility = new PuzzleTutorialUtility();
             tutorial.ProcessTutorial("00001");
             Assert.IsType<Tutorial_00001.Tutorial_00001_Start>(tutorial.CurrentState);
             Assert.True(tutorial.IsTutorialInProgress);
-            Assert.False(playerAnchor.activeSelf || enemyAnchor.activeSelf || pause.enabled);
+            TurnManager.Singleton = turn;
             Engine.Step(0.05f);
+            Assert.False(playerAnchor.activeSelf || enemyAnchor.activeSelf || pause.enabled);
+            Assert.Equal(36, turn.tutorialUtility.setRuneInfoList[0].Count);
             Assert.Equal(0.05f, tutorial.PassedTime, 3);
             Assert.False(tutorial.OnMouseEvent(EventType.MouseUp));
 

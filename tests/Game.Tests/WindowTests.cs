@@ -30,6 +30,7 @@ namespace Game.Tests
         readonly StringWriter myLog = new StringWriter();
         readonly GameObject[] myLoadScene;
         readonly List<GameObject> myManagers = new List<GameObject>();
+        readonly GameObject myLoadRoot;
         GameObject myRoot;
         GameObject myWindows;
         GameObject myPrefabs;
@@ -50,7 +51,7 @@ namespace Game.Tests
             NetworkComm.Singleton = TableKit.Net;
             UnityEngine.Object.DontDestroyOnLoad(TableKit.Net.gameObject);
             // The managers wake as the player wakes them; the UI root waits for the windows.
-            myRoot = myLoadScene.Single(go => go.name == "UI Root");
+            myRoot = myLoadRoot = myLoadScene.Single(go => go.name == "UI Root");
             foreach (GameObject go in myLoadScene) go.SetActive(go != myRoot);
             myWindows = Child(myRoot, "Camera");
         }
@@ -71,17 +72,19 @@ namespace Game.Tests
         // then the scenes' other managers start.
         public void Load()
         {
+            myLoadRoot.SetActive(true);
             myRoot.SetActive(true);
             foreach (GameObject manager in myManagers) manager.SetActive(true);
             Frames(0.1f);
         }
 
-        // A scene loaded since: its own UI root and registry on the UI layer, under which the
-        // windows laid out next go, waking at the next Load.
+        // A later scene, such as "main": its own UI root and registry on the layer "ui", beside
+        // scene "load"'s on "ui_foreground", under which the windows laid out next go, waking at
+        // the next Load.
         public void Scene()
         {
             myRoot = new GameObject("UI Root");
-            myRoot.layer = myLoadScene.Single(go => go.name == "UI Root").layer;
+            myRoot.layer = LayerMask.NameToLayer("ui");
             myRoot.SetActive(false);
             myRoot.AddComponent<UICompRegister>();
             myWindows = Child(myRoot, "Camera");
@@ -129,6 +132,14 @@ namespace Game.Tests
             go.SetActive(false);
             myManagers.Add(go);
             return go.AddComponent<T>();
+        }
+
+        // One object of scene "load" as player/ sets it up, awake, the others left unmade.
+        public static T FromLoadScene<T>() where T : Component
+        {
+            T script = global::Player.CreateLoadScene().Select(go => go.GetComponent<T>()).Single(c => c != null);
+            script.gameObject.SetActive(true);
+            return script;
         }
 
         // On its parent's layer, as the scene lays out the UI.
@@ -387,8 +398,9 @@ namespace Game.Tests
             kit.Facebook();
             GameManager game = kit.Manager<GameManager>();
             UILoadingScreen loading = kit.LoadingScreen();
-            kit.Hud();
             UIMessagebox box = kit.Messagebox<UIMessagebox>();
+            kit.Scene();
+            kit.Hud();
             kit.Shut<UIStore>("UIStore");
             UIOptions options = kit.Options();
             SystemConfig.StoredUserID = "u1";
@@ -413,6 +425,33 @@ namespace Game.Tests
             Assert.True(Shown(loading.GetUIWindow().GetUIButton("Button_loginGuest").transform.parent.gameObject));
         }
 
+        // Jobs 11 and 49: scene "main"'s options, laid out on its own UI layer beside scene
+        // "load"'s, take their taps: the push switch turned off sends the setting with the token
+        // the device registered, and the HUD's back button closes them.
+        [Fact]
+        public void WindowOptionsInMainSendThePushSwitchAndCloseOnBack()
+        {
+            TableKit.LoadAllData();
+            kit.Messagebox<UIMessagebox>();
+            kit.Scene();
+            UIHUD hud = kit.Hud();
+            kit.Navigation();
+            kit.Shut<UIStore>("UIStore");
+            UIOptions options = kit.Options();
+            kit.Load();
+
+            UIOptions.OpenUIForOptions();
+            kit.Frames(0.3f);
+            TableKit.TakeCalls();
+            UICamera.Click(options.GetUICheckbox("checkbox_notification").gameObject);
+            JsonData sent = TableKit.Body(WindowKit.Call(FUNC_ID.FN_ID_SET_SYSTEMINFO));
+            Assert.False((bool)sent["usePush"]);
+            Assert.Equal(GameServiceManager.Singleton.DeviceTokenForPushNotification, (string)sent["deviceToken"]);
+
+            kit.Click(hud, "button_back");
+            Assert.False(options.IsOpened, kit.Log);
+        }
+
         // Job 12: the HUD shows the player's data once it is loaded; from the town, the
         // navigation's world button tops up the random users, closes the navigation and changes
         // the screen to the world map.
@@ -421,6 +460,7 @@ namespace Game.Tests
         {
             TableKit.LoadAllData();
             WindowKit.Art();
+            kit.Scene();
             UIHUD hud = kit.Hud();
             ScreenManager screens = kit.Map();
             UINavigation navigation = kit.Navigation();
@@ -454,6 +494,7 @@ namespace Game.Tests
         {
             TableKit.LoadAllData(TableKit.AllRows.Replace("{'dataKind':12,", Tutorial1002 + "{'dataKind':12,"));
             WindowKit.Art();
+            kit.Scene();
             kit.Hud();
             ScreenManager screens = kit.Map();
             UINavigation navigation = kit.Navigation();
@@ -492,8 +533,9 @@ namespace Game.Tests
         {
             TableKit.LoadAllData();
             WindowKit.Art();
-            kit.Hud();
             UIMessagebox box = kit.Messagebox<UIMessagebox>();
+            kit.Scene();
+            kit.Hud();
             UIStore store = kit.Window<UIStore>("UIStore", "henchSale/Label_henchSale", "formulaSale/Label_formulaSale", "coinSale/Label_coinSale",
                 "gemSale/Label_gemSale", "Label_Count", "checkbox_coin");
             store.coinToggle = store.transform.Find("checkbox_coin").GetComponent<UIToggle>();
@@ -529,6 +571,7 @@ namespace Game.Tests
         {
             TableKit.LoadAllData(TableKit.AllRows.Replace("{'dataKind':10,", "{'dataKind':9,'id':'2','member1Id':'h2','member2Id':''},\n {'dataKind':10,"));
             WindowKit.Art();
+            kit.Scene();
             kit.Hud();
             ScreenManager screens = kit.Map();
             kit.Shut<UIStore>("UIStore");
@@ -579,6 +622,7 @@ namespace Game.Tests
         {
             TableKit.LoadAllData(TableKit.AllRows.Replace("'costStamina':2,'isOpened':true,'isCleared':false,'isNew':true",
                 "'costStamina':2,'isOpened':true,'isCleared':false,'isNew':false"));
+            kit.Scene();
             ScreenManager screens = kit.Map();
             zone = kit.Screen<Zone>("DRAGON", "button_1");
             zone.Dungeon = EncounterData.DungeonKind.DRAGON;
@@ -697,6 +741,7 @@ namespace Game.Tests
         {
             TableKit.LoadAllData();
             kit.Facebook();
+            kit.Scene();
             UIHenchInfo info = kit.Window<UIHenchInfo>("UIHenchInfo", "label_henchNameBottom", "button_detectFullscreenPress", "Button_postFacebook",
                 "reward/Label_socialReward", "Sprite_socialReward");
             info.ParentNewHench = WindowKit.Child(info.gameObject, "newHench");
@@ -738,6 +783,7 @@ namespace Game.Tests
             TableKit.LoadAllData(TableKit.AllRows.Replace("'loginDay':3", "'loginDay':2").Replace("{'dataKind':16,", Booster + "{'dataKind':16,")
                 .Replace("{'dataKind':23,'loginDay':2,'rewardCoin':200,'rewardGem':1}", "{'dataKind':23,'loginDay':1,'rewardCoin':100,'rewardGem':0},"
                     + "{'dataKind':23,'loginDay':2,'rewardCoin':200,'rewardGem':1},{'dataKind':23,'loginDay':3,'rewardCoin':300,'rewardGem':0}"));
+            kit.Scene();
             UIWindow staminaGifts = kit.Window<UIWindow>("UINoticeStamina");
             UIDailyRewards daily = kit.DailyRewards(3);
             List<UIDailyRewardSlot> slots = daily.GridRewards.GetComponentsInChildren<UIDailyRewardSlot>(true).ToList();
@@ -767,6 +813,7 @@ namespace Game.Tests
             TableKit.LoadAllData();
             Player.isBoughtPack1 = true;
             WindowKit.Art();
+            kit.Scene();
             UIHUD hud = kit.Hud();
             kit.Shut<UIStore>("UIStore");
             UIBattleHelper helper = kit.Window<UIBattleHelper>("UIBattleHelper", "button_goFusion", "button_goRandom", "button_goEvolution", "button_goFormula",

@@ -15,6 +15,9 @@ namespace FiniteStateMachine
         private Dictionary<FSMClient, Dictionary<string, TypedFiniteState>> myStates =
             new Dictionary<FSMClient, Dictionary<string, TypedFiniteState>>();
 
+        // The clients whose current state has been set and not started yet.
+        private HashSet<FSMClient> myStatesToStart = new HashSet<FSMClient>();
+
         public static FSMManager Singleton
         {
             get
@@ -46,9 +49,10 @@ namespace FiniteStateMachine
         }
 
         /// <summary>
-        /// Ends the current state and starts the named one. The client's CurrentState is already
-        /// the new state while it starts, so a StartState that sets another state moves on from
-        /// it. An unknown name is logged and the client stays where it is.
+        /// Ends the current state and makes the named one current; it starts on the client's next
+        /// ExecuteState, once what set it has finished, so a StartState that sets another state
+        /// moves on from it a frame later. A state replaced before it started is not ended. An
+        /// unknown name is logged and the client stays where it is.
         /// </summary>
         public void SetState(FSMClient client, string stateName)
         {
@@ -60,19 +64,23 @@ namespace FiniteStateMachine
             }
 
             TypedFiniteState lastState = client.CurrentState;
-            if (lastState != null)
+            if (lastState != null && !myStatesToStart.Contains(client))
             {
                 lastState.EndState(client);
             }
 
             client.PreviousState = lastState;
             client.CurrentState = nextState;
-            nextState.StartState(client);
+            myStatesToStart.Add(client);
         }
 
         public void ExecuteState(FSMClient client)
         {
-            if (client.CurrentState != null)
+            if (myStatesToStart.Remove(client))
+            {
+                client.CurrentState.StartState(client);
+            }
+            else if (client.CurrentState != null)
             {
                 client.CurrentState.ExecuteState(client);
             }
