@@ -30,7 +30,8 @@ static class GameServer
     static JsonObject Request;
     static RESULT_CODE Result;
     static int LastId;
-    // The player the last login answered for, and the host:port the client reaches this server at.
+    // The player the session goes on as (the last login's, or the account holding its platform id),
+    // and the host:port the client reaches this server at.
     static string PlayerId;
     static string Host;
 
@@ -157,7 +158,9 @@ static class GameServer
                 if (holder != null && (holder != player || Str("userId") == ""))
                 {
                     // The platform id belongs to a stored player other than the one asking: the
-                    // reply names him, and the client offers to go on as him.
+                    // reply names him, and the client offers to go on as him. The session goes on
+                    // as him, since the data load that follows names no player.
+                    PlayerId = (string)holder["userId"];
                     reply["otherAccount"] = new JsonObject { ["userId"] = (string)holder["userId"], ["name"] = (string)holder["name"], ["level"] = (int)holder["level"] };
                     Result = HasHench(holder) ? RESULT_CODE.SUCCESS_WITH_OTHERACCOUNT : RESULT_CODE.SUCCESS_WITH_OTHERACCOUNT_WITHOUT_DEFAULTHENCH;
                     return reply;
@@ -276,10 +279,14 @@ static class GameServer
             }
             case FUNC_ID.FN_ID_REQUEST_FUSERESULT:
             {
-                // The base hench gains a level for each hench fused into it, up to its maximum.
+                // The base hench gains a level for each hench fused into it, up to its maximum,
+                // for the coins the fusion window shows: the client's RankFusionDataTable cost of
+                // the base's rarity and level.
                 JsonObject hench = Find("HENCHUSER", "customId", Str("baseCustomId"));
                 if (hench == null) return Fail(RESULT_CODE.FAIL_NOTEXISTED_HENCH);
                 string[] materials = Strs("materialCustomId");
+                HenchUserData fused = new HenchUserData { Rarity = Enum.Parse<HenchData.HenchRarity>((string)Kind(hench)["rarity"], true), Level = (int)hench["level"] };
+                if (Pay(RankFusionDataTable.GetCost(fused, materials.Length), 0) == null) return null;
                 Rows("HENCHUSER").Where(h => materials.Contains((string)h["customId"])).ToList().ForEach(h => Rows("HENCHUSER").Remove(h));
                 hench["level"] = Math.Min((int)hench["level"] + materials.Length, (int)Kind(hench)["maxLevel"]);
                 JsonObject reply = hench.DeepClone().AsObject();
@@ -305,7 +312,7 @@ static class GameServer
             case FUNC_ID.FN_ID_START_SPECIALBATTLE:
             {
                 JsonObject stage = Stage(funcID == FUNC_ID.FN_ID_START_BATTLE ? "ENCOUNTER" : "SPECIALENCOUNTER", Str("id"));
-                JsonArray waves = Data["waves"][Str("id")] as JsonArray;
+                JsonArray waves = Data["waves"].AsObject().FirstOrDefault(w => InRange(w.Key, Str("id"))).Value as JsonArray;
                 if (stage == null || waves == null) return Fail(RESULT_CODE.FAIL_NOTEXISTED_ID);
                 if ((int)user["stamina"] < (int)stage["costStamina"]) return Fail(RESULT_CODE.FAIL_NOTENOUGH_STAMINA);
                 user["stamina"] = (int)user["stamina"] - (int)stage["costStamina"];
@@ -337,7 +344,7 @@ static class GameServer
                 // The henches won are drawn from the reward's range of hench ids.
                 reply["stageReward"] = AddHenches(reward == null ? "" : (string)reward["rewardHench"], Int("rewardHenchNum"));
                 user["coin"] = (int)user["coin"] + coin + Int("runeForBonus");
-                JsonObject equest = Find("ENCOUNTERQUEST", "id", Str("id"));
+                JsonObject equest = Mine("ENCOUNTERQUEST").FirstOrDefault(q => InRange((string)q["id"], Str("id")));
                 // The stage's encounter quest is cleared when the battle met its conditions.
                 if (funcID == FUNC_ID.FN_ID_REQUEST_BATTLERESULT && equest != null && !(bool)equest["isCleared"]
                     && ((string)equest["countCondKind"] == "NONE" || Int("countCond") >= (int)equest["countCond"])
@@ -572,13 +579,20 @@ static class GameServer
                 return new JsonObject { ["customId"] = Str("customId") };
             case FUNC_ID.FN_ID_CONFIRM_NOTIFICATION:
             {
+                // Each notice must be one the server still holds. An accepted one gives its coins,
+                // gems and, for a rewardHenchBox naming a store item, a hench of that box's range,
+                // as a box bought does.
+                if (Strs("customId").Any(id => Find("NOTIFICATION", "customId", id) == null)) return Fail(RESULT_CODE.FAIL_NOTEXISTED_ID);
                 int coin = 0, gem = 0;
+                JsonArray henches = new JsonArray();
                 foreach (string id in Strs("customId"))
                 {
                     JsonObject notice = Find("NOTIFICATION", "customId", id);
-                    if (notice == null || !Bool("accepted")) continue;
+                    if (!Bool("accepted")) continue;
                     coin += (int)notice["rewardCoin"];
                     gem += (int)notice["rewardGem"];
+                    JsonObject box = Find("ITEM", "productId", (string)notice["rewardHenchBox"]);
+                    if (box != null) foreach (JsonNode hench in AddHenches((string)box["rewardHench"], 1)) henches.Add(hench.DeepClone());
                     Rows("NOTIFICATION").Remove(notice);
                 }
                 user["coin"] = (int)user["coin"] + coin;
@@ -586,7 +600,7 @@ static class GameServer
                 return new JsonObject
                 {
                     ["customId"] = Request["customId"].DeepClone(), ["coin"] = (int)user["coin"], ["gem"] = (int)user["gem"],
-                    ["rewardCoin"] = coin, ["rewardGem"] = gem, ["rewardHenchNumber"] = 0, ["rewardHench"] = new JsonArray()
+                    ["rewardCoin"] = coin, ["rewardGem"] = gem, ["rewardHenchNumber"] = henches.Count, ["rewardHench"] = henches
                 };
             }
             case FUNC_ID.FN_ID_GET_SOCIAL_REWARD:
@@ -827,11 +841,12 @@ static class GameServer
         return AddHench(henchId);
     }
 
-    // A stage's row of the kind given, by the encounter id "DZZSS" (dungeon, zone, stage).
+    // A stage's row of the kind given, by the encounter id "DZZSS" (dungeon, zone, stage), the ids
+    // read as numbers: a tutorial's goes out without its leading zeros ("1" for "00001").
     static JsonObject Stage(string kind, string encounterId)
     {
         return Rows(kind).FirstOrDefault(r =>
-            string.Format("{0}{1:D2}{2:D2}", (int)r["dungeon"], (int)r["zone"], (int)r["stage"]) == encounterId) as JsonObject;
+            InRange(string.Format("{0}{1:D2}{2:D2}", (int)r["dungeon"], (int)r["zone"], (int)r["stage"]), encounterId)) as JsonObject;
     }
 
     // The player gains experience, levelling up each xpPerLevel × level; the reply carries the

@@ -103,10 +103,10 @@ namespace Game.Tests
             }
         }
 
-        // Job 3: a Facebook login whose platform id another stored player holds offers his account,
-        // by name and level.
+        // Jobs 3 and 5: on a later start, a Facebook login whose platform id another stored player
+        // holds offers his account, by name and level; "link data" loads his data.
         [Fact]
-        public void ServerFacebookLoginHeldByAnotherPlayerOffersHisAccount()
+        public void ServerFacebookLoginHeldByAnotherPlayerLinksToHisAccount()
         {
             using (WindowKit kit = new WindowKit())
             {
@@ -123,6 +123,14 @@ namespace Game.Tests
                 Assert.Equal((string)other["name"], link.GetUILabel("label_nickname").text);
                 Assert.Equal("Lv " + (int)other["level"], link.GetUILabel("label_level").text);
                 Assert.Equal((string)rig.Row("USER")["userId"], SystemConfig.StoredUserID);
+
+                kit.Click(link, "button_linkData");
+                kit.Frames(0.3f);
+                kit.Click(UIWindow.GetUIWindowWithName(UIWindow.MESSAGEBOX_NAME), "button_yes");
+                Assert.True(Engine.RunUntil(() => NetworkComm.Singleton.IsCompletedToLoad, 15f), rig.Log + kit.Log);
+                Assert.Equal((string)other["name"], Player.Name);
+                Assert.Equal(rig.Data["rows"]["HENCHUSER"].AsArray().Where(h => (string)h["userId"] == (string)other["userId"]).Select(h => (string)h["customId"]),
+                    HenchUserDataTable.Singleton.GetAll().Select(h => h.ID));
             }
         }
 
@@ -170,12 +178,24 @@ namespace Game.Tests
             Assert.Equal(RESULT_CODE.FAIL_SOLDOUT_ITEM, probe.Failures.Single().Value);
         }
 
-        // Job 14: a boss stage starts with the boss its data names in its last wave, one the game
-        // has the boss script of.
+        // Jobs 14 and 44: a boss stage starts with the boss its data names in its last wave, one the
+        // game has the boss script of; the first tutorial battle, stage "00001", starts by the id
+        // the client sends for it, "1".
         [Fact]
-        public void ServerBossStageStartsWithItsBoss()
+        public void ServerBossAndTutorialStagesStart()
         {
+            JsonObject tutorial = rig.Row("ENCOUNTER").DeepClone().AsObject(), quest = rig.Row("ENCOUNTERQUEST").DeepClone().AsObject();
+            tutorial["dungeon"] = 0;
+            tutorial["zone"] = 0;
+            quest["id"] = "00001";
+            quest["type"] = EncounterQuestData.EQuestType.TUTORIAL.ToString();
+            rig.Data["rows"]["ENCOUNTER"].AsArray().Add(tutorial);
+            rig.Data["rows"]["ENCOUNTERQUEST"].AsArray().Add(quest);
+            rig.Data["waves"]["00001"] = rig.Data["waves"]["10101"].DeepClone();
             rig.LoggedIn();
+            rig.Succeed(c => ClientNetwork.START_BATTLE(c, "00001", string.Empty), FUNC_ID.FN_ID_START_BATTLE);
+            Assert.Equal(rig.Data["waves"]["00001"].AsArray().Count, EncounterDataTable.Singleton.Find("00001").TotalWave);
+
             EncounterData stage = EncounterDataTable.Singleton.Find("10105");
             rig.Succeed(c => ClientNetwork.START_BATTLE(c, stage.ID, string.Empty), FUNC_ID.FN_ID_START_BATTLE);
             Assert.Equal(EncounterData.BossKind.BOSS2, stage.GetBossTypeForWave(stage.TotalWave));
@@ -183,6 +203,37 @@ namespace Game.Tests
             string boss = stage.GetBossScriptName(stage.TotalWave, stage.GetWave(stage.TotalWave).TeamMember[0].HenchID);
             Assert.NotNull(typeof(GameManager).Assembly.GetType(boss));
             Assert.All(SkillDataTable.Singleton.GetAll(), s => Assert.False(string.IsNullOrEmpty(s.EndEffect)));
+        }
+
+        // Job 27: a fusion takes the coins the fusion window shows for it.
+        [Fact]
+        public void ServerFusionTakesTheCostShown()
+        {
+            rig.LoggedIn();
+            HenchUserData[] henches = HenchUserDataTable.Singleton.GetAll().ToArray();
+            int coins = Player.Coins, cost = RankFusionDataTable.GetCost(henches[0], 1);
+            rig.Succeed(c => ClientNetwork.REQUEST_FUSERESULT(c, henches[0], new[] { henches[1] }), FUNC_ID.FN_ID_REQUEST_FUSERESULT);
+            Assert.True(cost > 0);
+            Assert.Equal(coins - cost, Player.Coins);
+        }
+
+        // Jobs 38 and 39: collecting a notice with a hench box puts a hench of the box's range in
+        // the stable; a notice already collected is one the server no longer holds.
+        [Fact]
+        public void ServerNoticeGivesItsBoxOnce()
+        {
+            JsonObject notice = rig.Row("NOTIFICATION");
+            notice["rewardHenchBox"] = (string)rig.Data["rows"]["ITEM"].AsArray().First(i => (string)i["productType"] == "HENCHBOX")["productId"];
+            rig.LoggedIn();
+            int henches = HenchUserDataTable.Singleton.GetAll().Count;
+            string[] ids = { (string)notice["customId"] };
+            RuleProbe probe = rig.Succeed(c => ClientNetwork.CONFIRM_NOTIFICATION(c, ids, true), FUNC_ID.FN_ID_CONFIRM_NOTIFICATION);
+            HenchUserData boxed = ((NetworkComm.NotificationReward)probe.Param(FUNC_ID.FN_ID_CONFIRM_NOTIFICATION)).RewardHenchs.Single();
+            Assert.Same(boxed, HenchUserDataTable.Singleton.Find(boxed.ID));
+            Assert.Equal(henches + 1, HenchUserDataTable.Singleton.GetAll().Count);
+
+            probe = rig.Send(c => ClientNetwork.CONFIRM_NOTIFICATION(c, ids, true), FUNC_ID.FN_ID_CONFIRM_NOTIFICATION);
+            Assert.Equal(RESULT_CODE.FAIL_NOTEXISTED_ID, probe.Failures.Single().Value);
         }
 
         // Job 35: a deleted friend stays gone on the next read of the friends; a stamina gift can't
@@ -233,9 +284,10 @@ namespace Game.Tests
             Assert.Equal((int)rig.Row("USER")["coin"] + reward.RewardCoins, Player.Coins);
         }
 
-        // Job 9: with ASSETBUNDLE_URL and IMAGERESOURCE_URL pointing at the stand-in, the boot's
-        // asset check downloads the bundles from it and is ready; a boss battle's henches and a
-        // notification's image come from it too.
+        // Jobs 9 and 24: with ASSETBUNDLE_URL and IMAGERESOURCE_URL pointing at the stand-in, the
+        // boot's asset check downloads the bundles from it and is ready; a boss battle's henches,
+        // the zone of the way back and a notification's image come from it too, and the stable's
+        // info shows each hench's two skills.
         [Fact]
         public void ServerAssetCheckDownloadsFromTheStandIn()
         {
@@ -263,6 +315,25 @@ namespace Game.Tests
             {
                 abm.StartSpawning(AssetVersionData.AssetBundleKind.ABKIND_HENCH, hench, spawned => { });
                 Assert.True(Engine.RunUntil(() => rig.Log.Contains("GET /bundles/henchs/" + hench + ".nta -> 2048 bytes"), 15f), rig.Log);
+            }
+
+            // The way back from the battle spawns its stage's zone, then its subzone, as
+            // ScreenManager.JumpTo and Zone name them.
+            foreach (string zone in new[] { stage.Dungeon.ToString(), string.Format("{0}_{1:D2}", stage.Dungeon, stage.ZoneID) })
+            {
+                abm.StartSpawning(AssetVersionData.AssetBundleKind.ABKIND_ZONE, zone, spawned => { });
+                Assert.True(Engine.RunUntil(() => rig.Log.Contains("GET /bundles/zones/" + zone + ".nta -> 4096 bytes"), 15f), rig.Log);
+            }
+
+            // The stable's info of each hench the player holds, as a tap on its slot fills it,
+            // shows both its skills with the icons downloaded.
+            UIWindow stable = new GameObject("UIStable").AddComponent<UIWindow>();
+            UIBasicHenchInfo info = WindowKit.Child(stable.gameObject, "info").AddComponent<UIBasicHenchInfo>();
+            WindowKit.Link(info, "henchName", "expSlider", "hpValue", "atkValue", "spdValue", "spcValue", "spriteSPC1", "spriteSPC2");
+            foreach (HenchUserData hench in HenchUserDataTable.Singleton.GetAll())
+            {
+                info.SetInfo(stable, hench);
+                Assert.Equal(hench.Skill[1].GetThumbnailID(), info.spriteSPC2.spriteName);
             }
 
             WWW image = new WWW(NotificationDataTable.Singleton.GetAll().Single(n => n.HasImageInsteadOfDescription).DescriptionID);
