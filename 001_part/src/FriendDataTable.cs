@@ -304,7 +304,7 @@ public class FriendDataTable : DataTable<string, FriendData>, ILoadDataForJson
 
     /// <summary>
     /// The fields every kind of row shares; "henchs" lists his henches, leader first, which also
-    /// make up his team.
+    /// make up his team. The list is at least as long as the team, its empty slots null.
     /// </summary>
     private static void ReadFriend(JsonData jsonData, FriendData data)
     {
@@ -326,9 +326,9 @@ public class FriendDataTable : DataTable<string, FriendData>, ILoadDataForJson
         data.WeeklyChallengePoint = (int)jsonData["weeklyCp"];
 
         JsonData henchs = jsonData["henchs"];
-        data.HenchList = new HenchUserData[henchs.Count];
         data.HenchTeam = new HenchTeamData();
         data.HenchTeam.ID = (string)jsonData["teamId"];
+        data.HenchList = new HenchUserData[Math.Max(henchs.Count, data.HenchTeam.Member.Length)];
         for (int i = 0; i < henchs.Count; i++)
         {
             data.HenchList[i] = HenchUserDataTable.ReadHench(henchs[i], new HenchUserData());
@@ -363,6 +363,10 @@ public class FriendDataTable : DataTable<string, FriendData>, ILoadDataForJson
         for (int i = 0; i < data.HenchList.Length; i++)
         {
             HenchUserData hench = data.HenchList[i];
+            if (hench == null)
+            {
+                continue;
+            }
             JsonData henchRow = new JsonData();
             henchRow["customId"] = hench.ID;
             henchRow["henchId"] = hench.HenchID;

@@ -1208,6 +1208,8 @@ public class GameManager : MonoBehaviour, NetworkCaller
 		{
 			myIsLoggedIn = true;
 			myHaveDefaultHench = true;
+			// Later calls send the logged-in player's id, also when the stored one is unchanged.
+			SystemConfig.ID_PLAYER = UserDataTable.Singleton.Player.ID;
 			if (param != null) {
 				if (param.GetType () == typeof(string)) {
 					SystemConfig.StoredUserID = UserDataTable.Singleton.Player.ID;
@@ -1460,10 +1462,8 @@ public class GameManager : MonoBehaviour, NetworkCaller
 		}
         else if (funcID == FUNC_ID.FN_ID_LOGIN_USER)
         {
-            if(resultCode == RESULT_CODE.FAIL_INVALID_SESSION)
+            if(resultCode == RESULT_CODE.FAIL_NOTEXISTED_ID)
             {
-                NetworkComm.Singleton.ShowReloadMessagebox(funcID, resultCode.ToString() + " for " + SystemConfig.StoredUserID);
-                
                 string _description = string.Format(LocalizeUILabel.Get("23_DESCRIPTION"), SystemConfig.StoredUserID, (int)funcID);
                 UIWindow.ShowConfirmMessagebox(_description, NetworkComm.Singleton.OnErrorCantProcess, LocalizeUILabel.Get("0_NOTICE"), LocalizeUILabel.Get("0_OK"));
             }

@@ -92,11 +92,16 @@ public class UIBattleHelper : UIWindow
 				if (!UserDataTable.Singleton.Player.isBoughtPack1)
 				{
 					// The store is loaded only when purchasing is not ready yet, outside the
-					// editor. Otherwise neither area is toggled here, so they keep their current
-					// state.
+					// editor, and the sale shows once it has loaded, or at once when purchasing
+					// is ready. Otherwise (in the editor) neither area is toggled here, so they
+					// keep their current state.
 					if (!IAPManager.Singleton.CanPurchase && !Application.isEditor)
 					{
 						IAPManager.Singleton.StoreLoad(OnSuccessToLoadStoreItems, OnFailToLoadStoreItems);
+					}
+					else if (IAPManager.Singleton.CanPurchase)
+					{
+						OnSuccessToLoadStoreItems();
 					}
 				}
 				else

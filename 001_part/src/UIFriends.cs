@@ -4,9 +4,9 @@ using JaltaTo;
 
 /// <summary>
 /// The social window: the player's friends, and the random users found to invite. Opening it fills
-/// both lists; a friend's slot opens that friend's hench info ("UIFriendHenchInfo"), and the invite
-/// button of a found user sends the invitation. Clicks go to the main tutorial first, which may
-/// take them.
+/// both lists; a friend's slot opens that friend's hench info ("UIFriendHenchInfo"), his favourite
+/// switch asks the server to turn his favourite flag over, and the invite button of a found user
+/// sends the invitation. Clicks go to the main tutorial first, which may take them.
 /// </summary>
 public class UIFriends : UIWindow, NetworkCaller
 {
@@ -104,6 +104,10 @@ public class UIFriends : UIWindow, NetworkCaller
 
 			curSlot.GetComponent<UISocialSlotFriend>().setItem(friends[i]);
 			myUIRegister.RegisterUIButton(curSlot.GetComponent<UIButton>());
+			// The favourite switch is named as the stamina gifts name it, checkbox_fav<n>.
+			GameObject favorite = curSlot.GetComponent<UISocialSlotFriend>().objFavFriend;
+			favorite.name = string.Format("checkbox_fav{0}", i + 1);
+			myUIRegister.RegisterUICheckbox(favorite.GetComponent<UIToggle>());
 		}
 
 		GridFriendList.repositionNow = true;
@@ -228,9 +232,20 @@ public class UIFriends : UIWindow, NetworkCaller
 			return;
 		}
 
-		if (MainTutorialManager.Singleton != null)
+		if (MainTutorialManager.Singleton != null && !MainTutorialManager.Singleton.OnCheckboxClick(this, checkbox))
 		{
-			MainTutorialManager.Singleton.OnCheckboxClick(this, checkbox);
+			return;
+		}
+
+		UISocialSlotFriend friendSlot = NGUITools.FindInParents<UISocialSlotFriend>(checkbox.gameObject);
+		if (friendSlot != null && friendSlot.objFavFriend == checkbox.gameObject && !myIsWaitingNetwork)
+		{
+			FriendData friend = FriendDataTable.Singleton.Find(friendSlot.ID);
+			if (friend != null)
+			{
+				myIsWaitingNetwork = true;
+				ClientNetwork.SET_FAVORITE_FRIEND(this, friend);
+			}
 		}
 	}
 
@@ -265,11 +280,26 @@ public class UIFriends : UIWindow, NetworkCaller
 				MainTutorialManager.Singleton.OnNetworkEventSuccess(funcID, param);
 			}
 		}
+		else if (funcID == FUNC_ID.FN_ID_SET_FAVORITEFRIEND)
+		{
+			myIsWaitingNetwork = false;
+
+			// The switch shows the flag as the answer left it.
+			FriendData friend = param as FriendData;
+			UISocialSlotFriend[] slots = GridFriendList.GetComponentsInChildren<UISocialSlotFriend>(true);
+			for (int i = 0; friend != null && i < slots.Length; i++)
+			{
+				if (slots[i].ID == friend.ID)
+				{
+					slots[i].objFavFriend.GetComponent<UIToggle>().value = friend.IsFavorite;
+				}
+			}
+		}
 	}
 
 	public void OnFailedCall(FUNC_ID funcID, RESULT_CODE resultCode = RESULT_CODE.INVALID)
 	{
-		if (funcID == FUNC_ID.FN_ID_INVITE_FRIEND)
+		if (funcID == FUNC_ID.FN_ID_INVITE_FRIEND || funcID == FUNC_ID.FN_ID_SET_FAVORITEFRIEND)
 		{
 			myIsWaitingNetwork = false;
 

@@ -54,11 +54,16 @@ public class UIGemStore : UIWindow, NetworkCaller
 	{
 		if (isOpening)
 		{
-			// The store is only loaded when purchases are not yet possible; in the editor it is
-			// skipped, so no items are generated there.
+			// The store is only loaded when purchases are not yet possible, and never in the
+			// editor; the items are generated once it has loaded, or at once when purchases are
+			// already possible.
 			if (!IAPManager.Singleton.CanPurchase && !Application.isEditor)
 			{
 				IAPManager.Singleton.StoreLoad(OnSuccessToLoadStoreItems, OnFailToLoadStoreItems);
+			}
+			else if (IAPManager.Singleton.CanPurchase)
+			{
+				OnSuccessToLoadStoreItems();
 			}
 		}
 	}

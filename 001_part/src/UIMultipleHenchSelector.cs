@@ -593,7 +593,7 @@ public class UIMultipleHenchSelector : UIWindow
 			
 			
 						// Register the row!!
-						if (buttonHench.slotType == UIButtonHenchSlot.Type.IsEmpty || buttonHench.slotType == UIButtonHenchSlot.Type.IsFavorite) {
+						if (buttonHench.slotType == UIButtonHenchSlot.Type.IsFilled || buttonHench.slotType == UIButtonHenchSlot.Type.IsFavorite) {
 								myUIRegiter.RegisterUICheckbox (checkbox.GetComponent<UIToggle> ());
 								DictionaryHenchData [checkbox.name] = henchList [i];
 						} else {

@@ -178,6 +178,49 @@ namespace Game.Tests
             ToMain();
         }
 
+        // Job 5 on a later start, when the device holds the player's id and the game has set none
+        // yet: "create new", confirmed, sends TRY_CONVERSION with the logged-in player's id.
+        [Fact]
+        public void LoginCreateNewOnALaterStartSendsThePlayersId()
+        {
+            FB.Init(null);
+            FB.Login("user_friends", null);
+            UIMessagebox box = Boot();
+            SystemConfig.StoredUserID = "u9";
+            SystemConfig.ID_PLAYER = string.Empty;
+            kit.Click(UILoadingScreen.Singleton.GetUIWindow(), "Button_loginFacebook");
+            kit.Frames(0.1f);
+            JsonData user = User();
+            user["userId"] = "u9";
+            user["otherAccount"] = TableKit.Json("{'userId':'u1','name':'Player','level':7}");
+            Answer(FUNC_ID.FN_ID_LOGIN_USER, user, RESULT_CODE.SUCCESS_WITH_OTHERACCOUNT);
+            UIWindow link = UIWindow.GetUIWindowWithName("UINoticeLinkData");
+            Assert.True(link.IsOpened, kit.Log);
+
+            kit.Click(link, "button_createNew");
+            kit.Frames(0.3f);
+            kit.Click(box, "button_yes");
+            Assert.Equal("u9", (string)TableKit.Body(WindowKit.Call(FUNC_ID.FN_ID_TRY_CONVERSION))["userId"]);
+        }
+
+        // Job 2 on a device whose stored player the server doesn't know: the login's
+        // FAIL_NOTEXISTED_ID brings up box 23, whose OK quits.
+        [Fact]
+        public void LoginUnknownStoredPlayerShowsBox23()
+        {
+            UIMessagebox box = Boot();
+            SystemConfig.StoredUserID = "u9";
+            kit.Click(UILoadingScreen.Singleton.GetUIWindow(), "Button_startGame");
+            kit.Frames(0.1f);
+            Answer(FUNC_ID.FN_ID_LOGIN_USER, null, RESULT_CODE.FAIL_NOTEXISTED_ID);
+            Assert.True(box.IsOpened, kit.Log);
+            Assert.Equal("23_DESCRIPTION", box.GetUILabel("Label_message").text);
+            kit.Frames(0.3f);
+            kit.Click(box, "button_ok");
+            kit.Frames(0.1f);
+            Assert.True(Engine.HasQuit, kit.Log);
+        }
+
         // Jobs 4 and 10: the avatar choice fails; the reload box's yes asks for all data again
         // during the login, and the boot enters scene "main".
         [Fact]

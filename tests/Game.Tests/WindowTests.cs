@@ -784,6 +784,167 @@ namespace Game.Tests
             Assert.False(helper.IsOpened, kit.Log);
         }
 
+        // Jobs 18, 32 and 50 with billing holding the products: the battle's gem store, opened as
+        // the retry box's yes opens it, lists its gem item, and a tap on it reaches billing, which
+        // answers unpaid; the battle helper, opened again until its sale comes up (three times in
+        // ten, drawn from the clock's millisecond), shows the sale pack.
+        [Fact]
+        public void WindowGemStoreAndHelperSaleWithBillingReady()
+        {
+            List<GoogleProductTemplate> products = AndroidInAppPurchaseManager.instance.inventory.products;
+            products.AddRange(new[] { "gem_10", "gift_02" }.Select(sku => new GoogleProductTemplate { SKU = sku, price = "$0.99", priceCurrencyCode = "USD" }));
+            TableKit.LoadAllData(TableKit.AllRows.Replace("{'dataKind':16,", Booster.Replace("booster_1", "gem_10").Replace("BOOSTER", "GEM")
+                + Booster.Replace("booster_1", "gift_02").Replace("BOOSTER", "GIFT").Replace("'rewardCoin':0", "'rewardCoin':500") + "{'dataKind':16,"));
+            WindowKit.Art();
+            kit.Hud();
+            UIGemStore gems = kit.Window<UIGemStore>("UIGemStore", "button_back", "Label_gemcount", "button_item01/sale", "Label_cost_01", "Label_name_01",
+                "Label_salecost_01");
+            UIBattleHelper helper = kit.Window<UIBattleHelper>("UIBattleHelper", "Label_salePrice", "Label_coinCount", "Label_gemCount");
+            helper.helperArea = WindowKit.Child(helper.gameObject, "helper");
+            helper.saleArea = WindowKit.Child(helper.gameObject, "sale");
+            kit.Load();
+            products.Clear();
+            Assert.True(IAPManager.Singleton.CanPurchase, kit.Log);
+
+            gems.Open();
+            Assert.Equal("gem_10", gems.GetUILabel("Label_name_01").text);
+            Assert.Equal(Player.Gems.ToString(), gems.GetUILabel("Label_gemcount").text);
+            kit.Click(gems, "button_item01");
+            Assert.Contains("Failed to purchase with Message: Billing unavailable", kit.Log);
+
+            for (int i = 0; i < 100 && !Shown(helper.saleArea); i++)
+            {
+                System.Threading.Thread.Sleep(2);
+                helper.Close();
+                helper.Open(false);
+            }
+            Assert.True(Shown(helper.saleArea) && !Shown(helper.helperArea), kit.Log);
+            Assert.Equal("500", helper.GetUILabel("Label_coinCount").text);
+        }
+
+        // A hench slot as the windows hold it, with the parts its states draw.
+        static UIButtonHenchSlot Slot(GameObject parent, string name)
+        {
+            UIButtonHenchSlot slot = WindowKit.Widget(parent, name).AddComponent<UIButtonHenchSlot>();
+            WindowKit.Link(slot, "ButtonHench", "SpriteEmptyBackground", "SpriteMaskForeground", "LabelSlotText", "LabelNotice", "SpriteHench", "SpriteHenchRace");
+            return slot;
+        }
+
+        // Job 27: the fusion, given its base as the stable gives it, opens the material selector,
+        // which lists the player's ordinary henches; both ticked and taken back to the fusion, its
+        // fuse button sends REQUEST_FUSERESULT for them.
+        [Fact]
+        public void WindowFusionSelectorTicksTwoHenchesAndFusesThem()
+        {
+            TableKit.LoadAllData(TableKit.AllRows.Replace("{'dataKind':9,", "{'dataKind':8,'customId':'h3','henchId':'101','level':1,'xp':0,'xpStart':0,'xpEnd':100,"
+                + "'hp':120,'att':20,'speed':10,'special':8,'isFavorite':false},\n {'dataKind':9,"));
+            WindowKit.Art();
+            kit.Hud();
+            kit.Shut<UIStore>("UIStore");
+            kit.Shut<UITeam>("UITeam");
+            UIFusion fusion = kit.Window<UIFusion>("UIFusion", "button_selectHenches", "button_fuse");
+            WindowKit.Link(fusion, "LabelCost", "SpriteCost", "LabelEXPGaining", "ParentHenchBasicInfo", "ParentNoHenchInfo");
+            WindowKit.Link(WindowKit.Child(fusion.gameObject, "basic").AddComponent<UIBasicHenchInfo>(), "henchName", "expSlider", "hpValue", "atkValue", "spdValue", "spcValue");
+            string[] races = { "dragon", "devil", "nature", "aqua", "elemental", "machine", "all" };
+            UIMultipleHenchSelector selector = kit.Window<UIMultipleHenchSelector>("UIFuseHenchSelector",
+                races.Select(race => "checkbox_category_" + race).Concat(new[] { "button_processHench" }).ToArray());
+            WindowKit.Widget(selector.gameObject, "checkbox_category_all").GetComponent<UIToggle>().value = true;
+            selector.GridHenchList = WindowKit.Child(selector.gameObject, "grid").AddComponent<UIGrid>();
+            selector.GridHenchList.gameObject.AddComponent<UIPanel>();
+            selector.PrefabCheckboxHench = kit.Prefab("checkbox_hench");
+            Slot(selector.PrefabCheckboxHench, "button_henchSlot");
+            selector.btnHenchSlot = Enumerable.Range(1, 6).Select(i => Slot(selector.gameObject, "button_henchSlot_Hench" + i)).ToArray();
+            for (int i = 1; i <= 6; i++) Slot(fusion.gameObject, "button_henchSlot_Hench" + i);
+            kit.Load();
+
+            fusion.SetBaseHenchForFusion(HenchUserDataTable.Singleton.Find("h1"));
+            fusion.Open();
+            kit.Click(fusion, "button_selectHenches");
+            kit.Frames(0.5f);
+            Assert.True(selector.IsOpened, kit.Log);
+            foreach (UIToggle row in selector.GridHenchList.GetComponentsInChildren<UIToggle>()) UICamera.Click(row.gameObject);
+            kit.Click(selector, "button_processHench");
+            Assert.True(fusion.IsOpened, kit.Log);
+
+            kit.Click(fusion, "button_fuse");
+            NetworkComm.WWWCallInstance call = WindowKit.Call(FUNC_ID.FN_ID_REQUEST_FUSERESULT);
+            Assert.Equal("h1", call.Input.GetParam<string>("baseCustomId"));
+            Assert.Equal(new[] { "h2", "h3" }, call.Input.GetParam<string[]>("material").OrderBy(id => id));
+        }
+
+        // Job 40: the navigation's arena button asks for opponents; the only one sent has one
+        // hench, and the arena opens against him with his second slot empty.
+        [Fact]
+        public void WindowArenaOpensAgainstAnOpponentWithOneHench()
+        {
+            TableKit.LoadAllData(TableKit.AllRows.Replace("{'dataKind':10,", "{'dataKind':9,'id':'6','member1Id':'h1','member2Id':''},\n {'dataKind':10,"));
+            WindowKit.Art();
+            kit.Hud();
+            kit.Map();
+            UINavigation navigation = kit.Navigation();
+            kit.Shut<UITeam>("UITeam");
+            UIHenchView view = kit.Window<UIHenchView>("UIHenchView", "label_leadHenchInfo", "label_leadHenchLevel", "sprite_leadRunetype",
+                "sprite_StrongOppRunetype", "sprite_WeakOppRunetype", "label_subHenchInfo");
+            view.gameObject.AddComponent<Animation>();
+            WindowKit.Link(view, "CameraForUI3DHench", "ParentMainHench", "ParentSubHench", "MainPlatform", "SubPlatform", "MainHenchRaritySetter");
+            UIArena arena = kit.Window<UIArena>("UIArena", "label_body_title", "label_popup_level", "progressbar_user", "label_Stats_rank",
+                "label_Stats_username", "label_user_level", "label_body_rcp", "label_body_lcp", "label_body_friendranking", "label_body_globalranking",
+                "label_powerrating", "label_opp_rank", "label_opp_name", "label_opp_powerrating", "label_body_opp_gold", "label_body_opp_cp",
+                "label_enemy_level", "sprite_mainSkill1", "sprite_mainSkill2", "sprite_mainBomb", "sprite_subSkill1", "sprite_subBomb",
+                "checkbox_Stats", "checkbox_Challenger");
+            WindowKit.Link(arena, "gridFriendList", "gridRewardList", "arenaHenchView");
+            WindowKit.Link(arena.arenaHenchView, "CameraForUI3DHench", "ParentMainHench", "ParentSubHench", "ParentOppMainHench", "ParentOppSubHench");
+            UIButtonHenchSlot[] slots = new[] { "HenchMain", "HenchSub", "oppHenchMain", "oppHenchSub" }.Select(n => Slot(arena.gameObject, "button_henchSlot_" + n)).ToArray();
+            kit.Load();
+
+            // In town, as the town's menu opens it.
+            navigation.Open(false);
+            kit.Frames(0.5f);
+            kit.Click(navigation, "button_arena");
+            NetworkComm.WWWCallInstance call = TableKit.TakeCalls().First(c => c.FuncID == FUNC_ID.FN_ID_GET_PVPOPPONENT);
+            JsonData rival = TableKit.Json(TableKit.AllRows).Cast<JsonData>().Single(row => (int)row["dataKind"] == 13);
+            rival["rewardCoin"] = 300;
+            rival["rewardCp"] = 4;
+            call.OnReceiveEvent(RESULT_CODE.SUCCESS, call.Input, TableKit.Json("[" + rival.ToJson() + "]"));
+            kit.Frames(1f);
+
+            Assert.True(arena.IsOpened, kit.Log);
+            Assert.Equal("Stranger", arena.GetUILabel("label_opp_name").text);
+            Assert.Equal(UIButtonHenchSlot.Type.IsFilled, slots[2].slotType);
+            Assert.Equal("102", slots[2].HenchID);
+            Assert.Equal(UIButtonHenchSlot.Type.IsEmpty, slots[3].slotType);
+        }
+
+        // Job 35: in the social window a friend's favourite switch sends SET_FAVORITE_FRIEND for
+        // that friend; the answer turns his flag over and the switch shows it.
+        [Fact]
+        public void WindowFriendFavouriteSwitchSendsItsFriend()
+        {
+            TableKit.LoadAllData();
+            WindowKit.Art();
+            UIFriends friends = kit.Window<UIFriends>("UIFriends");
+            friends.GridFriendList = WindowKit.Child(friends.gameObject, "friends").AddComponent<UIGrid>();
+            friends.GridSearchUserList = WindowKit.Child(friends.gameObject, "users").AddComponent<UIGrid>();
+            friends.PrefabSlotFriend = kit.Prefab("button_friend");
+            UISocialSlotFriend slot = friends.PrefabSlotFriend.AddComponent<UISocialSlotFriend>();
+            WindowKit.Link(slot, "labelUserName", "labelGuildName", "labelLevel", "labelLastLogged", "spriteAvatar", "spriteFacebook", "objSendStamina");
+            slot.objFavFriend = WindowKit.Widget(friends.PrefabSlotFriend, "checkbox_fav");
+            friends.PrefabSlotSearchUser = kit.Prefab("user");
+            WindowKit.Link(friends.PrefabSlotSearchUser.AddComponent<UISocialSearchUser>(), "labelLevel", "labelUserName", "spriteAvatar", "objInviteBtn");
+            kit.Load();
+
+            UIFriends.OpenUIForFriends();
+            UIToggle favourite = friends.GetUICheckbox("checkbox_fav1");
+            Assert.True(favourite != null && !favourite.value, kit.Log);
+            UICamera.Click(favourite.gameObject);
+            NetworkComm.WWWCallInstance call = WindowKit.Call(FUNC_ID.FN_ID_SET_FAVORITEFRIEND);
+            Assert.Equal("f1", (string)TableKit.Body(call)["userId"]);
+
+            call.OnReceiveEvent(RESULT_CODE.SUCCESS, call.Input, TableKit.Json("{'userId':'f1'}"));
+            Assert.True(FriendDataTable.Singleton.Find("f1").IsFavorite);
+            Assert.True(favourite.value);
+        }
+
         // Job 51: a request that fails in transport brings up the reload box; yes reloads the game
         // through scene "load"; on the next failure the back key answers no, which quits.
         [Fact]
