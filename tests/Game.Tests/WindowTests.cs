@@ -843,6 +843,7 @@ namespace Game.Tests
             TableKit.LoadAllData(TableKit.AllRows.Replace("{'dataKind':16,", Booster.Replace("booster_1", "gem_10").Replace("BOOSTER", "GEM")
                 + Booster.Replace("booster_1", "gift_02").Replace("BOOSTER", "GIFT").Replace("'rewardCoin':0", "'rewardCoin':500") + "{'dataKind':16,"));
             WindowKit.Art();
+            kit.Scene();
             kit.Hud();
             UIGemStore gems = kit.Window<UIGemStore>("UIGemStore", "button_back", "Label_gemcount", "button_item01/sale", "Label_cost_01", "Label_name_01",
                 "Label_salecost_01");
@@ -886,6 +887,7 @@ namespace Game.Tests
             TableKit.LoadAllData(TableKit.AllRows.Replace("{'dataKind':9,", "{'dataKind':8,'customId':'h3','henchId':'101','level':1,'xp':0,'xpStart':0,'xpEnd':100,"
                 + "'hp':120,'att':20,'speed':10,'special':8,'isFavorite':false},\n {'dataKind':9,"));
             WindowKit.Art();
+            kit.Scene();
             kit.Hud();
             kit.Shut<UIStore>("UIStore");
             kit.Shut<UITeam>("UITeam");
@@ -926,6 +928,7 @@ namespace Game.Tests
         {
             TableKit.LoadAllData(TableKit.AllRows.Replace("{'dataKind':10,", "{'dataKind':9,'id':'6','member1Id':'h1','member2Id':''},\n {'dataKind':10,"));
             WindowKit.Art();
+            kit.Scene();
             kit.Hud();
             kit.Map();
             UINavigation navigation = kit.Navigation();
@@ -969,6 +972,7 @@ namespace Game.Tests
         {
             TableKit.LoadAllData();
             WindowKit.Art();
+            kit.Scene();
             UIFriends friends = kit.Window<UIFriends>("UIFriends");
             friends.GridFriendList = WindowKit.Child(friends.gameObject, "friends").AddComponent<UIGrid>();
             friends.GridSearchUserList = WindowKit.Child(friends.gameObject, "users").AddComponent<UIGrid>();
