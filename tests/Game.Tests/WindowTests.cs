@@ -275,6 +275,16 @@ namespace Game.Tests
             return navigation;
         }
 
+        // The town's team view with the parents of its henches' models.
+        public UIHenchView HenchView()
+        {
+            UIHenchView view = Window<UIHenchView>("UIHenchView", "label_leadHenchInfo", "label_leadHenchLevel", "sprite_leadRunetype",
+                "sprite_StrongOppRunetype", "sprite_WeakOppRunetype", "label_subHenchInfo");
+            view.gameObject.AddComponent<Animation>();
+            Link(view, "CameraForUI3DHench", "ParentMainHench", "ParentSubHench", "MainPlatform", "SubPlatform", "MainHenchRaritySetter");
+            return view;
+        }
+
         // The options with their checkboxes, account buttons and the four avatars.
         public UIOptions Options()
         {
@@ -576,11 +586,8 @@ namespace Game.Tests
             ScreenManager screens = kit.Map();
             kit.Shut<UIStore>("UIStore");
             // The town's team view, shown from the start.
-            UIHenchView view = kit.Window<UIHenchView>("UIHenchView", "label_leadHenchInfo", "label_leadHenchLevel", "sprite_leadRunetype",
-                "sprite_StrongOppRunetype", "sprite_WeakOppRunetype", "label_subHenchInfo");
+            UIHenchView view = kit.HenchView();
             view.OpenedInScene = true;
-            view.gameObject.AddComponent<Animation>();
-            WindowKit.Link(view, "CameraForUI3DHench", "ParentMainHench", "ParentSubHench", "MainPlatform", "SubPlatform", "MainHenchRaritySetter");
             UITeam team = kit.Window<UITeam>("UITeam", "checkbox_team1", "checkbox_team2");
             UITeamInfo info = WindowKit.Child(team.gameObject, "info").AddComponent<UITeamInfo>();
             WindowKit.Link(info, "LabelHP");
@@ -933,10 +940,7 @@ namespace Game.Tests
             kit.Map();
             UINavigation navigation = kit.Navigation();
             kit.Shut<UITeam>("UITeam");
-            UIHenchView view = kit.Window<UIHenchView>("UIHenchView", "label_leadHenchInfo", "label_leadHenchLevel", "sprite_leadRunetype",
-                "sprite_StrongOppRunetype", "sprite_WeakOppRunetype", "label_subHenchInfo");
-            view.gameObject.AddComponent<Animation>();
-            WindowKit.Link(view, "CameraForUI3DHench", "ParentMainHench", "ParentSubHench", "MainPlatform", "SubPlatform", "MainHenchRaritySetter");
+            kit.HenchView();
             UIArena arena = kit.Window<UIArena>("UIArena", "label_body_title", "label_popup_level", "progressbar_user", "label_Stats_rank",
                 "label_Stats_username", "label_user_level", "label_body_rcp", "label_body_lcp", "label_body_friendranking", "label_body_globalranking",
                 "label_powerrating", "label_opp_rank", "label_opp_name", "label_opp_powerrating", "label_body_opp_gold", "label_body_opp_cp",
