@@ -729,12 +729,24 @@ namespace Game.Tests
             GameObject reward = levelup.GetUILabel("Label_socialReward").transform.parent.gameObject;
             Assert.True(Shown(reward));
 
-            kit.Click(levelup, "Button_postFacebook");
+            NetworkComm.WWWCallInstance call = AskShareReward(levelup);
+            Assert.False(Shown(reward));
+            PayShareReward(call);
+        }
+
+        // The share button tapped asks once for the reward of a Facebook post.
+        NetworkComm.WWWCallInstance AskShareReward(UIWindow window)
+        {
+            kit.Click(window, "Button_postFacebook");
             NetworkComm.WWWCallInstance call = WindowKit.Call(FUNC_ID.FN_ID_GET_SOCIAL_REWARD);
             Assert.Equal(SocialRewardKind.RewardCoin_Facebook_Post.ToString(), (string)TableKit.Body(call)["rewardType"]);
             Assert.False(Player.OkToSocialReward);
-            Assert.False(Shown(reward));
+            return call;
+        }
 
+        // The reward's answer pays it, with its toast.
+        void PayShareReward(NetworkComm.WWWCallInstance call)
+        {
             int coins = Player.Coins;
             call.OnReceiveEvent(RESULT_CODE.SUCCESS, call.Input, TableKit.Json("{'rewardCoin':5000,'rewardGem':0,'rewardSocialPoint':0}"));
             Assert.Equal(coins + 5000, Player.Coins);
@@ -771,15 +783,7 @@ namespace Game.Tests
             Assert.Equal(hench.HP.ToString(), basic.hpValue.text);
             Assert.True(Shown(info.ParentNewHench) && Shown(info.GetUIButton("Button_postFacebook").gameObject));
 
-            kit.Click(info, "Button_postFacebook");
-            NetworkComm.WWWCallInstance call = WindowKit.Call(FUNC_ID.FN_ID_GET_SOCIAL_REWARD);
-            Assert.Equal(SocialRewardKind.RewardCoin_Facebook_Post.ToString(), (string)TableKit.Body(call)["rewardType"]);
-            Assert.False(Player.OkToSocialReward);
-
-            int coins = Player.Coins;
-            call.OnReceiveEvent(RESULT_CODE.SUCCESS, call.Input, TableKit.Json("{'rewardCoin':5000,'rewardGem':0,'rewardSocialPoint':0}"));
-            Assert.Equal(coins + 5000, Player.Coins);
-            Assert.Contains("Toast: 100_DESCRIPTION", kit.Log);
+            PayShareReward(AskShareReward(info));
         }
 
         // Job 43: the daily reward window marks the days logged in; OK pays today's reward and
