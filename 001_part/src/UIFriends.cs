@@ -5,8 +5,9 @@ using JaltaTo;
 /// <summary>
 /// The social window: the player's friends, and the random users found to invite. Opening it fills
 /// both lists; a friend's slot opens that friend's hench info ("UIFriendHenchInfo"), his favourite
-/// switch asks the server to turn his favourite flag over, and the invite button of a found user
-/// sends the invitation. Clicks go to the main tutorial first, which may take them.
+/// switch asks the server to turn his favourite flag over, the invite button of a found user sends
+/// the invitation, and the HUD's back button closes the window. Clicks go to the main tutorial
+/// first, which may take them.
 /// </summary>
 public class UIFriends : UIWindow, NetworkCaller
 {
@@ -199,6 +200,13 @@ public class UIFriends : UIWindow, NetworkCaller
 
 		if (MainTutorialManager.Singleton != null && !MainTutorialManager.Singleton.OnButtonClick(this, button))
 		{
+			return;
+		}
+
+		// The HUD leaves its back button to this window while it is open with the navigation.
+		if (button == UIHUD.GetUI_HUDMain().GetUIButton("button_back"))
+		{
+			myWindow.Close();
 			return;
 		}
 

@@ -579,21 +579,21 @@ static class GameServer
                 return new JsonObject { ["customId"] = Str("customId") };
             case FUNC_ID.FN_ID_CONFIRM_NOTIFICATION:
             {
-                // Each notice must be one the server still holds. An accepted one gives its coins,
-                // gems and, for a rewardHenchBox naming a store item, a hench of that box's range,
-                // as a box bought does.
+                // Each notice must be one the server still holds, and leaves it, accepted or
+                // dismissed. An accepted one gives its coins, gems and, for a rewardHenchBox
+                // naming a store item, a hench of that box's range, as a box bought does.
                 if (Strs("customId").Any(id => Find("NOTIFICATION", "customId", id) == null)) return Fail(RESULT_CODE.FAIL_NOTEXISTED_ID);
                 int coin = 0, gem = 0;
                 JsonArray henches = new JsonArray();
                 foreach (string id in Strs("customId"))
                 {
                     JsonObject notice = Find("NOTIFICATION", "customId", id);
+                    Rows("NOTIFICATION").Remove(notice);
                     if (!Bool("accepted")) continue;
                     coin += (int)notice["rewardCoin"];
                     gem += (int)notice["rewardGem"];
                     JsonObject box = Find("ITEM", "productId", (string)notice["rewardHenchBox"]);
                     if (box != null) foreach (JsonNode hench in AddHenches((string)box["rewardHench"], 1)) henches.Add(hench.DeepClone());
-                    Rows("NOTIFICATION").Remove(notice);
                 }
                 user["coin"] = (int)user["coin"] + coin;
                 user["gem"] = (int)user["gem"] + gem;

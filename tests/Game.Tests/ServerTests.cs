@@ -226,7 +226,8 @@ namespace Game.Tests
         }
 
         // Jobs 38 and 39: collecting a notice with a hench box puts a hench of the box's range in
-        // the stable; a notice already collected is one the server no longer holds.
+        // the stable; a notice already collected is one the server no longer holds; a dismissed
+        // notice pays nothing and is not in the player's data after a reload.
         [Fact]
         public void ServerNoticeGivesItsBoxOnce()
         {
@@ -242,6 +243,13 @@ namespace Game.Tests
 
             probe = rig.Send(c => ClientNetwork.CONFIRM_NOTIFICATION(c, ids, true), FUNC_ID.FN_ID_CONFIRM_NOTIFICATION);
             Assert.Equal(RESULT_CODE.FAIL_NOTEXISTED_ID, probe.Failures.Single().Value);
+
+            string dismissed = (string)rig.Row("NOTIFICATION", 1)["customId"];
+            int coins = Player.Coins;
+            rig.Succeed(c => ClientNetwork.CONFIRM_NOTIFICATION(c, new[] { dismissed }, false), FUNC_ID.FN_ID_CONFIRM_NOTIFICATION);
+            rig.Succeed(c => ClientNetwork.GET_NOTIFICATION(c), FUNC_ID.FN_ID_GET_NOTIFICATION);
+            Assert.Null(NotificationDataTable.Singleton.Find(dismissed));
+            Assert.Equal(coins, Player.Coins);
         }
 
         // Job 35: a deleted friend stays gone on the next read of the friends; a stamina gift can't

@@ -973,14 +973,22 @@ namespace Game.Tests
             Assert.Equal(UIButtonHenchSlot.Type.IsEmpty, slots[3].slotType);
         }
 
-        // Job 35: in the social window a friend's favourite switch sends SET_FAVORITE_FRIEND for
-        // that friend; the answer turns his flag over and the switch shows it.
+        // Job 35: the social window, opened from the town's navigation: a friend's favourite
+        // switch sends SET_FAVORITE_FRIEND for that friend, the answer turns his flag over and the
+        // switch shows it; the HUD's back button closes the window.
         [Fact]
-        public void WindowFriendFavouriteSwitchSendsItsFriend()
+        public void WindowFriendFavouriteSwitchSendsItsFriendAndBackCloses()
         {
             TableKit.LoadAllData();
             WindowKit.Art();
             kit.Scene();
+            UIHUD hud = kit.Hud();
+            kit.Map();
+            UINavigation navigation = kit.Navigation();
+            foreach (string shut in new[] { "UIStore", "UIQuestLog", "UIOptions", "UIMail", "UIEvent", "UIDailyMission" })
+            {
+                kit.Shut<UIWindow>(shut);
+            }
             UIFriends friends = kit.Window<UIFriends>("UIFriends");
             friends.GridFriendList = WindowKit.Child(friends.gameObject, "friends").AddComponent<UIGrid>();
             friends.GridSearchUserList = WindowKit.Child(friends.gameObject, "users").AddComponent<UIGrid>();
@@ -992,7 +1000,9 @@ namespace Game.Tests
             WindowKit.Link(friends.PrefabSlotSearchUser.AddComponent<UISocialSearchUser>(), "labelLevel", "labelUserName", "spriteAvatar", "objInviteBtn");
             kit.Load();
 
-            UIFriends.OpenUIForFriends();
+            UIHUD.OpenUIsForTown();
+            kit.Frames(0.5f);
+            kit.Click(navigation, "button_03Social");
             UIToggle favourite = friends.GetUICheckbox("checkbox_fav1");
             Assert.True(favourite != null && !favourite.value, kit.Log);
             UICamera.Click(favourite.gameObject);
@@ -1002,6 +1012,10 @@ namespace Game.Tests
             call.OnReceiveEvent(RESULT_CODE.SUCCESS, call.Input, TableKit.Json("{'userId':'f1'}"));
             Assert.True(FriendDataTable.Singleton.Find("f1").IsFavorite);
             Assert.True(favourite.value);
+
+            kit.Click(hud, "button_back");
+            Assert.False(friends.IsOpened, kit.Log);
+            Assert.True(navigation.IsOpened);
         }
 
         // Job 51: a request that fails in transport brings up the reload box; yes reloads the game
