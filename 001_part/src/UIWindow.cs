@@ -67,7 +67,33 @@ public class UIWindow : MonoBehaviour
 
     /// <summary>
     /// A window that its layer's scan has not met, such as one spawned from a bundle after the
-    /// scan, registers itself and its widgets here.
+    /// scan, takes its widgets as it wakes, so that its OnEnable finds them. It registers itself
+    /// under its name, with its widgets' events wired, at its Start (by then a pool has named its
+    /// copy), unless its spawner has registered it before, as Zone does a subzone. A subclass with
+    /// its own Awake, as UISplashScreen, hides this one and has its widgets from its Start on. A
+    /// scene's windows that wake before their registry are met by its scan.
+    /// </summary>
+    private void Awake()
+    {
+        if (UICompRegister.GetUICompRegisterForLayer(gameObject) == null ||
+            (UIWindows.ContainsKey(gameObject.layer) && UIWindows[gameObject.layer].ContainsKey(name)))
+        {
+            return;
+        }
+
+        foreach (Transform child in GetComponentsInChildren<Transform>(true))
+        {
+            UICompRegister.UI_COMP_KIND kind = UICompRegister.GetUICompKind(child.gameObject);
+            Component widget = child != transform ? GetWidget(child.gameObject, kind) : null;
+            if (widget != null)
+            {
+                RegisterUIComp(kind, widget);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Registers the window that its layer's scan has not met, and its widgets with their events.
     /// </summary>
     public virtual void Start()
     {
@@ -245,6 +271,24 @@ public class UIWindow : MonoBehaviour
             }
         }
         return null;
+    }
+
+    // The widget of that kind on go, as the scans take it.
+    private static Component GetWidget(GameObject go, UICompRegister.UI_COMP_KIND kind)
+    {
+        switch (kind)
+        {
+            case UICompRegister.UI_COMP_KIND.LABEL: return go.GetComponent<UILabel>();
+            case UICompRegister.UI_COMP_KIND.SPRITE: return go.GetComponent<UISprite>();
+            case UICompRegister.UI_COMP_KIND.BUTTON: return go.GetComponent<UIButton>();
+            case UICompRegister.UI_COMP_KIND.IMAGEBUTTON: return go.GetComponent<UIImageButton>();
+            case UICompRegister.UI_COMP_KIND.CHECKBOX: return go.GetComponent<UIToggle>();
+            case UICompRegister.UI_COMP_KIND.PROGRESSBAR:
+            case UICompRegister.UI_COMP_KIND.SLIDER: return go.GetComponent<UISlider>();
+            case UICompRegister.UI_COMP_KIND.INPUT: return go.GetComponent<UIInput>();
+            case UICompRegister.UI_COMP_KIND.TEXTURE: return go.GetComponent<UITexture>();
+            default: return null;
+        }
     }
 
     private void CleanupUIComps()

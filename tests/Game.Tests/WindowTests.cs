@@ -709,6 +709,42 @@ namespace Game.Tests
             Assert.True(piece != null && piece.localScale == Vector3.one, kit.Log);
         }
 
+        // Issue 28, item 4: the world map's event dungeon button spawns the event dungeon's zone
+        // from its bundle, which lays out its open subzone's button as it is enabled, with the
+        // time left and the name, and opens it.
+        [Fact]
+        public void WindowEventDungeonZoneSpawnsWithItsSubzoneLabels()
+        {
+            TableKit.LoadAllData(TableKit.AllRows.Replace("{'dataKind':26,'filename':'henchs/101'",
+                "{'dataKind':26,'filename':'zones/SPECIAL','filenamein':'','version':1,'size':4096},{'dataKind':26,'filename':'henchs/101'"));
+            kit.Scene();
+            ScreenManager screens = kit.Map();
+            WindowKit.Widget(screens.ScreenObjectList[(int)ScreenManager.Screen.WorldMap], "button_SPECIAL");
+            // The zone as its bundle holds it, a screen of the scene's UI layer, left in its pool.
+            GameObject prefab = kit.Prefab("SPECIAL");
+            prefab.layer = LayerMask.NameToLayer("ui");
+            Zone special = prefab.AddComponent<Zone>();
+            prefab.AddComponent<UIPanel>();
+            prefab.AddComponent<UIPanelFader>();
+            special.Dungeon = EncounterData.DungeonKind.SPECIAL;
+            WindowKit.Child(prefab, "grid").AddComponent<UIGrid>();
+            WindowKit.Widget(prefab, "grid/button_1/info/label_leftTime");
+            special.SubzoneButtons.Add(WindowKit.Widget(prefab, "grid/button_1").GetComponent<UIButton>());
+            WindowKit.Widget(prefab, "grid/button_1/info/label_name");
+            PoolManager.Pools[AssetVersionData.GetKeyword(AssetVersionData.AssetBundleKind.ABKIND_ZONE)].CreatePrefabPool(new PrefabPool(prefab.transform) { preloadAmount = 0 });
+            kit.Load();
+
+            screens.changeScreen(ScreenManager.Screen.WorldMap);
+            kit.Frames(0.5f);
+            kit.Click(WorldMap.GetWorldMap(), "button_SPECIAL");
+            kit.Frames(0.5f);
+            Zone zone = Zone.GetZone(EncounterData.DungeonKind.SPECIAL);
+            Assert.True(screens.currentScreen == ScreenManager.Screen.SpecialZone && zone.IsOpened, kit.Log);
+            Assert.False(kit.Log.Contains("Exception"), kit.Log);
+            Assert.Equal("0 Days : 02 Hours : 00 Mins LEFT", zone.GetUILabel("label_leftTime").text);
+            Assert.Equal(LocalizeUILabel.Get("SPECIALZONE_901", "SPECIALZONE"), zone.GetUILabel("label_name").text);
+        }
+
         // Job 21: the level-up popup shows the new level and the share reward; sharing on Facebook
         // asks for the reward once, and its answer pays it.
         [Fact]
