@@ -709,7 +709,7 @@ namespace Game.Tests
             Assert.True(piece != null && piece.localScale == Vector3.one, kit.Log);
         }
 
-        // Issue 28, item 4: the world map's event dungeon button spawns the event dungeon's zone
+        // Job 22: the world map's event dungeon button spawns the event dungeon's zone
         // from its bundle, which lays out its open subzone's button as it is enabled, with the
         // time left and the name, and opens it.
         [Fact]
