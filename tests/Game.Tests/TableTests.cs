@@ -118,6 +118,8 @@ namespace Game.Tests
                 object table = singleton.GetValue(null);
                 if (table != null) t.GetMethod("Clear", Type.EmptyTypes).Invoke(table, null);
             }
+            // The stage the last test picked to play is dropped too.
+            if (EncounterDataTable.Singleton != null) EncounterDataTable.Singleton.SubzoneToPlay = null;
             HenchDataTable.CommonHenchList.Clear();
             HenchDataTable.UncommonHenchList.Clear();
             HenchDataTable.RareHenchList.Clear();

@@ -65,10 +65,17 @@ namespace Game.Tests
   'isOpened':true,'isCleared':false,'rewardCoin':0,'rewardGem':0,'rewardExp':0,'rewardHenchNumber':0,'rewardFormulaId':'','dialogId':[],'leftSpeakerImage':[],'rightSpeakerImage':[],'speakerSide':[]}
 ]";
 
+        // The first puzzle tutorial's stage and its open tutorial quest.
+        const string Tutorial00001 = @"[
+ {'dataKind':12,'dungeon':0,'zone':0,'stage':1,'costStamina':0,'isOpened':true,'isCleared':false,'isNew':true,'isTutorial':true},
+ {'dataKind':14,'id':'00001','type':'TUTORIAL','dungeon':0,'titleId':'','descriptionId':'','questGiverImage':'','countCondKind':'NONE','countCond':0,'boolCondKind':'NONE',
+  'isOpened':true,'isCleared':false,'rewardCoin':0,'rewardGem':0,'rewardExp':0,'rewardHenchNumber':0,'rewardFormulaId':'','dialogId':[],'leftSpeakerImage':[],'rightSpeakerImage':[],'speakerSide':[]}
+]";
+
         // Job 44: a state is entered by name after the last one ends and starts on the client's
-        // next execution, a start that sets another state moves on from it at the one after,
-        // execution and events go to the current state only, and an unknown name leaves the client
-        // where it is.
+        // first execution in a later frame, a start that sets another state moves on from it at
+        // the one after, execution and events go to the current state only, which refuses only
+        // what its own override refuses, and an unknown name leaves the client where it is.
         [Fact]
         public void TutorialStateMachineStepsStatesInOrder()
         {
@@ -82,18 +89,21 @@ namespace Game.Tests
 
             FSMManager.Singleton.SetState(client, EmptyState.EMPTY_STATE_TYPENAME);
             FSMManager.Singleton.SetState(client, "StepA");
+            FSMManager.Singleton.ExecuteState(client);
             Assert.Empty(client.Calls);
-            FSMManager.Singleton.ExecuteState(client);
-            FSMManager.Singleton.ExecuteState(client);
+            Action nextFrame = () => { Engine.Step(0.05f); FSMManager.Singleton.ExecuteState(client); };
+            nextFrame();
+            nextFrame();
             Assert.True(FSMManager.Singleton.OnEvent(client, "StepB", null));
-            FSMManager.Singleton.ExecuteState(client);
-            FSMManager.Singleton.ExecuteState(client);
+            nextFrame();
+            nextFrame();
             Assert.Equal(new[] { "A.Start", "A.Execute", "A.End", "B.Start", "B.End", "C.Start" }, client.Calls);
             Assert.IsType<StepC>(client.CurrentState);
             Assert.IsType<StepB>(client.PreviousState);
 
             Assert.True(FSMManager.Singleton.OnNetworkEvent(client, new MainTutorialManager.NetworkParam()));
-            Assert.False(FSMManager.Singleton.OnGUIEvent(client, null, null));
+            Assert.False(FSMManager.Singleton.OnNetworkEvent(client, null));
+            Assert.True(FSMManager.Singleton.OnGUIEvent(client, null, null));
             FSMManager.Singleton.SetState(client, "NoSuchState");
             Assert.IsType<StepC>(client.CurrentState);
             Assert.False(FSMManager.Singleton.ContainsState("StepA", other));
@@ -149,45 +159,51 @@ namespace Game.Tests
             Assert.False(tutorial.IsTutorialInProgress || tutorial.enabled);
         }
 
-        // Job 45: the puzzle tutorial enters a registered tutorial's start state by its quest ID,
-        // ignores an unknown ID, and rests when none is given. The state starts on the next frame,
-        // after the battle's Init has made TurnManager the battle's own, as
-        // TurnManager.IEnumInitForTutorial orders them: it hides the board's anchors and lays the
-        // tutorial's board.
+        // Job 45: scene "puzzle" on the first tutorial stage, its PuzzleEffectManager and
+        // PuzzleTutorialManager starting before TurnManager: TurnManager's Start enters the
+        // tutorial by the stage's quest ID, and its first step starts on a later frame, after the
+        // battle's Init has made TurnManager the battle's own: it hides the board's anchors and
+        // lays the tutorial's board. An unknown ID is ignored, and none rests the tutorial. Of the
+        // battle, only what Init itself reads is laid out: the henches' set-up it starts stops
+        // where it finds no places for them.
         [Fact]
         public void TutorialPuzzleTutorialEntersAndLeavesByQuestID()
         {
+            TableKit.LoadAllData(Tutorial00001);
+            GameObject main = new GameObject("MainTutorialManager");
+            main.AddComponent<MainTutorialManager>();
+            main.AddComponent<TFSSetterForMainTutorialManager>();
+            Engine.Step(0.05f);
+            TurnManager.SetForPVE(EncounterDataTable.Singleton.Find("00001"));
             GameObject playerAnchor = new GameObject("PlayerAnchor");
             GameObject enemyAnchor = new GameObject("EnemyAnchor");
             BoxCollider pause = new GameObject("button_Pause").AddComponent<BoxCollider>();
-            new GameObject("MainTutorialManager").AddComponent<MainTutorialManager>();
             TableKit.Window<UITutorialDialog>("UITutorialDialog");
+            PuzzleEffectManager effects = new GameObject("PuzzleEffectManager").AddComponent<PuzzleEffectManager>();
+            effects.RuneEffectList = effects.BoltEffectList = effects.ExplosionEffectList = effects.AboutBombEffectList = effects.SkillRuneEffectList = new List<UnityEngine.Object>();
             GameObject holder = new GameObject("PuzzleTutorialManager");
             PuzzleTutorialManager tutorial = holder.AddComponent<PuzzleTutorialManager>();
             holder.AddComponent<TFSSetterForPuzzleTutorialManager>();
-            Engine.Step(0.05f);
-            Assert.True(tutorial.Initialized);
-            Assert.IsType<EmptyState>(tutorial.CurrentState);
-            Assert.True(FSMManager.Singleton.ContainsState("Tutorial_10103_03", tutorial));
-            Assert.False(FSMManager.Singleton.ContainsState("Tutorial_10103_03", MainTutorialManager.Singleton));
-
-            tutorial.ProcessTutorial("99999");
-            Assert.IsType<EmptyState>(tutorial.CurrentState);
-            Assert.False(tutorial.IsTutorialInProgress);
-
             TurnManager turn = new GameObject("TurnManager").AddComponent<TurnManager>();
-            turn.enabled = false;
-            turn.tutorialUtility = new PuzzleTutorialUtility();
-            tutorial.ProcessTutorial("00001");
+            turn.BGObject = new[] { new GameObject("BG") };
+            turn.PuzzleManager = new GameObject("PuzzleManager").AddComponent<PuzzleManager>();
+            turn.PuzzleManager.RuneBoltList = new List<GameObject>();
+            turn.EQDescription = new GameObject("Label_EQ").AddComponent<UILabel>();
+
+            Engine.Step(0.05f);
             Assert.IsType<Tutorial_00001.Tutorial_00001_Start>(tutorial.CurrentState);
             Assert.True(tutorial.IsTutorialInProgress);
-            TurnManager.Singleton = turn;
+            Assert.True(FSMManager.Singleton.ContainsState("Tutorial_10103_03", tutorial));
+            Assert.False(FSMManager.Singleton.ContainsState("Tutorial_10103_03", MainTutorialManager.Singleton));
             Engine.Step(0.05f);
+            Assert.Same(turn, TurnManager.Singleton);
             Assert.False(playerAnchor.activeSelf || enemyAnchor.activeSelf || pause.enabled);
             Assert.Equal(36, turn.tutorialUtility.setRuneInfoList[0].Count);
             Assert.Equal(0.05f, tutorial.PassedTime, 3);
             Assert.False(tutorial.OnMouseEvent(EventType.MouseUp));
 
+            tutorial.ProcessTutorial("99999");
+            Assert.IsType<Tutorial_00001.Tutorial_00001_Start>(tutorial.CurrentState);
             tutorial.ProcessTutorial(null);
             Assert.IsType<EmptyState>(tutorial.CurrentState);
             Assert.IsType<Tutorial_00001.Tutorial_00001_Start>(tutorial.PreviousState);

@@ -498,11 +498,14 @@ namespace Game.Tests
 
         // Job 44: in the tutorial to the map, the navigation takes no tap but the world button's,
         // and that one only once the tutorial has pointed at it; then it goes to the world map and
-        // the tutorial on to its next step.
+        // the tutorial on to its next step. Its taps lead on through the dragon dungeon's zone and
+        // subzone to the first stage, whose tap opens the friend picker; the tutorial's dialogs
+        // show there, and the start button it points at then sends the battle's start.
         [Fact]
-        public void WindowTutorialLetsOnlyItsButtonThrough()
+        public void WindowTutorialLetsOnlyItsButtonsThroughToTheFirstBattle()
         {
-            TableKit.LoadAllData(TableKit.AllRows.Replace("{'dataKind':12,", Tutorial1002 + "{'dataKind':12,"));
+            TableKit.LoadAllData(TableKit.AllRows.Replace("{'dataKind':12,", Tutorial1002 + "{'dataKind':12,")
+                .Replace("'costStamina':2,'isOpened':true,'isCleared':false,'isNew':true", "'costStamina':2,'isOpened':true,'isCleared':false,'isNew':false"));
             WindowKit.Art();
             kit.Scene();
             kit.Hud();
@@ -510,7 +513,22 @@ namespace Game.Tests
             UINavigation navigation = kit.Navigation();
             kit.Window<UITutorialFocus>(UITutorialFocus.UIName, "focus/texture_focus").gameObject.AddComponent<UIPanel>();
             kit.Window<UITutorialArrow>("UITutorialArrow", "arrow/Sprite_arrow").gameObject.AddComponent<UIPanel>();
+            Zone zone;
+            Subzone subzone;
+            DragonZone(out zone, out subzone);
+            UITutorialDialog dialog = kit.Screen<UITutorialDialog>(UITutorialDialog.UIName, "Button_ok", "Label_questDialog", "Sprite_speakerLeft",
+                "Sprite_speakerRight", "tail/Sprite_tail");
+            UIFriendHench picker = kit.Window<UIFriendHench>("UIFriendHench", "button_start", "label_costStamina", "facebook/Button_facebookLink");
+            WindowKit.Link(picker, "NoFriendsParent", "NoFriendSelectParent", "HenchInfo", "GridFriendList");
+            WindowKit.Link(picker.HenchInfo, "henchName", "expSlider", "hpValue", "atkValue", "spdValue", "spcValue");
+            picker.GridFriendList.gameObject.AddComponent<UIPanel>();
+            picker.GridFriendList.gameObject.AddComponent<UIScrollView>();
+            picker.PrefabSlotFriendInfo = kit.Prefab("button_slot");
+            WindowKit.Link(picker.PrefabSlotFriendInfo.AddComponent<SlotFriendInfo>(), "LabelFriendName", "LabelFriendLevel", "SpriteFriendHench", "SpriteFavorite",
+                "RewardInfo", "sprite_backCheck");
+            picker.PrefabSlotFriendInfo.AddComponent<UIToggle>();
             kit.Load();
+            EncounterQuestDataTable.Singleton.Find("10101").HasShownDialog = true;
             MainTutorialManager tutorial = MainTutorialManager.Singleton;
             Assert.IsType<EmptyState>(tutorial.CurrentState);
 
@@ -533,6 +551,20 @@ namespace Game.Tests
             kit.Frames(0.5f);
             Assert.True(screens.currentScreen == ScreenManager.Screen.WorldMap, screens.currentScreen + "\n" + kit.Log);
             Assert.IsType<Tutorial_1002.Tutorial_1002_01>(tutorial.CurrentState);
+
+            kit.Click(WorldMap.GetWorldMap(), "button_DRAGON");
+            kit.Frames(1f);
+            kit.Click(zone, "button_1");
+            kit.Frames(1f);
+            kit.Click(subzone, "button_1");
+            kit.Frames(2f);
+            Assert.True(picker.IsOpened, kit.Log);
+            Assert.Equal("TUTORIAL_QUEST_1002_01", dialog.GetUILabel("Label_questDialog").text);
+            kit.Click(dialog, "Button_ok");
+            kit.Click(dialog, "Button_ok");
+            kit.Frames(1f);
+            kit.Click(picker, "button_start");
+            Assert.Equal("10101", (string)TableKit.Body(WindowKit.Call(FUNC_ID.FN_ID_START_BATTLE))["id"]);
         }
 
         // Job 31: with no tutorial running, the store opened on its coin tab, as the HUD's coin
@@ -631,6 +663,16 @@ namespace Game.Tests
                 "'costStamina':2,'isOpened':true,'isCleared':false,'isNew':false"));
             kit.Scene();
             ScreenManager screens = kit.Map();
+            DragonZone(out zone, out subzone);
+            friendPicker = kit.Window<UIWindow>("UIFriendHench");
+            WindowKit.Art();
+            kit.Load();
+            return screens;
+        }
+
+        // The dragon dungeon's zone and first subzone, laid out as their bundles spawn them.
+        void DragonZone(out Zone zone, out Subzone subzone)
+        {
             zone = kit.Screen<Zone>("DRAGON", "button_1");
             zone.Dungeon = EncounterData.DungeonKind.DRAGON;
             WindowKit.Grid(zone, "button_1", Grid2D.GridTypes.Zone, EncounterData.DungeonKind.DRAGON);
@@ -638,10 +680,6 @@ namespace Game.Tests
             subzone.Dungeon = EncounterData.DungeonKind.DRAGON;
             subzone.ZoneID = 1;
             WindowKit.Grid(subzone, "stages/button_1", Grid2D.GridTypes.Subzone, EncounterData.DungeonKind.DRAGON);
-            friendPicker = kit.Window<UIWindow>("UIFriendHench");
-            WindowKit.Art();
-            kit.Load();
-            return screens;
         }
 
         // Job 13: from the world map a dungeon's zone, then its first subzone, where the leader

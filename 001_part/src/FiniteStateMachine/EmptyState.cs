@@ -3,9 +3,8 @@ using UnityEngine;
 namespace FiniteStateMachine
 {
     /// <summary>
-    /// The state that does nothing. The machine rests in it between tutorials, where it vetoes no
-    /// event; every tutorial state derives from it, overriding only what it handles, and refuses
-    /// the events it doesn't handle.
+    /// The state that does nothing. The machine rests in it between tutorials; every tutorial state
+    /// derives from it, overriding only the events it takes or refuses, and lets the others through.
     /// </summary>
     public class EmptyState : TypedFiniteState
     {
@@ -23,29 +22,24 @@ namespace FiniteStateMachine
         {
         }
 
-        private bool IsResting
-        {
-            get { return GetType() == typeof(EmptyState); }
-        }
-
         public override bool OnEvent(object client, object param, object sender)
         {
-            return IsResting;
+            return true;
         }
 
         public override bool OnGUIEvent(object client, object param, object sender)
         {
-            return IsResting;
+            return true;
         }
 
         public override bool OnNetworkEvent(object client, object param)
         {
-            return IsResting;
+            return true;
         }
 
         public override bool OnMouseEvent(object client, EventType param)
         {
-            return IsResting;
+            return true;
         }
     }
 }

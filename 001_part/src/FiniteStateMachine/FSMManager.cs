@@ -15,8 +15,9 @@ namespace FiniteStateMachine
         private Dictionary<FSMClient, Dictionary<string, TypedFiniteState>> myStates =
             new Dictionary<FSMClient, Dictionary<string, TypedFiniteState>>();
 
-        // The clients whose current state has been set and not started yet.
-        private HashSet<FSMClient> myStatesToStart = new HashSet<FSMClient>();
+        // The clients whose current state has been set and not started yet, each with the frame
+        // it was set in.
+        private Dictionary<FSMClient, int> myStatesToStart = new Dictionary<FSMClient, int>();
 
         public static FSMManager Singleton
         {
@@ -49,10 +50,12 @@ namespace FiniteStateMachine
         }
 
         /// <summary>
-        /// Ends the current state and makes the named one current; it starts on the client's next
-        /// ExecuteState, once what set it has finished, so a StartState that sets another state
-        /// moves on from it a frame later. A state replaced before it started is not ended. An
-        /// unknown name is logged and the client stays where it is.
+        /// Ends the current state and makes the named one current; it starts on the client's first
+        /// ExecuteState in a later frame, once what set it and the rest of that frame have run (a
+        /// battle's TurnManager sets the puzzle tutorial's state and makes itself the battle's at
+        /// the end of the frame), so a StartState that sets another state moves on from it a frame
+        /// later. A state replaced before it started is not ended. An unknown name is logged and
+        /// the client stays where it is.
         /// </summary>
         public void SetState(FSMClient client, string stateName)
         {
@@ -64,21 +67,26 @@ namespace FiniteStateMachine
             }
 
             TypedFiniteState lastState = client.CurrentState;
-            if (lastState != null && !myStatesToStart.Contains(client))
+            if (lastState != null && !myStatesToStart.ContainsKey(client))
             {
                 lastState.EndState(client);
             }
 
             client.PreviousState = lastState;
             client.CurrentState = nextState;
-            myStatesToStart.Add(client);
+            myStatesToStart[client] = Time.frameCount;
         }
 
         public void ExecuteState(FSMClient client)
         {
-            if (myStatesToStart.Remove(client))
+            int setInFrame;
+            if (myStatesToStart.TryGetValue(client, out setInFrame))
             {
-                client.CurrentState.StartState(client);
+                if (setInFrame != Time.frameCount)
+                {
+                    myStatesToStart.Remove(client);
+                    client.CurrentState.StartState(client);
+                }
             }
             else if (client.CurrentState != null)
             {

@@ -5,7 +5,7 @@ namespace FiniteStateMachine
     /// <summary>
     /// A state of the machine, known by the name of its type: FSMManager.SetState("Tutorial_1001_01")
     /// enters the registered state of that class. The client passed in is the FSMClient the state
-    /// runs for; the event methods return true when the state has taken the event.
+    /// runs for; the event methods' answer true lets the caller go on with the event.
     /// </summary>
     public abstract class TypedFiniteState
     {
