@@ -99,6 +99,19 @@ namespace Game.Tests
             Assert.Equal("main", Application.loadedLevelName);
         }
 
+        // The Facebook login tapped and answered with user, whose account player u1 already
+        // holds: the window offering to link to him opens.
+        UIWindow LinkOffered(JsonData user)
+        {
+            kit.Click(UILoadingScreen.Singleton.GetUIWindow(), "Button_loginFacebook");
+            kit.Frames(0.1f);
+            user["otherAccount"] = TableKit.Json("{'userId':'u1','name':'Player','level':7}");
+            Answer(FUNC_ID.FN_ID_LOGIN_USER, user, RESULT_CODE.SUCCESS_WITH_OTHERACCOUNT);
+            UIWindow link = UIWindow.GetUIWindowWithName("UINoticeLinkData");
+            Assert.True(link.IsOpened, kit.Log);
+            return link;
+        }
+
         // Jobs 3 and 4: a new Facebook player types a free name, taps Check then OK, is taken to the
         // avatar choice and, with the hench chosen, into the game.
         [Fact]
@@ -161,13 +174,7 @@ namespace Game.Tests
             FB.Login("user_friends", null);
             UIMessagebox box = Boot();
             SystemConfig.StoredUserID = "u9";
-            kit.Click(UILoadingScreen.Singleton.GetUIWindow(), "Button_loginFacebook");
-            kit.Frames(0.1f);
-            JsonData user = User();
-            user["otherAccount"] = TableKit.Json("{'userId':'u1','name':'Player','level':7}");
-            Answer(FUNC_ID.FN_ID_LOGIN_USER, user, RESULT_CODE.SUCCESS_WITH_OTHERACCOUNT);
-            UIWindow link = UIWindow.GetUIWindowWithName("UINoticeLinkData");
-            Assert.True(link.IsOpened, kit.Log);
+            UIWindow link = LinkOffered(User());
             Assert.Equal("Player", link.GetUILabel("label_nickname").text);
 
             kit.Click(link, "button_linkData");
@@ -188,14 +195,9 @@ namespace Game.Tests
             UIMessagebox box = Boot();
             SystemConfig.StoredUserID = "u9";
             SystemConfig.ID_PLAYER = string.Empty;
-            kit.Click(UILoadingScreen.Singleton.GetUIWindow(), "Button_loginFacebook");
-            kit.Frames(0.1f);
             JsonData user = User();
             user["userId"] = "u9";
-            user["otherAccount"] = TableKit.Json("{'userId':'u1','name':'Player','level':7}");
-            Answer(FUNC_ID.FN_ID_LOGIN_USER, user, RESULT_CODE.SUCCESS_WITH_OTHERACCOUNT);
-            UIWindow link = UIWindow.GetUIWindowWithName("UINoticeLinkData");
-            Assert.True(link.IsOpened, kit.Log);
+            UIWindow link = LinkOffered(user);
 
             kit.Click(link, "button_createNew");
             kit.Frames(0.3f);
