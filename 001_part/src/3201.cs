@@ -155,8 +155,8 @@ public class Skill_3216 : Skill_Stun
         this.byRuneType = SkillData.RuneType.MACHINE;
         // isImmune is false only against a MACHINE HenchType.
         this.isImmune = getOpponentHench().HenchType == this.byRuneType ? false : true;
-        // Factor is truncated before the multiply. For example, att 120 with Factor 1.5 gives 120.
-        this.CurSkillPower = this.OwnerHench.att * (int) this.Factor;
+        // Factor is applied before truncation. For example, att 120 with Factor 1.5 gives 180.
+        this.CurSkillPower = (int) (this.OwnerHench.att * this.Factor);
 
         return base.ApplyBuffForSkillCost(cost);
     }
