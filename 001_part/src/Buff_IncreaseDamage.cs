@@ -25,9 +25,9 @@ public class Buff_IncreaseDamage : BaseBuffSkill
 			if (!fromBoard)
 				return damage;
 			
-			// Factor is truncated before multiplying, so 1.5 acts as 1.
+			// Damage is multiplied by Factor, then truncated to a whole number.
 			if (TurnManager.Singleton.PuzzleManager.HitRuneType == (int)byRuneType)
-				damage *= (int)Factor;
+				damage = (int)(damage * Factor);
 			
 			return damage;			
 		}
