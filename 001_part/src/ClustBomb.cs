@@ -86,6 +86,7 @@ public class ClustBomb : Bomb
 
                 ClustCreate((int)listNRand[nRand].x,  (int)listNRand[nRand].y);
                 MakeBomb(  (int)listNRand[nRand].x,  (int)listNRand[nRand].y);
+                listNRand.RemoveAt(nRand);
             }           
         }
 
