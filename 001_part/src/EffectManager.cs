@@ -90,6 +90,7 @@ public class EffectManager : MonoBehaviour {
 		public EffectExtraParam ExtraParamForEndEffect = null;
 		public float TimerForEndEffect = 0f;
 		public float TimeToWaitForEndEffect = 0f;
+		public bool EndEffectStarted = false;
 	}
 
     // 進度事件
@@ -559,6 +560,7 @@ public class EffectManager : MonoBehaviour {
 		if (endParam.TimerForEndEffect - endParam.TimeToWaitForEndEffect >= endParam.ExtraParamForEndEffect.StartTime)
 		{
 			endParam.ExtraParamForEndEffect = null;
+			endParam.EndEffectStarted = true;
 			RunEndEffect(endParam.Param);
 		}
 	}
@@ -610,7 +612,7 @@ public class EffectManager : MonoBehaviour {
 		{
 			StartCoroutine( WaitingToRunEndEffect( endParam ) );
 		}
-		else
+		else if (!endParam.EndEffectStarted)
 		{
 			RunEndEffect(endParam.Param);
 		}
