@@ -455,7 +455,7 @@ public class EvolveGame : PuzzleManager, JaltaTo.NetworkCaller
         if (hitObj.Count < 6)
             return false;
 
-        // The bonus flag is set whenever all runes share one row, even if the chain then fails the
+        // The bonus flag is set when all runes share one row and the chain passes the
         // connect-rune test. Once set, it is never cleared in this class.
         bool isBonus = true;
         for (int i = 1; i < hitObj.Count; i++)
@@ -463,7 +463,7 @@ public class EvolveGame : PuzzleManager, JaltaTo.NetworkCaller
             if (hitObj[0].RuneComp.PosY != hitObj[i].RuneComp.PosY)
                 isBonus = false;
         }
-        if (isBonus)
+        if (isBonus && hitObj[0].RuneComp.mRuneType == SkillData.RuneType.EVENT)
             isbonusSuccess = true;
 
         if (hitObj[0].RuneComp.mRuneType == SkillData.RuneType.EVENT)
@@ -706,7 +706,7 @@ public class EvolveGame : PuzzleManager, JaltaTo.NetworkCaller
                         // The pending bomb is dropped once the shortened chain no longer reaches
                         // BombCondition. For example, with condition 4, going from 4 runes back to
                         // 3 clears it.
-                        int bombCount = nLastRuneCount / mBombData.BombCondition;
+                        int bombCount = mBombData.BombCondition > 0 ? nLastRuneCount / mBombData.BombCondition : 0;
                         if (bombCount <= 0)
                             nUserBombData = null;
                     }
