@@ -56,8 +56,8 @@ public class FingerDraw : MonoBehaviour {
 			if(myPoints.Length < 5){
 				return;
 			}
-			Vector3 dir = (pos - myPoints[myPoints.Length - 1]).normalized;
-			float dis = Vector3.Distance(pos, myPoints[myPoints.Length - 1]);
+			Vector3 dir = (pos - myPoints[myPoints.Length - 5]).normalized;
+			float dis = Vector3.Distance(pos, myPoints[myPoints.Length - 5]);
 			int i = 0;
 			for(i = myPoints.Length - 4; i < myPoints.Length - 1; i++){
 				// Rewrites the last four points as evenly spaced steps toward pos, each stepping
