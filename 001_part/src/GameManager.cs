@@ -1532,7 +1532,7 @@ public class GameManager : MonoBehaviour, NetworkCaller
 
 	/// <summary>
 	/// Before asking, it waits for the result of the check, ignoring the start event. If nothing
-	/// needs downloading, nothing happens.
+	/// needs downloading, the loading screen is ended.
 	/// </summary>
 	public void OnDownloadCheckEvent(bool isForStart, int numberToDownload = -1, WWW downloadWWW = null, AssetVersionData dataToDownload = null)
 	{
@@ -1542,6 +1542,10 @@ public class GameManager : MonoBehaviour, NetworkCaller
 		if (numberToDownload > 0)
 		{
             UIWindow.ShowMessagebox(LocalizeUILabel.Get("3_DESCRIPTION"), OnDownloadDecisionOnDemand, LocalizeUILabel.Get("0_NOTICE"), LocalizeUILabel.Get("3_YES"), LocalizeUILabel.Get("0_QUIT"));
+		}
+		else
+		{
+			UILoadingScreen.Singleton.EndLoad();
 		}
 	}
 
