@@ -209,7 +209,7 @@ public class Grid2D : MonoBehaviour
 
 		// Waits until the tile is active, because its own coroutines and animations cannot run
 		// while it is inactive.
-		while (!gameObject.activeSelf)
+		while (!gameObject.activeInHierarchy)
 		{
 			yield return new WaitForEndOfFrame();
 		}
