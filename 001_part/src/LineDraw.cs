@@ -236,7 +236,7 @@ public class LineDraw : MonoBehaviour {
 	// 선분 그리기
 	public void Draw(bool isCom = false)
 	{
-		if (!isInput)
+		if (!isInput || index == 0)
 			return;
 
 		// Points the slot after the last input at the last input so no stray segment reaches the
