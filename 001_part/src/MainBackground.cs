@@ -56,7 +56,10 @@ public class MainBackground : UIWindow
 		if(useEffect)
 			Singleton.StartChangeSceneColor(toColor, time);
 		else
+		{
+			iTween.StopByName(Singleton.GetUISprite("sprite_SceneColor").gameObject, "ChangeSceneColor");
 			Singleton.GetUISprite("sprite_SceneColor").color = toColor;
+		}
 	}
 	
 
