@@ -65,7 +65,7 @@ public class MonsterAnimation : MonoBehaviour {
 		{
 			// Fires a given state only once; a new setAnimation call clears the flag so it can
 			// fire again.
-			if (myLastAniState == myCurAniState && IsCallAniCallback) 
+			if (IsCallAniCallback) 
 			{
 				return;
 			}
