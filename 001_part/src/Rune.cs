@@ -53,6 +53,8 @@ public class Rune : MonoBehaviour
 
 	public int nRuneChainCount = 0;
 
+	bool isChanging = false;
+
 
 	void Start ()
 	{
@@ -154,6 +156,10 @@ public class Rune : MonoBehaviour
 	{
 		// Stopping first keeps two transitions from toggling Sprt_type at once.
 		StopCoroutine("ChangingEffect");
+		if (isChanging) {
+			Sprt_type.enabled = true;
+			isChanging = false;
+		}
 		StartCoroutine("ChangingEffect");
 	}
 
@@ -165,6 +171,7 @@ public class Rune : MonoBehaviour
 		}
 
 		IsFlash = true;
+		isChanging = true;
 		Sprt_type.enabled = false;
 
 		PuzzleSpriteAnimation spriteAnimation = BombExplosionEffect.GetComponent<PuzzleSpriteAnimation>();
@@ -183,6 +190,7 @@ public class Rune : MonoBehaviour
 			yield return new WaitForSeconds(0.1f);		
 		}
 	
+		isChanging = false;
 		if (!spriteAnimation.isPlaying) {
 			Sprt_type.enabled = true;		
 		}
