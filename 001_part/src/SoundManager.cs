@@ -183,6 +183,11 @@ public class SoundManager : MonoBehaviour
 	public void PlayBGM()
 	{
 		myBGMKind = BGMKIND.BGM;
+		// A playing battle track is only stopped here; its finish callback then starts the field music.
+		if (myCurBattleBGMName != null && !IsFinishedBattleBGM) {
+			StopBattleBGM ();
+			return;
+		}
 		StopBattleBGM ();
 		// Guards against overlapping tracks; the finish callback clears myIsBGMPlaying before the
 		// next pick.
@@ -223,6 +228,7 @@ public class SoundManager : MonoBehaviour
 			if( myBGMKind == BGMKIND.BGM ) {
 				StopBGM();
 				myBGMKind = BGMKIND.BATTLEBGM;
+				myCurBattleState = _kind;
 				return;
 			}
 		}
