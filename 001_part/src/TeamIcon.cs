@@ -74,7 +74,7 @@ public class TeamIcon : MonoBehaviour
 				TurnManager.Singleton.enemyTeamIcon.sprt_advantage.spriteName = "img_advantage_red";
 				
 				TurnManager.Singleton.enemyTeamIcon.label_adv.text = "Weak";
-				IsChangeRPC = true;
+				TurnManager.Singleton.playerTeamIcon.IsChangeRPC = true;
 			}
 			else
 			{
@@ -87,6 +87,7 @@ public class TeamIcon : MonoBehaviour
 				TurnManager.Singleton.enemyTeamIcon.sprt_advantage.spriteName = "img_advantage_green";
 				
 				TurnManager.Singleton.enemyTeamIcon.label_adv.text = "Strong";
+				TurnManager.Singleton.playerTeamIcon.IsChangeRPC = true;
 			}
 		}
 	}
