@@ -305,7 +305,7 @@ public class TurnManager : MonoBehaviour, JaltaTo.NetworkCaller
 		// manager, the stage ID is looked up in the tutorial list. The second test reads
 		// SubzoneToPlay.ID, so it needs a PVE stage to be set.
 		if((MainTutorialManager.Singleton != null && CurPlayMode == PlayMode.PVE  && !string.IsNullOrEmpty(MainTutorialManager.Singleton.CurrentTutorialEQuestID) && MainTutorialManager.Singleton.CurrentTutorialEQuestID.Equals(EncounterDataTable.Singleton.SubzoneToPlay.ID) )
-            ||(MainTutorialManager.Singleton == null && EncounterDataTable.Singleton.TutorialEncounterID.Contains(EncounterDataTable.Singleton.SubzoneToPlay.ID )))
+            ||(MainTutorialManager.Singleton == null && CurPlayMode == PlayMode.PVE && EncounterDataTable.Singleton.TutorialEncounterID.Contains(EncounterDataTable.Singleton.SubzoneToPlay.ID )))
 		{
 			StartCoroutine(IEnumInitForTutorial());
 		}else
