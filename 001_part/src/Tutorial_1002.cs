@@ -281,13 +281,13 @@ public class Tutorial_1002
         {
             myTutorial = (MainTutorialManager)client;
             myFriendHench = UIWindow.GetUIWindowWithName("UIFriendHench");
-            // If the window is not yet open, the dialog flag keeps whatever value it had before.
+            // Clearing this on each entry lets ExecuteState open the dialog once the window is
+            // open and the delay has passed, which also closes the event block from the previous
+            // state.
+            myHasShownDialog = false;
             if (myFriendHench.IsOpened == false) { return; }
 
             myTutorial.PassedTime = 0f;
-            // Setting this to true on entry stops ExecuteState from ever opening the dialog, so
-            // the event block from the previous state stays open.
-            myHasShownDialog = true;
             myHasMovedToRandomUser = false;
         }
 
