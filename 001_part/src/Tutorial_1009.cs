@@ -40,6 +40,7 @@ public class Tutorial_1009
 				// Switching state here runs EndState, which reopens the event block even though
 				// this state never opened it.
 				FiniteStateMachine.FSMManager.Singleton.SetState(myTutorial, "Tutorial_1009_End");
+				UIWindow.CloseEventBlock();
 			}
 			else if( !UIStore.GetUIStore().IsOpened && ScreenManager.Singleton.currentScreen == ScreenManager.Screen.Town )
 			{
