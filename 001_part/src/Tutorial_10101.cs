@@ -201,10 +201,9 @@ public class Tutorial_10101
 				
 				for(int i = 0  ; i < arraySize  ; ++i)
 				{
-					// The path's length comes from CurUserWayIndex while its cells are read from
-					// the list at CurEnemyWayIndex.
-					int xIndex = (int)TurnManager.Singleton.tutorialUtility.setUserWayList[TurnManager.Singleton.tutorialUtility.CurEnemyWayIndex][i].x;
-					int yIndex = (int)TurnManager.Singleton.tutorialUtility.setUserWayList[TurnManager.Singleton.tutorialUtility.CurEnemyWayIndex][i].y;
+					// The path's length and its cells both come from the list at CurUserWayIndex.
+					int xIndex = (int)TurnManager.Singleton.tutorialUtility.setUserWayList[TurnManager.Singleton.tutorialUtility.CurUserWayIndex][i].x;
+					int yIndex = (int)TurnManager.Singleton.tutorialUtility.setUserWayList[TurnManager.Singleton.tutorialUtility.CurUserWayIndex][i].y;
 					PuzzleManager.RuneInfo info = TurnManager.Singleton.PuzzleManager.GetRuneInfo(xIndex, yIndex);
 					chk_hitObj.Add(info);
 				};
@@ -372,8 +371,8 @@ public class Tutorial_10101
 				
 				for(int i = 0  ; i < arraySize  ; ++i)
 				{
-					int xIndex = (int)TurnManager.Singleton.tutorialUtility.setUserWayList[TurnManager.Singleton.tutorialUtility.CurEnemyWayIndex][i].x;
-					int yIndex = (int)TurnManager.Singleton.tutorialUtility.setUserWayList[TurnManager.Singleton.tutorialUtility.CurEnemyWayIndex][i].y;
+					int xIndex = (int)TurnManager.Singleton.tutorialUtility.setUserWayList[TurnManager.Singleton.tutorialUtility.CurUserWayIndex][i].x;
+					int yIndex = (int)TurnManager.Singleton.tutorialUtility.setUserWayList[TurnManager.Singleton.tutorialUtility.CurUserWayIndex][i].y;
 					PuzzleManager.RuneInfo info = TurnManager.Singleton.PuzzleManager.GetRuneInfo(xIndex, yIndex);
 					chk_hitObj.Add(info);
 				};
