@@ -172,8 +172,8 @@ public class Tutorial_10103
 			UIButton binding = param as UIButton;
 			
 			// Only the resume button of the pause window moves on to the closing step; any other
-			// button is not consumed. The sender is assumed to be a UIPause here.
-			if(pauseSender.GetUIButton ("button_Resume") == binding)
+			// button is not consumed. Events from windows other than a UIPause are ignored.
+			if(pauseSender != null && pauseSender.GetUIButton ("button_Resume") == binding)
 			{	
 				FSMManager.Singleton.SetState(myTutorial, typeof(Tutorial_10103_03).Name);				
 				return true;
