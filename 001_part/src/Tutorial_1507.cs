@@ -42,7 +42,7 @@ public class Tutorial_1507
 
 
 			// Focuses the time-left label of the first active subzone button; with none active,
-			// restTime stays null and the next use throws.
+			// restTime stays null and no focus is shown.
 			Zone zone = (UIWindow.GetUIWindowWithName("SPECIAL") as UIWindow).GetComponent<Zone>();
 			UILabel restTime = null;
 			for ( int j = 0; j < zone.SubzoneButtons.Count; ++j )
@@ -55,9 +55,10 @@ public class Tutorial_1507
 			}
 
 			// Offsets by half the label's width so the focus sits over the label's centre.
-			UITutorialFocus.ShowFocus(restTime.transform.position.x + restTime.relativeSize.x / 2f,
-			                          restTime.transform.position.y,
-			                          new Vector2(3f, 0.5f));
+			if ( restTime != null )
+				UITutorialFocus.ShowFocus(restTime.transform.position.x + restTime.relativeSize.x / 2f,
+				                          restTime.transform.position.y,
+				                          new Vector2(3f, 0.5f));
 			myTutorial.PassedTime = 0f;
 		}
 		public void OnEndOfDialogPart2()
