@@ -54,11 +54,14 @@ public class UIBasicArenaInfo : MonoBehaviour
 		}
 
 		HenchUserData assistData = data.GetMember(1);
-		// This checks the assist GameObject, not assistData, so the assist slot is always filled,
-		// even with a null member.
-		if (assistHench != null)
+		// The assist slot is filled only when the team has a second member; otherwise it is emptied.
+		if (assistData != null)
 		{
 			scriptHenchSlotAssist.SetType(UIButtonHenchSlot.Type.IsFilled, assistData);
+		}
+		else
+		{
+			scriptHenchSlotAssist.SetType(UIButtonHenchSlot.Type.IsEmpty);
 		}
 
 
@@ -75,13 +78,13 @@ public class UIBasicArenaInfo : MonoBehaviour
 			// The charge and frame sprite names are built from the skill's Rune, so an atlas needs
 			// one matching sprite per rune value.
 			spriteSPC1Charge.spriteName = "3parts_" + data.GetSkill(0).Rune;
+			spriteSPC1Charge.alpha = 1.0f;
 			spriteSPC1Frame.spriteName = "skills_FRAME_" + data.GetSkill(0).Rune;
 		}
 		else
 		{
 			// An empty skill slot gets a placeholder sprite, a hidden charge bar and the empty
-			// frame. A filled slot never sets alpha back, so a charge hidden once stays hidden
-			// when the team changes.
+			// frame. A filled slot sets alpha back, so the charge shows again when the team changes.
 			spriteSPC1.spriteName = "0000";
 			spriteSPC1Charge.alpha = 0.0f;
 			spriteSPC1Frame.spriteName = "skills_FRAME_EMPTY";
@@ -93,6 +96,7 @@ public class UIBasicArenaInfo : MonoBehaviour
 			spriteSPC2.atlas = AssetBundleManager.Singleton.GetUIAtlas(data.GetSkill(1).GetThumbnailID());
 			spriteSPC2.spriteName = data.GetSkill(1).GetThumbnailID();
 			spriteSPC2Charge.spriteName = "3parts_" + data.GetSkill(1).Rune;
+			spriteSPC2Charge.alpha = 1.0f;
 			spriteSPC2Frame.spriteName = "skills_FRAME_" + data.GetSkill(1).Rune;
 		}
 		else
@@ -108,6 +112,7 @@ public class UIBasicArenaInfo : MonoBehaviour
 			spriteSPC3.atlas = AssetBundleManager.Singleton.GetUIAtlas(data.GetSkill(2).GetThumbnailID());
 			spriteSPC3.spriteName = data.GetSkill(2).GetThumbnailID();
 			spriteSPC3Charge.spriteName = "3parts_" + data.GetSkill(2).Rune;
+			spriteSPC3Charge.alpha = 1.0f;
 			spriteSPC3Frame.spriteName = "skills_FRAME_" + data.GetSkill(2).Rune;
 		}
 		else
