@@ -214,6 +214,8 @@ public class UIEvolveRecipeData : MonoBehaviour
 			{
 				if(HenchTeamDataTable.Singleton.IsMemberOfTeam(userDatas[i]))
 				{
+					if(targetUserData != null && !inUsed) continue;
+
 					inUsed = true;
 
 					// The team name is recorded only when the last copy is in a team and no
@@ -234,8 +236,8 @@ public class UIEvolveRecipeData : MonoBehaviour
 				
 				else
 				{
-					// A free copy after team copies clears inUsed, so the slot shows InUse only
-					// when the last copy checked is in a team.
+					// A free copy clears inUsed and later team copies are skipped, so the slot
+					// shows InUse only when no copy is free.
 					inUsed = false;
 					targetUserData = userDatas[i];
 					
