@@ -397,7 +397,7 @@ public class UIHenchInfo : UIWindow, JaltaTo.NetworkCaller
 
 							// While tutorial quests are open, the tutorial takes over and normal
 							// quest processing is skipped.
-							if (MainTutorialManager.Singleton.enabled == true && QuestDataTable.Singleton.GetOpenedTutorialQuests(true).Count > 0)
+							if (MainTutorialManager.Singleton != null && MainTutorialManager.Singleton.enabled == true && QuestDataTable.Singleton.GetOpenedTutorialQuests(true).Count > 0)
 							{
 								return;
 							}
@@ -451,7 +451,7 @@ public class UIHenchInfo : UIWindow, JaltaTo.NetworkCaller
 						{
 							MainTutorialManager.Singleton.ProcessTutorial();
 						}
-						if (MainTutorialManager.Singleton.enabled == true && QuestDataTable.Singleton.GetOpenedTutorialQuests(true).Count > 0)
+						if (MainTutorialManager.Singleton != null && MainTutorialManager.Singleton.enabled == true && QuestDataTable.Singleton.GetOpenedTutorialQuests(true).Count > 0)
 						{
 							return;
 						}
