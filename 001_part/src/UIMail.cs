@@ -402,8 +402,8 @@ public class UIMail : UIWindow, NetworkCaller
 			{
 				// A box ID of "0" or an empty ID means there is no hench box. A box reward opens
 				// the store and returns without a server confirmation.
-				if((!mySelectNotificationData.RewardHenchBoxID.Equals("0") && 
-					!string.IsNullOrEmpty(mySelectNotificationData.RewardHenchBoxID)))
+				if((!string.IsNullOrEmpty(mySelectNotificationData.RewardHenchBoxID) && 
+					!mySelectNotificationData.RewardHenchBoxID.Equals("0")))
 				{
 					AnalyticsManager.Singleton.TrackEventForReliance("Mail",
 					    new string[] { "Notifications", mySelectNotificationData.RewardKind });
