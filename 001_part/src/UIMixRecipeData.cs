@@ -105,14 +105,16 @@ public class UIMixRecipeData : MonoBehaviour
 		HenchUserData usableHench = null;
 		bool isAllHenchUse = false;
 		
-		// The loop keeps the last creature, so the result depends only on the last one: all-in-use
-		// means the last is on a team.
+		// The loop keeps the last free creature and skips those on a team once one is free, so
+		// all-in-use means every owned creature is on a team.
 		if(OwnHenchsArray.Length > 0)
 		{
 			for(int i=0; i < OwnHenchsArray.Length; i++)
 			{
 				if(HenchTeamDataTable.Singleton.IsMemberOfTeam (OwnHenchsArray[i]))
 				{
+					if(usableHench != null && !isAllHenchUse)	continue;
+
 					isAllHenchUse = true;
 					// Team names are collected only when the last creature is on a team and no
 					// earlier one was picked, so in practice only for a single owned creature.
