@@ -293,6 +293,7 @@ public class UINotification : UIWindow, NetworkCaller {
 			// Close this window
 			// update internal values.
 			StopAllCoroutines();
+			myIsWaitingNetwork = false;
 			
 			GetUILabel("Label_title").text = string.Empty;
 			GetUILabel("Label_description").text = string.Empty;
