@@ -231,6 +231,8 @@ public class UIQuestReward : UIWindow, JaltaTo.NetworkCaller
 			{
 				ZENTATROLogger.Log("Opened UIQuestReward, but no reward has been received", ZENTATROLogger.LEVEL.WARNING);
 				
+				UIWindow.CloseNetworkBlock();
+				
 				if(myQuestData.ID.Equals("1004") == true)
 				{
 					SystemConfig.PlayIntro();
@@ -367,7 +369,8 @@ public class UIQuestReward : UIWindow, JaltaTo.NetworkCaller
 				
 				// While tutorial quests are still open, the tutorial keeps control and general
 				// quest processing is skipped.
-				if(MainTutorialManager.Singleton.enabled == true &&
+				if(MainTutorialManager.Singleton != null &&
+				   MainTutorialManager.Singleton.enabled == true &&
 				   QuestDataTable.Singleton.GetOpenedTutorialQuests(true).Count > 0)
 				{
 					return;
