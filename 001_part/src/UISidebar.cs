@@ -29,6 +29,7 @@ public class UISidebar : UIWindow
     bool myHasNewQuest;
     int myQuestNum;
     bool myHasStoryQuest;
+    string myStoryQuestID;
 
     UIWindow myWindow;
     UICompRegister myUIRegister;
@@ -176,6 +177,7 @@ public class UISidebar : UIWindow
             myHasNewQuest = hasNew;
             myQuestNum = openedQuestList.Count;
             myHasStoryQuest = storyQuest != null;
+            myStoryQuestID = storyQuest != null ? storyQuest.ID : null;
 
             // An empty list gives no quest button, and OnProcessQuest then takes the rebuild path
             // when the count becomes nonzero.
@@ -307,12 +309,14 @@ public class UISidebar : UIWindow
         bool hasNew = false;
         int questNum = 0;
         bool hasStoryQuest = false;
+        string storyQuestID = null;
 
         for (int i = 0; i < openedQuestList.Count; ++i)
         {
             if (!hasStoryQuest && openedQuestList[i].IsStoryQuest && !openedQuestList[i].IsTutorial)
             {
                 hasStoryQuest = true;
+                storyQuestID = openedQuestList[i].ID;
             }
 
             if (!hasNew && openedQuestList[i].IsNew)
@@ -324,9 +328,9 @@ public class UISidebar : UIWindow
         questNum = openedQuestList.Count;
 
         // A full rebuild is needed only when a button must appear or vanish: the story button
-        // comes or goes, or the quest count crosses zero (for example 0 to 2 or 3 to 0). A change
-        // such as 3 to 5 just updates the existing button's label and badge.
-        if (myHasStoryQuest != hasStoryQuest || (myQuestNum != questNum && (myQuestNum == 0 || questNum == 0)))
+        // comes, goes or changes quest, or the quest count crosses zero (for example 0 to 2 or 3 to 0).
+        // A change such as 3 to 5 just updates the existing button's label and badge.
+        if (myHasStoryQuest != hasStoryQuest || myStoryQuestID != storyQuestID || (myQuestNum != questNum && (myQuestNum == 0 || questNum == 0)))
         {
             ZENTATROLogger.Log("Reloading Notice List");
             StartCoroutine(UpdatingNoticeList());
