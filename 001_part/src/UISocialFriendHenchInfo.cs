@@ -258,6 +258,8 @@ public class UISocialFriendHenchInfo : UIWindow, NetworkCaller {
 				ShowSkillTooltip(myPressingSkillIndex = -1);
 				ShowPowerRuneTooltip(myPressingPowerRuneIndex = -1);
 			}
+			myPressingSkillIndex = -1;
+			myPressingPowerRuneIndex = -1;
 		}
 		
 		myIsPressing = isDown;
