@@ -152,6 +152,9 @@ public class UIStable : UIWindow, NetworkCaller
 		{
 			UIStable.Singleton.MixingCandidateA_ID = previouslySelected.ID;
 		}
+
+		UIStable.Singleton.WindowFor = openFor;
+		UIStable.Singleton.Open(true);
 	}
 
 	public override void Open(bool waitForSetting = false)
@@ -578,7 +581,7 @@ public class UIStable : UIWindow, NetworkCaller
 				{
 					myCheckboxForCandidateA = checkboxComp;
 				}
-				else if (WindowFor == UIStable.UIStableFor.FOR_RANDMIX_START)
+				else if (WindowFor == UIStable.UIStableFor.FOR_RANDMIX_START || WindowFor == UIStable.UIStableFor.FOR_RANDMIX)
 				{
 					if (myCheckboxForCandidateA == null)
 					{
@@ -1630,9 +1633,8 @@ public class UIStable : UIWindow, NetworkCaller
 				SortFor = SortKind.SORT_BY_LEVEL_IN_DESCENDING;
 			}
 
-			// Unlike the race filter, a sort change does not stop running coroutines before it
-			// rebuilds.
-			StartCoroutine(UpdatingHenchUserList());
+			// Like the race filter, a sort change stops running coroutines before it rebuilds.
+			UpdateHenchs();
 		}
 		else if (button == myWindow.GetUIImageButton("imagebutton_hp"))
 		{
@@ -1651,7 +1653,7 @@ public class UIStable : UIWindow, NetworkCaller
 				SortFor = SortKind.SORT_BY_HP_IN_DESCENDING;
 			}
 
-			StartCoroutine(UpdatingHenchUserList());
+			UpdateHenchs();
 		}
 		else if (button == myWindow.GetUIImageButton("imagebutton_atk"))
 		{
@@ -1670,7 +1672,7 @@ public class UIStable : UIWindow, NetworkCaller
 				SortFor = SortKind.SORT_BY_ATTACK_IN_DESCENDING;
 			}
 
-			StartCoroutine(UpdatingHenchUserList());
+			UpdateHenchs();
 		}
 		else if (button == myWindow.GetUIImageButton("imagebutton_spd"))
 		{
@@ -1689,7 +1691,7 @@ public class UIStable : UIWindow, NetworkCaller
 				SortFor = SortKind.SORT_BY_SPEED_IN_DESCENDING;
 			}
 
-			StartCoroutine(UpdatingHenchUserList());
+			UpdateHenchs();
 		}
 		else if (button == myWindow.GetUIImageButton("imagebutton_spc"))
 		{
@@ -1708,7 +1710,7 @@ public class UIStable : UIWindow, NetworkCaller
 				SortFor = SortKind.SORT_BY_SPECIAL_IN_DESCENDING;
 			}
 
-			StartCoroutine(UpdatingHenchUserList());
+			UpdateHenchs();
 		}
 		else if (button == myWindow.GetUIImageButton("imagebutton_rarity"))
 		{
@@ -1727,14 +1729,14 @@ public class UIStable : UIWindow, NetworkCaller
 				SortFor = SortKind.SORT_BY_RARITY_IN_DESCENDING;
 			}
 
-			StartCoroutine(UpdatingHenchUserList());
+			UpdateHenchs();
 		}
 		else if (button == myWindow.GetUIImageButton("imagebutton_default"))
 		{
 			ShowParentObject(ParentSortOptions, false);
 
 			SortFor = SortKind.NONE;
-			StartCoroutine(UpdatingHenchUserList());
+			UpdateHenchs();
 		}
 		else if (button == myWindow.GetUIImageButton("imagebutton_purchaseSlot"))
 		{
@@ -1804,10 +1806,15 @@ public class UIStable : UIWindow, NetworkCaller
 				return;
 			}
 
-			// FindHenchSlotFor returns null when no slot carries this ID, and GetComponent is then
-			// called on that null, so the check below only covers a slot that has no
-			// UIButtonHenchSlot component.
-			UIButtonHenchSlot henchSlot = FindHenchSlotFor(henchData).GetComponent<UIButtonHenchSlot>();
+			// FindHenchSlotFor returns null when no slot carries this ID; then only the data is
+			// toggled. The check below covers a slot that has no UIButtonHenchSlot component.
+			Transform henchSlotTransform = FindHenchSlotFor(henchData);
+			if (henchSlotTransform == null)
+			{
+				henchData.IsFavorite = !henchData.IsFavorite;
+				return;
+			}
+			UIButtonHenchSlot henchSlot = henchSlotTransform.GetComponent<UIButtonHenchSlot>();
 			if (henchSlot == null)
 			{
 				ZENTATROLogger.Log("Can't retrieve UIButtonHenchSlot for the Hench customID: " + henchData.ID, ZENTATROLogger.LEVEL.ERROR);
@@ -1880,8 +1887,11 @@ public class UIStable : UIWindow, NetworkCaller
 			// The slot is detached before Destroy because Destroy only takes effect at the end of
 			// the frame; detaching first keeps the Reposition and the bounds loop below from
 			// counting the sold slot among the grid's children.
-			oldHench.parent = null;
-			Destroy(oldHench.gameObject);
+			if (oldHench != null)
+			{
+				oldHench.parent = null;
+				Destroy(oldHench.gameObject);
+			}
 		
 			// track coin gem spends
 			string gemSpent = HenchPriceDataTable.Singleton.GetHenchPrice(henchSold).ToString();
