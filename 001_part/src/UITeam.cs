@@ -765,6 +765,8 @@ public class UITeam : UIWindow, JaltaTo.NetworkCaller
 		myPressingTime = 0.0f;
 		if (isDown)
 		{
+			myPressingSkillIndex = -1;
+			myPressingPowerRuneIndex = -1;
 			if (button == myWindow.GetUIButton("button_SkillAbility1"))
 			{
 				myPressingSkillIndex = 0;
