@@ -279,7 +279,7 @@ public class UITutorialDialog : UIWindow
 				return;
 			}
 
-			if (myDialogList.Count == myCurDialogIndex)
+			if (myDialogList.Count <= myCurDialogIndex)
 			{
 				// In wait mode the callback runs once and the window stays open for the next Open
 				// call.
