@@ -196,13 +196,14 @@ public class UITutorialFocus : UIWindow
 	}
 	
 	/// <summary>
-	/// The local offset stays as the last element-based call left it, and is applied here too.
+	/// The local offset is cleared, so the focus sits exactly at the given position.
 	/// </summary>
 	public static bool ShowFocus(float xPos, float yPos, Vector2 scale)
 	{
 		UIWindow arrowWindow = UIWindow.GetUIWindowWithName(UIName);
 		
 		PointingAt = new Vector2(xPos, yPos);
+		PointingAtLocalOffset = Vector2.zero;
 		ScaleToSet = scale;
 		if (arrowWindow.IsOpened)
 			((UITutorialFocus)arrowWindow).SetFocus();
