@@ -140,8 +140,8 @@ public class WildRuneSystem : MonoBehaviour {
 		tempCurrCount = curWildCount;
 		// Capped by the open cells; the loop below then places only the missing wilds up to the
 		// maximum.
-		if(tempCurrCount > AvailableRuneList.Count)
-			tempCurrCount = AvailableRuneList.Count;
+		if(maxWildCount - tempCurrCount > AvailableRuneList.Count)
+			tempCurrCount = maxWildCount - AvailableRuneList.Count;
 
 		for(int i = tempCurrCount; i < maxWildCount; i++)
 		{
