@@ -185,7 +185,10 @@ public class AssetVersionDataTable : DataTable<string, AssetVersionData>, JaltaT
 		}
 		myFilePathToAssetData.Clear();
 		
-		mySingleton = null;
+		if(mySingleton == this)
+		{
+			mySingleton = null;
+		}
 	}
 	
 	public bool IsForSameData(LitJson.JsonData jsonData, LitJson.JsonData storedJsonData)
