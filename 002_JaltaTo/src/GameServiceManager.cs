@@ -584,7 +584,7 @@ public class GameServiceManager : MonoBehaviour, NetworkCaller
     {
         // Polls every 0.1 seconds and never stops until loading completes, so the coroutine waits
         // as long as the network layer does.
-        while (NetworkComm.Singleton.IsCompletedToLoad == false)
+        while (NetworkComm.Singleton == null || NetworkComm.Singleton.IsCompletedToLoad == false)
             yield return new WaitForSeconds(0.1f);
 			
 		ClientNetworkRequests.SET_SYSTEM_INFO(this, SystemConfig.StoredSettingPushNotification);
