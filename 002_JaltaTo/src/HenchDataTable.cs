@@ -12,8 +12,8 @@ public class HenchDataTable : DataTable<string, HenchData> , ILoadDataForJson
     private static HenchDataTable mySingleton;
 
     /// <summary>
-    /// These lists are static and shared by every instance; a record loaded twice is added twice,
-    /// since LoadData never removes it first.
+    /// These lists are static and shared by every instance; LoadData removes a record from them
+    /// before adding it again.
     /// </summary>
     public static List<HenchData> CommonHenchList = new List<HenchData>();
     public static List<HenchData> UncommonHenchList = new List<HenchData>();
@@ -41,6 +41,10 @@ public class HenchDataTable : DataTable<string, HenchData> , ILoadDataForJson
     ~HenchDataTable()
     {
         Clear();
+        if (mySingleton != this)
+        {
+            return;
+        }
         mySingleton = null;
 
         HenchDataTable.UncommonHenchList.Clear();
@@ -106,6 +110,12 @@ public class HenchDataTable : DataTable<string, HenchData> , ILoadDataForJson
 		data.BombNameID = (string)jsonData["powName"];
 		data.BombDescriptionID = (string) jsonData["powDescription"];
 
+
+        HenchDataTable.CommonHenchList.Remove(data);
+        HenchDataTable.UncommonHenchList.Remove(data);
+        HenchDataTable.RareHenchList.Remove(data);
+        HenchDataTable.EpicHenchList.Remove(data);
+        HenchDataTable.LegendHenchList.Remove(data);
 
         // INVALID rarity is not put in any list but is still stored in the table.
         if (data.Rarity == HenchData.HenchRarity.COMMON)
