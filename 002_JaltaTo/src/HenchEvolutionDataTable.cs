@@ -33,7 +33,10 @@ public class HenchEvolutionDataTable : DataTable<string, HenchEvolutionData>, IL
 	{
         this.BaseHenchIDToUndiscoveredEvolutionDataID.Clear();
         this.Clear();
-		HenchEvolutionDataTable.mySingleton = null;
+		if (HenchEvolutionDataTable.mySingleton == this)
+		{
+			HenchEvolutionDataTable.mySingleton = null;
+		}
 	}
 
     /// <summary>
@@ -68,9 +71,8 @@ public class HenchEvolutionDataTable : DataTable<string, HenchEvolutionData>, IL
         }
 
         data.TargetHenchID = (string) jsonData["base"];
-        // Materials with matNum 0 keep their JSON index, so a skipped slot leaves a gap while
-        // NumberOfMaterials still counts only the kept ones; loops that walk
-        // 0..NumberOfMaterials-1 can then miss the last material.
+        // Materials with matNum 0 are skipped and the kept ones are packed from index 0, so
+        // loops that walk 0..NumberOfMaterials-1 see every kept material.
         data.NumberOfMaterials = 0;
         // More than 6 material entries overflow the 6-slot arrays.
         for (int dataIndex = 0; dataIndex < jsonData["material"].Count; dataIndex++)
@@ -80,11 +82,11 @@ public class HenchEvolutionDataTable : DataTable<string, HenchEvolutionData>, IL
                 continue;
             }
 
-            data.MaterialHenchID[dataIndex] = (string) jsonData["material"][dataIndex]["matId"];
-            data.MaterialHenchIDNum[dataIndex] = (int) jsonData["material"][dataIndex]["matNum"];
+            data.MaterialHenchID[data.NumberOfMaterials] = (string) jsonData["material"][dataIndex]["matId"];
+            data.MaterialHenchIDNum[data.NumberOfMaterials] = (int) jsonData["material"][dataIndex]["matNum"];
 
-            data.MaterialHenchKind[dataIndex] = (HenchData.HenchRace)System.Enum.Parse(typeof(HenchData.HenchRace), ((string)jsonData["material"][dataIndex]["matKind"]).ToUpper());
-            data.MaterialHenchRarity[dataIndex] = (HenchData.HenchRarity)System.Enum.Parse(typeof(HenchData.HenchRarity), ((string)jsonData["material"][dataIndex]["matRarity"]).ToUpper());
+            data.MaterialHenchKind[data.NumberOfMaterials] = (HenchData.HenchRace)System.Enum.Parse(typeof(HenchData.HenchRace), ((string)jsonData["material"][dataIndex]["matKind"]).ToUpper());
+            data.MaterialHenchRarity[data.NumberOfMaterials] = (HenchData.HenchRarity)System.Enum.Parse(typeof(HenchData.HenchRarity), ((string)jsonData["material"][dataIndex]["matRarity"]).ToUpper());
 
             data.NumberOfMaterials++;
         }
