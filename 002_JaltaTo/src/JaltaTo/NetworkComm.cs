@@ -231,14 +231,13 @@ using LitJson;
             }
             else
             {
-                // With a stored string, the cached rows are paired with server rows by index
-                // rather than matched through IsForSameData. Stored must have at least as many
-                // elements as jsonData. table must be non-null here, since dataKind is not used on
-                // this path.
+                // With a stored string, each server row is matched with a cached row through
+                // IsForSameData; a row with no match loads with null. table must be non-null here,
+                // since dataKind is not used on this path.
                 JsonData stored = JsonMapper.ToObject<JsonData>(storedDataString);
                 for (; i < jsonData.Count; ++i)
                 {
-                    table.LoadData(jsonData[i], stored[i]);
+                    table.LoadData(jsonData[i], FindMatchedStoredData(stored, jsonData[i], table));
                 }
             }
         }
