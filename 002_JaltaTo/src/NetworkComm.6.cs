@@ -376,6 +376,7 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller
 			
 			reward.StageRewardExp = (int)jsonData["rewardExp"];
 			reward.StageRewardCoin = (int)jsonData["rewardCoin"];
+			target.Coins += reward.StageRewardCoin;
 			// Here "rewardHenchBox" is a single string, wrapped into a one-element array. The
 			// battle reward reads an array instead.
 			reward.StageRewardHenchBoxId = new string[]{(string)jsonData["rewardHenchBox"]};
@@ -469,7 +470,7 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller
 			
 			target.Stamina = (int)jsonData["stamina"];
 			
-			if(isCleared && target.OnUpateUserData != null)
+			if(target.OnUpateUserData != null)
 				target.OnUpateUserData(target);
 
 			ZENTATROLogger.Log("Success to get the Boss Battle Retry with Boss CustomID: ");
