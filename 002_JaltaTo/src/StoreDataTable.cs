@@ -45,14 +45,16 @@ public class StoreDataTable : DataTable<string, StoreData>, ILoadDataForJson
 
 	~StoreDataTable ()
 	{
-		// The finalizer also nulls the static singleton, so a collected table leaves Singleton
-		// returning null.
+		// The finalizer nulls the static singleton only while it still refers to this table.
 		if (myRelianceItemCollection != null)
 		{
 			myRelianceItemCollection.Clear();
 		}
 		Clear();
-		mySingleton = null;
+		if (mySingleton == this)
+		{
+			mySingleton = null;
+		}
 	}
 
 	public override void Clear ()
@@ -212,8 +214,12 @@ public class StoreDataTable : DataTable<string, StoreData>, ILoadDataForJson
 				storeData.SalePeriodEndServerTime = long.Parse((string)jsonData["endSalePeriodServerTime"]);
 			}
 		}
-		// The type list is appended to on every load, so loading the same product id twice adds it
-		// to its list twice.
+		// Any earlier entry for this product is removed from the type lists before it is added to
+		// the list of its current type.
+		foreach (List<StoreData> typeList in myProductTypeToStoreData.Values)
+		{
+			typeList.Remove(storeData);
+		}
 		if (!myProductTypeToStoreData.ContainsKey(storeData.Type))
 		{
 			myProductTypeToStoreData[storeData.Type] = new List<StoreData>();
