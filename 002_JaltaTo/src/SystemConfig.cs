@@ -145,13 +145,13 @@ public class SystemConfig {
 	/// <summary>
 	/// A jar: URL pointing inside the APK, where Android packs the streaming resources.
 	/// </summary>
-	public static string URL_LOCAL_ASSETBUNDLE = "jar:/file://" + Application.dataPath + "!/assets/Resources/";
+	public static string URL_LOCAL_ASSETBUNDLE = "jar:file://" + Application.dataPath + "!/assets/Resources/";
 
 	//dev server
 	public const string URL_SERVER	= "http://api.samplestudio.example:8007/m3/";
 
 	public static string URL_TO_DOWNLOAD_APP = "https://play.google.com/store/apps/details?id=com.samplestudio.monstermania";
-	public static string URL_LOCAL_SERVER = "jar:/file://" + Application.dataPath + "!/assets/Resources/Json/";
+	public static string URL_LOCAL_SERVER = "jar:file://" + Application.dataPath + "!/assets/Resources/Json/";
 	public static string URL_IMAGE	= string.Empty;
 	public static string URL_TO_LIKE_FACEBOOK	= "https://www.facebook.com/samplestudio";
 	public static string URL_TO_LIKE_TWITTER	= "https://twitter.com/SampleStudio";
