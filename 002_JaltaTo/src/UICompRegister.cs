@@ -1000,6 +1000,11 @@ public class UICompRegister : MonoBehaviour {
 			onLabelHoverDelegate(lbl);
 		}
 		
+		UISprite sprite = eventObject.GetComponent<UISprite>();
+		if(UI_COMP_KIND.SPRITE == currentKind && null != onSpriteHoverDelegate && null != sprite) {
+			onSpriteHoverDelegate(sprite);
+		}
+		
 		UIButton btn = eventObject.GetComponent<UIButton>();
 		if(UI_COMP_KIND.BUTTON == currentKind && null != onButtonHoverDelegate && null != btn) {
 			onButtonHoverDelegate(btn);
@@ -1030,6 +1035,23 @@ public class UICompRegister : MonoBehaviour {
 		UIImageButton imgBtn = eventObject.GetComponent<UIImageButton>();
 		if(UI_COMP_KIND.IMAGEBUTTON == currentKind && null != onImageButtonPressDelegate && null != imgBtn) {
 			onImageButtonPressDelegate(imgBtn, isDown);
+		}
+		
+		UISprite sprite = eventObject.GetComponent<UISprite>();
+		if(UI_COMP_KIND.SPRITE == currentKind && null != onSpritePressDelegate && null != sprite) {
+			onSpritePressDelegate(sprite);
+		}
+		
+		UISlider slider = eventObject.GetComponent<UISlider>();
+		if(UI_COMP_KIND.PROGRESSBAR == currentKind && null != onProgressbarPressDelegate && null != slider) {
+			onProgressbarPressDelegate(slider);
+		} else if(UI_COMP_KIND.SLIDER == currentKind && null != onSliderPressDelegate && null != slider) {
+			onSliderPressDelegate(slider);
+		}
+		
+		UIInput input = eventObject.GetComponent<UIInput>();
+		if(UI_COMP_KIND.INPUT == currentKind && null != onInputPressDelegate && null != input) {
+			onInputPressDelegate(input, isDown);
 		}
 		
 		UITexture tex = eventObject.GetComponent<UITexture>();
@@ -1083,6 +1105,21 @@ public class UICompRegister : MonoBehaviour {
 		UIButton btn = eventObject.GetComponent<UIButton>();
 		if(UI_COMP_KIND.BUTTON == currentKind && null != onButtonDragDelegate && null != btn) {
 			onButtonDragDelegate.Invoke(btn, dragDelta);
+		}
+		
+		UILabel lbl = eventObject.GetComponent<UILabel>();
+		if(UI_COMP_KIND.LABEL == currentKind && null != onLabelDragDelegate && null != lbl) {
+			onLabelDragDelegate(lbl, dragDelta);
+		}
+		
+		UISprite sprite = eventObject.GetComponent<UISprite>();
+		if(UI_COMP_KIND.SPRITE == currentKind && null != onSpriteDragDelegate && null != sprite) {
+			onSpriteDragDelegate(sprite, dragDelta);
+		}
+		
+		UIImageButton imgBtn = eventObject.GetComponent<UIImageButton>();
+		if(UI_COMP_KIND.IMAGEBUTTON == currentKind && null != onImageButtonDragDelegate && null != imgBtn) {
+			onImageButtonDragDelegate(imgBtn, dragDelta);
 		}
 	}
 	
