@@ -56,6 +56,8 @@ public class UIOpenAndCloseStable : UIWindow {
     }
 
     public override void Close() {
+        Init();
+
         if (!IsOpened) {
             return;
         }
