@@ -147,9 +147,8 @@ public class Skill_2216 : Skill_Stun
         // isImmune is false only when the opponent's HenchType equals DRAGON. Every other opponent
         // type gives true.
         this.isImmune = getOpponentHench().HenchType == this.byRuneType ? false : true;
-        // Factor is truncated to int before the multiply. For example, att 100 with Factor 1.5
-        // gives 100, not 150.
-        this.CurSkillPower = this.OwnerHench.att * (int) this.Factor;
+        // Factor is applied before truncation. For example, att 100 with Factor 1.5 gives 150.
+        this.CurSkillPower = (int) (this.OwnerHench.att * this.Factor);
 
         // The fields above must be set before the base consumes them.
         return base.ApplyBuffForSkillCost(cost);
