@@ -155,8 +155,8 @@ public class Skill_2316 : Skill_Stun
         this.byRuneType = SkillData.RuneType.DRAGON;
         // Only a DRAGON opponent is not immune. Any other HenchType sets isImmune to true.
         this.isImmune = getOpponentHench().HenchType == this.byRuneType ? false : true;
-        // The (int) cast drops Factor's fraction. For example, att 80 with Factor 2.9 gives 160.
-        this.CurSkillPower = this.OwnerHench.att * (int) this.Factor;
+        // Factor is applied before truncation. For example, att 80 with Factor 2.9 gives 232.
+        this.CurSkillPower = (int) (this.OwnerHench.att * this.Factor);
 
         return base.ApplyBuffForSkillCost(cost);
     }
