@@ -86,8 +86,8 @@ public class Skill_2410 : PhysicalDamage_PainStrikes
         this.byRuneType = SkillData.RuneType.MACHINE;
         // Only a MACHINE opponent is not immune. All other types set isImmune to true.
         this.isImmune = getOpponentHench().HenchType == this.byRuneType ? false : true;
-        // Factor is cast to int first. For example, att 50 with Factor 1.8 gives 50.
-        this.CurSkillPower = this.OwnerHench.att * (int) this.Factor;
+        // Factor is applied before truncation. For example, att 50 with Factor 1.8 gives 90.
+        this.CurSkillPower = (int) (this.OwnerHench.att * this.Factor);
 
         return base.ApplyBuffForSkillCost(cost);
     }
