@@ -158,8 +158,8 @@ public class Skill_3316 : Skill_Stun
         this.byRuneType = SkillData.RuneType.MACHINE;
         // Only a MACHINE opponent is not immune.
         this.isImmune = getOpponentHench().HenchType == this.byRuneType ? false : true;
-        // The int cast truncates Factor. For example, att 90 with Factor 2.5 gives 180.
-        this.CurSkillPower = this.OwnerHench.att * (int) this.Factor;
+        // Factor is applied before truncation. For example, att 90 with Factor 2.5 gives 225.
+        this.CurSkillPower = (int) (this.OwnerHench.att * this.Factor);
 
         return base.ApplyBuffForSkillCost(cost);
     }
