@@ -84,8 +84,8 @@ public class Skill_3410 : PhysicalDamage_PainStrikes
         this.byRuneType = SkillData.RuneType.ELEMENTAL;
         // Only an ELEMENTAL opponent is not immune.
         this.isImmune = getOpponentHench().HenchType == this.byRuneType ? false : true;
-        // Factor is cast to int before multiplying. For example, att 60 with Factor 1.2 gives 60.
-        this.CurSkillPower = this.OwnerHench.att * (int) this.Factor;
+        // Factor is applied before truncation. For example, att 60 with Factor 1.2 gives 72.
+        this.CurSkillPower = (int) (this.OwnerHench.att * this.Factor);
 
         return base.ApplyBuffForSkillCost(cost);
     }
