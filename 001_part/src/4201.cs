@@ -154,9 +154,8 @@ public class Skill_4216 : Skill_Stun
         this.byRuneType = SkillData.RuneType.ELEMENTAL;
         // isImmune is false only against an ELEMENTAL HenchType.
         this.isImmune = getOpponentHench().HenchType == this.byRuneType ? false : true;
-        // Factor loses its fraction before the multiply. For example, att 100 with Factor 1.9
-        // gives 100.
-        this.CurSkillPower = this.OwnerHench.att * (int) this.Factor;
+        // Factor is applied before truncation. For example, att 100 with Factor 1.9 gives 190.
+        this.CurSkillPower = (int) (this.OwnerHench.att * this.Factor);
 
         return base.ApplyBuffForSkillCost(cost);
     }
