@@ -157,8 +157,8 @@ public class Skill_4316 : Skill_Stun
         this.byRuneType = SkillData.RuneType.ELEMENTAL;
         // Only an ELEMENTAL opponent is not immune.
         this.isImmune = getOpponentHench().HenchType == this.byRuneType ? false : true;
-        // The (int) cast truncates Factor. For example, att 70 with Factor 3.5 gives 210.
-        this.CurSkillPower = this.OwnerHench.att * (int) this.Factor;
+        // Factor is applied before truncation. For example, att 70 with Factor 3.5 gives 245.
+        this.CurSkillPower = (int) (this.OwnerHench.att * this.Factor);
 
         return base.ApplyBuffForSkillCost(cost);
     }
