@@ -83,8 +83,8 @@ public class Skill_4410 : PhysicalDamage_PainStrikes
         this.byRuneType = SkillData.RuneType.AQUA;
         // Only an AQUA opponent is not immune.
         this.isImmune = getOpponentHench().HenchType == this.byRuneType ? false : true;
-        // Factor is truncated first. For example, att 40 with Factor 2.5 gives 80.
-        this.CurSkillPower = this.OwnerHench.att * (int) this.Factor;
+        // Factor is applied before truncation. For example, att 40 with Factor 2.5 gives 100.
+        this.CurSkillPower = (int) (this.OwnerHench.att * this.Factor);
 
         return base.ApplyBuffForSkillCost(cost);
     }
