@@ -12,7 +12,7 @@ public class PhysicalDamage_ChainStun : BaseSkill
 	
 	public override void Start()
 	{
-		CurSkillPower = OwnerHench.att * (int)Factor;
+		CurSkillPower = (int)(OwnerHench.att * Factor);
 	}
 	
 	protected override void ApplySkill()
