@@ -15,7 +15,7 @@ public class Skill_1316 : Skill_Stun
 		byRuneType = SkillData.RuneType.AQUA;
 		isImmune = (getOpponentHench().HenchType == byRuneType) ? false : true;
 		
-		CurSkillPower = (int)OwnerHench.att * (int)Factor;
+		CurSkillPower = (int)(OwnerHench.att * Factor);
 		
 		return base.ApplyBuffForSkillCost( cost );
 	}
