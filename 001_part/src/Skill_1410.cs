@@ -13,7 +13,7 @@ public class Skill_1410 : PhysicalDamage_PainStrikes
 		byRuneType = SkillData.RuneType.NATURE;
 		isImmune = (getOpponentHench().HenchType == byRuneType) ? false : true;
 		
-		CurSkillPower = OwnerHench.att * (int)Factor;
+		CurSkillPower = (int)(OwnerHench.att * Factor);
 		
 		return base.ApplyBuffForSkillCost( cost );
 	}
