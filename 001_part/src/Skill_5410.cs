@@ -8,8 +8,8 @@ public class Skill_5410 : PhysicalDamage_PainStrikes
         // Immune unless the opponent's HenchType is Devil.
         isImmune = getOpponentHench().HenchType == byRuneType ? false : true;
 
-        // Factor is truncated before multiplying: att 100 with Factor 1.5 gives 100.
-        CurSkillPower = OwnerHench.att * (int)Factor;
+        // Factor is applied before truncating: att 100 with Factor 1.5 gives 150.
+        CurSkillPower = (int)(OwnerHench.att * Factor);
 
         return base.ApplyBuffForSkillCost(cost);
     }    
