@@ -248,6 +248,102 @@ namespace Game.Tests
             Assert.Equal(30, skill.CurSkillPower);
         }
 
+        /// <summary>
+        /// A tap on the player's first skill button, as NGUI sends it on a device, in a scene with
+        /// the skill sequence and each side's effect point beside its monster's place.
+        /// </summary>
+        static void TapSkill(BoardRig rig)
+        {
+            rig.Turn.ManagerEffect.AnimSkillSequence = rig.Turn.ManagerEffect.gameObject.AddComponent<Animation>();
+            foreach (GameObject place in new[] { rig.Turn.Target_toPlayer, rig.Turn.Target_toEnemy })
+            {
+                place.transform.parent = new GameObject("Side").transform;
+                new GameObject("EffectPoint").transform.parent = place.transform.parent;
+            }
+            GameObject button = rig.Turn.SkillManager_player.go_btn_skill[0];
+            button.SendMessage("OnPress", true);
+            button.SendMessage("OnPress", false);
+        }
+
+        // A pain strike on a monster of its type hits for att x Factor, keeping the fraction.
+        [Fact]
+        public void BattlePainStrikeKeepsTheFactorsFraction()
+        {
+            HenchUserData player = BoardRig.Member(HenchData.HenchRace.DRAGON, 100, speed: 20);
+            player.Rarity = HenchData.HenchRarity.COMMON;
+            player.Skill[0].ID = "6410";
+            player.Skill[0].RuneCost = 3;
+            player.Skill[0].Factor = 1.5f;
+            player.Skill[0].EndEffect = "impact_6410";
+            BoardRig rig = BoardRig.Build(player, BoardRig.Member(HenchData.HenchRace.DRAGON, 60));
+            rig.Turn.StartGame();
+            rig.Board.SetBlockCount((int)SkillData.RuneType.DRAGON, 3);
+
+            TapSkill(rig);
+
+            Assert.True(rig.RunUntil(() => rig.Enemy.GetHp() < 1000, 10f));
+            Assert.Equal(1000 - 150, rig.Enemy.GetHp());
+        }
+
+        // A damage buff with Factor 1.5 raises a chain of its rune type by half.
+        [Fact]
+        public void BattleDamageBuffRaisesTheChainByItsFactor()
+        {
+            HenchUserData player = BoardRig.Member(HenchData.HenchRace.DRAGON, 120, speed: 20);
+            player.Rarity = HenchData.HenchRarity.COMMON;
+            player.Skill[0].ID = "3212";
+            player.Skill[0].Effect = SkillData.EffectType.BUFF;
+            player.Skill[0].RuneCost = 3;
+            player.Skill[0].Factor = 1.5f;
+            player.Skill[0].Duration = 2;
+            player.Skill[0].EndEffect = "impact_3212";
+            BoardRig rig = BoardRig.Build(player);
+            rig.Turn.StartGame();
+            rig.NoChains();
+            rig.Line(SkillData.RuneType.ELEMENTAL, 3, 0, 4, 0, 5, 0);
+            rig.Board.SetBlockCount((int)SkillData.RuneType.DRAGON, 3);
+            TapSkill(rig);
+            Assert.True(rig.RunUntil(() => !rig.Turn.isWaitingForSkillEffect, 10f));
+
+            rig.Drag(rig.Line(SkillData.RuneType.MACHINE, 0, 5, 1, 5, 2, 5));
+
+            Assert.True(rig.RunUntil(() => rig.TurnPassedTo(CurTurn.Enemy), 30f));
+            // 120 * 3 / 6 = 60, * 1.5 = 90.
+            Assert.Equal(1000 - 90, rig.Enemy.GetHp());
+        }
+
+        // Scene "puzzle" opened for a duel with no main tutorial manager: TurnManager's Start
+        // sets the duel up and shows its background. Of the battle, only what Init itself reads
+        // is laid out: the henches' set-up it starts stops where it finds no places for them.
+        [Fact]
+        public void BattleDuelStartsWithoutTheMainTutorial()
+        {
+            Engine.Reset();
+            if (EncounterDataTable.Singleton == null) new EncounterDataTable();
+            if (FriendDataTable.Singleton == null) new FriendDataTable();
+            if (WorldBossDataTable.Singleton == null) new WorldBossDataTable();
+            if (SpecialEncounterDataTable.Singleton == null) new SpecialEncounterDataTable();
+            if (EncounterQuestDataTable.Singleton == null) new EncounterQuestDataTable();
+            FriendData opponent = new FriendData();
+            opponent.HenchTeam = BoardRig.Team(BoardRig.Member(HenchData.HenchRace.AQUA, 60));
+            TurnManager.SetForPVP(opponent);
+            PuzzleEffectManager effects = new GameObject("PuzzleEffectManager").AddComponent<PuzzleEffectManager>();
+            effects.RuneEffectList = effects.BoltEffectList = effects.ExplosionEffectList = effects.AboutBombEffectList = effects.SkillRuneEffectList = new List<UnityEngine.Object>();
+            TurnManager turn = new GameObject("TurnManager").AddComponent<TurnManager>();
+            turn.BGObject = new[] { new GameObject("BG") };
+            turn.BGObject[0].SetActive(false);
+            turn.PuzzleManager = new GameObject("PuzzleManager").AddComponent<PuzzleManager>();
+            turn.PuzzleManager.RuneBoltList = new List<GameObject>();
+            turn.EQDescription = new GameObject("Label_EQ").AddComponent<UILabel>();
+
+            Engine.Step(0.05f);
+            Engine.Step(0.05f);
+
+            Assert.True(MainTutorialManager.Singleton == null);
+            Assert.Same(turn, TurnManager.Singleton);
+            Assert.True(turn.BGObject[0].activeSelf);
+        }
+
         // The faster side moves first and the enemy's AI is started; the tutorial always starts
         // with the player.
         [Fact]
