@@ -565,6 +565,15 @@ namespace Game.Tests
             kit.Frames(1f);
             kit.Click(picker, "button_start");
             Assert.Equal("10101", (string)TableKit.Body(WindowKit.Call(FUNC_ID.FN_ID_START_BATTLE))["id"]);
+
+            // The battle lost, as the result scene reports it, the stage's tap shows the dialogs again.
+            picker.Close();
+            tutorial.OnRequestBattleResult("10101", false);
+            kit.Frames(1f);
+            kit.Click(subzone, "button_1");
+            kit.Frames(2f);
+            Assert.True(dialog.IsOpened, kit.Log);
+            Assert.Equal("TUTORIAL_QUEST_1002_01", dialog.GetUILabel("Label_questDialog").text);
         }
 
         // Job 31: with no tutorial running, the store opened on its coin tab, as the HUD's coin
