@@ -85,15 +85,13 @@ public class Tutorial_10102
 			{
 				if(IsDragClick)
 				{
-					// The length comes from the path at CurUserWayIndex while the positions below
-					// read CurEnemyWayIndex, so both indices must point at paths of at least this
-					// length or indexing throws.
+					// The path's length and its positions both come from the list at CurUserWayIndex.
 					int debugUserWayCount = TurnManager.Singleton.tutorialUtility.setUserWayList[TurnManager.Singleton.tutorialUtility.CurUserWayIndex].Count;
 					List<PuzzleManager.RuneInfo> debugRuneList = new List<PuzzleManager.RuneInfo>();
 					for(int i = 0; i < debugUserWayCount; i++)
 					{
-						int posX = (int)TurnManager.Singleton.tutorialUtility.setUserWayList[TurnManager.Singleton.tutorialUtility.CurEnemyWayIndex][i].x;
-						int posY = (int)TurnManager.Singleton.tutorialUtility.setUserWayList[TurnManager.Singleton.tutorialUtility.CurEnemyWayIndex][i].y;
+						int posX = (int)TurnManager.Singleton.tutorialUtility.setUserWayList[TurnManager.Singleton.tutorialUtility.CurUserWayIndex][i].x;
+						int posY = (int)TurnManager.Singleton.tutorialUtility.setUserWayList[TurnManager.Singleton.tutorialUtility.CurUserWayIndex][i].y;
 						PuzzleManager.RuneInfo info = TurnManager.Singleton.PuzzleManager.GetRuneInfo(posX, posY);
 						debugRuneList.Add(info);						
 					}
