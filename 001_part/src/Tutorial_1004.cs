@@ -35,6 +35,7 @@ public class Tutorial_1004
                 }
 
                 FSMManager.Singleton.SetState(myTutorial, typeof(Tutorial_1004_End).Name);
+                UIWindow.CloseEventBlock();
                 return;
             }
 
