@@ -452,6 +452,7 @@ public class Tutorial_1008
 				}
 				
 				FSMManager.Singleton.SetState(myTutorial, "Tutorial_1008_End");
+				UIWindow.CloseEventBlock();
 			}
 			else
 			{
