@@ -29,6 +29,7 @@ public class Tutorial_1014
         }
 
         FiniteStateMachine.FSMManager.Singleton.SetState (myTutorial, "Tutorial_1014_End");
+        UIWindow.CloseEventBlock ();
       }
       else if (ScreenManager.Singleton.currentScreen == ScreenManager.Screen.Town)
       {
