@@ -482,6 +482,7 @@ public class UIMultipleHenchSelector : UIWindow
 						} else {
 								this.mySortFor = UIStable.SortKind.SORT_BY_ATTACK_IN_DESCENDING;
 						}
+						this.StopAllCoroutines ();
 						this.StartCoroutine (UpdateingHenchUserList (false));
 				} else if (button == this.myWindow.GetUIImageButton ("imagebutton_hp")) {
 						UIWindow.ShowParentObject (this.objSortOptions, false);
@@ -492,6 +493,7 @@ public class UIMultipleHenchSelector : UIWindow
 						} else {
 								this.mySortFor = UIStable.SortKind.SORT_BY_HP_IN_DESCENDING;
 						}
+						this.StopAllCoroutines ();
 						this.StartCoroutine (UpdateingHenchUserList (false));
 				} else if (button == this.myWindow.GetUIImageButton ("imagebutton_level")) {
 						UIWindow.ShowParentObject (this.objSortOptions, false);
@@ -502,6 +504,7 @@ public class UIMultipleHenchSelector : UIWindow
 						} else {
 								this.mySortFor = UIStable.SortKind.SORT_BY_LEVEL_IN_DESCENDING;
 						}
+						this.StopAllCoroutines ();
 						this.StartCoroutine (UpdateingHenchUserList (false));
 				} else if (button == this.myWindow.GetUIImageButton ("imagebutton_spc")) {
 						UIWindow.ShowParentObject (this.objSortOptions, false);
@@ -512,6 +515,7 @@ public class UIMultipleHenchSelector : UIWindow
 						} else {
 								this.mySortFor = UIStable.SortKind.SORT_BY_SPECIAL_IN_DESCENDING;
 						}
+						this.StopAllCoroutines ();
 						this.StartCoroutine (UpdateingHenchUserList (false));
 				} else if (button == this.myWindow.GetUIImageButton ("imagebutton_spd")) {
 						UIWindow.ShowParentObject (this.objSortOptions, false);
@@ -522,6 +526,7 @@ public class UIMultipleHenchSelector : UIWindow
 						} else {
 								this.mySortFor = UIStable.SortKind.SORT_BY_SPEED_IN_DESCENDING;
 						}
+						this.StopAllCoroutines ();
 						this.StartCoroutine (UpdateingHenchUserList (false));
 				} else if (button == this.myWindow.GetUIImageButton ("imagebutton_rarity")) {
 						UIWindow.ShowParentObject (this.objSortOptions, false);
@@ -532,6 +537,7 @@ public class UIMultipleHenchSelector : UIWindow
 						} else {
 								this.mySortFor = UIStable.SortKind.SORT_BY_RARITY_IN_DESCENDING;
 						}
+						this.StopAllCoroutines ();
 						this.StartCoroutine (UpdateingHenchUserList (false));
 				}
 		}
