@@ -1179,6 +1179,95 @@ namespace Game.Tests
             Assert.NotNull(WindowKit.Call(FUNC_ID.FN_ID_LOGIN_USER));
         }
 
+        // The stable as its scene lays it out: the race filter and the level sort over the list of
+        // the player's henches, and the chosen hench's info, favourite switch, sell button and
+        // skills; opened as the campus opens it, where an ordinary hench sells too.
+        UIStable Stable()
+        {
+            TableKit.LoadAllData(TableKit.AllRows.Replace("{'dataKind':19,", "{'dataKind':19,'rarity':'common','basePrice':50,'pricePerLevel':10},\n {'dataKind':19,"));
+            WindowKit.Art();
+            kit.Scene();
+            kit.Hud();
+            UIHenchView view = kit.HenchView();
+            foreach (string kind in Enum.GetNames(typeof(UIHenchView.HenchViewKind)))
+            {
+                view.HenchViewAnimClip.Add(new AnimationClip { name = kind });
+                view.HenchViewAnimSpeed.Add(1);
+                view.GetComponent<Animation>().clip = view.HenchViewAnimClip.Last();
+                view.GetComponent<Animation>().Play();
+            }
+            kit.Shut<UIStore>("UIStore");
+            kit.Messagebox<UIMessagebox>();
+            string[] skill = { "label_skill1_name", "label_skill1_desc", "sprite_icon", "sprite_frame1" };
+            UIStable stable = kit.Window<UIStable>("UIStable", new[] { "01dragon", "02devil", "03nature", "04aqua", "05elemental", "06machine", "07all" }
+                .Select(race => "checkbox_" + race).Concat(new[] { "label_stableTitle", "label_nohench", "label_capacity", "checkbox_favoriteHench", "button_sellHench",
+                "button_henchInfoSelectHench", "button_skillInfo", "sprite_cast_runetype", "button_SpecialRune/label_specialRune_name",
+                "button_SpecialRune/label_specialRune_desc", "button_SpecialRune/label_cast_value", "button_SpecialRune/sprite_icon" })
+                .Concat(new[] { "button_Skill01", "button_Skill02" }.SelectMany(button => skill.Select(widget => button + "/" + widget))).ToArray());
+            WindowKit.Widget(stable.gameObject, "checkbox_07all").GetComponent<UIToggle>().value = true;
+            GameObject level = WindowKit.Widget(stable.gameObject, "imagebutton_level");
+            level.AddComponent<UIImageButton>();
+            level.AddComponent<BoxCollider>();
+            WindowKit.Link(stable, "ParentSortOptions", "ParentHenchBasicInfo", "ParentNoHenchInfo", "ParentStableCapacity", "ParentHenchList", "HenchSkillInfo");
+            WindowKit.Link(stable.ParentHenchBasicInfo.AddComponent<UIBasicHenchInfo>(), "henchName", "expSlider", "hpValue", "atkValue", "spdValue", "spcValue");
+            stable.GridHenchList = WindowKit.Child(stable.ParentHenchList, "grid").AddComponent<UIGrid>();
+            stable.GridHenchList.gameObject.AddComponent<UIPanel>();
+            stable.GridHenchList.gameObject.AddComponent<UIScrollView>();
+            stable.PrefabButtonHench = kit.Prefab("button_hench");
+            stable.PrefabButtonHench.AddComponent<SmartGridItem>().objectItems = new GameObject[0];
+            UIButtonHenchSlot slot = stable.PrefabButtonHench.AddComponent<UIButtonHenchSlot>();
+            WindowKit.Link(slot, "SpriteEmptyBackground", "SpriteMaskForeground", "LabelSlotText", "LabelNotice", "SpriteHench", "SpriteHenchRace", "SpritHighlight");
+            slot.ButtonHench = stable.PrefabButtonHench.GetComponent<UIButton>();
+            kit.Load();
+            UIStable.OpenUIForStable();
+            kit.Frames(0.5f);
+            return stable;
+        }
+
+        static string[] Listed(UIStable stable)
+        {
+            return stable.GridHenchList.GetComponentsInChildren<UIButtonHenchSlot>().Select(s => s.henchUserData.ID).ToArray();
+        }
+
+        // Job 24: a level sort tapped twice before the list is rebuilt still lists each hench once.
+        [Fact]
+        public void WindowStableSortTappedTwiceListsEachHenchOnce()
+        {
+            UIStable stable = Stable();
+            Assert.Equal(2, Listed(stable).Length);
+
+            UICamera.Click(stable.GetUIImageButton("imagebutton_level").gameObject);
+            UICamera.Click(stable.GetUIImageButton("imagebutton_level").gameObject);
+            kit.Frames(0.5f);
+            Assert.Equal(new[] { "h2", "h1" }, Listed(stable));
+        }
+
+        // Job 24: the chosen hench, filtered off the list by the race switches, still takes the
+        // favourite switch both ways and is sold: the capacity drops and no hench is shown.
+        [Fact]
+        public void WindowStableHenchFilteredOffTheListTakesFavouriteAndSells()
+        {
+            UIStable stable = Stable();
+            UICamera.Click(stable.GridHenchList.GetComponentsInChildren<UIButtonHenchSlot>().Single(s => s.henchUserData.ID == "h2").gameObject);
+            UICamera.Click(stable.GetUICheckbox("checkbox_01dragon").gameObject);
+            kit.Frames(0.5f);
+            Assert.Equal(new[] { "h1" }, Listed(stable));
+            HenchUserData h2 = HenchUserDataTable.Singleton.Find("h2");
+            UICamera.Click(stable.GetUICheckbox("checkbox_favoriteHench").gameObject);
+            Assert.True(h2.IsFavorite, kit.Log);
+            UICamera.Click(stable.GetUICheckbox("checkbox_favoriteHench").gameObject);
+            Assert.False(h2.IsFavorite);
+
+            kit.Click(stable, "button_sellHench");
+            kit.Frames(0.3f);
+            kit.Click(UIWindow.GetUIWindowWithName(UIWindow.MESSAGEBOX_NAME), "button_yes");
+            NetworkComm.WWWCallInstance call = WindowKit.Call(FUNC_ID.FN_ID_SELL_HENCH);
+            Assert.Equal("2/30", stable.GetUILabel("label_capacity").text);
+            call.OnReceiveEvent(RESULT_CODE.SUCCESS, call.Input, TableKit.Json("{'customId':'h2','coin':5050}"));
+            Assert.Equal("1/30", stable.GetUILabel("label_capacity").text);
+            Assert.True(Shown(stable.ParentNoHenchInfo) && !Shown(stable.ParentHenchBasicInfo), kit.Log);
+        }
+
         // Job 51: on the login buttons the back key only shows a notice; with a box open, it is the
         // box's no.
         [Fact]
