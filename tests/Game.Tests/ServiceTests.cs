@@ -377,6 +377,32 @@ namespace Game.Tests
                 kit.Log.Split('\n').Select(l => l.TrimEnd()).Where(l => l.StartsWith("RG analytics:")));
         }
 
+        // Job 46: with the music on, a boss stage started over the field's music plays the boss
+        // music once the field track has stopped; back in the main scene, where the options are
+        // applied, one field track takes over from the battle track and keeps playing.
+        [Fact]
+        public void ServiceMusicGoesFromTheFieldToABossBattleAndBack()
+        {
+            SoundManager sound = WindowKit.FromLoadScene<SoundManager>();
+            foreach (string group in new[] { "Bgm_Town", "Battle_Normal_1", "Battle_Boss_1" }) new GameObject(group).transform.parent = sound.transform;
+            Engine.Run(0.1f, realTime: false);
+            Dictionary<string, DarkTonic.MasterAudio.SoundGroupVariation> playing =
+                ServiceKit.Kept<Dictionary<string, DarkTonic.MasterAudio.SoundGroupVariation>>(sound.GetComponent<MasterAudio>(), "myPlaying");
+            UIOptions.STATE_BGM = true;
+            Assert.Equal(new[] { "Bgm_Town" }, playing.Keys);
+
+            sound.PlayBattleBGM(SoundManager.BattleBGM.BOSS);
+            Engine.Run(0.1f, realTime: false);
+            Assert.Equal(new[] { "Battle_Boss_1" }, playing.Keys);
+
+            UIOptions.APPLY_OPTION_DATA();
+            Engine.Run(0.1f, realTime: false);
+            DarkTonic.MasterAudio.SoundGroupVariation town = playing["Bgm_Town"];
+            Engine.Run(0.1f, realTime: false);
+            Assert.Equal(new[] { "Bgm_Town" }, playing.Keys);
+            Assert.Same(town, playing["Bgm_Town"]);
+        }
+
         // Job 49: push registration gives the device a token. On pause the game schedules a
         // reminder for each stamina kind not full (300 s a point, 1800 s a PVP point) and one after
         // 3 days, and cancels them on resume and at start; with push off it schedules none.
