@@ -56,7 +56,10 @@ public class EncounterDataTable : DataTable<string, EncounterData>, ILoadDataFor
 	~EncounterDataTable()
 	{
 		Clear();
-		mySingleton = null;
+		if (mySingleton == this)
+		{
+			mySingleton = null;
+		}
 	}
 
 	public static string MakeKey(EncounterData.DungeonKind dungeon, int zoneID, int stageID)
