@@ -27,7 +27,10 @@ public class EncounterQuestDataTable : DataTable<string, EncounterQuestData>, IL
 	~EncounterQuestDataTable()
 	{
 		Clear();
-		mySingleton = null;
+		if (mySingleton == this)
+		{
+			mySingleton = null;
+		}
 	}
 
 	#region ILoadDataForJson implementation
