@@ -45,7 +45,10 @@ public class FriendDataTable : DataTable<string, FriendData>, ILoadDataForJson
     ~FriendDataTable()
     {
         Clear();
-        mySingleton = null;
+        if (mySingleton == this)
+        {
+            mySingleton = null;
+        }
     }
 
     public override void Clear()
