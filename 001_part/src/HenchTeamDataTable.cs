@@ -30,7 +30,10 @@ public class HenchTeamDataTable : DataTable<string, HenchTeamData>, ILoadDataFor
     ~HenchTeamDataTable()
     {
         Clear();
-        mySingleton = null;
+        if (mySingleton == this)
+        {
+            mySingleton = null;
+        }
     }
 
     public override void Clear()
