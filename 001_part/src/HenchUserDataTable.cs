@@ -30,7 +30,10 @@ public class HenchUserDataTable : DataTable<string, HenchUserData>, ILoadDataFor
     ~HenchUserDataTable()
     {
         Clear();
-        mySingleton = null;
+        if (mySingleton == this)
+        {
+            mySingleton = null;
+        }
     }
 
     public override void Clear()
