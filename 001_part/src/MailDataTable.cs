@@ -23,7 +23,10 @@ public class MailDataTable : DataTable<string, MailData>, ILoadDataForJson
 	~MailDataTable()
 	{
 		Clear();
-		mySingleton = null;
+		if (mySingleton == this)
+		{
+			mySingleton = null;
+		}
 	}
 
 	#region ILoadDataForJson implementation
