@@ -23,7 +23,10 @@ public class NotificationDataTable : DataTable<string, NotificationData>, ILoadD
 	~NotificationDataTable()
 	{
 		Clear();
-		mySingleton = null;
+		if (mySingleton == this)
+		{
+			mySingleton = null;
+		}
 	}
 
 	#region ILoadDataForJson implementation
