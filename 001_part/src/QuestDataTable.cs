@@ -32,7 +32,10 @@ public class QuestDataTable : DataTable<string, QuestData>, ILoadDataForJson
 	~QuestDataTable()
 	{
 		Clear();
-		mySingleton = null;
+		if (mySingleton == this)
+		{
+			mySingleton = null;
+		}
 	}
 
 	#region ILoadDataForJson implementation
