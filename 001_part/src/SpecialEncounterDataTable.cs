@@ -38,7 +38,10 @@ public class SpecialEncounterDataTable : DataTable<string, SpecialEncounterData>
 	~SpecialEncounterDataTable()
 	{
 		Clear();
-		mySingleton = null;
+		if (mySingleton == this)
+		{
+			mySingleton = null;
+		}
 	}
 
 	public override void Clear()
