@@ -30,7 +30,10 @@ public class UserDataTable : DataTable<string, UserData>, ILoadDataForJson
     ~UserDataTable()
     {
         Clear();
-        mySingleton = null;
+        if (mySingleton == this)
+        {
+            mySingleton = null;
+        }
     }
 
     public UserData Player
