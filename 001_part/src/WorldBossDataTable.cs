@@ -25,7 +25,10 @@ public class WorldBossDataTable : DataTable<string, WorldBossData>, ILoadDataFor
 	~WorldBossDataTable()
 	{
 		Clear();
-		mySingleton = null;
+		if (mySingleton == this)
+		{
+			mySingleton = null;
+		}
 	}
 
 	#region ILoadDataForJson implementation
