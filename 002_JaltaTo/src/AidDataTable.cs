@@ -97,7 +97,10 @@ public class AidDataTable : DataTable<string, AidData>, JaltaTo.ILoadDataForJson
 	{
 		Clear();
 		
-		mySingleton = null;
+		if (mySingleton == this)
+		{
+			mySingleton = null;
+		}
 	}
 	
 	public bool IsForSameData(LitJson.JsonData jsonData, LitJson.JsonData storedJsonData)
