@@ -33,7 +33,10 @@ public class DailyMissionDataTable : DataTable<string, DailyMissionData>, ILoadD
     ~DailyMissionDataTable()
     {
         Clear();
-        mySingleton = null;
+        if (mySingleton == this)
+        {
+            mySingleton = null;
+        }
     }
 
     public bool IsForSameData(JsonData jsonData, JsonData storedJsonData)
