@@ -26,7 +26,10 @@ public class DailyRewardDataTable : DataTable<string, DailyRewardData>, ILoadDat
     ~DailyRewardDataTable()
     {
         Clear();
-        mySingleton = null;
+        if (mySingleton == this)
+        {
+            mySingleton = null;
+        }
     }
 
     // The last day of the cycle, and the number of days shown.
