@@ -27,7 +27,10 @@ public class HenchMixingDataTable : DataTable<string, HenchMixingData>, ILoadDat
     ~HenchMixingDataTable()
     {
         this.Clear();
-        HenchMixingDataTable.mySingleton = null;
+        if (HenchMixingDataTable.mySingleton == this)
+        {
+            HenchMixingDataTable.mySingleton = null;
+        }
     }
 
     /// <summary>
