@@ -27,7 +27,10 @@ public class HenchMixingRateDataTable : DataTable<string, HenchMixingRateData>, 
     ~HenchMixingRateDataTable()
     {
         Clear();
-        mySingleton = null;
+        if (mySingleton == this)
+        {
+            mySingleton = null;
+        }
     }
 
     public bool IsForSameData(JsonData jsonData, JsonData storedJsonData)
