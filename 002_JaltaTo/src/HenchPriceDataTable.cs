@@ -34,7 +34,10 @@ public class HenchPriceDataTable : DataTable<string, HenchPriceDataTable.HenchPr
     ~HenchPriceDataTable()
     {
         Clear();
-        mySingleton = null;
+        if (mySingleton == this)
+        {
+            mySingleton = null;
+        }
     }
 
     public bool IsForSameData(JsonData jsonData, JsonData storedJsonData)
