@@ -35,7 +35,10 @@ public class LevelDataTable : DataTable<string, LevelDataTable.LevelData>, ILoad
     ~LevelDataTable()
     {
         Clear();
-        mySingleton = null;
+        if (mySingleton == this)
+        {
+            mySingleton = null;
+        }
     }
 
     public bool IsForSameData(JsonData jsonData, JsonData storedJsonData)
