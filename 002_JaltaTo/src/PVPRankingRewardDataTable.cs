@@ -27,7 +27,10 @@ public class PVPRankingRewardDataTable : DataTable<string, PVPRankingReward>, IL
     ~PVPRankingRewardDataTable()
     {
         Clear();
-        mySingleton = null;
+        if (mySingleton == this)
+        {
+            mySingleton = null;
+        }
     }
 
     public bool IsForSameData(JsonData jsonData, JsonData storedJsonData)
