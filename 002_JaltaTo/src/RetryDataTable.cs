@@ -26,7 +26,10 @@ public class RetryDataTable : DataTable<string, RetryData>, ILoadDataForJson
     ~RetryDataTable()
     {
         Clear();
-        mySingleton = null;
+        if (mySingleton == this)
+        {
+            mySingleton = null;
+        }
     }
 
     public bool IsForSameData(JsonData jsonData, JsonData storedJsonData)
