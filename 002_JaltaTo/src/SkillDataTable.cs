@@ -27,7 +27,10 @@ public class SkillDataTable : DataTable<string, SkillData>, ILoadDataForJson
     ~SkillDataTable()
     {
         Clear();
-        mySingleton = null;
+        if (mySingleton == this)
+        {
+            mySingleton = null;
+        }
     }
 
     public bool IsForSameData(JsonData jsonData, JsonData storedJsonData)
