@@ -26,7 +26,10 @@ public class SocialInviteRewardDataTable : DataTable<string, SocialInviteReward>
     ~SocialInviteRewardDataTable()
     {
         Clear();
-        mySingleton = null;
+        if (mySingleton == this)
+        {
+            mySingleton = null;
+        }
     }
 
     public bool IsForSameData(JsonData jsonData, JsonData storedJsonData)
