@@ -147,7 +147,10 @@ public class SubZoneRewardDataTable : DataTable<string, SubZoneRewardData>, ILoa
 	~SubZoneRewardDataTable ()
 	{
 		Clear();
-		mySingleton = null;
+		if (mySingleton == this)
+		{
+			mySingleton = null;
+		}
 	}
 
 	public override void Clear ()
