@@ -14,8 +14,8 @@ public class HenchEvolutionData : DataObject
     public HenchData.HenchRace[] MaterialHenchKind;
     public HenchData.HenchRarity[] MaterialHenchRarity;
     /// <summary>
-    /// Count of each material needed, parallel to MaterialHenchID by index; index gaps are possible
-    /// where JSON had matNum 0.
+    /// Count of each material needed, parallel to MaterialHenchID by index; materials with matNum 0
+    /// are left out and the rest packed from index 0.
     /// </summary>
     public int[] MaterialHenchIDNum;
 
