@@ -299,6 +299,15 @@ namespace Game.Tests
             Assert.Equal(ServicePlatform.FACEBOOK, Player.ServicePlatformKind);
         }
 
+        // Job 49: the push registration answered before NetworkComm started, as the rig starts
+        // them: the device token reaches the server once all data is loaded.
+        [Fact]
+        public void NetworkDeviceTokenReachesTheServerAfterTheLoad()
+        {
+            rig.LoggedIn();
+            Assert.True(Engine.RunUntil(() => rig.ServerCalls(FUNC_ID.FN_ID_SET_SYSTEMINFO) == 1, 15f), rig.Log);
+        }
+
         // Job 34: a refill that was running when the game stopped gives its point and tells the
         // server; buying stamina fills it for the store's gems.
         [Fact]

@@ -497,6 +497,20 @@ namespace Game.Tests
             Assert.Equal(-1, HenchEvolutionDataTable.GetEvolveCost("9"));
         }
 
+        // Job 30: a material listed with count 0 before a needed one leaves the needed one to
+        // wait for.
+        [Fact]
+        public void TableEvolutionZeroCountMaterialKeepsTheNextNeeded()
+        {
+            TableKit.LoadAllData("[" + Henchs + @"{'dataKind':5,'id':'1','base':'101','material':[{'matId':'201','matNum':0,'matKind':'NATURE','matRarity':'UNCOMMON'},
+                {'matId':'102','matNum':1,'matKind':'AQUA','matRarity':'COMMON'}],'costCoin':500,'costGem':0,'result':'201','isUnlocked':true,'turns':10,'condConnectRune':'1,0,0,0,0,0'},"
+                + Owned("h1", "101", 20) + "]");
+            HenchEvolutionData recipe = HenchEvolutionDataTable.Singleton.Find("1");
+            Assert.False(recipe.IsReady);
+            Gain("h2", "102");
+            Assert.True(recipe.IsReady);
+        }
+
         // Jobs 28-30 and 20: an aid's rows build its weighted bombs, the bomb taking the result's
         // rune; a stage's reward rolls its henchs and formula by percentage over an id range.
         [Fact]
