@@ -351,9 +351,9 @@ public class MixGame : PuzzleManager
 	
 	public override void MyCreateBomb(bool isCom = false)
 	{
-		// Needs more than two hits; the count passed is how many times the chain meets the bomb
-		// condition, e.g. 7 runes at condition 3 gives 2.
-		if (HitCount > 2 && OnCreateBomb != null && mBombData != null)
+		// Needs more than two hits and a positive condition; the count passed is how many times the
+		// chain meets the bomb condition, e.g. 7 runes at condition 3 gives 2.
+		if (HitCount > 2 && OnCreateBomb != null && mBombData != null && mBombData.BombCondition > 0)
         {
             OnCreateBomb(nUserBombData, hitObj.Count / mBombData.BombCondition, false);
         }
@@ -523,8 +523,9 @@ public class MixGame : PuzzleManager
 
                     if (nUserBombData != null)
                     {
-                        // With no bomb data or too few runes left, the pending bomb is dropped.
-                        int tempBombCreateCount = mBombData == null ? 0 : nLastRuneCount / mBombData.BombCondition;
+                        // With no bomb data, a zero condition or too few runes left, the pending bomb is
+                        // dropped.
+                        int tempBombCreateCount = mBombData == null || mBombData.BombCondition <= 0 ? 0 : nLastRuneCount / mBombData.BombCondition;
                         if (tempBombCreateCount <= 0)
                         {
                             nUserBombData = null;
