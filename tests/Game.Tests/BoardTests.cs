@@ -835,6 +835,30 @@ namespace Game.Tests
             Assert.Equal(0, PuzzleEncountQuest.GetEQConditionCount(EncounterQuestData.CountCondKind.ELEMENTAL_RUNE));
         }
 
+        // The wild rune system keeps its one wild when no inner cell is left open for another: the
+        // chain's refill ends and the turn goes over.
+        [Fact]
+        public void BoardWildRunesPlaceNoMoreThanTheOpenCells()
+        {
+            BoardRig rig = BoardRig.Build(beforeBoard: r => r.Board.gameObject.AddComponent<WildRuneSystem>().Init(1));
+            rig.NoChains();
+            rig.Line(SkillData.RuneType.ELEMENTAL, 3, 0, 4, 0, 5, 0);
+            int wilds = 0;
+            for (int x = 1; x < 5; x++)
+            {
+                for (int y = 1; y < 5; y++)
+                {
+                    if (rig.Cell(x, y).kindType == Rune.KINDTYPE.WILDRUNE) wilds++;
+                    else rig.MakeBomb<BombDot>(x, y, BOMB_TYPE.DOT, BOMB_LEVEL.LEVEL1, Rune.PERMISSION.PLAYER);
+                }
+            }
+            Assert.Equal(1, wilds);
+
+            rig.Drag(rig.Line(SkillData.RuneType.MACHINE, 0, 5, 1, 5, 2, 5));
+
+            Assert.True(rig.RunUntil(() => rig.TurnPassedTo(CurTurn.Enemy), 30f));
+        }
+
         // With the stage's AI level unset the enemy keeps up to six candidate moves, however few
         // the board offers.
         [Fact]
