@@ -67,9 +67,9 @@ namespace Game.Tests
 
         /// <summary>
         /// A fresh scene; the board itself is made by PuzzleManager.Start once TurnManager reports
-        /// started, as in the game.
+        /// started, as in the game, or by the Start of the given board kind (EvolveGame...).
         /// </summary>
-        public static BoardRig Build(HenchUserData player = null, HenchUserData enemy = null, int aiLevel = 1, EncounterData stage = null, Action<BoardRig> beforeBoard = null)
+        public static BoardRig Build(HenchUserData player = null, HenchUserData enemy = null, int aiLevel = 1, EncounterData stage = null, Action<BoardRig> beforeBoard = null, Type board = null)
         {
             Engine.Reset();
             UnityEngine.Random.seed = 7;
@@ -134,7 +134,7 @@ namespace Game.Tests
             line.obj_point = Child(rig.myPrefabs, "point");
 
             GameObject pm = new GameObject("PuzzleManager");
-            rig.Board = pm.AddComponent<PuzzleManager>();
+            rig.Board = (PuzzleManager)pm.AddComponent(board ?? typeof(PuzzleManager));
             rig.Bombs = pm.AddComponent<BombSystem>();
             rig.Board.PrefabRune = rig.RunePrefab();
             rig.Board.LineDraw = line;
@@ -319,6 +319,28 @@ namespace Game.Tests
             }
             Input.PointerDown = false;
             Engine.Step(Frame);
+        }
+
+        /// <summary>
+        /// The evolve game on the board, as UIEvolve starts it: the aid bomb given, ten turns, no
+        /// material and no goal left, and the labels and hench view its scene holds.
+        /// </summary>
+        public static BoardRig Evolve(BombData aid)
+        {
+            return Build(board: typeof(EvolveGame), beforeBoard: r =>
+            {
+                // UIEvolve starts it long after the persistent AssetBundleManager has started.
+                EvolveGame game = (EvolveGame)r.Board;
+                game.enabled = false;
+                Engine.Step(Frame);
+                game.enabled = true;
+                game.ShowTurn = new GameObject("Label_turn").AddComponent<UILabel>();
+                game.UICameraForHench = new GameObject("HenchCamera").AddComponent<Camera>();
+                game.evolveHench = new GameObject("evolveHench");
+                game.evolveHenchView = Child(game.evolveHench, "view");
+                game.evolveHenchView.AddComponent<Animation>();
+                game.Init("1011", new HenchUserData[0], aid, 10, new int[6]);
+            });
         }
 
         /// <summary>
@@ -857,6 +879,39 @@ namespace Game.Tests
             rig.Drag(rig.Line(SkillData.RuneType.MACHINE, 0, 5, 1, 5, 2, 5));
 
             Assert.True(rig.RunUntil(() => rig.TurnPassedTo(CurTurn.Enemy), 30f));
+        }
+
+        // An evolve game's bonus is a winning chain of connect runes along one row: six ordinary
+        // runes along a row neither win nor mark the bonus the result reports.
+        [Fact]
+        public void BoardEvolveRowOfOrdinaryRunesIsNoBonus()
+        {
+            BoardRig rig = BoardRig.Evolve(null);
+            rig.NoChains();
+
+            rig.Drag(rig.Line(SkillData.RuneType.MACHINE, 0, 5, 1, 5, 2, 5, 3, 5, 4, 5, 5, 5));
+
+            EvolveGame game = (EvolveGame)rig.Board;
+            Assert.False(game.isSuccess);
+            Assert.False(game.isbonusSuccess);
+        }
+
+        // An aid bomb with no rune condition: stepping back along the drag, rune by rune, takes the
+        // last rune off.
+        [Fact]
+        public void BoardEvolveStepBackWithAZeroConditionAid()
+        {
+            BoardRig rig = BoardRig.Evolve(new BombData(BOMB.NORMAL, BOMB_LEVEL.LEVEL1, 0));
+            rig.NoChains();
+            Rune[] chain = rig.Line(SkillData.RuneType.MACHINE, 0, 5, 1, 5);
+
+            foreach (Rune rune in new[] { chain[0], chain[1], chain[0] })
+            {
+                rig.Board.GameInput(rune.gameObject);
+                rig.Run(0.2f);
+            }
+
+            Assert.Equal(1, rig.Board.HitCount);
         }
 
         // With the stage's AI level unset the enemy keeps up to six candidate moves, however few
