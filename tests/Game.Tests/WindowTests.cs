@@ -1294,5 +1294,39 @@ namespace Game.Tests
             Assert.Equal(toasts, kit.Log.Split("Toast:").Length);
             Assert.False(Engine.HasQuit);
         }
+    
+
+        // The recipe list: the player owns a free copy of a material, listed before the copy in his
+        // team, so the recipe is usable and its tap opens the formula mix.
+        [Fact]
+        public void WindowMixRecipeWithAFreeCopyBeforeATeamCopyOpensTheFormula()
+        {
+            TableKit.LoadAllData(TableKit.AllRows.Replace("{'dataKind':9,", "{'dataKind':8,'customId':'h0','henchId':'101','level':1,'xp':0,'xpStart':0,'xpEnd':100,"
+                + "'hp':120,'att':20,'speed':10,'special':8,'isFavorite':false},\n {'dataKind':9,"));
+            WindowKit.Art();
+            kit.Scene();
+            kit.Hud();
+            kit.Shut<UIStore>("UIStore");
+            UIFormulaMix formula = kit.Shut<UIFormulaMix>("UIFormulaMix");
+            UIMixRecipe recipes = kit.Window<UIMixRecipe>("UIMixRecipe");
+            recipes.GridMixRecipeList = WindowKit.Child(recipes.gameObject, "grid").AddComponent<UIGrid>();
+            recipes.PrefabMixRecipe = kit.Prefab("button_recipe");
+            UIMixRecipeData row = recipes.PrefabMixRecipe.AddComponent<UIMixRecipeData>();
+            WindowKit.Link(row, "labelHenchID", "bgImage");
+            row.mixRecipeButton = row.GetComponent<UIButton>();
+            row.recipeSlot = Enumerable.Range(0, 3).Select(i =>
+            {
+                UIMixRecipeSlot slot = WindowKit.Child(row.gameObject, "slot" + i).AddComponent<UIMixRecipeSlot>();
+                WindowKit.Link(slot, "sprite_Foreground", "sprite_hench", "sprite_race", "label_lv", "label_required");
+                slot.sprite_star = new[] { WindowKit.Child(WindowKit.Child(slot.gameObject, "stars"), "star").AddComponent<UISprite>() };
+                return slot;
+            }).ToArray();
+            kit.Load();
+
+            recipes.Open();
+            kit.Frames(0.5f);
+            kit.Click(recipes, "button_1");
+            Assert.True(formula.IsOpened, kit.Log);
+        }
     }
 }
