@@ -11,9 +11,9 @@ public class Debuff_DotPhysicalDamage : BaseDebuffSkill
 	{
 		if (myDurationInTurn > 0)
 		{
-			// Deals owner attack times truncated Factor to the opponent at each turn end while
+			// Deals owner attack times Factor, truncated, to the opponent at each turn end while
 			// turns remain.
-			getOpponentHench().SetDamage(OwnerHench.att * (int)Factor, false);
+			getOpponentHench().SetDamage((int)(OwnerHench.att * Factor), false);
 		}
 		
 		return base.ProcessForEndTurn();
