@@ -12,7 +12,7 @@ public class Debuff_DotSpellDamage : BaseDebuffSkill
 		if (myDurationInTurn > 0)
 		{
 			// Same as the physical version but scales with owner sa.
-			getOpponentHench().SetDamage(OwnerHench.sa * (int)Factor, false);
+			getOpponentHench().SetDamage((int)(OwnerHench.sa * Factor), false);
 		}
 		
 		return base.ProcessForEndTurn();
