@@ -8,7 +8,7 @@ public class SpellDamage_ChainSilence : BaseSkill
 	public override void Start() 
 	{
 		// 스킬 기본속성 계산 
-		CurSkillPower = OwnerHench.sa * (int)(Factor);
+		CurSkillPower = (int)(OwnerHench.sa * Factor);
 	}
 	
 	protected override void ApplySkill() 
