@@ -10,7 +10,7 @@ public class Buff_Revival : BaseBuffSkill
 	public override void Start()
 	{
 		// A negative power turns SetDamage into healing; with sa 40 and Factor 2 it heals 80.
-		CurSkillPower = - OwnerHench.sa * (int)Factor;
+		CurSkillPower = - (int)(OwnerHench.sa * Factor);
 	}
 	
 	public override bool ApplyBuffForWave(bool isFailed)
