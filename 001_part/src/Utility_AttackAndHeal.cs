@@ -6,7 +6,7 @@ public class Utility_AttackAndHeal : BaseSkill {
 	
 	public override void Start() {
 		// 스킬 기본속성 계산 
-		CurSkillPower = (int)Factor * OwnerHench.sa;
+		CurSkillPower = (int)(Factor * OwnerHench.sa);
 	}
 	
 	protected override void ApplySkill() {
