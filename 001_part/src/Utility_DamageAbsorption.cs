@@ -25,7 +25,7 @@ public class Utility_DamageAbsorption : BaseSkill {
 	
 	/// <summary>
 	/// While the duration lasts, any hit on someone other than the owner is replaced by a fixed
-	/// negative amount, -Factor truncated times sa.
+	/// negative amount, -Factor times sa, truncated.
 	/// </summary>
 	public override int ApplyBuffForDamage (int damage, bool fromBoard = false, Hench appliedHench = null) 
 	{
@@ -34,7 +34,7 @@ public class Utility_DamageAbsorption : BaseSkill {
 			if (DurationInTurn <= 0)
 				return damage;
 			
-			damage = -(int)(Factor) * OwnerHench.sa;
+			damage = -(int)(Factor * OwnerHench.sa);
 		}
 		
 		return damage;
