@@ -102,7 +102,7 @@ namespace Game.Tests
         {
             Engine.Reset();
             // Tables dropped by other tests are finalized now, not in the middle of this one (a
-            // table's finalizer empties its class's singleton).
+            // table's finalizer clears what it holds).
             GC.Collect();
             GC.WaitForPendingFinalizers();
 
