@@ -366,8 +366,8 @@ public class UIHUD : UIWindow, JaltaTo.NetworkCaller
 		// update while not full, so calls can stack up.
 		if (basicStamina < basicMaxStamina)
 		{
-			UIProgressBar basicPVP = myWindow.GetUIProgressbar("progressbar_staminaTimer");
-			basicPVP.value = ((float)basicStamina / (float)basicMaxStamina);
+			UIProgressBar basicStaminaBar = myWindow.GetUIProgressbar("progressbar_staminaTimer");
+			basicStaminaBar.value = ((float)basicStamina / (float)basicMaxStamina);
 
 			InvokeRepeating("UpdateStaminaTimer", 1.0f, 1.0f);
 		}
@@ -376,8 +376,8 @@ public class UIHUD : UIWindow, JaltaTo.NetworkCaller
 			CancelInvoke("UpdateStaminaTimer");
 			myWindow.GetUILabel("label_staminaTimer").text = string.Empty;
 
-			UIProgressBar basicPVP = myWindow.GetUIProgressbar("progressbar_staminaTimer");
-			basicPVP.value = 1.0f;
+			UIProgressBar basicStaminaBar = myWindow.GetUIProgressbar("progressbar_staminaTimer");
+			basicStaminaBar.value = 1.0f;
 		}
 
 		int pvpStamina = myPlayerData.PVPStamina;
@@ -386,8 +386,8 @@ public class UIHUD : UIWindow, JaltaTo.NetworkCaller
 
 		if (pvpStamina < pvpMaxStamina)
 		{
-			UIProgressBar PVPPVP = myWindow.GetUIProgressbar("progressbar_pvpStaminaTimer");
-			PVPPVP.value = ((float)pvpStamina / (float)pvpMaxStamina);
+			UIProgressBar pvpStaminaBar = myWindow.GetUIProgressbar("progressbar_pvpStaminaTimer");
+			pvpStaminaBar.value = ((float)pvpStamina / (float)pvpMaxStamina);
 
 			InvokeRepeating("UpdatePVPStaminaTimer", 1.0f, 1.0f);
 		}
@@ -396,8 +396,8 @@ public class UIHUD : UIWindow, JaltaTo.NetworkCaller
 			CancelInvoke("UpdatePVPStaminaTimer");
 			myWindow.GetUILabel("label_pvpStaminaTimer").text = string.Empty;
 
-			UIProgressBar PVPPVP = myWindow.GetUIProgressbar("progressbar_pvpStaminaTimer");
-			PVPPVP.value = 1.0f;
+			UIProgressBar pvpStaminaBar = myWindow.GetUIProgressbar("progressbar_pvpStaminaTimer");
+			pvpStaminaBar.value = 1.0f;
 		}
 	}
 
