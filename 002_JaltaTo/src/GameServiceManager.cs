@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using JaltaTo;
 using ClientNetworkRequests = JaltaTo.ClientNetwork;
 
-using LormeVel.FLE;
+using UnionAssets.FLE;
 
 using GooglePush = GooglePurchaseTemplate;
 
@@ -125,9 +125,9 @@ public class GameServiceManager : MonoBehaviour, NetworkCaller
 		}
 	}
 
-	private LormeVel.FLE.EventHandlerFunction LoginSuccess;
-	private LormeVel.FLE.EventHandlerFunction LoginFailed;
-    private LormeVel.FLE.EventHandlerFunction LogOut;
+	private UnionAssets.FLE.EventHandlerFunction LoginSuccess;
+	private UnionAssets.FLE.EventHandlerFunction LoginFailed;
+    private UnionAssets.FLE.EventHandlerFunction LogOut;
 
 	public string GCMID = string.Empty;
 
@@ -224,7 +224,7 @@ public class GameServiceManager : MonoBehaviour, NetworkCaller
 
 	#region callable_methods
 	// Global , callable OK
-    public void GameServiceLogin(LormeVel.FLE.EventHandlerFunction loginSuccessCallback, LormeVel.FLE.EventHandlerFunction loginFailCallback)
+    public void GameServiceLogin(UnionAssets.FLE.EventHandlerFunction loginSuccessCallback, UnionAssets.FLE.EventHandlerFunction loginFailCallback)
 	{
 		// CLICK_LOGIN marks a user-started login so OnUserDisConnect can count disconnects that
 		// arrive during it.
@@ -236,10 +236,10 @@ public class GameServiceManager : MonoBehaviour, NetworkCaller
     }
 	public void GameServiceLogin()
 	{
-		this.GameServiceLogin(new LormeVel.FLE.EventHandlerFunction(this.GameServiceCallbackLoginSuccess), new LormeVel.FLE.EventHandlerFunction(this.GameServiceCallbackLoginFail));
+		this.GameServiceLogin(new UnionAssets.FLE.EventHandlerFunction(this.GameServiceCallbackLoginSuccess), new UnionAssets.FLE.EventHandlerFunction(this.GameServiceCallbackLoginFail));
 	}
 
-	public void GameServiceLogout(LormeVel.FLE.EventHandlerFunction logoutCallback)
+	public void GameServiceLogout(UnionAssets.FLE.EventHandlerFunction logoutCallback)
 	{
         if (this.IsLoggedIn == false)
         {

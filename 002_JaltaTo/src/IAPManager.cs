@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 
-using LormeVel.FLE;
+using UnionAssets.FLE;
 
 using System.Collections.Generic;
 

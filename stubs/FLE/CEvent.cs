@@ -1,6 +1,6 @@
-// Stand-in for the event object of the native plugins' event system (LormeVel.FLE), written from
+// Stand-in for the event object of the native plugins' event system (UnionAssets.FLE), written from
 // the game's calls: what an event carries to its listeners.
-namespace LormeVel.FLE
+namespace UnionAssets.FLE
 {
     public class CEvent
     {

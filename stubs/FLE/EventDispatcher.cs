@@ -1,9 +1,9 @@
-// Stand-in for the native plugins' event dispatcher (LormeVel.FLE), written from the game's
+// Stand-in for the native plugins' event dispatcher (UnionAssets.FLE), written from the game's
 // calls: listeners by event name, called with or without the event, in the order added.
 using System;
 using System.Collections.Generic;
 
-namespace LormeVel.FLE
+namespace UnionAssets.FLE
 {
     public class EventDispatcher
     {

@@ -1,7 +1,7 @@
 // Stand-in for the iOS native plugin's ISN_Singleton, written from the game's calls: the one
 // instance of a plugin controller, made on first use. Every controller raises its results as
 // events.
-using LormeVel.FLE;
+using UnionAssets.FLE;
 
 public class ISN_Singleton<T> : EventDispatcher where T : ISN_Singleton<T>, new()
 {

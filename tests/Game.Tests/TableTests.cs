@@ -672,7 +672,7 @@ namespace Game.Tests
             TableKit.SetField(typeof(IAPManager), iap, "myOnPurchaseResult", toStore);
             GooglePurchaseTemplate paid = new GooglePurchaseTemplate { SKU = "gem_10", token = "t", signature = "s",
                 originalJson = "{\"orderId\":\"o\",\"packageName\":\"p\",\"productId\":\"gem_10\",\"purchaseTime\":1000000000000,\"purchaseState\":0,\"purchaseToken\":\"t\",\"developerPayload\":\"\"}" };
-            TableKit.Call(iap, "OnProductPurchased", new LormeVel.FLE.CEvent(new BillingResult(BillingResult.OK, "OK", paid)));
+            TableKit.Call(iap, "OnProductPurchased", new UnionAssets.FLE.CEvent(new BillingResult(BillingResult.OK, "OK", paid)));
             Assert.Equal(new[] { false }, results);
             Assert.Empty(TableKit.TakeCalls());
             Assert.Equal(50, UserDataTable.Singleton.Player.Gems);

@@ -1,4 +1,4 @@
-namespace LormeVel.FLE
+namespace UnionAssets.FLE
 {
 	public delegate void EventHandlerFunction();
 
