@@ -51,7 +51,7 @@ namespace Game.Tests
             return skill;
         }
 
-        // Job 17: the enemy falls with a wave left; the next wave is spawned from the stage's data
+        // The enemy falls with a wave left; the next wave is spawned from the stage's data
         // and, being the boss wave, gets its boss script by name.
         [Fact]
         public void BattleNextWaveBringsItsBoss()
@@ -74,7 +74,7 @@ namespace Game.Tests
             Assert.Equal(SkillData.RuneType.DEVIL, rig.Turn.Hench_enemy.HenchType);
         }
 
-        // Job 18: a paid retry (the server's RETRY_BATTLE reply) respawns both sides; the enemy
+        // A paid retry (the server's RETRY_BATTLE reply) respawns both sides; the enemy
         // keeps the damage taken this wave and the player moves first, however slow.
         [Fact]
         public void BattleRetryRestartsTheWaveKeepingItsDamage()
@@ -95,7 +95,7 @@ namespace Game.Tests
             Assert.True(rig.Board.CanInput);
         }
 
-        // Job 19: pausing stops the board where it is and takes input away; resuming lets it
+        // Pausing stops the board where it is and takes input away; resuming lets it
         // finish, and gives input back only on the player's turn.
         [Fact]
         public void BattlePauseHoldsTheBoard()
@@ -140,7 +140,7 @@ namespace Game.Tests
             return results;
         }
 
-        // Job 17: the chain that fells the last enemy also charges the leader's skill; the last
+        // The chain that fells the last enemy also charges the leader's skill; the last
         // pang spends the charge on a bolt whose bombs go off on the board, then the result window
         // opens on the victory.
         [Fact]

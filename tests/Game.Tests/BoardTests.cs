@@ -496,7 +496,7 @@ namespace Game.Tests
     [Collection("Engine")]
     public class BoardTests
     {
-        // Job 15: a chain dragged on the board pops, the columns refill and drop, the damage lands
+        // A chain dragged on the board pops, the columns refill and drop, the damage lands
         // on the enemy and the turn goes over.
         [Fact]
         public void BoardChainPopsRefillsDamagesAndPassesTurn()
@@ -525,7 +525,7 @@ namespace Game.Tests
             Assert.False(rig.Board.CanInput);
         }
 
-        // Job 15 by the player's own hand: pressed on a rune and dragged over two more of its
+        // By the player's own hand: pressed on a rune and dragged over two more of its
         // type, the chain pops on release and the turn goes over.
         [Fact]
         public void BoardPointerDragPopsTheChain()
@@ -571,7 +571,7 @@ namespace Game.Tests
             Assert.Equal(1000, rig.Enemy.GetHp());
         }
 
-        // Job 16: on its turn the enemy's PVEAI searches the board, plays its heaviest chain, and
+        // On its turn the enemy's PVEAI searches the board, plays its heaviest chain, and
         // the turn comes back.
         [Fact]
         public void BoardEnemyAIPlaysItsHeaviestChain()
@@ -591,7 +591,7 @@ namespace Game.Tests
             Assert.True(rig.Board.CanInput);
         }
 
-        // Job 45: the first puzzle tutorial's script laid on the board and played: its start
+        // The first puzzle tutorial's script laid on the board and played: its start
         // board, the player's path, the scripted refills and the enemy's scripted path.
         [Fact]
         public void BoardTutorialReplaysItsScript()

@@ -1,7 +1,7 @@
-// Tests of the login's hand-ons (jobs.md §1.3, steps 5-8; jobs 2-5 and 10), from a game just
+// Tests of the login's hand-ons, from a game just
 // started: scene "load" laid out with WindowKit, the player's taps on the loading screen and on the
 // boxes the LOGIN answer opens, each request read off NetworkComm's queue and answered through its
-// handler, on to scene "main"; then the mail and stamina gift windows (jobs 37, 38).
+// handler, on to scene "main"; then the mail and stamina gift windows.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -112,7 +112,7 @@ namespace Game.Tests
             return link;
         }
 
-        // Jobs 3 and 4: a new Facebook player types a free name, taps Check then OK, is taken to the
+        // A new Facebook player types a free name, taps Check then OK, is taken to the
         // avatar choice and, with the hench chosen, into the game.
         [Fact]
         public void LoginNewFacebookPlayerNamesHimselfThenChoosesTheAvatar()
@@ -150,7 +150,7 @@ namespace Game.Tests
             Answer(FUNC_ID.FN_ID_LOGIN_USER, User());
         }
 
-        // Job 2: a returning player whose current team has no leader selects the first team that
+        // A returning player whose current team has no leader selects the first team that
         // has one, and enters scene "main".
         [Fact]
         public void LoginReturningPlayerWithNoLeaderSelectsATeamThenEntersMain()
@@ -165,7 +165,7 @@ namespace Game.Tests
             Assert.Equal("2", UserDataTable.Singleton.Player.TeamID);
         }
 
-        // Job 5: a Facebook account that is already another player's; "link data", confirmed,
+        // A Facebook account that is already another player's; "link data", confirmed,
         // takes that account over and reloads its data during the login.
         [Fact]
         public void LoginLinkDataTakesTheOtherAccountOver()
@@ -185,7 +185,7 @@ namespace Game.Tests
             ToMain();
         }
 
-        // Job 5 on a later start, when the device holds the player's id and the game has set none
+        // On a later start, when the device holds the player's id and the game has set none
         // yet: "create new", confirmed, sends TRY_CONVERSION with the logged-in player's id.
         [Fact]
         public void LoginCreateNewOnALaterStartSendsThePlayersId()
@@ -205,7 +205,7 @@ namespace Game.Tests
             Assert.Equal("u9", (string)TableKit.Body(WindowKit.Call(FUNC_ID.FN_ID_TRY_CONVERSION))["userId"]);
         }
 
-        // Job 2 on a device whose stored player the server doesn't know: the login's
+        // On a device whose stored player the server doesn't know: the login's
         // FAIL_NOTEXISTED_ID brings up box 23, whose OK quits.
         [Fact]
         public void LoginUnknownStoredPlayerShowsBox23()
@@ -223,7 +223,7 @@ namespace Game.Tests
             Assert.True(Engine.HasQuit, kit.Log);
         }
 
-        // Jobs 4 and 10: the avatar choice fails; the reload box's yes asks for all data again
+        // The avatar choice fails; the reload box's yes asks for all data again
         // during the login, and the boot enters scene "main".
         [Fact]
         public void LoginReloadAfterAFailedAvatarChoiceEntersMain()
@@ -242,7 +242,7 @@ namespace Game.Tests
             ToMain();
         }
 
-        // Job 2: a player with an empty mailbox enters scene "main", whose first entry looks for
+        // A player with an empty mailbox enters scene "main", whose first entry looks for
         // stamina gifts in the mail.
         [Fact]
         public void LoginPlayerWithNoMailEntersMain()
@@ -254,7 +254,7 @@ namespace Game.Tests
             Assert.True(UIWindow.GetUIWindowWithName("UINotification").IsOpened, kit.Log);
         }
 
-        // Jobs 3 and 46: in town the nickname box starts no login; its OK only closes it.
+        // In town the nickname box starts no login; its OK only closes it.
         [Fact]
         public void LoginNicknameInTownStartsNoLogin()
         {
@@ -275,7 +275,7 @@ namespace Game.Tests
             Assert.Equal("MainSceneState", Game.CurrentGameState);
         }
 
-        // Job 10: the tables the game reads once the data is in are made, empty, when the full data
+        // The tables the game reads once the data is in are made, empty, when the full data
         // has no row of their kind.
         [Fact]
         public void LoginAllDataWithNoRowOfAKindStillMakesItsTable()
@@ -290,7 +290,7 @@ namespace Game.Tests
             }
         }
 
-        // Jobs 20 and 38: the mail asked for after a battle is loaded; the mail window lists both
+        // The mail asked for after a battle is loaded; the mail window lists both
         // requests.
         [Fact]
         public void MailAnswerShowsBothRequestsInTheMailWindow()
@@ -321,7 +321,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "Ann", "Bob" }, mail.GridRequest.GetComponentsInChildren<UISocialRequestMail>().Select(m => m.labelUserName.text));
         }
 
-        // Job 37: in the stamina gifts window, a friend's send button sends him stamina and leaves
+        // In the stamina gifts window, a friend's send button sends him stamina and leaves
         // the window open; only the close button closes it.
         [Fact]
         public void StaminaGiftSendsToTheTappedFriendAndOnlyCloseCloses()

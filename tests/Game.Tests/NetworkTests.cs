@@ -210,7 +210,7 @@ namespace Game.Tests
 
         static UserData Player { get { return UserDataTable.Singleton.Player; } }
 
-        // Job 1: the version call over HTTP succeeds and NetworkComm reports itself connected.
+        // The version call over HTTP succeeds and NetworkComm reports itself connected.
         [Fact]
         public void NetworkBootConnectsThroughTheVersionCall()
         {
@@ -220,7 +220,7 @@ namespace Game.Tests
             Assert.True(Math.Abs(SystemConfig.GetCurServerTime() - DateTime.Now.Ticks / TimeSpan.TicksPerSecond) < 60);
         }
 
-        // Jobs 2 and 10: guest login, then all data into the tables; a reload loads the rows again.
+        // Guest login, then all data into the tables; a reload loads the rows again.
         [Fact]
         public void NetworkGuestLoginLoadsAllDataIntoTheTables()
         {
@@ -247,7 +247,7 @@ namespace Game.Tests
             Assert.Equal(rig.Data["rows"]["HENCHUSER"].AsArray().Count(h => (string)h["userId"] == Player.ID), HenchUserDataTable.Singleton.GetAll().Count);
         }
 
-        // Job 4: the new player's default hench (then all data again) and nickname.
+        // The new player's default hench (then all data again) and nickname.
         [Fact]
         public void NetworkNewPlayerGetsDefaultHenchAndNickname()
         {
@@ -265,7 +265,7 @@ namespace Game.Tests
             Assert.Equal("Newbie", SystemConfig.StoredUserName);
         }
 
-        // Jobs 3 and 4: the login's result code tells the caller of a player who has no default
+        // The login's result code tells the caller of a player who has no default
         // hench yet (his ID) and of an account the service platform ID already belongs to.
         [Fact]
         public void NetworkLoginResultTellsNewPlayerAndOtherAccount()
@@ -287,7 +287,7 @@ namespace Game.Tests
             Assert.True(other.WithHench);
         }
 
-        // Job 5: a guest account is converted to a service platform account.
+        // A guest account is converted to a service platform account.
         [Fact]
         public void NetworkAccountConversionLinksTheServicePlatform()
         {
@@ -299,7 +299,7 @@ namespace Game.Tests
             Assert.Equal(ServicePlatform.FACEBOOK, Player.ServicePlatformKind);
         }
 
-        // Job 49: the push registration answered before NetworkComm started, as the rig starts
+        // The push registration answered before NetworkComm started, as the rig starts
         // them: the device token reaches the server once all data is loaded.
         [Fact]
         public void NetworkDeviceTokenReachesTheServerAfterTheLoad()
@@ -308,7 +308,7 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => rig.ServerCalls(FUNC_ID.FN_ID_SET_SYSTEMINFO) == 1, 15f), rig.Log);
         }
 
-        // Job 34: a refill that was running when the game stopped gives its point and tells the
+        // A refill that was running when the game stopped gives its point and tells the
         // server; buying stamina fills it for the store's gems.
         [Fact]
         public void NetworkStaminaRefillAndPurchase()
@@ -326,7 +326,7 @@ namespace Game.Tests
             Assert.Equal(gems - StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.STAMINA)[0].CostGem, Player.Gems);
         }
 
-        // Job 31: a store item bought with gems.
+        // A store item bought with gems.
         [Fact]
         public void NetworkStorePurchasePaysAndRewards()
         {
@@ -342,7 +342,7 @@ namespace Game.Tests
             Assert.Equal(gems - item.CostGem, Player.Gems);
         }
 
-        // Jobs 32 and 33: the billing stand-in answers unpaid, so IAPManager never reports a
+        // The billing stand-in answers unpaid, so IAPManager never reports a
         // purchase and nothing is left to replay.
         [Fact]
         public void NetworkUnpaidInAppPurchaseIsNeverReported()
@@ -366,7 +366,7 @@ namespace Game.Tests
             }
         }
 
-        // Job 24: a hench outside every team is sold, and hench slots are bought.
+        // A hench outside every team is sold, and hench slots are bought.
         [Fact]
         public void NetworkSellHenchAndBuySlots()
         {
@@ -388,7 +388,7 @@ namespace Game.Tests
             Assert.Equal(gems - StoreDataTable.Singleton.GetStoreData(StoreData.ProductType.HENCHCAPACITY)[0].CostGem, Player.Gems);
         }
 
-        // Job 26: a team is edited, then chosen.
+        // A team is edited, then chosen.
         [Fact]
         public void NetworkTeamEditAndSelect()
         {
@@ -408,7 +408,7 @@ namespace Game.Tests
             Assert.Equal(teamID, Player.TeamID);
         }
 
-        // Job 35: random users to rent from, an invitation, and a friend deleted.
+        // Random users to rent from, an invitation, and a friend deleted.
         [Fact]
         public void NetworkFriendsRandomUsersInviteAndDelete()
         {
@@ -427,7 +427,7 @@ namespace Game.Tests
             Assert.Equal(invitable + 1, Player.InvitableFriendNumber);
         }
 
-        // Job 37: stamina given to a friend can't be given again until the next load.
+        // Stamina given to a friend can't be given again until the next load.
         [Fact]
         public void NetworkStaminaGiftToFriend()
         {
@@ -438,7 +438,7 @@ namespace Game.Tests
             Assert.False(friend.IsOkToGiveStamina);
         }
 
-        // Job 38: a confirmed mail leaves the mailbox.
+        // A confirmed mail leaves the mailbox.
         [Fact]
         public void NetworkMailConfirm()
         {
@@ -450,7 +450,7 @@ namespace Game.Tests
             Assert.Null(MailDataTable.Singleton.Find(id));
         }
 
-        // Job 39: an accepted reward notification pays and leaves the list.
+        // An accepted reward notification pays and leaves the list.
         [Fact]
         public void NetworkNotificationConfirmPaysReward()
         {
@@ -464,7 +464,7 @@ namespace Game.Tests
             Assert.Null(NotificationDataTable.Singleton.Find(id));
         }
 
-        // Job 40: arena opponents, a match started and won.
+        // Arena opponents, a match started and won.
         [Fact]
         public void NetworkArenaOpponentAndResult()
         {
@@ -485,7 +485,7 @@ namespace Game.Tests
             Assert.Null(FriendDataTable.Singleton.FindOpponent(rival.UserID));
         }
 
-        // Job 41: a quest is checked as cleared, then its reward taken and the quests fetched again.
+        // A quest is checked as cleared, then its reward taken and the quests fetched again.
         [Fact]
         public void NetworkQuestCheckAndReward()
         {
@@ -505,7 +505,7 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => probe.Answered(FUNC_ID.FN_ID_GET_QUEST), 15f), rig.Log);
         }
 
-        // Job 42: a daily mission is checked as done, its reward and the day's first bonus taken.
+        // A daily mission is checked as done, its reward and the day's first bonus taken.
         [Fact]
         public void NetworkDailyMissionCheckRewardAndBonus()
         {
@@ -530,7 +530,7 @@ namespace Game.Tests
             Assert.True(Player.GotBonusReward1);
         }
 
-        // Job 23: a world boss fought to the end and its reward collected.
+        // A world boss fought to the end and its reward collected.
         [Fact]
         public void NetworkWorldBossStartResultReward()
         {
@@ -554,7 +554,7 @@ namespace Game.Tests
             Assert.Null(WorldBossDataTable.Singleton.Find(boss.ID));
         }
 
-        // Job 22: a special dungeon stage started with a team and cleared.
+        // A special dungeon stage started with a team and cleared.
         [Fact]
         public void NetworkSpecialDungeonStartAndResult()
         {
@@ -574,7 +574,7 @@ namespace Game.Tests
             Assert.True(stage.IsCleared);
         }
 
-        // Jobs 14 and 20: a stage started with a friend's hench, then won: rewards, the friend's
+        // A stage started with a friend's hench, then won: rewards, the friend's
         // hench returned, and the stage cleared.
         [Fact]
         public void NetworkBattleStartWithFriendAndResult()
@@ -602,7 +602,7 @@ namespace Game.Tests
             Assert.True(stage.IsCleared);
         }
 
-        // Job 27: fusing a hench into another raises the base one and uses the material up.
+        // Fusing a hench into another raises the base one and uses the material up.
         [Fact]
         public void NetworkFusion()
         {
@@ -615,7 +615,7 @@ namespace Game.Tests
             Assert.Null(HenchUserDataTable.Singleton.Find("2"));
         }
 
-        // Job 28: a random mix is paid for, then its result replaces the two henches.
+        // A random mix is paid for, then its result replaces the two henches.
         [Fact]
         public void NetworkRandomMix()
         {
@@ -631,7 +631,7 @@ namespace Game.Tests
             Assert.Null(HenchUserDataTable.Singleton.Find("2"));
         }
 
-        // Job 29: a formula mix is paid for, retried once, and gives the formula's hench.
+        // A formula mix is paid for, retried once, and gives the formula's hench.
         [Fact]
         public void NetworkFormulaMix()
         {
@@ -653,7 +653,7 @@ namespace Game.Tests
             Assert.Null(HenchUserDataTable.Singleton.Find("1"));
         }
 
-        // Job 30: an evolution is paid for and gives the formula's hench in place of base and material.
+        // An evolution is paid for and gives the formula's hench in place of base and material.
         [Fact]
         public void NetworkEvolve()
         {

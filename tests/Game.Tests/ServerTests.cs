@@ -55,7 +55,7 @@ namespace Game.Tests
             return loading;
         }
 
-        // Jobs 1, 4 and 9 as one boot from the start, against the stand-in and its own data: a guest
+        // As one boot from the start, against the stand-in and its own data: a guest
         // with no stored id is a new player with no hench, asked to choose an avatar; the hench he
         // picks is his one hench, leading his team; the asset check downloads from the stand-in,
         // and the game enters scene "main", whose windows then run frame after frame without an
@@ -111,7 +111,7 @@ namespace Game.Tests
             }
         }
 
-        // Jobs 3 and 5: on a later start, a Facebook login whose platform id another stored player
+        // On a later start, a Facebook login whose platform id another stored player
         // holds offers his account, by name and level; "link data" loads his data.
         [Fact]
         public void ServerFacebookLoginHeldByAnotherPlayerLinksToHisAccount()
@@ -142,7 +142,7 @@ namespace Game.Tests
             }
         }
 
-        // Job 25: sharing pays the social reward of the server's data, once; the coins stay after
+        // Sharing pays the social reward of the server's data, once; the coins stay after
         // the next user read.
         [Fact]
         public void ServerSocialRewardIsTheDatasAndPaidOnce()
@@ -161,7 +161,7 @@ namespace Game.Tests
             Assert.False(Player.OkToSocialReward);
         }
 
-        // Job 31: a hench box puts a hench of its range in the stable for each box; a formula item
+        // A hench box puts a hench of its range in the stable for each box; a formula item
         // unlocks the first formula of its range still locked.
         [Fact]
         public void ServerHenchBoxAndFormulaGiveWhatTheItemHolds()
@@ -186,7 +186,7 @@ namespace Game.Tests
             Assert.Equal(RESULT_CODE.FAIL_SOLDOUT_ITEM, probe.Failures.Single().Value);
         }
 
-        // Jobs 14 and 44: a boss stage starts with the boss its data names in its last wave, one the
+        // A boss stage starts with the boss its data names in its last wave, one the
         // game has the boss script of; the first tutorial battle, stage "00001", starts by the id
         // the client sends for it, "1".
         [Fact]
@@ -213,7 +213,7 @@ namespace Game.Tests
             Assert.All(SkillDataTable.Singleton.GetAll(), s => Assert.False(string.IsNullOrEmpty(s.EndEffect)));
         }
 
-        // Job 27: a fusion takes the coins the fusion window shows for it.
+        // A fusion takes the coins the fusion window shows for it.
         [Fact]
         public void ServerFusionTakesTheCostShown()
         {
@@ -225,7 +225,7 @@ namespace Game.Tests
             Assert.Equal(coins - cost, Player.Coins);
         }
 
-        // Jobs 38 and 39: collecting a notice with a hench box puts a hench of the box's range in
+        // Collecting a notice with a hench box puts a hench of the box's range in
         // the stable; a notice already collected is one the server no longer holds; a dismissed
         // notice pays nothing and is not in the player's data after a reload.
         [Fact]
@@ -252,7 +252,7 @@ namespace Game.Tests
             Assert.Equal(coins, Player.Coins);
         }
 
-        // Job 35: a deleted friend stays gone on the next read of the friends; a stamina gift can't
+        // A deleted friend stays gone on the next read of the friends; a stamina gift can't
         // be given again after a reload; an invitation is a friend request in the invited player's
         // mail.
         [Fact]
@@ -278,7 +278,7 @@ namespace Game.Tests
             Assert.Equal(me, request.FriendID);
         }
 
-        // Job 43: the first login of a day moves the login day on; its reward, which the daily
+        // The first login of a day moves the login day on; its reward, which the daily
         // reward window adds on the client, is the server's too from the next call on; a second
         // login that day has none.
         [Fact]
@@ -300,7 +300,7 @@ namespace Game.Tests
             Assert.Equal((int)rig.Row("USER")["coin"] + reward.RewardCoins, Player.Coins);
         }
 
-        // Jobs 9 and 24: with ASSETBUNDLE_URL and IMAGERESOURCE_URL pointing at the stand-in, the
+        // With ASSETBUNDLE_URL and IMAGERESOURCE_URL pointing at the stand-in, the
         // boot's asset check downloads the bundles from it and is ready; a boss battle's henches,
         // the zone of the way back and a notification's image come from it too, and the stable's
         // info shows each hench's two skills.

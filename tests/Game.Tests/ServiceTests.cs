@@ -1,4 +1,4 @@
-// Tests of the jobs that talk to outside services (jobs.md §3: 6, 7, 9, 47, 48, 49): Google Play
+// Tests of the jobs that talk to outside services: Google Play
 // sign-in and reports, the rate prompt, the asset-bundle check and download, ads, analytics, and
 // push and local notifications. The game's managers run on the engine stand-in's frame loop with
 // the plugins' stand-ins under them; what is asserted is what the game decides and hands them.
@@ -119,7 +119,7 @@ namespace Game.Tests
 
         public void Dispose() { kit.Dispose(); }
 
-        // Job 6: a stored sign-in waits for the server connection, then signs in to Google Play;
+        // A stored sign-in waits for the server connection, then signs in to Google Play;
         // achievements and the leaderboard score reach it while signed in, and signing out ends that.
         [Fact]
         public void ServiceGooglePlaySignInReportsAndSignOut()
@@ -153,7 +153,7 @@ namespace Game.Tests
             Assert.Equal(1, submitted);
         }
 
-        // Job 6: a won battle that takes the player to a listed level (10 earns the seventh
+        // A won battle that takes the player to a listed level (10 earns the seventh
         // achievement) reports it when the result's tap brings up the level-up window.
         [Fact]
         public void ServiceLevelReachedInBattleReportsItsAchievement()
@@ -191,7 +191,7 @@ namespace Game.Tests
             }
         }
 
-        // Job 6: the enemy of a listed stage's last wave falls on its first clear (10105 earns the
+        // The enemy of a listed stage's last wave falls on its first clear (10105 earns the
         // fifth achievement), and the clear reports it.
         [Fact]
         public void ServiceFirstClearOfAListedStageReportsItsAchievement()
@@ -208,7 +208,7 @@ namespace Game.Tests
             Assert.Equal(new[] { service.Achievements[4] }, ServiceKit.Kept<HashSet<string>>(GooglePlayManager.instance, "myUnlocked"));
         }
 
-        // Job 7: the rate prompt is due 72 days after the first look, a "remind me" starts the wait
+        // The rate prompt is due 72 days after the first look, a "remind me" starts the wait
         // again, and once rated it is never due.
         [Fact]
         public void ServiceRatePromptComesEvery72DaysUntilRated()
@@ -235,7 +235,7 @@ namespace Game.Tests
             Assert.False(SystemConfig.NeedToAskRateThisAppForPassingTime);
         }
 
-        // Job 7: the rate button asks; answered "later" the app stays unrated and the wait starts
+        // The rate button asks; answered "later" the app stays unrated and the wait starts
         // again; answered "rate" it is rated, and the button then opens the store page.
         [Fact]
         public void ServiceRateButtonAsksUntilRatedThenOpensTheStore()
@@ -268,7 +268,7 @@ namespace Game.Tests
             }
         }
 
-        // Job 9: a changed bundle URL clears the cache and the download setting; a check for zones
+        // A changed bundle URL clears the cache and the download setting; a check for zones
         // counts the shared bundle and the zones not cached at their version, and fetches only those.
         [Fact]
         public void ServiceAssetCheckFetchesOnlyWhatTheCacheLacks()
@@ -312,7 +312,7 @@ namespace Game.Tests
             Assert.False(row("android/henchs/h1").HasBeenDownloaded);
         }
 
-        // Job 47: the "more games" placement is asked for every 900 s, skipped while an ad is on
+        // The "more games" placement is asked for every 900 s, skipped while an ad is on
         // screen.
         [Fact]
         public void ServiceAdTimerAsksForMoreGamesEvery900Seconds()
@@ -334,7 +334,7 @@ namespace Game.Tests
             Assert.Equal(2, kit.Count(asked));
         }
 
-        // Job 47: a rewarded video is asked for after a version check; the video network has none,
+        // A rewarded video is asked for after a version check; the video network has none,
         // so the player is told. A video's reward (gems or energy) and each NativeX reward fetch
         // what the server has given for them.
         [Fact]
@@ -362,7 +362,7 @@ namespace Game.Tests
             }
         }
 
-        // Job 48: the sub-events are joined with ";" and the currency goes as its number; an event
+        // The sub-events are joined with ";" and the currency goes as its number; an event
         // without sub-events is dropped.
         [Fact]
         public void ServiceAnalyticsEventsAsTheGameBuildsThem()
@@ -377,7 +377,7 @@ namespace Game.Tests
                 kit.Log.Split('\n').Select(l => l.TrimEnd()).Where(l => l.StartsWith("RG analytics:")));
         }
 
-        // Job 46: with the music on, a boss stage started over the field's music plays the boss
+        // With the music on, a boss stage started over the field's music plays the boss
         // music once the field track has stopped; back in the main scene, where the options are
         // applied, one field track takes over from the battle track and keeps playing.
         [Fact]
@@ -403,7 +403,7 @@ namespace Game.Tests
             Assert.Same(town, playing["Bgm_Town"]);
         }
 
-        // Job 49: push registration gives the device a token. On pause the game schedules a
+        // Push registration gives the device a token. On pause the game schedules a
         // reminder for each stamina kind not full (300 s a point, 1800 s a PVP point) and one after
         // 3 days, and cancels them on resume and at start; with push off it schedules none.
         [Fact]

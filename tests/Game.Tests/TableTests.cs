@@ -1,4 +1,4 @@
-// Tests of the game's data tables and the rules the jobs rest on (jobs.md §3 and §5): the rows of
+// Tests of the game's data tables and the rules the jobs rest on: the rows of
 // the full-data reply as NetworkComm hands them to each table, the copies kept on the device, the
 // mixing, evolution, aid, reward and store rules, quest and daily-mission checks, the stamina
 // timer, the download option, and the string tables. Requests the rules send are read off
@@ -222,7 +222,7 @@ namespace Game.Tests
 
         public void Dispose() { TableKit.TearDown(); }
 
-        // Jobs 2 and 10: every row of the full-data reply reaches its table with its values read,
+        // Every row of the full-data reply reaches its table with its values read,
         // and the rows that depend on others (friends' and player's henchs, teams, recipes) join them.
         [Fact]
         public void TableAllDataRowsLoadIntoEachTable()
@@ -331,7 +331,7 @@ namespace Game.Tests
             Assert.Equal(1f, NetworkComm.Singleton.LoadProgress);
         }
 
-        // Job 10: what the client marks on quests, stages, mail, notices, bosses and special stages
+        // What the client marks on quests, stages, mail, notices, bosses and special stages
         // is kept on the device and survives a reload whose rows still say "new"; a quest opened
         // only now starts afresh.
         [Fact]
@@ -425,7 +425,7 @@ namespace Game.Tests
             return (HenchUserData)HenchUserDataTable.Singleton.LoadData(TableKit.Json(Owned(customID, henchID, level)));
         }
 
-        // Jobs 28-29 and 27: formula mix recipes found by either hench, the result's level and
+        // Formula mix recipes found by either hench, the result's level and
         // cost, a discovered recipe made ready once both its henchs are owned; fusion's cost and
         // experience.
         [Fact]
@@ -468,7 +468,7 @@ namespace Game.Tests
             Assert.Equal(2 * RankFusionDataTable.CalculateHenchExp(level3, new[] { materials[0] }), RankFusionDataTable.CalculateHenchExp(level3, materials));
         }
 
-        // Job 30: gaining an evolution's base discovers it; it is ready once a base at its
+        // Gaining an evolution's base discovers it; it is ready once a base at its
         // maximum level and every material, in number, are owned.
         [Fact]
         public void TableEvolutionRecipeRules()
@@ -497,7 +497,7 @@ namespace Game.Tests
             Assert.Equal(-1, HenchEvolutionDataTable.GetEvolveCost("9"));
         }
 
-        // Job 30: a material listed with count 0 before a needed one leaves the needed one to
+        // A material listed with count 0 before a needed one leaves the needed one to
         // wait for.
         [Fact]
         public void TableEvolutionZeroCountMaterialKeepsTheNextNeeded()
@@ -511,7 +511,7 @@ namespace Game.Tests
             Assert.True(recipe.IsReady);
         }
 
-        // Jobs 28-30 and 20: an aid's rows build its weighted bombs, the bomb taking the result's
+        // An aid's rows build its weighted bombs, the bomb taking the result's
         // rune; a stage's reward rolls its henchs and formula by percentage over an id range.
         [Fact]
         public void TableAidAndStageRewardRules()
@@ -560,7 +560,7 @@ namespace Game.Tests
 
         static string User { get { string rows = TableKit.AllRows; int start = rows.IndexOf(" {'dataKind':1,"); return rows.Substring(start, rows.IndexOf(" {'dataKind':2,") - start); } }
 
-        // Job 31: the store's rows by kind, free ones kept for rewards, a sale read with its period,
+        // The store's rows by kind, free ones kept for rewards, a sale read with its period,
         // and the remote pricing tool's items overriding kind, reward, costs and sale, or taking an
         // item off the store.
         [Fact]
@@ -603,7 +603,7 @@ namespace Game.Tests
             Assert.Equal(0, store.GetFullStaminaCostGem(player));
         }
 
-        // Job 31: what a purchase asks of the server and what its reply gives the player: the
+        // What a purchase asks of the server and what its reply gives the player: the
         // balance of the currency it cost is the server's, the reward is added, a formula is
         // discovered once and then sold out.
         [Fact]
@@ -643,7 +643,7 @@ namespace Game.Tests
             Assert.Equal(RESULT_CODE.FAIL_SOLDOUT_ITEM, probe.Failures.Single().Value);
         }
 
-        // Job 32: with the billing stand-in a gem purchase is never paid, so the store is never
+        // With the billing stand-in a gem purchase is never paid, so the store is never
         // told of a success and nothing is sent to the server; a purchase that billing did report
         // still fails the receipt check.
         [Fact]
@@ -693,7 +693,7 @@ namespace Game.Tests
             return (string)request["id"] + ":" + (string)request["destCond"] + ":" + (int)request["countCond"] + ":" + (bool)request["boolCond"] + ":" + (string)request["clearedEquestId"];
         }
 
-        // Job 41: what the player did is checked against every open quest waiting for it, in each
+        // What the player did is checked against every open quest waiting for it, in each
         // form the game reports it; the count sent never passes what the quest still needs, and a
         // quest the server clears goes to the reward list.
         [Fact]
@@ -734,7 +734,7 @@ namespace Game.Tests
             Assert.True(QuestManager.ExamBoolCondition(equest, new Dictionary<EncounterQuestData.BoolCondKind, bool> { { EncounterQuestData.BoolCondKind.EMERGENCY_SUBSTITUTE, true } }));
         }
 
-        // Job 41: the quest flow opens the reward window for cleared quests first, then the dialog
+        // The quest flow opens the reward window for cleared quests first, then the dialog
         // of a new quest that has one, then the information of one that has none, then tells the
         // sidebar.
         [Fact]
@@ -786,7 +786,7 @@ namespace Game.Tests
                 + "','rewardCoin':100,'rewardGem':0,'rewardBonusPoint':10,'goal1BonusPoint':10,'goal1RewardGem':1,'goal2BonusPoint':30,'goal2RewardGem':3,'timeLimit':'86400','isCleared':" + (cleared ? "true" : "false") + ",'getReward':false},";
         }
 
-        // Job 42: each mission of the kind done and not yet cleared is checked with what counts for
+        // Each mission of the kind done and not yet cleared is checked with what counts for
         // it (gathered henchs of its race and rarity or better), never more than it still needs; the
         // server's clear marks it, and a reply from another day reloads the missions.
         [Fact]
@@ -829,7 +829,7 @@ namespace Game.Tests
             Assert.Equal(FUNC_ID.FN_ID_GET_DAILYMISSION, TableKit.TakeCalls().Single().FuncID);
         }
 
-        // Jobs 34 and 1: stamina comes back one point per 300 seconds of server time (PVP stamina
+        // Stamina comes back one point per 300 seconds of server time (PVP stamina
         // per 1800), counted on from the start time kept on the device; the server is told of each
         // point, and the timer stops at full stamina.
         [Fact]
@@ -861,7 +861,7 @@ namespace Game.Tests
             Assert.Equal("0", PlayerPrefs.GetString("StartTimeRefeelingStamina"));
         }
 
-        // Job 9: the stored download setting picks what the first check covers (unset: icons only,
+        // The stored download setting picks what the first check covers (unset: icons only,
         // then everything from the next start), the option it stands for, where a bundle is fetched
         // from and back, and the loading text.
         [Fact]
@@ -898,7 +898,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "0%", "57%", "100%" }, new[] { -0.5f, 0.575f, 1.5f }.Select(UILoadingScreen.ToStringLoadingProgress));
         }
 
-        // Job 46: a string is looked up in its table for the current language, the key itself
+        // A string is looked up in its table for the current language, the key itself
         // standing in when there is none; switching the language in the options keeps the choice.
         [Fact]
         public void TableLocalisationAndLanguageSwitch()

@@ -1,4 +1,4 @@
-// Tests of the tutorials' state machine (job 44, 45): FSMManager stepping a client's states, the
+// Tests of the tutorials' state machine: FSMManager stepping a client's states, the
 // main tutorial's states registered by its setter and moved on by the game's events, and the
 // puzzle tutorial entered and left by quest ID. The set-up is TableKit's (TableTests.cs).
 using System;
@@ -72,7 +72,7 @@ namespace Game.Tests
   'isOpened':true,'isCleared':false,'rewardCoin':0,'rewardGem':0,'rewardExp':0,'rewardHenchNumber':0,'rewardFormulaId':'','dialogId':[],'leftSpeakerImage':[],'rightSpeakerImage':[],'speakerSide':[]}
 ]";
 
-        // Job 44: a state is entered by name after the last one ends and starts on the client's
+        // A state is entered by name after the last one ends and starts on the client's
         // first execution in a later frame, a start that sets another state moves on from it at
         // the one after, execution and events go to the current state only, which refuses only
         // what its own override refuses, and an unknown name leaves the client where it is.
@@ -114,7 +114,7 @@ namespace Game.Tests
             Assert.True(FSMManager.Singleton.OnNetworkEvent(other, null));
         }
 
-        // Job 44: the main tutorial waits for the data, registers its states, enters the open
+        // The main tutorial waits for the data, registers its states, enters the open
         // tutorial quest's start state, and on the won stage checks the quest and rests; the
         // cleared quest's reward opens, and with no tutorial left the manager stops.
         [Fact]
@@ -159,7 +159,7 @@ namespace Game.Tests
             Assert.False(tutorial.IsTutorialInProgress || tutorial.enabled);
         }
 
-        // Job 45: scene "puzzle" on the first tutorial stage, its PuzzleEffectManager and
+        // Scene "puzzle" on the first tutorial stage, its PuzzleEffectManager and
         // PuzzleTutorialManager starting before TurnManager: TurnManager's Start enters the
         // tutorial by the stage's quest ID, and its first step starts on a later frame, after the
         // battle's Init has made TurnManager the battle's own: it hides the board's anchors and

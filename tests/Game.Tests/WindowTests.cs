@@ -1,5 +1,4 @@
-// Tests of the jobs the windows drive (jobs.md §3: 1, 11, 12, 13, 21, 25, 26, 31, 43, 44, 50,
-// 51), through the game's own UI path (§4): windows and widgets laid out under a UI root as a scene
+// Tests of the jobs the windows drive, through the game's own UI path: windows and widgets laid out under a UI root as a scene
 // holds them, named as the code looks them up; UICompRegister registers them on the first frame; a
 // touch goes in with UICamera.Click and through UIEventListener to the layer's click delegate and
 // the window's handler. Requests are read off NetworkComm's call queue (TableKit, TableTests.cs) and
@@ -398,7 +397,7 @@ namespace Game.Tests
 
         static bool Shown(GameObject go) { return go.transform.localScale == Vector3.one; }
 
-        // Job 11: the options' logout, confirmed in the box, signs out of Facebook, forgets the
+        // The options' logout, confirmed in the box, signs out of Facebook, forgets the
         // account and goes through scene "load" back to the login buttons.
         [Fact]
         public void WindowLogoutFromOptionsReturnsToTheLoginButtons()
@@ -435,7 +434,7 @@ namespace Game.Tests
             Assert.True(Shown(loading.GetUIWindow().GetUIButton("Button_loginGuest").transform.parent.gameObject));
         }
 
-        // Jobs 11 and 49: scene "main"'s options, laid out on its own UI layer beside scene
+        // Scene "main"'s options, laid out on its own UI layer beside scene
         // "load"'s, take their taps: the push switch turned off sends the setting with the token
         // the device registered, and the HUD's back button closes them.
         [Fact]
@@ -462,7 +461,7 @@ namespace Game.Tests
             Assert.False(options.IsOpened, kit.Log);
         }
 
-        // Job 12: the HUD shows the player's data once it is loaded; from the town, the
+        // The HUD shows the player's data once it is loaded; from the town, the
         // navigation's world button tops up the random users, closes the navigation and changes
         // the screen to the world map.
         [Fact]
@@ -496,7 +495,7 @@ namespace Game.Tests
             Assert.Equal(15, (int)TableKit.Body(WindowKit.Call(FUNC_ID.FN_ID_GET_RANDOMUSER))["userNumber"]);
         }
 
-        // Job 44: in the tutorial to the map, the navigation takes no tap but the world button's,
+        // In the tutorial to the map, the navigation takes no tap but the world button's,
         // and that one only once the tutorial has pointed at it; then it goes to the world map and
         // the tutorial on to its next step. Its taps lead on through the dragon dungeon's zone and
         // subzone to the first stage, whose tap opens the friend picker; the tutorial's dialogs
@@ -576,7 +575,7 @@ namespace Game.Tests
             Assert.Equal("TUTORIAL_QUEST_1002_01", dialog.GetUILabel("Label_questDialog").text);
         }
 
-        // Job 31: with no tutorial running, the store opened on its coin tab, as the HUD's coin
+        // With no tutorial running, the store opened on its coin tab, as the HUD's coin
         // button opens it, lists the coin item at its price; a tap on it asks in the box, and yes
         // sends its purchase.
         [Fact]
@@ -614,7 +613,7 @@ namespace Game.Tests
             Assert.Equal(1, (int)request["numberToBuy"]);
         }
 
-        // Job 26: the team edit, opened from the town where the team view shows the player's team,
+        // The team edit, opened from the town where the team view shows the player's team,
         // shows that team; a tap on another team with a leader shows that team and sends
         // SELECT_TEAM, whose answer makes it the player's team.
         [Fact]
@@ -691,7 +690,7 @@ namespace Game.Tests
             WindowKit.Grid(subzone, "stages/button_1", Grid2D.GridTypes.Subzone, EncounterData.DungeonKind.DRAGON);
         }
 
-        // Job 13: from the world map a dungeon's zone, then its first subzone, where the leader
+        // From the world map a dungeon's zone, then its first subzone, where the leader
         // stands on the stage played last; tapping that stage picks it for the battle and opens
         // the friend picker. Entering the subzone checks the quest to reach it.
         [Fact]
@@ -727,7 +726,7 @@ namespace Game.Tests
             Assert.True(friendPicker.IsOpened, kit.Log);
         }
 
-        // Job 13 on a first visit: no leader stands in the subzone yet, so the first tap on a
+        // On a first visit: no leader stands in the subzone yet, so the first tap on a
         // stage drops it there with its effect, then picks the stage and opens the friend picker.
         [Fact]
         public void WindowFirstStageTapDropsTheLeaderAndSelectsTheStage()
@@ -756,7 +755,7 @@ namespace Game.Tests
             Assert.True(piece != null && piece.localScale == Vector3.one, kit.Log);
         }
 
-        // Job 22: the world map's event dungeon button spawns the event dungeon's zone
+        // The world map's event dungeon button spawns the event dungeon's zone
         // from its bundle, which lays out its open subzone's button as it is enabled, with the
         // time left and the name, and opens it.
         [Fact]
@@ -792,7 +791,7 @@ namespace Game.Tests
             Assert.Equal(LocalizeUILabel.Get("SPECIALZONE_901", "SPECIALZONE"), zone.GetUILabel("label_name").text);
         }
 
-        // Job 21: the level-up popup shows the new level and the share reward; sharing on Facebook
+        // The level-up popup shows the new level and the share reward; sharing on Facebook
         // asks for the reward once, and its answer pays it.
         [Fact]
         public void WindowLevelupShareEarnsTheSocialReward()
@@ -836,7 +835,7 @@ namespace Game.Tests
             Assert.Contains("Toast: 100_DESCRIPTION", kit.Log);
         }
 
-        // Job 25: a hench newly made by evolving shows with its share button; sharing it asks for
+        // A hench newly made by evolving shows with its share button; sharing it asks for
         // the social reward, and its answer pays it.
         [Fact]
         public void WindowNewHenchShareEarnsTheSocialReward()
@@ -869,7 +868,7 @@ namespace Game.Tests
             PayShareReward(AskShareReward(info));
         }
 
-        // Job 43: the daily reward window marks the days logged in; OK pays today's reward and
+        // The daily reward window marks the days logged in; OK pays today's reward and
         // opens the stamina gifts waiting in the mail.
         [Fact]
         public void WindowDailyRewardPaysTodayAndOpensTheStaminaGifts()
@@ -899,7 +898,7 @@ namespace Game.Tests
             Assert.True(staminaGifts.IsOpened, kit.Log);
         }
 
-        // Job 50: the battle helper, for a player who has bought the sale pack, shows the helper
+        // The battle helper, for a player who has bought the sale pack, shows the helper
         // and not the pack; the HUD's back button closes it.
         [Fact]
         public void WindowBattleHelperShowsTheHelperAndClosesOnBack()
@@ -925,7 +924,7 @@ namespace Game.Tests
             Assert.False(helper.IsOpened, kit.Log);
         }
 
-        // Jobs 18, 32 and 50 with billing holding the products: the battle's gem store, opened as
+        // With billing holding the products: the battle's gem store, opened as
         // the retry box's yes opens it, lists its gem item, and a tap on it reaches billing, which
         // answers unpaid; the battle helper, opened again until its sale comes up (three times in
         // ten, drawn from the clock's millisecond), shows the sale pack.
@@ -972,7 +971,7 @@ namespace Game.Tests
             return slot;
         }
 
-        // Job 27: the fusion, given its base as the stable gives it, opens the material selector,
+        // The fusion, given its base as the stable gives it, opens the material selector,
         // which lists the player's ordinary henches; both ticked and taken back to the fusion, its
         // fuse button sends REQUEST_FUSERESULT for them.
         [Fact]
@@ -1015,7 +1014,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "h2", "h3" }, call.Input.GetParam<string[]>("material").OrderBy(id => id));
         }
 
-        // Job 40: the navigation's arena button asks for opponents; the only one sent has one
+        // The navigation's arena button asks for opponents; the only one sent has one
         // hench, and the arena opens against him with his second slot empty.
         [Fact]
         public void WindowArenaOpensAgainstAnOpponentWithOneHench()
@@ -1056,7 +1055,7 @@ namespace Game.Tests
             Assert.Equal(UIButtonHenchSlot.Type.IsEmpty, slots[3].slotType);
         }
 
-        // Job 35: the social window, opened from the town's navigation: a friend's favourite
+        // The social window, opened from the town's navigation: a friend's favourite
         // switch sends SET_FAVORITE_FRIEND for that friend, the answer turns his flag over and the
         // switch shows it; the HUD's back button closes the window.
         [Fact]
@@ -1101,7 +1100,7 @@ namespace Game.Tests
             Assert.True(navigation.IsOpened);
         }
 
-        // Job 51: a request that fails in transport brings up the reload box; yes reloads the game
+        // A request that fails in transport brings up the reload box; yes reloads the game
         // through scene "load"; on the next failure the back key answers no, which quits.
         [Fact]
         public void WindowFailedRequestOffersReloadOrQuit()
@@ -1129,7 +1128,7 @@ namespace Game.Tests
             Assert.True(Engine.HasQuit, kit.Log);
         }
 
-        // Job 51: with the server stopped nothing answers on its port: the box for a dead network
+        // With the server stopped nothing answers on its port: the box for a dead network
         // comes up instead of the reload box, and its only button quits.
         [Fact]
         public void WindowStoppedServerShowsTheDeadNetworkBox()
@@ -1160,7 +1159,7 @@ namespace Game.Tests
             call.RelayServerResponse();
         }
 
-        // Job 1: on the first start, a tap on the guest button of the loading screen, shown as its
+        // On the first start, a tap on the guest button of the loading screen, shown as its
         // scene lays it out and never opened by the game, starts the login.
         [Fact]
         public void WindowFirstStartGuestTapSendsTheLogin()
@@ -1229,7 +1228,7 @@ namespace Game.Tests
             return stable.GridHenchList.GetComponentsInChildren<UIButtonHenchSlot>().Select(s => s.henchUserData.ID).ToArray();
         }
 
-        // Job 24: a level sort tapped twice before the list is rebuilt still lists each hench once.
+        // A level sort tapped twice before the list is rebuilt still lists each hench once.
         [Fact]
         public void WindowStableSortTappedTwiceListsEachHenchOnce()
         {
@@ -1242,7 +1241,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "h2", "h1" }, Listed(stable));
         }
 
-        // Job 24: the chosen hench, filtered off the list by the race switches, still takes the
+        // The chosen hench, filtered off the list by the race switches, still takes the
         // favourite switch both ways and is sold: the capacity drops and no hench is shown.
         [Fact]
         public void WindowStableHenchFilteredOffTheListTakesFavouriteAndSells()
@@ -1268,7 +1267,7 @@ namespace Game.Tests
             Assert.True(Shown(stable.ParentNoHenchInfo) && !Shown(stable.ParentHenchBasicInfo), kit.Log);
         }
 
-        // Job 51: on the login buttons the back key only shows a notice; with a box open, it is the
+        // On the login buttons the back key only shows a notice; with a box open, it is the
         // box's no.
         [Fact]
         public void WindowBackKeyOnTheLoginScreen()
