@@ -97,7 +97,7 @@ public class ResultManager : MonoBehaviour, JaltaTo.NetworkCaller
     }
 
     /// <summary>
-    /// Recorded from the STAGE_FINISH reply and read when GET_WORLDBOSS_DISCOVERREWARD succeeds.
+    /// Recorded from the STAGE_FINISH reply and read when GET_USREWORLDBOSS succeeds.
     /// </summary>
     public string WorldBossID = string.Empty;
 
