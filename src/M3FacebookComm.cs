@@ -193,27 +193,27 @@ public class M3FacebookComm : FacebookComm, NetworkCaller
 			// Substring checks on the raw text decide which fields are read; a missing field falls
 			// back to an empty string instead of a lookup failure. Since "name" also matches
 			// "first_name", a missing top-level name can still reach the lookup.
-			bool flag = result.Text.Contains("name");
-			bool flag2 = result.Text.Contains("id");
-			bool flag3 = result.Text.Contains("first_name");
-			bool flag4 = result.Text.Contains("last_name");
-			bool flag5 = result.Text.Contains("email");
-			this.UserName = ((!flag) ? string.Empty : ((string)jsonData["name"]));
+			bool hasName = result.Text.Contains("name");
+			bool hasID = result.Text.Contains("id");
+			bool hasFirstName = result.Text.Contains("first_name");
+			bool hasLastName = result.Text.Contains("last_name");
+			bool hasEmail = result.Text.Contains("email");
+			this.UserName = ((!hasName) ? string.Empty : ((string)jsonData["name"]));
 			SystemConfig.StoredUserNameSocialPlatform = this.UserName;
 			AnalyticsManager.Singleton.TrackEventForReliance("Main_Screen", new string[]
 			{
 				"Start"
 			}, AnalyticsManager.RGACURRENCY.NONE, null, null);
-			string value = (!flag2) ? string.Empty : ((string)jsonData["id"]);
-			string value2 = (!flag3) ? string.Empty : ((string)jsonData["first_name"]);
-			string value3 = (!flag4) ? string.Empty : ((string)jsonData["last_name"]);
-			string value4 = (!flag5) ? string.Empty : ((string)jsonData["email"]);
+			string id = (!hasID) ? string.Empty : ((string)jsonData["id"]);
+			string firstName = (!hasFirstName) ? string.Empty : ((string)jsonData["first_name"]);
+			string lastName = (!hasLastName) ? string.Empty : ((string)jsonData["last_name"]);
+			string email = (!hasEmail) ? string.Empty : ((string)jsonData["email"]);
 			AnalyticsManager.Singleton.TrackEventForReliance("FB_Id", new string[]
 			{
-				value,
-				value2,
-				value3,
-				value4
+				id,
+				firstName,
+				lastName,
+				email
 			}, AnalyticsManager.RGACURRENCY.NONE, null, null);
 		}
 	}
