@@ -405,12 +405,12 @@ public class Subzone : UIWindow, JaltaTo.NetworkCaller
     
     private void StartGame()
     {
-        int num = 0;
+        int costStamina = 0;
         EncounterData encounterData = null;
         SpecialEncounterData specialEncounterData = null;
         // Builds the encounter key as the dungeon number, then zone and stage as two digits each,
         // for example dungeon 1, zone 3, stage 7 gives "10307".
-        string text = string.Format("{0}{1:D2}{2:D2}", new object[]
+        string encounterID = string.Format("{0}{1:D2}{2:D2}", new object[]
         {
             (int)this.Dungeon,
             this.ZoneID,
@@ -418,24 +418,24 @@ public class Subzone : UIWindow, JaltaTo.NetworkCaller
         });
         if (this.Dungeon == EncounterData.DungeonKind.SPECIAL)
         {
-            specialEncounterData = (((DataTable<string, SpecialEncounterData>)SpecialEncounterDataTable.Singleton).Find(text) as SpecialEncounterData);
-            num = specialEncounterData.CostStamina;
+            specialEncounterData = SpecialEncounterDataTable.Singleton.Find(encounterID);
+            costStamina = specialEncounterData.CostStamina;
         }
         else
         {
-            encounterData = (((DataTable<string, EncounterData>)EncounterDataTable.Singleton).Find(text) as EncounterData);
-            num = encounterData.CostStamina;
+            encounterData = EncounterDataTable.Singleton.Find(encounterID);
+            costStamina = encounterData.CostStamina;
         }
         UserData player = UserDataTable.Singleton.Player;
         // On low stamina the stage is still recorded as the last one, so the piece stays on it. If
         // the cost exceeds MaxStamina, refilling cannot help, so only a notice is shown. Otherwise
         // stamina is offered for the gem price of the first STAMINA store entry.
-        if (num > player.Stamina)
+        if (costStamina > player.Stamina)
         {
             this.myLastDungeon = this.Dungeon;
             this.myLastZone = this.ZoneID;
             this.myLastStage = this.mySelectedEP.Stage;
-            if (num > player.MaxStamina)
+            if (costStamina > player.MaxStamina)
             {
                 UIWindow.ShowConfirmMessagebox(LocalizeUILabel.Get("110_DESCRIPTION", "MESSAGEBOX"), null, LocalizeUILabel.Get("0_NOTICE", "MESSAGEBOX"), LocalizeUILabel.Get("0_OK", "MESSAGEBOX"));
             }
@@ -462,7 +462,7 @@ public class Subzone : UIWindow, JaltaTo.NetworkCaller
 
         // A quest that handles this encounter takes over the flow, and the friend picker is
         // skipped. Event dungeons never go through quests.
-        if (this.Dungeon != EncounterData.DungeonKind.SPECIAL && QuestManager.ProcessEncounterQuest(text, true))
+        if (this.Dungeon != EncounterData.DungeonKind.SPECIAL && QuestManager.ProcessEncounterQuest(encounterID, true))
         {
             return;
         }
