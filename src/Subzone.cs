@@ -224,7 +224,7 @@ public class Subzone : UIWindow, JaltaTo.NetworkCaller
     private void DropHenchFromSky(Grid2D destGrid, bool toDirectPlayer = false)
     {
         UserData player = UserDataTable.Singleton.Player;
-        HenchTeamData henchTeam = ((DataTable<string, HenchTeamData>)HenchTeamDataTable.Singleton).Find(player.TeamID);
+        HenchTeamData henchTeam = HenchTeamDataTable.Singleton.Find(player.TeamID);
         string henchID = string.Empty;
 
         if (henchTeam != null && henchTeam.GetMember(0) != null)
@@ -347,8 +347,8 @@ public class Subzone : UIWindow, JaltaTo.NetworkCaller
     public void UpdateBoardPieceHench(bool forTeamChange = false)
     {
         ZENTATROLogger.Log("Updating BoardPieceHench", ZENTATROLogger.LEVEL.TRACE);
-        UserData a = UserDataTable.Singleton.Player;
-        HenchTeamData b = ((DataTable<string, HenchTeamData>)HenchTeamDataTable.Singleton).Find(a.TeamID);
+        UserData player = UserDataTable.Singleton.Player;
+        HenchTeamData henchTeam = HenchTeamDataTable.Singleton.Find(player.TeamID);
         if (this.myHenchGamePiece != null)
         {
             this.DespawnHenchs();
@@ -358,13 +358,13 @@ public class Subzone : UIWindow, JaltaTo.NetworkCaller
             return;
         }
         string henchID = string.Empty;
-        if (b != null && b.GetMember(0) != null)
+        if (henchTeam != null && henchTeam.GetMember(0) != null)
         {
-            henchID = b.GetMember(0).HenchID;
+            henchID = henchTeam.GetMember(0).HenchID;
         }
         if (string.IsNullOrEmpty(henchID))
         {
-            ZENTATROLogger.Log("Current HenchTeamID: " + (b != null ? b.ID : string.Empty) + " Leader HenchID: " + henchID + " doesn't exist", ZENTATROLogger.LEVEL.ERROR);
+            ZENTATROLogger.Log("Current HenchTeamID: " + (henchTeam != null ? henchTeam.ID : string.Empty) + " Leader HenchID: " + henchID + " doesn't exist", ZENTATROLogger.LEVEL.ERROR);
             return;
         }
         if (AssetBundleManager.Singleton.MustUseStartSpawning)
