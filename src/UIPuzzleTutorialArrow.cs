@@ -51,15 +51,15 @@ public class UIPuzzleTutorialArrow : UIWindow {
     }
 
     static public bool ShowArrow(float xPos, float yPos) {
-        UIWindow a = GetUIWindowWithName("UIPuzzleTutorialArrow");
+        UIWindow arrowWindow = GetUIWindowWithName("UIPuzzleTutorialArrow");
         PointingAt = new Vector2 (xPos, yPos);
-        if(a.IsOpened) {
+        if(arrowWindow.IsOpened) {
             // Switching the window to itself reruns the open path, so an arrow already showing
             // moves to the new PointingAt.
-            UIWindow.SwitchWindows(a, a);
+            UIWindow.SwitchWindows(arrowWindow, arrowWindow);
         }
         else {
-            a.Open();
+            arrowWindow.Open();
         }
         
         return true;

@@ -68,8 +68,8 @@ public class UIQuestArrow : UIWindow {
     /// BUTTON. A name with no '_' returns false.
     /// </summary>
     static public bool ShowArrow(string targetUIWindowName, string targetUIName) {
-        UIWindow a = GetUIWindowWithName(targetUIWindowName);
-        if(a == null) {
+        UIWindow targetWindow = GetUIWindowWithName(targetUIWindowName);
+        if(targetWindow == null) {
             return false;
         }
         string[] words = targetUIName.Split('_');
@@ -81,13 +81,13 @@ public class UIQuestArrow : UIWindow {
         UICompRegister.UI_COMP_KIND kind = (UICompRegister.UI_COMP_KIND)System.Enum.Parse(typeof(UICompRegister.UI_COMP_KIND), words[0].ToUpper());
         Vector3 thePos = new Vector3();
         if(kind == UICompRegister.UI_COMP_KIND.BUTTON) {
-            thePos = a.GetUIButton(targetUIName).transform.position;
+            thePos = targetWindow.GetUIButton(targetUIName).transform.position;
         }
         else if(kind == UICompRegister.UI_COMP_KIND.CHECKBOX) {
-            thePos = a.GetUICheckbox(targetUIName).transform.position;
+            thePos = targetWindow.GetUICheckbox(targetUIName).transform.position;
         }
         else if(kind == UICompRegister.UI_COMP_KIND.INPUT) {
-            thePos = a.GetUIInput(targetUIName).transform.position;
+            thePos = targetWindow.GetUIInput(targetUIName).transform.position;
         }
 
         UIWindow bb = GetUIWindowWithName("UIQuestArrow");
