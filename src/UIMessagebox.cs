@@ -109,6 +109,8 @@ public class UIMessagebox : UIWindow {
     }
 
     public override void Close() {
+        Init();
+
         // Every close restores the default that choosing No also closes.
         CloseByChoosingNo = true;
 
