@@ -168,8 +168,6 @@ public class BaseSkill : MonoBehaviour
 			return false;			
 		}		
 		
-		TurnManager.Singleton.ManagerEffect.OnDim();
-		
 		// Every skill the owner holds may change the cost in turn, so cost buffs stack by
 		// chaining; with Factor 0.5 a cost of 6 becomes 3.
 		int runeCost = RuneCost;
@@ -196,6 +194,8 @@ public class BaseSkill : MonoBehaviour
 			TurnManager.Singleton.PuzzleManager.setEnemySkillUseCounting(SkillIndexNum, RuneType, -runeCost);		
 		}
 		
+		// The screen dims only once the cost is paid, since ApplySkill alone undoes it.
+		TurnManager.Singleton.ManagerEffect.OnDim();
 			
 		if (TurnManager.Singleton.Hench_player == OwnerHench) 
 		{

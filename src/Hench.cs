@@ -230,10 +230,10 @@ public class Hench : MonoBehaviour {
 	
 	// 보드에 있는 맥스 뱀프 디버프, 상대 허치켓들의 대미지 감소 처리 하는 함수
 	public int SetBuffDamage(int _damage, bool _forHealing = false, bool _fromBoard = false){
-		// With no skills this returns 0, not the damage passed in. The opponent is also reached
-		// through SkillList[0].
+		// With no skills the damage passes unchanged, since the opponent is reached only through
+		// SkillList[0].
 		if(SkillList.Count == 0)
-			return 0;
+			return _damage;
 		
 		int damage = _damage;
 		

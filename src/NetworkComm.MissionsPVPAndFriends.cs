@@ -326,7 +326,7 @@ public partial class NetworkComm : MonoBehaviour, NetworkCaller {
 			// The opponent is removed from the list once its result has been applied.
 			FriendDataTable.Singleton.Remove(FriendData.FriendKind.OPPONENT, opponent.UserID);
 			myPlayer.Coins += rewardData.RewardCoin + rewardData.LevelupRewardCoin;
-			myPlayer.Gems += rewardData.LevelupRewardGem;
+			myPlayer.Gems += rewardData.RewardGem + rewardData.LevelupRewardGem;
 			myPlayer.SocialPoints += rewardData.RewardSocialPoint;
 
 			if (myPlayer.OnUpateUserData != null) {

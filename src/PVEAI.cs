@@ -176,12 +176,22 @@ public class PVEAI : BaseAI {
 			// ends with false.
 			if( usedSkill[order] == true ) continue;
 			
-			if(puzzleManager.blockCount_Enemy[(int)skillData.Rune-1] >= skillData.RuneCost) {
-			 	com.SkillList[order].SelectSkill(true);
+			// The gathered runes never drop, so only the gauge that SelectSkill checks tells
+			// whether a skill used before is charged again.
+			if(puzzleManager.blockCount_Enemy[(int)skillData.Rune-1] >= skillData.RuneCost && com.SkillList[order].SelectSkill(true)) {
 				usedSkill[order] = true;
 				nSkillUseCount++;
 				return true;
 			}
+		}
+		
+		// Once every skill of the team has been used, all may be used again.
+		for(int i = 0; i < usedSkill.Length; i ++) {
+			if( teamData.GetSkill(i) != null && usedSkill[i] == false )
+				return false;
+		}
+		for(int i = 0; i < usedSkill.Length; i ++) {
+			usedSkill[i] = false;
 		}
 		return false;
 	}

@@ -219,7 +219,7 @@ public class Tutorial_10103
 				ZENTATROLogger.Log("UITutorialDialog is Null", ZENTATROLogger.LEVEL.WARNING);
 				return;
 			}
-			myDialog.Open(new string[] { "TUTORIAL_EQUEST_00003_04" }, new bool[] { true }, UITutorialDialog.TutorialKind.TUTORIAL_EQUEST, CallBackStartDialog, true, false);		
+			myDialog.Open(new string[] { "TUTORIAL_EQUEST_00004_04" }, new bool[] { true }, UITutorialDialog.TutorialKind.TUTORIAL_EQUEST, CallBackStartDialog, true, false);		
 		}
 		public override void ExecuteState(object client)
 		{

@@ -244,6 +244,8 @@ public class UIDailyMission : UIWindow, NetworkCaller
 
         gridDailyReward.Reposition();
         gridDailyReward.GetComponent<UIScrollView>().ResetPosition();
+        // A refresh while open restarts the countdown rather than adding a second one.
+        CancelInvoke("UpdateLeftTime");
         InvokeRepeating("UpdateLeftTime", 1f, 1f);
 
         // Closes the block opened before a reward or list request. This is also reached on a plain
@@ -486,6 +488,7 @@ public class UIDailyMission : UIWindow, NetworkCaller
             // An already-claimed reward only redraws the slot, with no message box.
             if (resultCode == RESULT_CODE.FAIL_ALREADY_HANDLED)
             {
+                CloseNetworkBlock();
                 UpdateSlot();
             }
             else if (resultCode == RESULT_CODE.FAIL_NOTEXISTED_ID)
@@ -501,6 +504,7 @@ public class UIDailyMission : UIWindow, NetworkCaller
         {
             if (resultCode == RESULT_CODE.FAIL_ALREADY_HANDLED)
             {
+                CloseNetworkBlock();
                 SetBonusReward();
             }
             else if (resultCode == RESULT_CODE.FAIL_NOTEXISTED_ID)

@@ -59,6 +59,7 @@ public class UIEvolveRecipeSlot : MonoBehaviour {
 			
 			sprite_hench.atlas = AssetBundleManager.Singleton.GetUIAtlas(data.GetThumbnailID());
 			sprite_hench.spriteName = data.GetThumbnailID();
+			sprite_hench.color = Color.white;
 			setHenchRace(HenchData.HenchRace.INVALID);
 			setHenchRarity((int)data.Rarity);
 			
@@ -85,8 +86,7 @@ public class UIEvolveRecipeSlot : MonoBehaviour {
 			
 			sprite_hench.atlas = AssetBundleManager.Singleton.GetUIAtlas(data.GetThumbnailID());
 			sprite_hench.spriteName = data.GetThumbnailID();
-			// Gray marks a creature that cannot be used right now; Fill never sets the color, so
-			// the gray stays if the slot is reused.
+			// Gray marks a creature that cannot be used right now; Fill sets the color back.
 			sprite_hench.color = Color.gray;
 			setHenchRace(HenchData.HenchRace.INVALID);
 			setHenchRarity(0);
@@ -193,8 +193,7 @@ public class UIEvolveRecipeSlot : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Zero or less hides the whole star group; a positive value only turns stars on and never
-	/// hides extra ones, and a rarity above sprite_star.Length throws.
+	/// Zero or less hides the whole star group; a positive value shows it with that many stars on.
 	/// </summary>
 	private void setHenchRarity(int rarity)
 	{
@@ -204,9 +203,10 @@ public class UIEvolveRecipeSlot : MonoBehaviour {
 		}
 		else
 		{
-			for(int i=0; i<rarity; i++)
+			UIWindow.ShowParentObject(sprite_star[0].transform.parent.gameObject, true);
+			for(int i=0; i<sprite_star.Length; i++)
 			{
-				sprite_star[i].enabled = true;
+				sprite_star[i].enabled = i < rarity;
 			}
 		}
 	}

@@ -43,6 +43,7 @@ public class UIMixRecipeSlot : MonoBehaviour
 			sprite_Foreground.enabled = false;
 			sprite_hench.atlas = AssetBundleManager.Singleton.GetUIAtlas(data.GetThumbnailID());
 			sprite_hench.spriteName = string.Format(data.GetThumbnailID());
+			sprite_hench.color = Color.white;
 			
 			// Race is hidden first; the result slot keeps it hidden and shows no level.
 			setHenchRace(HenchData.HenchRace.INVALID);
@@ -149,8 +150,7 @@ public class UIMixRecipeSlot : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Zero or less hides the whole star row; otherwise stars 0 to rarity-1 are turned on, so
-	/// rarity must not exceed sprite_star.Length.
+	/// Zero or less hides the whole star row; otherwise it is shown with stars 0 to rarity-1 on.
 	/// </summary>
 	private void setHenchRarity(int rarity)
 	{
@@ -160,9 +160,10 @@ public class UIMixRecipeSlot : MonoBehaviour
 		}
 		else
 		{
-			for(int i=0 ; i < rarity; i++)
+			UIWindow.ShowParentObject(sprite_star[0].transform.parent.gameObject, true);
+			for(int i=0 ; i < sprite_star.Length; i++)
 			{
-				sprite_star[i].enabled = true; 
+				sprite_star[i].enabled = i < rarity; 
 			}
 		}
 	}

@@ -447,18 +447,20 @@ static class GameServer
                 return new JsonObject { ["userId"] = Str("userId"), ["pvpStamina"] = (int)user["pvpStamina"] };
             case FUNC_ID.FN_ID_REQUEST_PVPRESULT:
             {
-                // A win gives the opponent's rewardCoin and rewardCp.
+                // A win gives the opponent's rewardCoin, rewardGem and rewardCp.
                 JsonObject opponent = Find("PVPOPPONENT", "userId", Str("userId"));
                 if (opponent == null) return Fail(RESULT_CODE.FAIL_NOTEXISTED_ID);
                 int coin = Bool("isCleared") ? (int)opponent["rewardCoin"] : 0;
+                int gem = Bool("isCleared") ? (int)opponent["rewardGem"] : 0;
                 int cp = Bool("isCleared") ? (int)opponent["rewardCp"] : 0;
                 user["cp"] = (int)user["cp"] + cp;
                 user["weeklyCp"] = (int)user["weeklyCp"] + cp;
                 user["coin"] = (int)user["coin"] + coin;
+                user["gem"] = (int)user["gem"] + gem;
                 return new JsonObject
                 {
                     ["userId"] = Str("userId"), ["isCleared"] = Bool("isCleared"), ["pvpLevel"] = (int)user["pvpLevel"], ["cp"] = (int)user["cp"],
-                    ["cpStart"] = (int)user["cpStart"], ["cpEnd"] = (int)user["cpEnd"], ["rewardCoin"] = coin, ["rewardGem"] = 0,
+                    ["cpStart"] = (int)user["cpStart"], ["cpEnd"] = (int)user["cpEnd"], ["rewardCoin"] = coin, ["rewardGem"] = gem,
                     ["rewardCp"] = cp, ["pvpRanking"] = (int)user["pvpRanking"], ["pvpTitle"] = (string)user["pvpTitle"],
                     ["levelupRewardCoin"] = 0, ["levelupRewardGem"] = 0, ["rewardSocialPoint"] = 0
                 };

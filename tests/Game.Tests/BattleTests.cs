@@ -214,6 +214,22 @@ namespace Game.Tests
             Assert.Equal(1000 - 150, rig.Enemy.GetHp());
         }
 
+        // A leader with no skills still deals his chain: 120 * 3 / 6 = 60, * 1.25 = 75.
+        [Fact]
+        public void BattleLeaderWithoutSkillsStillHits()
+        {
+            HenchUserData player = BoardRig.Member(HenchData.HenchRace.DRAGON, 120);
+            player.Skill = new SkillData[0];
+            BoardRig rig = BoardRig.Build(player);
+            rig.NoChains();
+            rig.Line(SkillData.RuneType.ELEMENTAL, 3, 0, 4, 0, 5, 0);
+
+            rig.Drag(rig.Line(SkillData.RuneType.DRAGON, 0, 5, 1, 5, 2, 5));
+
+            Assert.True(rig.RunUntil(() => rig.TurnPassedTo(CurTurn.Enemy), 30f));
+            Assert.Equal(1000 - 75, rig.Enemy.GetHp());
+        }
+
         [Fact]
         public void BattleHpTakesScaledDamageWithinItsRange()
         {
@@ -249,10 +265,9 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A tap on the player's first skill button, as NGUI sends it on a device, in a scene with
-        /// the skill sequence and each side's effect point beside its monster's place.
+        /// The battle scene's skill sequence and each side's effect point beside its monster's place.
         /// </summary>
-        static void TapSkill(BoardRig rig)
+        static void SkillScene(BoardRig rig)
         {
             rig.Turn.ManagerEffect.AnimSkillSequence = rig.Turn.ManagerEffect.gameObject.AddComponent<Animation>();
             foreach (GameObject place in new[] { rig.Turn.Target_toPlayer, rig.Turn.Target_toEnemy })
@@ -260,12 +275,20 @@ namespace Game.Tests
                 place.transform.parent = new GameObject("Side").transform;
                 new GameObject("EffectPoint").transform.parent = place.transform.parent;
             }
+        }
+
+        /// <summary>
+        /// A tap on the player's first skill button, as NGUI sends it on a device.
+        /// </summary>
+        static void TapSkill(BoardRig rig)
+        {
             GameObject button = rig.Turn.SkillManager_player.go_btn_skill[0];
             button.SendMessage("OnPress", true);
             button.SendMessage("OnPress", false);
         }
 
-        // A pain strike on a monster of its type hits for att x Factor, keeping the fraction.
+        // A pain strike on a monster of its type hits for att x Factor, keeping the fraction; a tap
+        // before its runes are gathered does nothing.
         [Fact]
         public void BattlePainStrikeKeepsTheFactorsFraction()
         {
@@ -277,8 +300,15 @@ namespace Game.Tests
             player.Skill[0].EndEffect = "impact_6410";
             BoardRig rig = BoardRig.Build(player, BoardRig.Member(HenchData.HenchRace.DRAGON, 60));
             rig.Turn.StartGame();
-            rig.Board.SetBlockCount((int)SkillData.RuneType.DRAGON, 3);
+            SkillScene(rig);
+            // Two runes short of the cost: the tap neither casts nor leaves the screen dimmed.
+            rig.Board.SetBlockCount((int)SkillData.RuneType.DRAGON, 2);
+            TapSkill(rig);
+            rig.Run(0.5f);
+            Assert.False(rig.Turn.ManagerEffect.Sprite_Dim.enabled);
+            Assert.Equal(2, rig.Board.SkillChargingCount[0].SkillChargingCurCount);
 
+            rig.Board.SetBlockCount((int)SkillData.RuneType.DRAGON, 1);
             TapSkill(rig);
 
             Assert.True(rig.RunUntil(() => rig.Enemy.GetHp() < 1000, 10f));
@@ -302,6 +332,7 @@ namespace Game.Tests
             rig.NoChains();
             rig.Line(SkillData.RuneType.ELEMENTAL, 3, 0, 4, 0, 5, 0);
             rig.Board.SetBlockCount((int)SkillData.RuneType.DRAGON, 3);
+            SkillScene(rig);
             TapSkill(rig);
             Assert.True(rig.RunUntil(() => !rig.Turn.isWaitingForSkillEffect, 10f));
 
@@ -384,6 +415,35 @@ namespace Game.Tests
             ai.IncreaseTurnCount();
             Assert.True(ai.CanBehaviorCheck());
             Assert.Equal(3, ai.getExtraTurn());
+        }
+
+        // The board AI casts its one skill, moves while the skill's gauge is empty, and casts it
+        // again once the gauge is full.
+        [Fact]
+        public void BattleAICastsItsSkillAgainWhenItsGaugeRefills()
+        {
+            HenchUserData enemy = BoardRig.Member(HenchData.HenchRace.AQUA, 60);
+            enemy.Rarity = HenchData.HenchRarity.COMMON;
+            enemy.Skill[0].ID = "6410";
+            enemy.Skill[0].Effect = SkillData.EffectType.PHYSICAL_DAMAGE;
+            enemy.Skill[0].Rune = SkillData.RuneType.AQUA;
+            enemy.Skill[0].RuneCost = 3;
+            enemy.Skill[0].EndEffect = "impact_6410";
+            BoardRig rig = BoardRig.Build(BoardRig.Member(HenchData.HenchRace.DRAGON, 120), enemy);
+            SkillScene(rig);
+            PVEAI ai = rig.Enemy.gameObject.AddComponent<PVEAI>();
+            Engine.Step(BoardRig.Frame);
+            // What the enemy's chains leave: the runes gathered and the skill's gauge full.
+            rig.Board.blockCount_Enemy[(int)SkillData.RuneType.AQUA - 1] = 3;
+            rig.Board.SetEnemyBlockCount((int)SkillData.RuneType.AQUA, 3);
+
+            Assert.False(ai.UseSkill());
+            Assert.True(rig.RunUntil(() => !rig.Turn.isWaitingForSkillEffect, 10f));
+            Assert.Equal(0, rig.Board.SkillChargingCount_Enemy[0].SkillChargingCurCount);
+            Assert.True(ai.UseSkill());
+            Assert.True(ai.UseSkill());
+            rig.Board.SetEnemyBlockCount((int)SkillData.RuneType.AQUA, 3);
+            Assert.False(ai.UseSkill());
         }
 
         // The board AI heals only at 40% health or below, the PVP one below half.

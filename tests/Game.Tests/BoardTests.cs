@@ -113,6 +113,8 @@ namespace Game.Tests
             TurnManager.Singleton = rig.Turn;
             EffectManager fx = new GameObject("EffectManager").AddComponent<EffectManager>();
             fx.Sprite_Dim = fx.gameObject.AddComponent<UISprite>();
+            // The dim is off until the battle dims the screen.
+            fx.Sprite_Dim.enabled = false;
             rig.Turn.ManagerEffect = fx;
             rig.Turn.Target_toPlayer = new GameObject("Target_toPlayer");
             rig.Turn.Target_toEnemy = new GameObject("Target_toEnemy");

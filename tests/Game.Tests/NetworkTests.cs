@@ -464,7 +464,7 @@ namespace Game.Tests
             Assert.Null(NotificationDataTable.Singleton.Find(id));
         }
 
-        // Arena opponents, a match started and won.
+        // Arena opponents, a match started and won, its coins and gems credited.
         [Fact]
         public void NetworkArenaOpponentAndResult()
         {
@@ -476,12 +476,14 @@ namespace Game.Tests
             RuleProbe probe = rig.Succeed(c => ClientNetwork.START_PVP(c, rival.UserID), FUNC_ID.FN_ID_START_PVP);
             Assert.Same(rival, probe.Param(FUNC_ID.FN_ID_START_PVP));
 
-            int coins = Player.Coins;
+            int coins = Player.Coins, gems = Player.Gems;
             probe = rig.Succeed(c => ClientNetwork.REQUEST_PVPRESULT(c, rival.UserID, true), FUNC_ID.FN_ID_REQUEST_PVPRESULT);
             NetworkComm.PVPReward reward = (NetworkComm.PVPReward)probe.Param(FUNC_ID.FN_ID_REQUEST_PVPRESULT);
             Assert.True(reward.IsCleared);
             Assert.Equal(rival.RewardCoin, reward.RewardCoin);
             Assert.Equal(coins + reward.RewardCoin + reward.LevelupRewardCoin, Player.Coins);
+            Assert.Equal((int)rig.Row("PVPOPPONENT")["rewardGem"], reward.RewardGem);
+            Assert.Equal(gems + reward.RewardGem + reward.LevelupRewardGem, Player.Gems);
             Assert.Null(FriendDataTable.Singleton.FindOpponent(rival.UserID));
         }
 

@@ -1327,5 +1327,58 @@ namespace Game.Tests
             kit.Click(recipes, "button_1");
             Assert.True(formula.IsOpened, kit.Log);
         }
+
+        // The daily missions, opened as the sidebar opens them: a reward or a bonus that the server
+        // has already paid lifts the request's block; a reward of another day brings the new list,
+        // whose time left counts down a second each second.
+        [Fact]
+        public void WindowDailyMissionAlreadyPaidLiftsTheBlockAndANewDayCountsDownOnce()
+        {
+            TableKit.LoadAllData(TableKit.AllRows.Replace("'dailyBonusPoint':10", "'dailyBonusPoint':30").Replace("'isCleared':false,'getReward':false}", "'isCleared':true,'getReward':false}"));
+            kit.Scene();
+            kit.Hud();
+            kit.Map();
+            kit.Navigation();
+            kit.Shut<UIStore>("UIStore");
+            UIWindow block = kit.Window<UIWindow>(UIWindow.NETWORK_BLOCK_NAME);
+            UIDailyMission daily = kit.Window<UIDailyMission>("UIDailyMission", "Label_rewardGoal1", "Label_rewardGoal2", "Label_leftTime", "Button_BonusInfo");
+            WindowKit.Link(daily, "labelBonusInfoTitle", "labelBonusInfo", "sliderBonusReward", "gridDailyReward");
+            daily.gridDailyReward.gameObject.AddComponent<UIScrollView>();
+            daily.rewardGoal = new[] { WindowKit.Child(daily.gameObject, "goal1"), WindowKit.Child(daily.gameObject, "goal2") };
+            daily.prefabDailyRewardSlot = kit.Prefab("dailyMission");
+            UIDailyMissionSlot slot = daily.prefabDailyRewardSlot.AddComponent<UIDailyMissionSlot>();
+            WindowKit.Link(slot, "spriteIcon", "spriteRewardIcon", "labelRewardCount", "labelExplain", "labelBonusPoint", "sliderReward", "labelCount");
+            slot.button = WindowKit.Widget(slot.gameObject, "button_mission").GetComponent<UIButton>();
+            slot.buttonCollider = slot.button.GetComponent<BoxCollider>();
+            kit.Load();
+
+            UIDailyMission.OpenUIForDailyMission();
+            kit.Frames(0.5f);
+            GameObject mission = daily.gridDailyReward.GetComponentInChildren<UIDailyMissionSlot>().button.gameObject;
+            UICamera.Click(mission);
+            Assert.True(block.IsOpened, kit.Log);
+            NetworkComm.WWWCallInstance call = WindowKit.Call(FUNC_ID.FN_ID_GET_DAILYMISSION_REWARD);
+            call.OnReceiveEvent(RESULT_CODE.FAIL_ALREADY_HANDLED, call.Input, null);
+            Assert.False(block.IsOpened);
+
+            kit.Click(daily, "Button_BonusInfo");
+            Assert.True(block.IsOpened);
+            call = WindowKit.Call(FUNC_ID.FN_ID_GET_BONUS_REWARD);
+            call.OnReceiveEvent(RESULT_CODE.FAIL_ALREADY_HANDLED, call.Input, null);
+            Assert.False(block.IsOpened);
+
+            UICamera.Click(mission);
+            call = WindowKit.Call(FUNC_ID.FN_ID_GET_DAILYMISSION_REWARD);
+            call.OnReceiveEvent(RESULT_CODE.SUCCESS, call.Input, TableKit.Json("{'validDate':'250102','id':'2501010001'}"));
+            call = WindowKit.Call(FUNC_ID.FN_ID_GET_DAILYMISSION);
+            JsonData row = TableKit.Json(TableKit.AllRows).Cast<JsonData>().Single(r => (int)r["dataKind"] == 25);
+            row["id"] = "2501020001";
+            row["timeLimit"] = "7260";
+            call.OnReceiveEvent(RESULT_CODE.SUCCESS, call.Input, TableKit.Json("[" + row.ToJson() + "]"));
+            kit.Frames(40f);
+            Assert.False(block.IsOpened);
+            // 7260 s less 40 ticks is still two hours.
+            Assert.Equal("02 Hours : 00 Mins LEFT", daily.GetUILabel("Label_leftTime").text);
+        }
     }
 }
